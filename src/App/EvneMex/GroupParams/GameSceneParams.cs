@@ -1,0 +1,9 @@
+namespace App.EvneMex.GroupParams
+{
+    /// <summary>
+    /// Adds no members to GroupParamsBase.
+    /// </summary>
+    public class GameSceneParams : GroupParamsBase
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Assets.Scripts.Common.Utils.Display
+{
+    public class SpriteUtils
+    {
+
+
+
+    }
+}

@@ -1,0 +1,5 @@
+namespace Assets.Scripts.Cyvirio {
+    public class CyvirioDm {
+
+    }
+}

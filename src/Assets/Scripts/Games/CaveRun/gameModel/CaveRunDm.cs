@@ -1,0 +1,45 @@
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+
+namespace Assets.Scripts.Games.CaveRun.gameModel
+{
+    public enum CaveRunCharState
+    {
+        Run,
+        RunFast,
+        HitCommon,
+        HitFire,
+        HitIce,
+        Jump,
+        Dead,
+        Idle
+    }
+
+    /// <summary>
+    /// Two groupings of character states: states in which the character is moving under control,
+    /// and states caused by hitting a hazard. Idle and Dead belong to neither.
+    /// </summary>
+    public static class CaveRunDmExt
+    {
+        public static bool IsJumpOrRun(this CaveRunCharState st)
+        {
+            switch (st)
+            {
+                case CaveRunCharState.Run:
+                case CaveRunCharState.RunFast:
+                case CaveRunCharState.Jump:
+                    return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// True only for the three hit states. Run, Jump, Dead and Idle all return false.
+        /// </summary>
+        public static bool IsHitAny(this CaveRunCharState st)
+        {
+            if (st == CaveRunCharState.HitCommon || st == CaveRunCharState.HitFire || st == CaveRunCharState.HitIce ) return true;
+            return false;
+        }
+    }
+}

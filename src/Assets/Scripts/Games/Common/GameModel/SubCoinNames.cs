@@ -1,0 +1,5 @@
+namespace Assets.Scripts.Games.Common.GameModel{
+    public class SubCoinNames{
+        public const string KNOWLADGE = "knowladge";
+    }
+}

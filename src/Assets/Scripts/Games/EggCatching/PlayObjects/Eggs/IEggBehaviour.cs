@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Games.EggCatching.PlayObjects.Eggs
+{
+    /// <summary>
+    /// Effect an egg has when the basket catches it. The egg component finds it on the same object.
+    /// </summary>
+    public  interface IEggBehaviour
+    {
+        void OnHitBasket(ECBasketComp basketComp);
+    }
+}

@@ -1,0 +1,44 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Games.KediFare
+{
+    /// <summary>
+    /// Sets the right-wall flag on an Enemy2Controller while a collider tagged "wall" overlaps this
+    /// trigger.
+    /// </summary>
+    public class RightTrigger : MonoBehaviour
+    {
+        public GameObject enemy;
+
+        void Start()
+        {
+
+        }
+
+        // Update is called once per frame
+        void Update()
+        {
+
+        }
+
+        void OnTriggerEnter2D(Collider2D collision)
+        {
+
+            if (collision.gameObject.CompareTag("wall"))
+            {
+                enemy.GetComponent<Enemy2Controller>().RightTrigger = true;
+            }
+        }
+
+        void OnTriggerExit2D(Collider2D collision)
+        {
+
+            if (collision.gameObject.CompareTag("wall"))
+            {
+                enemy.GetComponent<Enemy2Controller>().RightTrigger = false;
+            }
+        }
+
+    }
+
+}

@@ -1,0 +1,7 @@
+namespace Assets.Scripts.Games.Sapan.GameModel {
+  public class SapanConstants {
+
+    public const string foo = "";
+
+  }
+}

@@ -1,0 +1,14 @@
+using App.Dm;
+using Assets.Scripts.Games.Common.GameModel;
+using UnityEngine;
+using Stores.General.Tools;
+using UnityEngine.UI;
+using App.EvneMex;
+
+namespace Assets.Scripts.Games.Sapan.GameModel
+{
+    public class SapanGameDm : GameBaseDm<SapanGameDm, SapanGameStageDm>
+    {
+       public string foo;
+    }
+}

@@ -1,0 +1,6 @@
+namespace Assets.Scripts.Mdl.IAP
+{
+	public class IapDm
+	{
+	}
+}

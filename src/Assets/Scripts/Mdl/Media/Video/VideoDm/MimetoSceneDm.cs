@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Mdl.Media.Video.VideoDm
+{
+    /// <summary>
+    /// Empty type with no members.
+    /// </summary>
+    public class  MimetoSceneDm
+    {
+    }
+}

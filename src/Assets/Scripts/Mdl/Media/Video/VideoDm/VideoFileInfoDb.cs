@@ -1,0 +1,13 @@
+using SQLite4Unity3d;
+using UnityEngine;
+
+namespace Assets.Scripts.Mdl.Media.Video.VideoDm
+{
+    /// <summary>
+    /// Empty type with no members.
+    /// </summary>
+    public class VideoFileInfoDb
+    {
+
+    }
+}

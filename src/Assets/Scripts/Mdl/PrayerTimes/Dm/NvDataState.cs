@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Mdl.PrayerTimes.Dm {
+    /// <summary>
+    /// Idle is 0; Failed is declared before Ready.
+    /// </summary>
+    public enum NvDataState {
+        Idle,Progress,Failed,Ready
+    }
+}

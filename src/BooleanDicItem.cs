@@ -1,0 +1,13 @@
+using UnityEngine;
+public class BooleanDicItem : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+    
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+public class IntDicItem : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+    
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,9 @@
+namespace Lms.Elifba
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    internal class EbCommonEnums
+    {
+    }
+}

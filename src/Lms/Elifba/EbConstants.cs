@@ -1,0 +1,11 @@
+using UnityEngine;
+namespace Lms.Elifba
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class EbConstants
+    {
+       
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+public class StringDicItem : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+    
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,11 @@
+namespace UnityEngine.UI.Extensions
+{
+    /// <summary>
+    /// Global is 0 and therefore the default mode.
+    /// </summary>
+    public enum GradientMode
+    {
+        Global,
+        Local
+    }
+}
