@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using App.EvneMex;
 using App.EvneMex.Helpers;
 using App.Comp;
-using App.Comp.RallarexCompBase;
 using App.Dm;
 using Assets.Scripts.App.Commands;
 using Assets.Scripts.App.Comp.RallarexUI.RallarexSplash;

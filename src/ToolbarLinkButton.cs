@@ -1,7 +1,6 @@
 using System;
 using Assets.Scripts;
 using Assets.Scripts.Mdl.IAP;
-using Assets.Scripts.UI.Windows.SceneCommon.MessageBoxes.Msg;
 using App.Comp;
 using App.Dm;
 using UniRx;

@@ -183,7 +183,7 @@ namespace AldeVex
             return res;
         }
 
-        static bool IsValidEmail(string email)
+        internal static bool IsValidEmail(string email)
         {
             try
             {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using UnityEngine.Networking;
 #if UNITY_EDITOR
-using UnityEditor;
 #endif
 
 

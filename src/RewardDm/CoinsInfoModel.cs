@@ -1,9 +1,5 @@
-using Assets.Scripts.Common.DataStore;
 using Assets.Scripts.Common.Extensions;
-using Assets.Scripts.Common.Net;
 using Assets.Scripts.Mdl;
-using Assets.Scripts.Mdl.RewardDm;
-using Game.MbProcedure;
 using UniRx;
 using UnityEngine;
 

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System;
-using Assets.Scripts.Common.Utils.Crypto;
-using ZalmeLin.ECommon.Dm;
 using UnityEngine;
 using UniRx;
 

@@ -20,8 +20,8 @@ namespace App.Dm
         /// A non-empty baseAppDataUrl is always used as it is. The release-based fallback URLs
         /// apply only when it is empty.
         /// </summary>
-        public Assets.Scripts.App.EvneMex.Helpers.versionDm.AlcSharedAppConfig CreateDefaultAppConfig() {
-            var conf = new Assets.Scripts.App.EvneMex.Helpers.versionDm.AlcSharedAppConfig();
+        public Assets.Scripts.App.EvneMex.Helpers.versionDm.RallarexSharedAppConfig CreateDefaultAppConfig() {
+            var conf = new Assets.Scripts.App.EvneMex.Helpers.versionDm.RallarexSharedAppConfig();
             conf.key = buildKey;
             conf.lang = primartLanguage;
             conf.releaseName = releaseName;

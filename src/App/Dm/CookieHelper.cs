@@ -72,7 +72,7 @@ namespace App.Dm {
 			};
 
 			alcCookies.RegisterModel<UserCookieDm>("UserCookie", userCookieDm);
-			alcCookies.RegisterModel<App.Dm.RegModelHolder>("RegModelHolder", new App.Dm.RegModelHolder() { commonReward = new App.Dm.RewardDm.RewardEntity() });
+			alcCookies.RegisterModel<App.Dm.RegModelHolder>("RegModelHolder", new App.Dm.RegModelHolder() { commonReward = new global::RewardDm.RewardEntity() });
 
 			var nv = Assets.Scripts.Mdl.PrayerTimes.Dm.NvCookieHelper.CreateDefault();
 			nvCookie = alcCookies.RegisterModel<Assets.Scripts.Mdl.PrayerTimes.Dm.NvCookie>("NvCookie", nv);

@@ -94,7 +94,7 @@ namespace App.Dm
         private static AlcLang GetBuildLanguage()
         {
             
-            return AlcLang.uz;
+            return AlcConfig.buildSettings.primartLanguage;
         }       
 
         /// <summary>

@@ -60,7 +60,7 @@ namespace App.Dm {
 			return retVal;
 		}
 
-		public LmsContentRegDm GetContentReg(string key, App.Lms.Dm.LmsContentChapter chapter) {
+		public LmsContentRegDm GetContentReg(string key, global::Lms.Dm.LmsContentChapter chapter) {
 			if(contentList == null)
 				contentList = new List<LmsContentRegDm>();
 

@@ -6,10 +6,10 @@ using UniRx;
 using App.EvneMex.ResDownloader;
 using App.Dm;
 using Common.Extensions;
-using Assets.Scripts.App.Comp.AlcUI.AlcSplash;
+using Assets.Scripts.App.Comp.RallarexUI.RallarexSplash;
 using Assets.Scripts.Common.Log;
 using Assets.Scripts.App.Installers;
-using Assets.Scripts.App.Commands.SceneCommand;
+using static Assets.Scripts.App.Commands.SceneCommand;
 
 namespace App.EvneMex
 {

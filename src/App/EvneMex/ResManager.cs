@@ -1,21 +1,12 @@
-using Assets.RallarexUnity.Scripts.View;
 using App.EvneMex.Helpers;
-using Assets.Scripts.App.Lmsd.ResData;
 using Assets.Scripts.Common;
-using Assets.Scripts.Common.Helper;
 using Assets.Scripts.Common.Log;
 using Assets.Scripts.Mdl.Reward;
-using Assets.Scripts.Mdl.Web;
-using Assets.Scripts.Mdl.Web.Events;
-using RSG;
 using UnityEngine;
 using UnityEngine.Networking;
  using Assets.Scripts.Common.Extensions;
 using System;
 using App.Core;
-using App.Fac.Comp.Extensions;
-using Assets.Scripts.LocalReapository;
-using Newtonsoft.Json;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -67,7 +58,7 @@ namespace App.EvneMex
         {
             // With bundle loading turned off, onReady runs synchronously and no bundles are
             // prepared.
-            if (!Dm.RallarexConfig.BUNLE_LOAD_ACTIVE)
+            if (!Dm.AlcConfig.BUNLE_LOAD_ACTIVE)
             {
                 onReady();
                 return;

@@ -1,15 +1,12 @@
 using System;
 using Assets.Scripts.App.Comp.RallarexUI.RallarexWindows;
 using Assets.Scripts.App.Comp.SceneComp;
-using Assets.Scripts.App.Views.TopBar;
 using Assets.Scripts.Common.Extensions;
 using Assets.Scripts.Common.Extensions.GameObjectExt;
-using Assets.Scripts.LocalReapository;
 using Assets.Scripts.Mdl.Reward;
 using UnityEngine;
 using App.Core;
 using UnityEngine.SceneManagement;
-using Comp.GameComponents;
 using Object = System.Object;
 
 

@@ -49,7 +49,7 @@ namespace App.EvneMex
                 return;
             }
             initializeBefore = true;
-            if (!Dm.RallarexConfig.isPc)
+            if (!Dm.AlcConfig.isPc)
             {
                 return;
             }
@@ -118,7 +118,7 @@ namespace App.EvneMex
 
             if (sceneParams != null)
             {
-                if (App.Dm.RallarexConfig.isPc)
+                if (App.Dm.AlcConfig.isPc)
                 {
                     var pcNames =  sceneParams.GetStringArray("pc_require");
                     if (pcNames != null)

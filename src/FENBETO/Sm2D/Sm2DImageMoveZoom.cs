@@ -2,7 +2,7 @@ using Assets.Scripts.Common.Events;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using static Assets.Scripts.Common.Events.CommonUnityEvents;
+using CommonUnityEvents = Assets.Scripts.Common.Events.CommonUnityEvents;
 
 namespace FENBETO.Sm2D {
 

@@ -2,7 +2,7 @@ using Assets.Scripts.Common.Events;
 using DG.Tweening;
 using System;
 using UnityEngine;
-using static Assets.Scripts.Common.Events.CommonUnityEvents;
+using CommonUnityEvents = Assets.Scripts.Common.Events.CommonUnityEvents;
 
 namespace FENBETO.Sm2D {
 

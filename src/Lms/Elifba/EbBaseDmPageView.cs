@@ -29,7 +29,7 @@ namespace Lms.Elifba
             {
                 // Set before the ad call so returning to the page does not show the ad again.
                 this.pageModel.adShownOnce = true;
-                Alchemy.Singleton<Assets.Scripts.Mdl.CaltaRex.CalvaRex>.Instance.ShowRewardedAd(new System.Action(OnPageReady));
+                Singleton<Assets.Scripts.Mdl.CaltaRex.CalvaRex>.Instance.ShowRewardedAd(new System.Action(OnPageReady));
             } else
             {
                 OnPageReady();

@@ -1,4 +1,3 @@
-using Assets.Scripts.UI;
 using DG.Tweening;
 using UnityEngine;
 

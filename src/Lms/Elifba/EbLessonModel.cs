@@ -6,7 +6,6 @@ using Assets.Scripts.Mdl.Media.Video.VideoDm;
 using Lms.Dm;
 using Lms.Elifba.EbSound;
 
-using Phuket.Com.Models.XmlObj.Mind.Cg;
 
 
 namespace Lms.Elifba

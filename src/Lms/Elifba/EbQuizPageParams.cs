@@ -2,9 +2,7 @@ using System.Xml;
 using Assets.Scripts;
 using Assets.Scripts.Common.Extensions;
 using DG.Tweening;
-using Lms.Elifba.EbOLetterQuiz;
 using UnityEngine;
-using Assets.Scripts.Common.CommonComps.ViewEffect;
 
 namespace Lms.Elifba
 {

@@ -1,6 +1,6 @@
 using Assets.Scripts.Games.Common.GameModel;
 using Assets.Scripts.Games.Common.GameModel.GameDataParse;
-using Assets.Scripts.Mdl.RallarexAnalytics;
+using Assets.Scripts.Mdl.AlcAnalytics;
 using Assets.Scripts.Mdl.Lms.Services;
 using System.Collections.Generic;
 

@@ -193,7 +193,7 @@ namespace App.EvneMex.Helpers
 
                 Debug.Log("xvers; " + serverResVersion + " : " + localData.version);
 
-                Assets.Scripts.App.Dm.Cookies.RallarexPlayerPrefs.dbKey = _model.dbKey;
+                Assets.Scripts.App.Dm.Cookies.AlcPlayerPrefs.dbKey = _model.dbKey;
                 PlayerPrefs.SetInt("last_update_check_day", DateTime.Now.Day);
                 
                 if (updateReqResultModel.resUpdateAvaible)
@@ -236,7 +236,7 @@ namespace App.EvneMex.Helpers
 
             if (onImmediateDownloadProgress)
             {
-                Rallarex.ins.splashMed.HideProgressView();
+                Rallarex.ins.splashMed.HideProgressView(true);
             }
             
             // Completion is delayed 10 frames before it is signalled.
@@ -280,7 +280,7 @@ namespace App.EvneMex.Helpers
                 //error
                 Debug.Log(req.error);
                 RallarexLogger.Error("güncelleme veri dosyası indirilemedi : " + remoteXmlPath);
-                Toast.Show(LangDm.ins.Lcl("msg_down_error_occurred", "Dosya indirme hatası !")); // show toast message
+                Toast.Show(LangDm.ins.Lcl("msg_down_error_occurred", "Dosya indirme hatası !"), 6, ToastType.ERROR); // show toast message
                 GoOn();
             }
             else
@@ -429,7 +429,7 @@ namespace App.EvneMex.Helpers
                 {
                     msg = "İnternet bağlantısı kurulamadı.";
                 }
-                ToastVm t = Toast.ShowOnce(msg, 150f, toastId);
+                ToastVm t = Toast.ShowOnce(msg, 150f, toastId, ToastType.WARNING);
                 yield return new WaitForSeconds(5);
             }
             

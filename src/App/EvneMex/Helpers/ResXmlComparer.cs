@@ -4,7 +4,6 @@ using App.EvneMex.Helpers;
 using Assets.Scripts.App.EvneMex.Helpers;
 using Assets.Scripts.App.Comp.Notifier;
 using Assets.Scripts.App.Dm.Cookies;
-using Assets.Scripts.App.Mdl.CoursePrefsMd;
 using UnityEngine;
 
 

@@ -1,7 +1,6 @@
 using App.Comp;
 using App.Dm;
 using Assets.Scripts.App.EvneMex.Helpers;
-using Assets.Scripts.Common.AppMain;
 using Assets.Scripts.Common.Core;
 using Assets.Scripts.Common.Log;
 using Assets.Scripts.Common.Utils;
@@ -13,7 +12,6 @@ using System.Linq;
 using UniRx;
 using UnityEngine;
 using UnityEngine.Networking;
-using static SmBase;
 
 namespace App.EvneMex.ResDownloader
 {

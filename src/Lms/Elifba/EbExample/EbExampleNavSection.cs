@@ -10,7 +10,6 @@ using UniRx;
 using UnityEngine.EventSystems;
 
 
-using Lms.Elifba.EbVoice;
 
 namespace Lms.Elifba.EbExample
 {

@@ -86,7 +86,7 @@ namespace Lms.Elifba.EbExample
             if (currentExIndex + 1 < model.exampleModel.activeButtonCount)
             {
                 model.regEntity.OnChunkCompleted(index);
-                if (EbExampleSoundPlayer.currSoundPlayMode == EbSoundPlayMode.Queue)
+                if (EbExampleSoundPlayer.currSoundPlayMode == EbSoundPlayMode.PlayAll)
                 {
                     triggerNextCor = StartCoroutine(TriggerUpdateNext());
                 }

@@ -4,7 +4,7 @@ using DG.Tweening;
 using Lms.Elifba.EbSound;
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Scripts.App.Comp.AlcUI.AlcWindows.WindowsCore;
+using Assets.Scripts.App.Comp.RallarexUI.RallarexWindows.WindowsCore;
 using Assets.Scripts.App.Comp.SceneComp;
 using System.Linq;
 

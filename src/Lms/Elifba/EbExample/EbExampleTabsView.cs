@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using RSG;
 using DG.Tweening;
 using Lms.Elifba.EbSound;
 using Lms.Elifba.EbExample.ExampleParts;

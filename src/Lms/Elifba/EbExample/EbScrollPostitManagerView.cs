@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using RSG;
 using System.Linq;
 using Lms.Elifba.EbSound;
 using UnityEngine.EventSystems;

@@ -4,6 +4,7 @@ using App.EvneMex;
 using App.Dm;
 using Assets.Scripts.Common.Log;
 using Assets.Scripts.Mdl.Media.Video;
+using VideoDm = Assets.Scripts.Mdl.Media.Video.VideoDm;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Application = App.Core.Application;
 using App.Dm;
-using Assets.Scripts.Common.ContentAPI;
 using Assets.Scripts.Mdl.Lms.Services;
 using Lms.Dm;
 

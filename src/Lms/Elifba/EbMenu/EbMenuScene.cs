@@ -4,7 +4,6 @@ using App.EvneMex;
 using App.Core;
 using App.Dm;
 using Assets.Scripts.App.Commands;
-using Assets.Scripts.Common.ContentAPI;
 using Assets.Scripts.Mdl.IAP;
 using Assets.Scripts.Mdl.Lms.Services;
 using Lms.Dm;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using App.EvneMex;
-using Assets.Scripts.App.Interface;
 using UnityEngine;
 using UnityEngine.UI;
 

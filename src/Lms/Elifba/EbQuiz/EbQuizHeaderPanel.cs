@@ -1,14 +1,10 @@
 using System;
 using System.Collections;
-using Anima2D;
 using App;
 using ArabicSupport;
 using Lms.Elifba;
 using DG.Tweening;
-using Lms.Elifba.Animation;
-using Lms.Elifba.EbLecture;
 using UnityEngine;
-using UnityEngine.Playables;
 using UnityEngine.UI;
 
 namespace Lms.Elifba.EbQuiz

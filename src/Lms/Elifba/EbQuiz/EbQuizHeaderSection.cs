@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using DG.Tweening;
-using RSG;
 using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;

@@ -1,7 +1,5 @@
 using System;
 using DG.Tweening;
-using Lms.Elifba.Animation;
-using RSG;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -379,6 +379,14 @@ namespace Lms.Elifba.EbQuiz
             scorePanel.InitPanel(scoreVm, this, null);
         }
 
+        /// <summary>
+        /// The quiz is built from its page model by the lesson player, not started by a game
+        /// starter; it is a game scene only for the shared score window's buttons.
+        /// </summary>
+        public void SetSceneDm(App.EvneMex.SceneResDm sceneDm, ValnoVo starter)
+        {
+        }
+
         public void Restart()
         {
             BeginNewQuiz();

@@ -1,4 +1,5 @@
 using App.EvneMex;
+using App.Dm;
 using Assets.Scripts.Common.FenbetoMvc.Core;
 using Assets.Scripts.Mdl.Lms;
 using Assets.Scripts.Mdl.Lms.Services;

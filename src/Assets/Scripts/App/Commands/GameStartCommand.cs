@@ -1,6 +1,6 @@
 using App.EvneMex;
+using App.Dm;
 using Assets.Scripts.Common.FenbetoMvc.Core;
-using Assets.Scripts.Core;
 using System;
 using System.Linq;
 using UnityEngine;

@@ -1,16 +1,13 @@
-using A.Utils;
 using App.EvneMex;
-using App.EvneMex.Entities.ReleaseEntities;
 using App.Core;
 using App.Dm;
 using Assets.Scripts.Common.FenbetoMvc.Core;
-using Assets.Scripts.Mdl.Lms.LmsDM;
 using Assets.Scripts.Mdl.Lms.LmsDownload;
-using Assets.Scripts.Mdl.Lms.Ng;
 using Assets.Scripts.Mdl.Lms.Services;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using CollectiveBundleDownloader = Assets.Scripts.Mdl.Lms.LmsDownload.CollectiveBundleDownloader;
+using CollectiveBundleDownload = Assets.Scripts.Mdl.Lms.LmsDownload.CollectiveBundleDownload;
 
 namespace Assets.Scripts.App.Commands
 {

@@ -7,7 +7,7 @@ using App.EvneMex.Helpers;
 using App.Core;
 using App.Dm;
 using Assets.Scripts.App.EvneMex.Helpers;
-using Assets.Scripts.App.Commands.SceneCommand;
+using static Assets.Scripts.App.Commands.SceneCommand;
 using Assets.Scripts.App.Dm.Serializable;
 using Assets.Scripts.Common.Core;
 using Assets.Scripts.Common.Extensions.GameObjectExt;

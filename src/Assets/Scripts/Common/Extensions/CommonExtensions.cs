@@ -8,7 +8,7 @@ namespace Assets.Scripts.Common.Extensions
         /// <summary>
         /// Case-insensitive; T must be an enum, and names not defined in T throw ArgumentException.
         /// </summary>
-        public static T ParseEnum<T>(string value)
+        public static T ParseEnum<T>(this string value)
         {
             return (T)Enum.Parse(typeof(T), value, true);
         }

@@ -8,7 +8,6 @@ using UnityEngine;
 using UnityEngine.Networking;
 using System.Collections.Generic;
 using System.Xml;
-using UnityEngine.Scripting;
 using Debug = UnityEngine.Debug;
 
 namespace Assets.Scripts.Common.Xml

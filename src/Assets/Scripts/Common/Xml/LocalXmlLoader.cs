@@ -1,5 +1,5 @@
 using App.EvneMex.Helpers;
-using Assets.Scripts.Common.AlcProgressQueue.Core;
+using Assets.Scripts.Common.RallarexProgressQueue.Core;
 using UnityEngine;
 
 

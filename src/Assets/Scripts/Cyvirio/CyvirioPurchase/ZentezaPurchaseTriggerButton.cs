@@ -59,7 +59,7 @@ namespace Assets.Scripts.Cyvirio.CyvirioPurchase
         /// </summary>
         public static void BuyBtnClickAction()
         {
-            var med = App.EvneMex.Facade.ins.GetMediator<RallarexSettingsWindowMed>();
+            var med = global::App.EvneMex.Facade.ins.GetMediator<RallarexSettingsWindowMed>();
             if (string.IsNullOrEmpty(CyvirioPaymentListener.SessionId))
             {
                 med.GetView().OpenSubPanel("SignIn");

@@ -5,7 +5,6 @@ using Assets.Scripts.Mdl.IAP;
 using Assets.Scripts.Mdl.SettingsWindow;
 using Assets.Scripts.Mdl.SettingsWindow.subPanels;
 using Assets.Scripts.Mdl.SettingsWindow.subPanels.lisansePanel.lisanceModel;
-using CacheData;
 using Lms.Dm;
 using System;
 using App.Comp;

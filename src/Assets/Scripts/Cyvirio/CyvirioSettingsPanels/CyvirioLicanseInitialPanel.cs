@@ -1,6 +1,5 @@
 using Assets.Scripts.App.Commands;
 using Assets.Scripts.App.Dm.Serializable;
-using Assets.Scripts.Common.Misc;
 using Assets.Scripts.Common.Utils;
 using Assets.Scripts.Cyvirio.ZentezaApi;
 using Assets.Scripts.Mdl.IAP;

@@ -4,11 +4,9 @@ using App.EvneMex;
 using App.Dm;
 using App.Comp;
 using Assets.Scripts.Mdl.SettingsWindow;
-using Assets.Scripts.Mdl.SettingsWindow.Comp;
 using Assets.Scripts.Mdl.IAP;
 using AldeVex;
 using Assets.Scripts.Mdl.SettingsWindow.subPanels;
-using Assets.Scripts.Mdl.IAP.LicanseComp;
 using Assets.Scripts.App.Commands;
 using Assets.Scripts.Cyvirio.ZentezaApi;
 

@@ -10,7 +10,6 @@ using System;
 using App.EvneMex;
 using App.Dm;
 using Assets.Scripts.Games.Common;
-using N2DTools;
 using Cinemachine;
 using TMPro;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Assets.Scripts.Common.IO.DataTransferModels;
 using Assets.Scripts.Games.Common.GameModel;
 using Assets.Scripts.Games.Common.GameModel.LevelModel;
 using Assets.Scripts.Mdl.Reward;

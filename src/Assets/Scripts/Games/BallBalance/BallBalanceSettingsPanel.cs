@@ -1,6 +1,5 @@
 using Assets.Scripts.App.Comp.RallarexUI.RallarexWindows.WindowsCore;
 using Assets.Scripts.App.Comp.SceneComp;
-using Assets.Scripts.App.IO.RallarexBundle;
 using Assets.Scripts.Common.Belnovio;
 using Assets.Scripts.Games.Common.GameModel;
 using DG.Tweening;

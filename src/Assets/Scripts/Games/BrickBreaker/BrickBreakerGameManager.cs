@@ -4,7 +4,6 @@ using Assets.Scripts.Games.Common;
 using Assets.Scripts.Games.Common.Core;
 using Assets.Scripts.Games.Common.GameModel;
 using Assets.Scripts.Games.Common.GameScoreView;
-using Assets.Scripts.Games.Common.GameView;
 using Assets.Scripts.Mdl.CaltaRex;
 using Assets.Scripts.Mdl.Reward;
 using DG.Tweening;
@@ -12,7 +11,6 @@ using System;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 
 namespace Assets.Scripts.Games.BrickBreaker
@@ -31,12 +29,12 @@ namespace Assets.Scripts.Games.BrickBreaker
         public List<BrickScript> bricks;
         public Transform[] levels;
         public int currentLevelIndex = 0;
-        private App.EvneMex.BundleResDm dataBundle;
+        private global::App.EvneMex.BundleResDm dataBundle;
         private Transform currentLevelView;
         public InputField highScoreInput;
         public Text highScoreText;
 
-        public override void SetSceneDm(App.EvneMex.SceneResDm sceneDm, ValnoVo starter)
+        public override void SetSceneDm(global::App.EvneMex.SceneResDm sceneDm, ValnoVo starter)
         {
             // Sets the target frame rate to 30 while this game runs. DestroyGame lowers it again
             // on exit.

@@ -3,7 +3,6 @@ using Assets.Scripts.Common.Extensions;
 namespace Assets.Scripts.Games.BrickBreaker
 {
     using System.Collections;
-    using Core.Scripts.Common.Utils;
     using UnityEngine;
 
     /// <summary>

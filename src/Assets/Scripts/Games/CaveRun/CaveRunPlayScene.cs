@@ -89,7 +89,7 @@ namespace Assets.Scripts.Games.CaveRun
 
             this.textNotifier.AddText(new GmTextNotifierVm
             {
-                text = global::App.Dm.LangDm.ins.Lcl("hazir", "hazır").AlcToUpper(),
+                text = global::App.Dm.LangDm.ins.Lcl("hazir", "hazır").RallarexToUpper(),
                 duration = 1.5f,
                 showAnimType = GmtAnimType.Fade,
                 hideAnimType = GmtAnimType.Fade,
@@ -99,7 +99,7 @@ namespace Assets.Scripts.Games.CaveRun
             });
             this.textNotifier.AddText(new GmTextNotifierVm
             {
-                text = global::App.Dm.LangDm.ins.Lcl("kos", "koş").AlcToUpper(),
+                text = global::App.Dm.LangDm.ins.Lcl("kos", "koş").RallarexToUpper(),
                 duration = 1.5f,
                 showAnimType = GmtAnimType.Fade,
                 hideAnimType = GmtAnimType.Fade,

@@ -1,7 +1,7 @@
 using Assets.Scripts.Common.Extensions.GameObjectExt;
 using UnityEngine;
 using UnityEngine.UI;
-using static Assets.Scripts.Games.ColoringBook.CBModel;
+using Assets.Scripts.Games.ColoringBook.CBModel;
 
 namespace Assets.Scripts.Games.ColoringBook
 {

@@ -1,6 +1,6 @@
 using System;
 using Assets.Scripts.App.Comp.RallarexUI.RallarexWindows;
-using Assets.Scripts.App.Comp.RallarexUI.UILayout.DeskopLayout;
+using Assets.Scripts.App.Comp.AlcUI.UILayout.DeskopLayout;
 using Assets.Scripts.Games.Common.Core;
 using Assets.Scripts.Games.Common.GameScoreView;
 using UniRx;

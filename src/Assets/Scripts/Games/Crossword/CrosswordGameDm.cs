@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Scripts.Games.Common.GameModel;
-using Assets.Scripts.Games.Common.GameModel.HomePath;
 using Assets.Scripts.Games.Common.GameModel.LevelModel;
 using App.EvneMex;
 using App.Dm;

@@ -9,14 +9,10 @@ namespace Assets.Scripts.Games.Crossword {
     using Assets.Scripts.Common.Extensions;
     using Assets.Scripts.Games.Common;
     using Assets.Scripts.Games.Common.Core;
-    using Assets.Scripts.Games.Common.Game_Confetti;
-    using Assets.Scripts.Games.Common.GameData;
-    using Assets.Scripts.Games.Common.GameModel.HomePath;
     using Assets.Scripts.Games.DenizMacerasi;
     using Assets.Scripts.Mdl.CaltaRex;
     using Assets.Scripts.Mdl.Media.Sound;
     using Assets.Scripts.Mdl.Reward;
-    using Assets.Scripts.Presentation.View.Game.GameState;
     using Cinemachine;
     using global::Common.Extensions;
     using DG.Tweening;

@@ -6,7 +6,6 @@ namespace Assets.Scripts.Games.Crossword {
     using Assets.Scripts.Common.Extensions;
     using Assets.Scripts.Games.Common.GameModel;
     using Assets.Scripts.Games.Common.GameModel.GameXml;
-    using Assets.Scripts.Games.Common.GameModel.HomePath;
     using Assets.Scripts.Games.Common.GameModel.LevelModel;
     using UnityEngine;
     using global::App.Dm;

@@ -4,9 +4,7 @@ using Assets.Scripts.Common.Belnovio;
 using Assets.Scripts.Common.Utils.Display;
 using Assets.Scripts.Games.EggCatching.GameDm;
 using Common.Extensions;
-using Common.Belnovio;
 using UnityEngine;
-using UnityEngine.Pool;
 
 namespace Assets.Scripts.Games.EggCatching
 {

@@ -4,18 +4,15 @@ using Assets.Scripts.Common.CommonUI;
 using Assets.Scripts.Common.Belnovio;
 using Assets.Scripts.Common.Utils;
 using Assets.Scripts.Common.Utils.Display;
-using Assets.Scripts.Common.Utils.TimeUtil;
 using Assets.Scripts.Games.Common;
 using Assets.Scripts.Games.Common.Core;
 using Assets.Scripts.Games.Common.GameComps.GameTimers;
-using Assets.Scripts.Games.Common.GameComps.GameValidComponent;
 using Assets.Scripts.Games.Common.GameScoreView;
 using Assets.Scripts.Games.FarkBulmaca.FBModel;
 using Assets.Scripts.Games.FarkBulmaca.PlayObjects;
 using Assets.Scripts.Mdl.CaltaRex;
 using Assets.Scripts.Mdl.Reward;
 using Common.Extensions;
-using Common.Belnovio;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
@@ -30,7 +27,7 @@ namespace Assets.Scripts.Games.FarkBulmaca
         MultiStageBaseGameScene<FarkBulDm, FarkBulDm, FarkBulStageDm>, IGameTimerListener
     {
         [SerializeField] public FBImageView leftImg, rightImg;
-        private App.EvneMex.BundleResDm gameBundle;
+        private global::App.EvneMex.BundleResDm gameBundle;
         public FBCircleSignView circleSignPrefab;
         public ParticleSystem foundParticlePrefab;
         public ParticleSystem notFoundParticlePrefab;
@@ -40,12 +37,12 @@ namespace Assets.Scripts.Games.FarkBulmaca
         public bool gameEnd;
         private int restartCount = 0;
 
-        public override void SetSceneDm(App.EvneMex.SceneResDm sceneDm, ValnoVo starter)
+        public override void SetSceneDm(global::App.EvneMex.SceneResDm sceneDm, ValnoVo starter)
         {
             base.SetSceneDm(sceneDm, starter);
             // Reset before Restart so the first round never triggers an ad.
             restartCount = 0;
-            gameBundle = App.EvneMex.Helpers.BundleUtils.GetBundleByName("game_farkbul");
+            gameBundle = global::App.EvneMex.Helpers.BundleUtils.GetBundleByName("game_farkbul");
             ins = this;
             timerView.RegisterListener(this);
             Restart();

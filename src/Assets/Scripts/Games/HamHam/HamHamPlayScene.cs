@@ -1,6 +1,4 @@
 using App.Dm;
-using Assets.Scripts.Common.FENBETOMeasure;
-using Assets.Scripts.Common.SpriteUtils;
 using Assets.Scripts.Games.Common;
 using Assets.Scripts.Games.Common.Core;
 using Assets.Scripts.Games.Common.GameComps.GmTextNotifier;

@@ -1,7 +1,5 @@
 using Assets.Scripts.Common.Utils;
 using Assets.Scripts.Games.Common.GameModel.LevelModel;
-using Assets.Scripts.Mdl.UserLevelGroups;
-using Assets.Scripts.Utils;
 
 namespace Assets.Scripts.Games.KareYapboz {
     /// <summary>

@@ -7,13 +7,11 @@ using Assets.Scripts.Common.Belnovio;
 using Assets.Scripts.Games.Common;
 using Assets.Scripts.Games.Common.Core;
 using Assets.Scripts.Games.Common.GameModel.LevelModel;
-using Assets.Scripts.Games.Common.GameModel.LevelModel.Views.LevelListPageView;
-using Assets.Scripts.Games.Common.GameModel.LevelModel.Views.LevelListPageView.Controllers;
 using Assets.Scripts.Mdl.CaltaRex;
 using Assets.Scripts.Mdl.Reward;
-using Assets.Scripts.Views;
 using TMPro;
 using UnityEngine;
+using GameScoreView = Assets.Scripts.Games.Common.GameScoreView;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
 

@@ -1,13 +1,11 @@
 using System.Xml;
 using App.EvneMex;
 using App.Dm;
-using App.GameLib;
 using Assets.Scripts.Common.Extensions;
 using Assets.Scripts.Games.Common;
 using Assets.Scripts.Games.Common.GameModel;
 using Assets.Scripts.Games.Common.GameModel.GameXml;
 using Assets.Scripts.Games.Common.GameModel.LevelModel;
-using Landlord;
 
 namespace Assets.Scripts.Games.KediFare
 {

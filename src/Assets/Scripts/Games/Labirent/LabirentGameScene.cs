@@ -1,23 +1,23 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using App.EvneMex;
 using Assets.Scripts.Common.Extensions;
 using Assets.Scripts.Common.Belnovio;
 using Assets.Scripts.Games.Common;
 using Assets.Scripts.Games.Common.Core;
 using Assets.Scripts.Games.Common.GameComps.GameTimers;
+using Assets.Scripts.Games.Common.GameModel;
 using Assets.Scripts.Games.Common.GameModel.GameXml;
 using Assets.Scripts.Games.Labirent.LabirentModel;
 using Assets.Scripts.Games.Labirent.LabirentUI;
 using Assets.Scripts.Games.Labirent.PlayObjects;
-using Assets.Scripts.Games.Stacker;
 using Assets.Scripts.Mdl.CaltaRex;
 using Assets.Scripts.Mdl.Media.Sound;
 using Assets.Scripts.Mdl.Reward;
-using Assets.Scripts.Utilities.Audio;
-using Controllers.MainMenu;
 using DG.Tweening;
 using UnityEngine;
+using GameScoreView = Assets.Scripts.Games.Common.GameScoreView;
 using UnityEngine.UI;
 
 namespace Assets.Scripts.Games.Labirent

@@ -1,13 +1,11 @@
 using Assets.Scripts.Common.Extensions;
 using Assets.Scripts.Common.Belnovio;
 using Assets.Scripts.Games.Common.GameModel;
-using Assets.Scripts.Games.Common.GameModel.GameTyped;
 using Assets.Scripts.Games.Common.GameModel.GameXml;
 using Assets.Scripts.Games.Labirent;
 using Assets.Scripts.Games.Labirent.LabirentModel;
 using Assets.Scripts.Games.Labirent.LabirentUI;
 using Assets.Scripts.Games.Labirent.PlayObjects;
-using Controllers.MainMenu;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,5 @@
 using Assets.Scripts.Common.Events;
+using CommonUnityEvents = Assets.Scripts.Common.Events.CommonUnityEvents;
 using Assets.Scripts.Games.NoktaBirlestirme.NBModel;
 using DG.Tweening;
 using UnityEngine;

@@ -4,6 +4,7 @@ using App.EvneMex;
 using App.Dm;
 using Assets.Scripts.Common;
 using Assets.Scripts.Common.Events;
+using CommonUnityEvents = Assets.Scripts.Common.Events.CommonUnityEvents;
 using Assets.Scripts.Common.Utils.Display;
 using Assets.Scripts.Games.NoktaBirlestirme.NBModel;
 using Assets.Scripts.Mdl.Media.Sound;

@@ -1,6 +1,5 @@
 using System.Linq;
 using Assets.Scripts.Games.Common;
-using Assets.Scripts.Games.Common.RallarexGameSplashScreen;
 using Assets.Scripts.Games.Common.Core;
 using Assets.Scripts.Games.Common.GameComps.GameParticle;
 using Assets.Scripts.Games.Common.GameComps.GameTimers;
@@ -8,11 +7,9 @@ using Assets.Scripts.Games.Common.GameModel;
 using Assets.Scripts.Games.Common.GameModel.LevelModel;
 using Assets.Scripts.Games.Common.GameScoreView;
 using Assets.Scripts.Games.NoktaBirlestirme.NBModel;
-using Assets.Scripts.Games.SequentialImageEyeTexts.SequentialImageEyeTexts;
 using Assets.Scripts.Mdl.CaltaRex;
 using Assets.Scripts.Mdl.Media.Sound;
 using Assets.Scripts.Mdl.Reward;
-using Assets.Scripts.UI.Elements;
 using App.EvneMex;
 using Assets.Scripts.Common;
 using Assets.Scripts.Common.Belnovio;

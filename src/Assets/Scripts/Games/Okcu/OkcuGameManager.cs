@@ -8,6 +8,7 @@ using Assets.Scripts.Mdl.CaltaRex;
 using Assets.Scripts.Mdl.Reward;
 using TMPro;
 using UnityEngine;
+using GameScoreView = Assets.Scripts.Games.Common.GameScoreView;
 
 namespace Assets.Scripts.Games.Okcu
 {

@@ -1,8 +1,6 @@
 using Assets.Scripts.Common.Extensions;
-using Assets.Scripts.Common.Logging;
 using Assets.Scripts.Games.Common.GameModel;
 using Assets.Scripts.Games.Common.GameModel.GameXml;
-using Assets.Scripts.Mdl.KptsModel;
 using System.Xml;
 using UnityEngine;
 using App.EvneMex;

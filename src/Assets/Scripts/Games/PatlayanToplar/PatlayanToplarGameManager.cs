@@ -1,4 +1,5 @@
 using App.EvneMex;
+using Assets.Scripts.Common.Belnovio;
 using Assets.Scripts.Games.Common;
 using Assets.Scripts.Games.Common.Core;
 using Assets.Scripts.Games.Common.GameScoreView;

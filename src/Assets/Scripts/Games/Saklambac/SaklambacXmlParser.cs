@@ -23,6 +23,11 @@ namespace Assets.Scripts.Games.Saklambac
             return dataDm;
         }
 
+        public override SaklambacDm ParseAs(SceneGroupDm groupDm = null)
+        {
+            return (SaklambacDm) Parse(groupDm);
+        }
+
         public override SaklambacDm ParseXmlData(string xmlData)
         {
             var dm = new SaklambacDm()

@@ -32,7 +32,7 @@ namespace Assets.Scripts.Games.Sapan
         {
             if (!camRef)
             {
-                camRef = App.EvneMex.SceneMediator.ins.sceneCompManager.GetFrontCamera();
+                camRef = global::App.EvneMex.SceneMediator.ins.sceneCompManager.GetFrontCamera();
             }
 
             sapanFiringPos = transform.Find("SapanFirePoint");

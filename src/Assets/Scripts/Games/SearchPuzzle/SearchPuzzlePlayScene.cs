@@ -11,7 +11,6 @@ using Assets.Scripts.Mdl.Media.Sound;
 using Assets.Scripts.Games.SearchPuzzle.gameModel;
 using Assets.Scripts.Games.SearchPuzzle.gameObjects;
 using Assets.Scripts.Games.SearchPuzzle.gameUI;
-using Assets.Scripts.Mdl.Collectables;
 using Assets.Scripts.Mdl.Reward;
 using Common.Extensions;
 using UnityEngine;
@@ -40,7 +39,7 @@ namespace Assets.Scripts.Games.SearchPuzzle
 
         public SearchPuzzleSettingsPanel settingsPanel;
 
-        public override void SetSceneDm(App.EvneMex.SceneResDm sceneDm, ValnoVo starter)
+        public override void SetSceneDm(global::App.EvneMex.SceneResDm sceneDm, ValnoVo starter)
         {
             base.SetSceneDm(sceneDm, starter);
             instance = this;

@@ -3,7 +3,6 @@ using DG.Tweening;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.App.Comp.RallarexButtons;
 using Assets.Scripts.App.Comp.RallarexUI.RallarexWindows.WindowsCore;
 using Assets.Scripts.App.Comp.SceneComp;
 using Common.Extensions;

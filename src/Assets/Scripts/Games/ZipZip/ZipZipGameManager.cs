@@ -8,7 +8,6 @@ using Assets.Scripts.Mdl.CaltaRex;
 using Assets.Scripts.Mdl.Reward;
 using Cinemachine;
 using App.EvneMex;
-using Assets.Scripts.Games.BlackBox;
 using UnityEngine;
 using TMPro;
 using DG.Tweening;

@@ -7,7 +7,6 @@ using System.Linq;
 using App.Comp;
 using Assets.Scripts.App.Dm.Cookies;
 using Assets.Scripts.App.Dm.DirDm;
-using Assets.Scripts.App.Pre.Prefs;
 using Assets.Scripts.Common.Log;
 using Assets.Scripts.Common.Utils;
 using Assets.Scripts.Mdl.SettingsWindow;
@@ -369,7 +368,7 @@ namespace Assets.Scripts.Mdl.DeskopUpdate
             {
                 Process proc = new Process() { StartInfo = { FileName = path } };
                 proc.Start();
-                global::App.Dm.RallarexCookies.ins.SaveAll();
+                global::App.Dm.AlcCookies.ins.SaveAll();
                 Application.Quit();
             }
             catch (Exception e)

@@ -10,7 +10,7 @@ using App.EvneMex;
 using App.Dm;
 using App.Comp;
 
-using Assets.Scripts.Mdl.RallarexAnalytics;
+using Assets.Scripts.Mdl.AlcAnalytics;
 
 namespace Assets.Scripts.Mdl.IAP
 {

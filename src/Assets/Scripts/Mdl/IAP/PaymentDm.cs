@@ -654,13 +654,13 @@ namespace Assets.Scripts.Mdl.IAP
         {
             get
             {
-                return Dm.Cookies.RallarexPlayerPrefs.GetEncObject<CyvirioMediaInfo>(KEYS.KEY_MED_INF_OBJ);
+                return Dm.Cookies.AlcPlayerPrefs.GetEncObject<CyvirioMediaInfo>(KEYS.KEY_MED_INF_OBJ);
               
             }
             set
             {
          
-                Dm.Cookies.RallarexPlayerPrefs.SaveEncObject(KEYS.KEY_MED_INF_OBJ, value);
+                Dm.Cookies.AlcPlayerPrefs.SaveEncObject(KEYS.KEY_MED_INF_OBJ, value);
 
             }
         }
@@ -671,11 +671,11 @@ namespace Assets.Scripts.Mdl.IAP
         {
             get
             {
-                return Dm.Cookies.RallarexPlayerPrefs.GetEncObject<CyvirioSessionInfo>(KEYS.KEY_SES_INF);
+                return Dm.Cookies.AlcPlayerPrefs.GetEncObject<CyvirioSessionInfo>(KEYS.KEY_SES_INF);
             }
             set
             {
-                Dm.Cookies.RallarexPlayerPrefs.SaveEncObject(KEYS.KEY_SES_INF, value);
+                Dm.Cookies.AlcPlayerPrefs.SaveEncObject(KEYS.KEY_SES_INF, value);
             }
         }
 
@@ -775,10 +775,10 @@ namespace Assets.Scripts.Mdl.IAP
                     else
                     {
                         var form = new WWWForm();
-                        form.AddField("installId", Dm.Cookies.RallarexPlayerPrefs.dbKey);
+                        form.AddField("installId", Dm.Cookies.AlcPlayerPrefs.dbKey);
                         var model = UserLisanceModelHelper.GetModel();
                         form.AddField("lisanceKey", model.LisanceKey);
-                        var url = DirDm.RallarexUrlProvider.GetProductKeyValidateUrl();
+                        var url = DirDm.AlcUrlProvider.GetProductKeyValidateUrl();
                         Debug.Log("GetProductKeyValidateUrl : "+ url);
                         LisanceServiceHelper.DoGETAsy<LisanceReqResultModel>(url, new Action<LisanceReqResultModel>((reqResult) =>
                         {
@@ -811,12 +811,12 @@ namespace Assets.Scripts.Mdl.IAP
 
                 };
 
-                if (Dm.Cookies.RallarexPlayerPrefs.dbKey == 0)
+                if (Dm.Cookies.AlcPlayerPrefs.dbKey == 0)
                 {
                   
                     var param = ResVersionController.instance.GetUpdateApiParams();
 
-                    LisanceServiceHelper.DoGETAsy<versionDm.UpdateReqResultModel>(DirDm.RallarexUrlProvider.GetVersionCheckUrl(), new Action<versionDm.UpdateReqResultModel>(updateRes =>
+                    LisanceServiceHelper.DoGETAsy<versionDm.UpdateReqResultModel>(DirDm.AlcUrlProvider.GetVersionCheckUrl(), new Action<versionDm.UpdateReqResultModel>(updateRes =>
                     {
                         if (updateRes != null && !updateRes.isFail)
                         {
@@ -824,7 +824,7 @@ namespace Assets.Scripts.Mdl.IAP
                             {
                                 Dm.Serializable.AppSettings.ins.OverrideSettings(updateRes.config);
                             }
-                            Dm.Cookies.RallarexPlayerPrefs.dbKey = updateRes.dbKey;
+                            Dm.Cookies.AlcPlayerPrefs.dbKey = updateRes.dbKey;
                         }
 
 
@@ -910,7 +910,7 @@ namespace Assets.Scripts.Mdl.IAP
         WWWForm GetParams()
         {
             WWWForm form = new WWWForm();
-            form.AddField("installId", Dm.Cookies.RallarexPlayerPrefs.dbKey);
+            form.AddField("installId", Dm.Cookies.AlcPlayerPrefs.dbKey);
             form.AddField("lang", ((int)LangDm.GetLang()).ToString());
             form.AddField("defLang", ((int)RallarexConfig.buildSettings.primartLanguage).ToString());
 
@@ -931,7 +931,7 @@ namespace Assets.Scripts.Mdl.IAP
             var model = UserLisanceModelHelper.GetModel();
             var form = GetParams();
 
-            var url = DirDm.RallarexUrlProvider.GetUserRegisterUrl();
+            var url = DirDm.AlcUrlProvider.GetUserRegisterUrl();
             Debug.Log("url : " + url);
             var res = LisanceServiceHelper.DoGETAsy<LisanceReqResultModel>(url, OnGetActReady, form);
 
@@ -953,7 +953,7 @@ namespace Assets.Scripts.Mdl.IAP
 
                 if (!string.IsNullOrEmpty(model.keyRefId))
                 {
-                    Dm.Cookies.RallarexPlayerPrefs.keyRegisterId = model.keyRefId;
+                    Dm.Cookies.AlcPlayerPrefs.keyRegisterId = model.keyRefId;
                 }
 
                 var localCheckResult = userModel.licanseState != UserLisanceState.confirmed;

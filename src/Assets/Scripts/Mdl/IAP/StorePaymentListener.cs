@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using App.Comp;
-using Assets.Scripts.Mdl.RallarexAnalytics;
+using Assets.Scripts.Mdl.AlcAnalytics;
 using Assets.Scripts.Mdl.IAP;
-using Assets.Scripts.Mdl.IAP.Payment;
-using Assets.Scripts.Mdl.IAP.Payment.Vm;
 using Assets.Scripts.Mdl.Lms;
-using Assets.Scripts.Mdl.SolMedia.EvneMex;
 using UnityEngine;
 using UnityEngine.Purchasing;
 

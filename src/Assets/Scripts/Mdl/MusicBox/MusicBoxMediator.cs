@@ -1,13 +1,6 @@
-using Assets.Scripts.App.Alc;
 using Assets.Scripts.Common.FenbetoMvc;
-using Assets.Scripts.Common.FenbetoMvc.Abstractions;
 using Assets.Scripts.Common.FenbetoMvc.Core;
-using Assets.Scripts.Common.FenbetoMvc.Messengers;
-using Assets.Scripts.Common.FenbetoMvc.Models.Enums;
 using Assets.Scripts.Mdl.MusicBox.MBUI;
-using Assets.Scripts.Mdl.Navigation.Nav;
-using Assets.Scripts.Mdl.Options.Cookie.Converters;
-using Assets.Scripts.Mdl.Options.Cookie.Dm;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,11 +10,9 @@ using App.EvneMex;
 using App.EvneMex.Helpers;
 using App.EvneMex.ResDownloader;
 using App.Dm;
-using Assets.Scripts.App.Comp.AlcUI.AlcWindows;
+using Assets.Scripts.App.Comp.RallarexUI.RallarexWindows;
 using Assets.Scripts.App.Comp.SceneComp;
-using Assets.Scripts.App.ScriptableObjects;
 using Assets.Scripts.Common.Extensions.GameObjectExt;
-using Assets.Scripts.Common.FenbetoMvc.Core.Interface;
 using Assets.Scripts.Mdl.Media.Sound;
 using UniRx;
 using UnityEngine;
@@ -357,7 +348,7 @@ namespace Assets.Scripts.Mdl.MusicBox
         private void InitFileList()
         {
             mp3FileList = new List<AudioBundleFileDm>();
-            string xmlData = PerResIO.GetAlcResXmlText("musicList");
+            string xmlData = PerResIO.GetRallarexResXmlText("musicList");
             XmlDocument musicListXml = new XmlDocument();
             musicListXml.LoadXml(xmlData);
 

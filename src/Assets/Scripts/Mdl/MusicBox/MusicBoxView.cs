@@ -1,10 +1,8 @@
-using Assets.Scripts.App.Comp.AlcUI.AlcWindows;
+using Assets.Scripts.App.Comp.RallarexUI.RallarexWindows;
 using Assets.Scripts.App.Comp.AlcUI.UIButtons;
 using Assets.Scripts.App.Dm;
-using Assets.Scripts.App.Scripts;
 using Assets.Scripts.Mdl.MusicBox;
 using Assets.Scripts.Mdl.MusicBox.MBUI;
-using Assets.Scripts.Mdl.Wallpaper.Helper;
 using DG.Tweening;
 using System.Collections.Generic;
 using App.EvneMex;

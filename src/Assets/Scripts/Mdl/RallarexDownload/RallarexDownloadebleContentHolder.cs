@@ -1,4 +1,3 @@
-using Assets.Scripts.Mdl.SolMedia.EvneMex;
 using UnityEngine;
 
 namespace Assets.Scripts.Mdl.RallarexDownload

@@ -1,7 +1,6 @@
 using System;
 using App.EvneMex;
 using Assets.Scripts.Common.Log;
-using Assets.Scripts.Mdl.SolMedia.EvneMex;
 using UnityEngine;
 using UnityEngine.Networking;
 
@@ -31,8 +30,8 @@ namespace Assets.Scripts.Mdl.RallarexDownload
             }
 
             String url = bundleDm.remotePath;
-            int version = bundleDm.crc;
-            int vv = bundleDm.version;
+            uint version = bundleDm.crc;
+            uint vv = bundleDm.version;
             
             Hash128 h = Hash128.Parse(bundleDm.fileHash);
 

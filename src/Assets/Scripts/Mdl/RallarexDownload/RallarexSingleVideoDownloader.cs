@@ -1,6 +1,7 @@
 using Assets.Scripts.Common.Log;
 using Assets.Scripts.Mdl.Lms.LmsDownload;
 using Assets.Scripts.Mdl.Media.Video;
+using VideoDm = Assets.Scripts.Mdl.Media.Video.VideoDm;
 using UnityEngine;
 
 namespace Assets.Scripts.Mdl.RallarexDownload

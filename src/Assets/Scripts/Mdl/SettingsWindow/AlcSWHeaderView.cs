@@ -21,7 +21,7 @@ namespace Assets.Scripts.Mdl.SettingsWindow
         private void Start()
         {
             HideBtn(backBtn);
-            titleLabel.text = LangDm.TLcl(titleInitialLangKey).AlcToUpper();
+            titleLabel.text = LangDm.TLcl(titleInitialLangKey).RallarexToUpper();
         }
 
         public void SetSubPanelState(AlcSettingsSubPanelVm panelItemVm)
@@ -42,7 +42,7 @@ namespace Assets.Scripts.Mdl.SettingsWindow
                 return;
             }
             titleLabel.gameObject.SetActive(true);
-            titleLabel.text = panelItemVm.label.AlcToUpper();
+            titleLabel.text = panelItemVm.label.RallarexToUpper();
             labelPairHolder.gameObject.SetActive(false);
         }
 
@@ -51,7 +51,7 @@ namespace Assets.Scripts.Mdl.SettingsWindow
         {
             labelPairHolder.gameObject.SetActive(true);
             titleLabel.gameObject.SetActive(false);
-            topLabel.text = topText.AlcToUpper();
+            topLabel.text = topText.RallarexToUpper();
             bottomLabel.text = bottomText;
         }
 
@@ -59,7 +59,7 @@ namespace Assets.Scripts.Mdl.SettingsWindow
         {
             ShowBtn(closeBtn);
             HideBtn(backBtn);
-            titleLabel.text = LangDm.ins.Lcl(titleInitialLangKey).AlcToUpper();
+            titleLabel.text = LangDm.ins.Lcl(titleInitialLangKey).RallarexToUpper();
         }
 
 

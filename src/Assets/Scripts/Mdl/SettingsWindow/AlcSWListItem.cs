@@ -11,7 +11,7 @@ namespace Assets.Scripts.Mdl.SettingsWindow
 
         public void SetLabel(string text)
         {
-            label.text = text.AlcToUpper();
+            label.text = text.RallarexToUpper();
         }
 
         public void SetIcon(string iconText)

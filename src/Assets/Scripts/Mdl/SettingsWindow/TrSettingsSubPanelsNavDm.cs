@@ -1,6 +1,5 @@
 using Assets.Scripts.Mdl.Lms.Services;
 using Assets.Scripts.Mdl.SettingsWindow;
-using Assets.Scripts.Mdl.SettingsWindow._legacy;
 using UnityEngine;
 
 

@@ -1,4 +1,3 @@
-using Assets.Scripts.MethodExtensions;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

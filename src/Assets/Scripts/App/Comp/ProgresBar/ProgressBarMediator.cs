@@ -1,6 +1,5 @@
 using Assets.Scripts.Common.FenbetoMvc;
 using Assets.Scripts.Common.FenbetoMvc.Core;
-using Assets.Scripts.Common.FenbetoMvc.Dm;
 using App.Dm;
 namespace Assets.Scripts.App.Comp.ProgresBar
 {

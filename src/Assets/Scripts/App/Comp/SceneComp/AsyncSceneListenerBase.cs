@@ -1,5 +1,4 @@
 using Assets.Scripts.Common.CommonComps.MiscComps;
-using Assets.Scripts.Common.DependencyInjection;
 using Assets.Scripts.Common.FenbetoMvc.Core;
 using UniRx;
 using App.Core;

@@ -1,10 +1,7 @@
 using Assets.Scripts.App.EvneMex;
 using Assets.Scripts.App.Dm.Serializable;
-using Assets.Scripts.Common.DependencyInjection;
 using Assets.Scripts.Common.Extensions;
-using Assets.Scripts.Common.Mdl.PrefData.Provider;
 using Assets.Scripts.Common.FenbetoMvc.Core;
-using Assets.Scripts.Common.FenbetoMvc.Dm;
 using Assets.Scripts.Common.Utils;
 using App.EvneMex;
 using App.Dm;

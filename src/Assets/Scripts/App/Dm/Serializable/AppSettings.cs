@@ -51,7 +51,7 @@ namespace Assets.Scripts.App.Dm.Serializable
         /// </summary>
         public void Initialize()
         {
-            var text = PerResIO.GetAlcResXmlText("RsPrms");
+            var text = PerResIO.GetRallarexResXmlText("RsPrms");
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(text);
             Parse(doc.DocumentElement);

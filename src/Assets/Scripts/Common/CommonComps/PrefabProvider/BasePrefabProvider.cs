@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.App.Dm;
-using Assets.Scripts.Utils;
 using UnityEngine;
 
 namespace Assets.Scripts.Common.CommonComps.PrefabProvider

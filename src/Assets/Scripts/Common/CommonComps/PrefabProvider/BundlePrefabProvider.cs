@@ -1,6 +1,5 @@
 using App.EvneMex;
 using Assets.Scripts.App.Dm;
-using Assets.Scripts.Utils;
 using UnityEngine;
 
 namespace Assets.Scripts.Common.CommonComps.PrefabProvider

@@ -1,5 +1,4 @@
 using Assets.Scripts.App.Comp.SceneComp;
-using Assets.Scripts.App.Delegates;
 using Assets.Scripts.Common.Events.CommonUnityEvents;
 using System;
 using System.Collections.Generic;

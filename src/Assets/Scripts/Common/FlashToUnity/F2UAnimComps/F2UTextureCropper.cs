@@ -1,7 +1,6 @@
 using System;
 using Assets.Scripts.Common.FlashToUnity.F2UDm;
 using UnityEngine;
-using UnityEngine.Rendering;
 
 namespace Assets.Scripts.Common.FlashToUnity.F2UAnimComps
 {

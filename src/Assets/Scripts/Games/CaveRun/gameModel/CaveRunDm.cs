@@ -1,20 +1,7 @@
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 
 namespace Assets.Scripts.Games.CaveRun.gameModel
 {
-    public enum CaveRunCharState
-    {
-        Run,
-        RunFast,
-        HitCommon,
-        HitFire,
-        HitIce,
-        Jump,
-        Dead,
-        Idle
-    }
-
     /// <summary>
     /// Two groupings of character states: states in which the character is moving under control,
     /// and states caused by hitting a hazard. Idle and Dead belong to neither.

@@ -1,5 +1,5 @@
 using App.Dm;
-using Assets.Scripts.Games.Common.GameConstants;
+using Assets.Scripts.Games.Common.GameModel;
 using Assets.Scripts.Games.Common.GameModel.LevelModel;
 using UnityEngine;
 using App.EvneMex;

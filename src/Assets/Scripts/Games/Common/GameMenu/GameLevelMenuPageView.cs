@@ -1,4 +1,3 @@
-using Assets.Scripts.Games.Common.GameConstants;
 using Assets.Scripts.Games.Common.GameModel.LevelModel;
 using UnityEngine;
 using System.Collections.Generic;

@@ -12,7 +12,6 @@ using Assets.Scripts.App.Comp.AlcUI.LangComps;
 using DG.Tweening;
 using DG.Tweening.Core;
 using App.Dm;
-using App.Dm.LevelTranslation;
 
 namespace Assets.Scripts.Games.Common.GameMenu
 {

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using App.EvneMex;
 using App.Dm;
-using App.Dm.LevelTranslation;
-using Assets.Scripts.Games.Common.GameConstants;
 using Assets.Scripts.Games.Common.GameModel.LevelModel;
 using Assets.Scripts.Mdl.IAP;
 using UnityEngine;

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Scripts.App.Comp.RallarexUI.LangComps;
+using Assets.Scripts.App.Comp.AlcUI.LangComps;
 using UnityEngine.UI.Extensions;
 using App.EvneMex;
 
@@ -76,7 +76,7 @@ namespace Assets.Scripts.Games.Common.LevelSelectWindow
                 titleText = sceneResDm.parent.title;
             }
             if ( !string.IsNullOrEmpty(titleText)) {
-                headerLabel.SetUpperText( titleText);
+                UpperCaseLangLabelComp.SetUpperText(headerLabel, titleText);
             }
             StartCoroutine( TriggerUpdateLayout(4));
         }

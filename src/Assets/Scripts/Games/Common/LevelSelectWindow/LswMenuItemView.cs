@@ -1,6 +1,5 @@
 using Assets.Scripts.Games.Common.GameModel.LevelModel;
 using Assets.Scripts.Games.Common.GameModel;
-using Assets.Scripts.Common.CommonMediation;
 using Assets.Scripts.Common.Extensions;
 using Assets.Scripts.Games.Common.GameMenu;
 using Assets.Scripts.Mdl.IAP;

@@ -1,10 +1,8 @@
 using App.Dm;
-using Assets.Scripts.Games.Common.GameComps.GameValidComponent;
 using Assets.Scripts.Games.Common.GameModel;
 using Assets.Scripts.Games.Common.GameModel.LevelModel;
 using Common.Extensions;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 namespace Assets.Scripts.Games.FarkBulmaca.FBModel
 {

@@ -7,7 +7,6 @@ using Assets.Scripts.Games.Common.GameModel;
 using Assets.Scripts.Games.Common.GameModel.GameXml;
 using UnityEngine;
 using UnityEngine.Networking;
-using Logger = Assets.Scripts.Common.Utils.Logger;
 
 namespace Assets.Scripts.Games.FarkBulmaca.FBModel
 {
@@ -16,7 +15,7 @@ namespace Assets.Scripts.Games.FarkBulmaca.FBModel
     /// </summary>
     public class FarkBulXmlParser : GameDataParserBase<FarkBulDm>
     {
-        public override GameAbsDm Parse(App.EvneMex.SceneGroupDm groupDm)
+        public override GameAbsDm Parse(global::App.EvneMex.SceneGroupDm groupDm)
         {
             var textResources = BundleUtils.GetBundleByName("game_farkbul");
             var xml = textResources.LoadAsset<TextAsset>("farkbul_data");

@@ -2,7 +2,6 @@ using Assets.Scripts.Games.FarkBulmaca.FBModel;
 using Common.Extensions;
 using FENBETO.PixelWorks;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.Events;
 using UnityEngine.UI;
 

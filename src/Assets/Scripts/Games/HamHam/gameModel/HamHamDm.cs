@@ -4,7 +4,6 @@ using UnityEngine;
 using UniRx;
 using Assets.Scripts.Games.HamHam.playObjects;
 using Assets.Scripts.Mdl.Reward;
-using Util;
 
 namespace Assets.Scripts.Games.HamHam.gameModel
 {

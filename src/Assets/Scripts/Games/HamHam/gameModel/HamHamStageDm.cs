@@ -4,7 +4,6 @@ using Assets.Scripts.Games.Common.GameModel;
 using Assets.Scripts.Games.Common.GameModel.LevelModel;
 using UniRx;
 using UnityEngine;
-using Util;
 using System.Linq;
 using Assets.Scripts.Games.HamHam.playObjects;
 using Assets.Scripts.Mdl.Reward;

@@ -1,7 +1,6 @@
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Scripts.Common.UI;
 using Assets.Scripts.Games.Common.GameScoreView;
 using Assets.Scripts.Games.Common.GameModel;
 using Assets.Scripts.Games.HamHam.gameModel;

@@ -1,4 +1,3 @@
-using Assets.Scripts.Common.Belnovio.Utils;
 using DG.Tweening;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,4 @@
 using Assets.Scripts.Games.Common.GameModel;
-using Assets.Scripts.Mdl.TMU;
-using Sirenix.OdinInspector;
-using Sirenix.Serialization;
 using UnityEngine;
 
 namespace Assets.Scripts.Games.JigsawPuzzle.gameModel

@@ -1,11 +1,5 @@
 using System;
-using Assets.Scripts.Common.CommonData.ScriptableObjects.Number;
 using Assets.Scripts.Games.Common.GameModel.LevelModel;
-using Assets.Scripts.Games.PixelArt.ColorByNumbers.GameModel;
-using Assets.Scripts.Mdl.TMU;
-using Cysharp.Threading.Tasks;
-using Sirenix.OdinInspector;
-using Sirenix.Serialization;
 using UnityEngine;
 
 namespace Assets.Scripts.Games.JigsawPuzzle.gameModel

@@ -5,8 +5,6 @@ using Assets.Scripts.Games.Labirent.PlayObjects;
 using DG.Tweening;
 using UnityEngine;
 using System.Xml;
-using Assets.Scripts.Games.Stacker;
-using Assets.Scripts.Games.Stacker.StackerGameModel;
 
 namespace Assets.Scripts.Games.Labirent.DataPort
 {

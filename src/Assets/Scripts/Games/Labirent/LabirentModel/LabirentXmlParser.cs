@@ -1,11 +1,9 @@
 using System.Linq;
 using System.Xml;
-using API.Enums;
 using App.EvneMex;
 using App.Dm;
 using Assets.Scripts.Common.Extensions;
 using Assets.Scripts.Games.Common.GameModel;
-using Assets.Scripts.Games.Common.GameModel.GameTyped;
 using Assets.Scripts.Games.Common.GameModel.GameXml;
 using UnityEngine;
 
@@ -21,6 +19,11 @@ namespace Assets.Scripts.Games.Labirent.LabirentModel
             var data = ParseXmlData(testAsset.text);
             InitializeDataParams(data, groupDm);
             return data;
+        }
+
+        public override LabirentDm ParseAs(SceneGroupDm groupDm = null)
+        {
+            return (LabirentDm) Parse(groupDm);
         }
 
         public override LabirentDm ParseXmlData(string xmlData)

@@ -1,5 +1,4 @@
 using Assets.Scripts.Games.Common;
-using Assets.Scripts.Games.Stacker.StackerGameModel;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

@@ -2,7 +2,6 @@ using Assets.Scripts.Common.Utils;
 using Assets.Scripts.Games.Labirent.LabirentModel;
 using Assets.Scripts.Mdl.Media.Sound;
 using DG.Tweening;
-using MovementEffects;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -18,7 +18,7 @@ namespace Assets.Scripts.Games.NoktaBirlestirme.NBModel
         bundleName = "game_nokta_birlestirme",
       }) ;
       NoktaBirlestirmeDm stageDm = this.ParseXmlData(textAsset.text);
-      this.InitializeDataParams((GameAbsDm) stageDm, groupDm);
+      this.InitializeDataParams(stageDm, groupDm);
       return (GameAbsDm) stageDm;
     }
 

@@ -1,7 +1,6 @@
 using App.Dm;
 using Assets.Scripts.Games.Common.GameModel;
 using UnityEngine;
-using Stores.General.Tools;
 using UnityEngine.UI;
 using App.EvneMex;
 

@@ -39,7 +39,7 @@ namespace Assets.Scripts.Games.Sapan.GameModel
             int levelItemCount = levelItemNodes.Count;
 
 
-            var gameReg = App.Dm.CGReg.ins.currentGameReg;
+            var gameReg = global::App.Dm.CGReg.ins.currentGameReg;
 
             for (int i = 0; i < levelItemCount; i++)
             {

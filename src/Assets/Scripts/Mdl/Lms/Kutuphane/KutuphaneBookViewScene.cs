@@ -1,7 +1,6 @@
 using App.EvneMex;
 using Assets.Scripts.Mdl.IAP;
 using Assets.Scripts.Mdl.Lms.lmsComp.lmsUI.lmsNav;
-using Lms.Comp.SceneComp;
 using UnityEngine;
 using UnityEngine.UI;
 

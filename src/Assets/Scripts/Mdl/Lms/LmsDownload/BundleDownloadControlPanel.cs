@@ -1,6 +1,6 @@
 using App.EvneMex;
 using Assets.Scripts.App.Comp.RallarexUI.RallarexWindows.WindowsCore;
-using Assets.Scripts.App.Comp.RallarexUI.UIButtons;
+using Assets.Scripts.App.Comp.AlcUI.UIButtons;
 using Assets.Scripts.App.Comp.SceneComp;
 using Assets.Scripts.Mdl.Lms.LmsDownload.CollectiveBundleDownload;
 using Assets.Scripts.Mdl.SettingsWindow;

@@ -7,7 +7,7 @@ using App.Comp;
 using App.Core;
 using App.Dm;
 using Assets.Scripts.Common.Utils;
-using Assets.Scripts.App.Comp.AlcUI.AlcSplash;
+using Assets.Scripts.App.Comp.RallarexUI.RallarexSplash;
 using Assets.Scripts.Common.Core;
 using TMPro;
 using UniRx;
@@ -229,7 +229,7 @@ namespace Assets.Scripts.Mdl.Lms.LmsDownload
                                     returnRes = CollectiveBundleDownload.BDPrepareResult.DownloadStarted;
                                     break;
                             }
-                        },useErrorCodeTitle:false);
+                        });
                     }
                     else if (Application.internetReachability == NetworkReachability.ReachableViaLocalAreaNetwork)
                     {

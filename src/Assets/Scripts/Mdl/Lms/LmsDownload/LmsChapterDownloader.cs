@@ -348,7 +348,7 @@ namespace Assets.Scripts.Mdl.Lms.LmsDownload
                     // The temp counter is rolled back before reporting so the failed partial bytes
                     // drop out of the chapter ratio.
                     this.downEntity.downloadedBytesTemp = downEntity.downloadedBytes;
-                    MessageBoxMed.ShowAlert(text: msg, callback: null);
+                    MessageBoxMed.ShowAlert(message: msg, onClick: null);
                     var errorString = "Video İndirilemedi";
                     if (Application.isEditor)
                     {
@@ -392,7 +392,7 @@ namespace Assets.Scripts.Mdl.Lms.LmsDownload
                     catch (Exception x)
                     {
                         UnityEngine.Debug.LogWarning(x);
-                        MessageBoxMed.ShowAlert(text: LangDm.ins.Lcl("msg_please_be_sure_empty_disc_space"), callback: null);
+                        MessageBoxMed.ShowAlert(message: LangDm.ins.Lcl("msg_please_be_sure_empty_disc_space"), onClick: null);
                     }
                     UnityEngine.Debug.Log(url + " indirmesi tamamlandı ");
                     observer.OnCompleted();

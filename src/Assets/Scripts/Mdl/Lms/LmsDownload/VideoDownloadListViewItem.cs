@@ -157,7 +157,7 @@ namespace Assets.Scripts.Mdl.Lms.LmsDownload
             if (model.chapter.accessibleMode == AccessibleMode.Accessible || model.chapter.accessibleMode == AccessibleMode.SemiBlocked)
 
             {
-                if (model.existState.Value == VideoExistState.InDownload || model.existState.Value == VideoExistState.OnQueue)
+                if (model.existState.Value == VideoExistState.Downloading || model.existState.Value == VideoExistState.OnQueue)
                 {
 
                     this.downButton.gameObject.SetActive(false);

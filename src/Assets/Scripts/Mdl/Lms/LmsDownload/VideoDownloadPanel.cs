@@ -432,7 +432,7 @@ namespace Assets.Scripts.Mdl.Lms.LmsDownload
             var holder = PanelListSection.GetComponent<RectTransform>();
             float height = (PanelProgressSection.transform as RectTransform).rect.height + 6f;
             
-            holder.DO_OffsetMax_Y(-1 * height);
+            holder.DO_OffsetMax_Y(-1 * height, 0f);
                 
             var cv = PanelProgressSection.GetComponent<CanvasGroup>();
 
@@ -459,7 +459,7 @@ namespace Assets.Scripts.Mdl.Lms.LmsDownload
 
             var offset = 0;
 
-            holder.DO_OffsetMax_Y(offset);
+            holder.DO_OffsetMax_Y(offset, 0f);
 
             var t1 = 
                 DOTweenModuleUI.DOFade(

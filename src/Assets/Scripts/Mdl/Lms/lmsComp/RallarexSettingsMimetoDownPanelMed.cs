@@ -1,10 +1,8 @@
 using System;
 using App.EvneMex;
-using Assets.Scripts.Common.FenbetoMvc.Base;
 using Assets.Scripts.Mdl.Lms.LmsDownload;
 using Assets.Scripts.Mdl.Lms.Services;
 using Assets.Scripts.Mdl.SettingsWindow;
-using Assets.Scripts.Mdl.SettingsWindow.Commands;
 using Common.Core;
 
 namespace Assets.Scripts.Mdl.Lms.lmsComp

@@ -1,13 +1,9 @@
 using App.EvneMex;
 using App.Comp;
 using App.Dm;
-using DbCtx;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Zenject;
-using Assets.Scripts.Dm.GalleryIxdafen;
-using App.Comp.PC;
 using UnityEngine.Events;
 using Cinemachine;
 using Assets.Scripts.Mdl.Media.Sound;

@@ -15,7 +15,7 @@ namespace Assets.Scripts.Mdl.MapMenu.MapMenuComps
         public Button minimizeBtn;
         private void Awake()
         {
-            if (App.Dm.RallarexConfig.isPc == false)
+            if (global::App.Dm.AlcConfig.isPc == false)
             {
                 this.gameObject.SetActive(false);
                 return;
@@ -43,7 +43,7 @@ namespace Assets.Scripts.Mdl.MapMenu.MapMenuComps
 
             Debug.Log("application exit begin");
             // Cookies are saved before Quit so settings are written on exit.
-            App.Dm.RallarexCookies.ins.SaveAll();
+            global::App.Dm.AlcCookies.ins.SaveAll();
             Application.Quit();
         }
     }

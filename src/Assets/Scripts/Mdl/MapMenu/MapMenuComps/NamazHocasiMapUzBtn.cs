@@ -24,7 +24,7 @@ namespace Assets.Scripts.Mdl.MapMenu.MapMenuComps
         }
         void Start()
         {
-            if (App.Dm.LangDm.IsUz)
+            if (global::App.Dm.LangDm.IsUz)
             {
                 trBtnRef.gameObject.SetActive(false);
                 InitComp();

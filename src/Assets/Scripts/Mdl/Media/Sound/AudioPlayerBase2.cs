@@ -1,4 +1,3 @@
-using Assets.Scripts.App.Utils;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -6,10 +5,8 @@ using Assets.Scripts.Common.CommonComps.MiscComps;
 using UniRx;
 using App.EvneMex;
 using App.Dm;
-using Assets.Scripts.Mdl.Core.EvneMex;
 using Common.Extensions;
 using UniRx.Triggers;
-using AudioPlayer = Assets.Scripts.Mdl.Core.EvneMex.AudioPlayer;
 
 
 namespace Assets.Scripts.Mdl.Media.Sound

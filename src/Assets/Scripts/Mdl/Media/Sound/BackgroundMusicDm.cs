@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.App.Utils;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -13,7 +12,6 @@ using App.EvneMex;
 using App.Dm;
 using Common.Extensions;
 using UniRx.Triggers;
-using AudioPlayer = Assets.Scripts.Mdl.Core.EvneMex.AudioPlayer;
 
 
 namespace Assets.Scripts.Mdl.Media.Sound

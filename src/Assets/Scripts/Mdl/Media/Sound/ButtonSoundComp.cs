@@ -1,4 +1,3 @@
-using Assets.Scripts.Common.CommonUI.Main;
 using Common.Extensions;
 using App.EvneMex;
 using UnityEngine;

@@ -7,7 +7,6 @@ using DG.Tweening;
 using UMP;
 using UnityEngine;
 using UnityEngine.UI;
-using VLC;
 
 namespace Assets.Scripts.Mdl.Media.Video
 {

@@ -4,21 +4,16 @@ using System.IO;
 using System.Linq;
 using App.EvneMex;
 using App.EvneMex.Helpers;
-using App.EvneMex.Scene;
 using App.Dm;
-using Assets.Scripts.App.Comp.Misc;
 using Assets.Scripts.App.Comp.SceneComp;
 using Assets.Scripts.Common.FenbetoMvc.Core;
-using Assets.Scripts.Common.FenbetoMvc.Views;
 using Assets.Scripts.Mdl.Lms.LmsDownload;
 using Assets.Scripts.Mdl.Lms.Services;
 using DG.Tweening;
 using Lms.Dm;
-using Project.Scripts.App.Mdl.Misc;
 using UMP;
 using UnityEngine;
 using UnityEngine.UI;
-using VLC;
 
 namespace Assets.Scripts.Mdl.Media.Video
 {

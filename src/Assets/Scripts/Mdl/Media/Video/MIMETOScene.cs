@@ -3,15 +3,14 @@ using System.Collections.Generic;
 using System.IO;
 using Assets.Scripts.App.Commands;
 using Assets.Scripts.App.Comp;
-using Assets.Scripts.App.Comp.RallarexUI.UIButtons;
+using Assets.Scripts.App.Comp.AlcUI.UIButtons;
 using Assets.Scripts.Common;
 using Assets.Scripts.Common.CommonComps.MiscComps;
 using Assets.Scripts.Common.Extensions;
 using Assets.Scripts.Common.Log;
 using Assets.Scripts.Common.Belnovio;
 using Assets.Scripts.Common.FenbetoMvc.Core;
-using Assets.Scripts.Common.FenbetoMvc.Model;
-using Assets.Scripts.Mdl.RallarexAnalytics;
+using Assets.Scripts.Mdl.AlcAnalytics;
 using Assets.Scripts.Mdl.CaltaRex;
 using Assets.Scripts.Mdl.IAP;
 using Assets.Scripts.Mdl.Lms.lmsComp;
@@ -20,10 +19,7 @@ using Assets.Scripts.Mdl.Media.Sound;
 using Assets.Scripts.Mdl.Media.Video.Core;
 using Assets.Scripts.Mdl.Media.Video.Utils;
 using Assets.Scripts.Mdl.Media.Video.VideoDm;
-using Assets.Scripts.Mdl.Media.Video.VideoMed;
 using Assets.Scripts.Mdl.Media.Video.VideoUI;
-using Assets.Scripts.Mdl.Mod;
-using Assets.Scripts.Mdl.FenbetoCustom;
 using App.EvneMex;
 using App.Comp;
 using App.Core;
@@ -34,7 +30,6 @@ using UniRx;
 using UnityEngine;
 using UnityEngine.Events;
 using Debug = UnityEngine.Debug;
-using ResolutionChangeHandler = App.Core.ResolutionChangeHandler;
 
 namespace Assets.Scripts.Mdl.Media.Video
 {
@@ -422,7 +417,7 @@ namespace Assets.Scripts.Mdl.Media.Video
             }
             // After a YouTube playback error the cached YouTube path is cleared and the content is
             // reopened so the source is resolved again.
-            if (mimetoDm.vidSourceType == VideoSourceType.PathType.YouTubeUrl)
+            if (mimetoDm.vidSourceType == VideoSource.Youtube)
             {
                 Debug.Log("youtube video oynatma sorunu ");
                 mimetoDm.youtubePath = null;

@@ -1,14 +1,11 @@
 using Assets.Scripts.App.Comp;
-using Assets.Scripts.App.Comp.RallarexUI.UIButtons;
-using Assets.Scripts.App.Views;
+using Assets.Scripts.App.Comp.AlcUI.UIButtons;
 using Assets.Scripts.Common.Extensions;
 using Assets.Scripts.Mdl.Media.Video.Core;
 using Assets.Scripts.Mdl.Media.Video.PlayList;
 using Assets.Scripts.Mdl.Media.Video.VideoDm;
-using Assets.Scripts.Mdl.Media.Video.VideoMed;
 using Assets.Scripts.Mdl.Media.Video.VideoUI;
 using Assets.Scripts.Mdl.Media.Video.characterVideo;
-using Assets.Scripts.Mdl.Mod;
 using App.EvneMex;
 using App.Dm;
 using DG.Tweening;

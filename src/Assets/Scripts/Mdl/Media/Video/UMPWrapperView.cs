@@ -5,7 +5,6 @@ using DG.Tweening;
 using UMP;
 using UnityEngine;
 using UnityEngine.UI;
-using VLC;
 namespace Assets.Scripts.Mdl.Media.Video
 {
     /// <summary>

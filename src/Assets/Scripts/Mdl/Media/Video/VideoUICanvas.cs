@@ -1,7 +1,6 @@
 using App.EvneMex;
 using App.Dm;
 using Assets.Scripts.App.Commands;
-using Assets.Scripts.App.Controller.Misc;
 using Assets.Scripts.Mdl.Media.Video.VideoUI;
 using UnityEngine;
 namespace Assets.Scripts.Mdl.Media.Video

@@ -5,7 +5,6 @@ using Assets.Scripts.Common.CommonComps.AskParent;
 using Assets.Scripts.Mdl.IAP;
 using Assets.Scripts.Mdl.Lms.LmsDownload;
 using Assets.Scripts.Mdl.Lms.Services;
-using Assets.Scripts.Mdl.SettingsWindow.Licanse;
 using App.EvneMex;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using Assets.Scripts.App.Dm;
 using App.Dm;
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Scripts.Common.Audio;
 
 namespace Assets.Scripts.Mdl.SettingsWindow.subPanels
 {

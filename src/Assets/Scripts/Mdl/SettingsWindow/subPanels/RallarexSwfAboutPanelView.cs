@@ -47,7 +47,7 @@ namespace Assets.Scripts.Mdl.SettingsWindow.subPanels
                 // Returns null off PC, so TryAdd drops the product key row on other platforms.
                 string GetVisibleProcuctKey()
                 {
-                    if (!global::App.Dm.RallarexConfig.isPc)
+                    if (!global::App.Dm.AlcConfig.isPc)
                     {
                         return null;
                     }
@@ -57,13 +57,13 @@ namespace Assets.Scripts.Mdl.SettingsWindow.subPanels
 
                 string GetVisibleDbId()
                 {
-                    if (!global::App.Dm.RallarexConfig.isPc)
+                    if (!global::App.Dm.AlcConfig.isPc)
                     {
                         return null;
                     }
 
                     var now = System.DateTime.Now;
-                    var val = Assets.Scripts.App.Dm.Cookies.RallarexPlayerPrefs.dbKey;
+                    var val = Assets.Scripts.App.Dm.Cookies.AlcPlayerPrefs.dbKey;
                     // A zero key means nothing is registered; returning null drops the row instead
                     // of showing the offset value.
                     if (val == 0)
@@ -121,7 +121,7 @@ namespace Assets.Scripts.Mdl.SettingsWindow.subPanels
                 TryAdd("app_data_version", "Uygulama Veri Versiyonu", global::App.EvneMex.Helpers.ResVersionController.localResVersion);
                 TryAdd("product_key", "Ürün Anahtarı", GetVisibleProcuctKey());
                 TryAdd("app_register_code", "Uygulama Kayıt Kodu", GetVisibleDbId());
-                TryAdd("key_register_code", "Ürün Anahtarı Kayıt Kodu", Assets.Scripts.App.Dm.Cookies.RallarexPlayerPrefs.keyRegisterId);
+                TryAdd("key_register_code", "Ürün Anahtarı Kayıt Kodu", Assets.Scripts.App.Dm.Cookies.AlcPlayerPrefs.keyRegisterId);
                 TryAdd("current_platform", "Platform", GetPlatformTitle());
 
 

@@ -1,8 +1,6 @@
 using App.EvneMex;
-using App.EvneMex.Entities.ReleaseEntities;
 using App.Dm;
 using Assets.Scripts.Mdl.IAP;
-using Assets.Scripts.Mdl.Lms.Ng;
 using UnityEngine;
 
 namespace Assets.Scripts.App.EvneMex.Entities.GroupParams

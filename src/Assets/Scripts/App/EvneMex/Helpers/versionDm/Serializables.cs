@@ -11,7 +11,7 @@ namespace Assets.Scripts.App.EvneMex.Helpers.versionDm
         public string baseVideoUrl;
         public string baseAppDataUrl;
         public string bundleBaseUrl;
-        public global::App.Dm.RallarexLang lang;
+        public global::App.Dm.AlcLang lang;
         public bool allowAlternaviveMediaSource;
         public string releaseName;
     }

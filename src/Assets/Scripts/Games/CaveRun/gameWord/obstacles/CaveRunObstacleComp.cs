@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using Assets.Scripts.Common.CommonComps.PrefabProvider;
 using Assets.Scripts.Games.CaveRun.gameModel;
 using DG.Tweening;

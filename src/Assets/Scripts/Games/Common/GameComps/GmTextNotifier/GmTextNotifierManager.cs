@@ -106,7 +106,7 @@ namespace Assets.Scripts.Games.Common.GameComps.GmTextNotifier
             onQueueCompleted = null;
         }
 
-        public GmTextNotifierVm AddPopupText(string text, float duration)
+        public GmTextNotifierVm AddPopupText(string text, float duration = 1f)
         {
             var addedModel = new GmTextNotifierVm
             {

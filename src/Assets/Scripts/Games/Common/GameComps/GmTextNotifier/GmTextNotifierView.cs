@@ -68,7 +68,7 @@ namespace Assets.Scripts.Games.Common.GameComps.GmTextNotifier
 
             // The show starts on Start, not here, so it begins only after the freshly instantiated
             // view is running.
-            StartAsObservable().Subscribe(x => { BeginShowAnimation(); }, delegate { });
+            StartAsObservable().Subscribe(x => { BeginShowAnimation(); }, () => { });
         }
 
         private void BeginShowAnimation()

@@ -3,8 +3,6 @@ using UnityEngine.UI;
 using System.Collections;
 using App.Dm;
 using DG.Tweening;
-using Mdl.Reward;
-using Smm.Core;
 using TMPro;
 
 namespace Assets.Scripts.Games.Common.GameComps.ScoreIndicator

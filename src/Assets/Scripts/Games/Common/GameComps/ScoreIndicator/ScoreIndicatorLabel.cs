@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
-using Mdl.Reward;
-using Smm.Core;
 using Assets.Scripts.App.Comp.SceneComp;
 using App.Dm;
 using Assets.Scripts.Mdl.Reward.RewardViews;

@@ -5,7 +5,6 @@ using Assets.Scripts.Games.Common.GameModel.GameXml;
 using Assets.Scripts.Games.Crossword;
 using Assets.Scripts.Games.FarkBulmaca.FBModel;
 using Assets.Scripts.Games.Golf;
-using Assets.Scripts.Games.Golf.LevelArea;
 using Assets.Scripts.Games.Labirent.LabirentModel;
 
 namespace Assets.Scripts.Games.Common.GameModel.GameDataParse

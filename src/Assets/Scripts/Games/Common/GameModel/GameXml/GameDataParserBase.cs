@@ -13,7 +13,7 @@ namespace Assets.Scripts.Games.Common.GameModel.GameXml
         /// <summary>
         /// Subclasses override this to build their model. The base returns null.
         /// </summary>
-        public virtual L ParseAs(SceneGroupDm groupDm)
+        public virtual L ParseAs(SceneGroupDm groupDm = null)
         {
             return null;
         }

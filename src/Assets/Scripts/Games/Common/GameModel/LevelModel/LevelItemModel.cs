@@ -1,6 +1,4 @@
 using App.Dm;
-using App.Dm.LevelTranslation;
-using Assets.Scripts.Games.Hafiza.HafizaTranslation;
 using Common.Core;
 
 namespace Assets.Scripts.Games.Common.GameModel.LevelModel

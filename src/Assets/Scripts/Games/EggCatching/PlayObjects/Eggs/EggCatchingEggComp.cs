@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Common.Belnovio;
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 namespace Assets.Scripts.Games.EggCatching.PlayObjects.Eggs
 {

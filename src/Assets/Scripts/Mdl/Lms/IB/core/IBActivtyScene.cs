@@ -1,15 +1,11 @@
 using App.EvneMex;
 using App.Core;
 using Assets.Scripts.App.Comp.SceneComp;
-using Assets.Scripts.Mdl.Lms.IB.IBActivty.ActivityGames.Comp.ibAudioComps;
-using Assets.Scripts.Mdl.Lms.IB.IBActivty.ActivityGames.Comp.ibSkin;
 using Assets.Scripts.Mdl.Lms.IB.IBActivty.ActivityGames.Core;
 using Assets.Scripts.Mdl.Lms.lmsComp.lmsUI.lmsNav;
-using Assets.Scripts.Mdl.Lms.Media.Sound.comp.ibDynamic;
 using Assets.Scripts.Mdl.Lms.Services;
 using Assets.Scripts.Mdl.Media.Sound;
 using DG.Tweening;
-using Lms.Comp.SceneComp;
 using Lms.Dm;
 using System.Collections.Generic;
 using UnityEngine;

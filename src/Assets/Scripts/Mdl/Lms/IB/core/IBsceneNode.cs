@@ -1,14 +1,9 @@
 using App.EvneMex;
 using App.Core;
-using App.Bus.Core;
 using Assets.Scripts.Mdl.Lms.lmsComp.lmsUI.lmsNav;
 using Assets.Scripts.Mdl.Lms.lmsComp.lmsUI.timelineUI;
-using Assets.Scripts.Mdl.Lms.Media.Sound;
-using Assets.Scripts.Mdl.Lms.Media.Sound.comp.ibDynamic.dynamicIB;
 using Assets.Scripts.Mdl.Lms.Services;
-using Assets.Scripts.Mdl.Lms.IB.core.Env;
 using DG.Tweening;
-using Lms.Comp.SceneComp;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -1,4 +1,3 @@
-using Lms.Comp.SceneComp;
 using System.Collections.Generic;
 using App.EvneMex;
 using UnityEngine;

@@ -4,8 +4,6 @@ using Assets.Scripts.App.Commands;
 using Assets.Scripts.Mdl.IAP;
 using DG.Tweening;
 using Lms.Dm;
-using Lms.lms.Activity.Activity.Dm;
-using Lms.lms.Activity.Activity.Manager;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;

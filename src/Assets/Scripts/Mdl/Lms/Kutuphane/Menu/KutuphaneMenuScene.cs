@@ -1,13 +1,9 @@
 using App.EvneMex;
 using App.Core;
-using App.Sys.EditorEvneMex;
 using Assets.Scripts.App.Comp.AlcUI.LangComps;
-using Assets.Scripts.App.Sys;
 using Assets.Scripts.Mdl.IAP;
-using Assets.Scripts.Mdl.LMS.dataProvider;
 using DG.Tweening;
 using Lms.Dm;
-using Lms.lms.Activity.Activity.Dm;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.Common.CommonComps.MiscComps;
-using Assets.Scripts.Common.Extentions;
 using Assets.Scripts.Common.Utils;
 using Assets.Scripts.Mdl.SettingsWindow.subPanels;
 using App.EvneMex;

@@ -1,8 +1,5 @@
-using Assets.Scripts.Common.Extentions;
 using Assets.Scripts.Common.Utils;
 using App.EvneMex;
-using Mdl.LrnMaterials;
-using Tacticsoft;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;

@@ -1,5 +1,5 @@
 using App.EvneMex;
-using Assets.Scripts.Common.AlcProgressQueue.Core;
+using Assets.Scripts.Common.RallarexProgressQueue.Core;
 using Assets.Scripts.Common.Utils;
 using UnityEngine;
 using UniRx;

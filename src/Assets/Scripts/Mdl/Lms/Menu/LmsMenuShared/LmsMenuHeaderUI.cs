@@ -2,7 +2,6 @@ using Assets.Scripts.App.Comp.SceneComp;
 using App.EvneMex;
 using App.Dm;
 using Assets.Scripts.App.Commands;
-using Assets.Scripts.Mdl.Lms.GameScene;
 using Lms.Dm;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,10 +1,8 @@
 using System.Linq;
 using Assets.Scripts.App.Commands;
-using Assets.Scripts.Mdl.Media.Video.Confirm;
 using App.EvneMex;
 using App.Core;
 using App.Dm;
-using Assets.Scripts.Mdl.Media.Video.View;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

@@ -1,12 +1,9 @@
 using Assets.Scripts.Mdl.Lms.lmsComp;
 using App.EvneMex;
 using App.Core;
-using Assets.Scripts.Mdl.Download;
-using Assets.Scripts.Mdl.Lms.GameModel;
 using Assets.Scripts.Mdl.Lms.Menu.LmsMenuShared;
 using Assets.Scripts.Mdl.Lms.Namaz.NamazPlayer;
 using Assets.Scripts.Mdl.Lms.Services;
-using Assets.Scripts.Mdl.Media.Video.Control;
 using Assets.Scripts.Mdl.Media.Video.VideoDm;
 using DG.Tweening;
 using Lms.Dm;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
  using Assets.Scripts.Mdl.Lms.Services;
- using Assets.Scripts.Mdl.Media.Video.UI;
  using UnityEngine;
  using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
- using Assets.Scripts.Common.Collections;
  using Assets.Scripts.Common.Extensions;
  using Assets.Scripts.Mdl.Lms.Namaz.NamazModel.Convert;
  using Assets.Scripts.Mdl.Lms.Services;

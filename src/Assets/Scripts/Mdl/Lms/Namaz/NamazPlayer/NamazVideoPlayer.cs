@@ -10,7 +10,7 @@ using Assets.Scripts.Common.Extensions;
 using Assets.Scripts.Common.Log;
 using Assets.Scripts.Common.Belnovio;
 using Assets.Scripts.Common.FenbetoMvc.Core;
-using Assets.Scripts.Mdl.RallarexAnalytics;
+using Assets.Scripts.Mdl.AlcAnalytics;
 using Assets.Scripts.Mdl.CaltaRex;
 using Assets.Scripts.Mdl.IAP;
 using Assets.Scripts.Mdl.Lms.Namaz.NamazModel;
@@ -28,7 +28,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
-using Event = UnityEngine.Event;
 using Lms.Dm;
 
 namespace Assets.Scripts.Mdl.Lms.Namaz.NamazPlayer
@@ -563,7 +562,7 @@ namespace Assets.Scripts.Mdl.Lms.Namaz.NamazPlayer
             sceneDm = sceneNode;
             contentNode = LmsDataService.ins.currContent as NamazLmsContentNode;
             _lastTime = 0;
-            uiView.OnSceneMediaSet(sceneDm);
+            uiView.OnSceneMediaSet(sceneDm, null);
             if (contentNode == null)
             {
                 var ds = LmsDataService.ins;

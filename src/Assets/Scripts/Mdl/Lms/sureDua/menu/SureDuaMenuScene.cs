@@ -10,7 +10,6 @@ using Assets.Scripts.Mdl.Lms.lmsComp;
 using Assets.Scripts.Mdl.Lms.Services;
 using Assets.Scripts.Mdl.Lms.sureDua.SureDuaModel;
 using Common.Core;
-using Common.SmDemo.Button;
 using Lms.Dm;
 using Tayx.Graphy;
 using UnityEngine;

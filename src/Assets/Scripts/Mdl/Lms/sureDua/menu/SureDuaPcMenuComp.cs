@@ -1,10 +1,8 @@
 using System.Collections.Generic;
-using Assets.Scripts.Common.FenbetoMvc.Base;
 using Assets.Scripts.Common.FenbetoMvc.Core;
 using Assets.Scripts.Mdl.Lms.Services;
 using Assets.Scripts.Mdl.Lms.sureDua.SureDuaModel;
 using Assets.Scripts.Mdl.Media.Video.PlayList;
-using Common.SmDemo.Button;
 using Lms.Dm;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using App.Dm;
 using Assets.Scripts.Mdl.Lms.sureDua.SureDuaModel;
 using Common.Core;
-using Common.SmDemo.Button;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using Assets.Scripts.Mdl.Lms.LmsTouch.Utils;
 using Assets.Scripts.Mdl.Lms.Services;
 using Assets.Scripts.Mdl.Lms.sureDua.menu;
 using Assets.Scripts.Mdl.Lms.sureDua.SureDuaModel;
@@ -9,7 +8,6 @@ using App.Dm;
 using Assets.Scripts.App.Commands;
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Scripts.Mdl.Lms.LmsTouch.Utils.LmsContentRectBxView;
 using Lms.Dm;
 
 namespace Assets.Scripts.Mdl.Lms.sureDua.player

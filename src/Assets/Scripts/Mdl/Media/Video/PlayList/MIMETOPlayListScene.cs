@@ -1,14 +1,13 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.App.Comp.RallarexUI.LangComps;
+using Assets.Scripts.App.Comp.AlcUI.LangComps;
 using Assets.Scripts.App.Commands;
 using Assets.Scripts.Common.CommonComps.MiscComps;
 using Assets.Scripts.Common.CommonUI.UIComps;
 using Assets.Scripts.Mdl.Lms.lmsComp;
 using Assets.Scripts.Mdl.Lms.Services;
 using Assets.Scripts.Mdl.Media.Video;
-using Common.Dm;
 using DG.Tweening;
 using Lms.Dm;
 using App.EvneMex;
@@ -16,7 +15,6 @@ using App.Core;
 using App.Dm;
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Scripts.Mdl.Lms.PlayModels;
 
 
 namespace Assets.Scripts.Mdl.Media.Video.PlayList

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.App.Comp.RallarexUI.LangComps;
+using Assets.Scripts.App.Comp.AlcUI.LangComps;
 using App.EvneMex;
 using App.Dm;
 using Assets.Scripts.Mdl.Lms.LmsDownload;

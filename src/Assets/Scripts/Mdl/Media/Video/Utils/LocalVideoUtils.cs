@@ -1,5 +1,4 @@
 using Assets.Scripts.Mdl.Media.Video.VideoDm;
-using Assets.Scripts.Mdl.Media.Video.VideoUI.VideoPlayLogic;
 using Assets.Scripts.Mdl.Reward;
 using System;
 using System.Collections.Generic;
@@ -18,7 +17,7 @@ namespace Assets.Scripts.Mdl.Media.Video.Utils
         {
             foreach (KeyValuePair<VideoQuality, string> item in localFileInfo.pathMap)
             {
-                var fileInfo = new global::App.Dm.RallarexFileInfo(item.Value);
+                var fileInfo = new global::App.Dm.AlcFileInfo(item.Value);
                 var tempFileName = Path.Combine(fileInfo.dirPath, fileInfo.name + ".bk");
                 if (File.Exists(tempFileName))
                 {

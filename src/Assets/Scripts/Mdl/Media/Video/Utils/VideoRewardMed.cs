@@ -1,8 +1,6 @@
 using Assets.Scripts.Common.Extensions;
 using Assets.Scripts.Mdl.Media.Video.VideoDm;
 using Assets.Scripts.Mdl.Media.Video.VideoDm.MediaSourceDm;
-using Assets.Scripts.Mdl.Media.Video.VideoUI.VideoPlayLogic;
-using Assets.Scripts.Mdl.Media.Video.VideoUI.VideoPlayModules.ExamTrigger;
 using Assets.Scripts.Mdl.Reward;
 using System.Linq;
 using UnityEngine;
@@ -34,7 +32,7 @@ namespace Assets.Scripts.Mdl.Media.Video.Utils
         public TimeNode[] timeNodeList;
         public bool hasUnCompletedChunks;
         public int earnedCoinCount;
-        public VideoRewardMed(App.EvneMex.SceneResDm sceneDm, MimetoVideoModelBase mimetoDm, long totalDuration)
+        public VideoRewardMed(global::App.EvneMex.SceneResDm sceneDm, MimetoVideoModelBase mimetoDm, long totalDuration)
         {
             this.prevTime = -1;
             var regDm = Mdl.Lms.Services.LmsDataService.ins.currContent.contentRegDm;

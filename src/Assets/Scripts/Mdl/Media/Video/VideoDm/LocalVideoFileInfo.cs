@@ -68,7 +68,7 @@ namespace Assets.Scripts.Mdl.Media.Video.VideoDm
         public string GetValidLocalPath()
         {
             int curetnQulitiyValue = (int)global::App.Dm.CookieHelper.appCookie.videoQuality;
-            if (global::App.Dm.RallarexConfig.isDVD)
+            if (global::App.Dm.AlcConfig.isDVD)
             {
                 var availItems = existOnLocal.Where(y => y.Value == true);
                 if (availItems == null || availItems.Count() == 0)
@@ -101,7 +101,7 @@ namespace Assets.Scripts.Mdl.Media.Video.VideoDm
         public bool HasValidLocalPath()
         {
             int curetnQulitiyValue = (int)global::App.Dm.CookieHelper.appCookie.videoQuality;
-            if (global::App.Dm.RallarexConfig.isDVD)
+            if (global::App.Dm.AlcConfig.isDVD)
             {
                 foreach (var item in this.existOnLocal)
                 {

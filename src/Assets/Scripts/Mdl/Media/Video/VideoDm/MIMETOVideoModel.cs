@@ -1,13 +1,10 @@
 using App.EvneMex;
 using App.Dm;
-using Assets.Scripts.App.Controller.Managers.Mimeto;
 using Assets.Scripts.App.Dm.DirDm;
-using Assets.Scripts.App.Dm.PathResolverDm;
 using Assets.Scripts.Common.Extensions;
 using Assets.Scripts.Common.Utils;
 using Assets.Scripts.Mdl.Media.Video.Utils;
 using Assets.Scripts.Mdl.Media.Video.VideoDm.MediaSourceDm;
-using Assets.Scripts.Mdl.Media.Video.VideoUI.VideoPlayLogic;
 using Assets.Scripts.Mdl.Reward;
 using Lms.Dm;
 using System;
@@ -61,7 +58,7 @@ namespace Assets.Scripts.Mdl.Media.Video.VideoDm
                 string filename = fileInfo.fullName;
                 filename = filename.ToLowerInvariant();
 
-                this.definedServerPath = Assets.Scripts.App.Dm.DirDm.RallarexUrlProvider.GetVideoPath(urlText);
+                this.definedServerPath = Assets.Scripts.App.Dm.DirDm.AlcUrlProvider.GetVideoPath(urlText);
 
                 // Must run after definedServerPath is set, because the preferred quality is read
                 // from that path's folder segment.

@@ -1,10 +1,7 @@
 using App.Dm;
-using Assets.Scripts.App.Controller.Managers.Mimeto;
 using Assets.Scripts.App.Dm.DirDm;
-using Assets.Scripts.App.Dm.PathResolverDm;
 using Assets.Scripts.Mdl.Media.Video.Utils;
 using Assets.Scripts.Mdl.Media.Video.VideoDm.MediaSourceDm;
-using Assets.Scripts.Mdl.Media.Video.VideoUI.VideoPlayLogic;
 using Assets.Scripts.Mdl.Reward;
 using System;
 using System.Collections.Generic;
@@ -135,7 +132,7 @@ namespace Assets.Scripts.Mdl.Media.Video.VideoDm
             this.folderName = LmsNameStr;
             var fileInfo = new RallarexFileInfo(_partialUrl);
             this.localFileInfo = new LocalVideoFileInfo(_lmsName.ToString(), fileInfo.fullName, _sizeMap);
-            this.definedServerPath = Assets.Scripts.App.Dm.DirDm.RallarexUrlProvider.GetVideoPath(_partialUrl);
+            this.definedServerPath = Assets.Scripts.App.Dm.DirDm.AlcUrlProvider.GetVideoPath(_partialUrl);
             this.SetResolutionInfo();
         }
         public void UpdateLocalFileExistanceFlag()

@@ -2,7 +2,6 @@ using Assets.Scripts.Common.Utils;
 using System.Collections.Generic;
 using System.Xml;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 
 namespace Assets.Scripts.Mdl.Media.Video.VideoDm
 {

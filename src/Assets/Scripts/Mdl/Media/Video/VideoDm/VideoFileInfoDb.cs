@@ -1,4 +1,3 @@
-using SQLite4Unity3d;
 using UnityEngine;
 
 namespace Assets.Scripts.Mdl.Media.Video.VideoDm

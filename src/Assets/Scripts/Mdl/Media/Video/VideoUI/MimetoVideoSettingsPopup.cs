@@ -1,4 +1,4 @@
-using Assets.Scripts.App.Comp.AlcUI.AlcWindows.WindowsCore;
+using Assets.Scripts.App.Comp.RallarexUI.RallarexWindows.WindowsCore;
 using Assets.Scripts.App.Comp.SceneComp;
 using DG.Tweening;
 using DG.Tweening.Core;

@@ -3,7 +3,6 @@ using Assets.Scripts.Common.CommonUI.UIComps;
 using Assets.Scripts.Mdl.Lms.lmsComp;
 using Assets.Scripts.Mdl.Lms.Services;
 using Assets.Scripts.Mdl.Media.Video.Core;
-using Assets.Scripts.Mdl.Media.Video.Services;
 using Assets.Scripts.Mdl.Media.Video.VideoDm;
 using Lms.Dm;
 using System;
@@ -13,23 +12,11 @@ using UnityEngine.UI;
 using UniRx;
 using App;
 using App.EvneMex;
-using App.Comp.AlcScreenEffects.AlcSplashScreen;
-using App.Comp.AlcSound;
 using App.Dm;
 using Assets.Scripts.Common;
-using Assets.Scripts.Common.AlcEventArgs;
-using Assets.Scripts.Common.EventChainManager;
 using Assets.Scripts.Common.Utils;
 using Assets.Scripts.Games.Common.GameScoreView;
-using Assets.Scripts.Mdl.Cms.Services;
-using Assets.Scripts.Mdl.Lms.Comp;
-using Assets.Scripts.Mdl.Lms.Utils;
-using Assets.Scripts.Mdl.Qpp.Comp;
-using Assets.Scripts.Mdl.Qpp.Services;
-using Assets.Scripts.Mdl.SystemRes;
-using Assets.Scripts.Mdl.Visit.QPP;
 using DG.Tweening;
-using StoresService;
 using UnityEngine.Events;
 
 namespace Assets.Scripts.Mdl.Media.Video.VideoUI
@@ -339,7 +326,7 @@ namespace Assets.Scripts.Mdl.Media.Video.VideoUI
                 List<LmsContentNode> linearConetList = LmsDataService.ins.treeDm.linearContentList;
                 int count = linearConetList.Count;
                 int currentIndex = linearConetList.IndexOf(LmsDataService.ins.currContent);
-                int chapterIndex = LmsDataService.ins.currChapter;
+                var chapterIndex = LmsDataService.ins.currChapter;
                 if (currentIndex + 1 >= count)
                 {
                     nextButton.gameObject.SetActive(false);

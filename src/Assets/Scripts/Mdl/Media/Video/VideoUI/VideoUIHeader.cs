@@ -1,6 +1,4 @@
 using Assets.Scripts.App.Comp.AlcUI.UIButtons;
-using Assets.Scripts.Common.AlcEventArgs;
-using Assets.Scripts.Common.EventChainManager;
 using Assets.Scripts.Games.Common.GameScoreView;
 using UnityEngine;
 

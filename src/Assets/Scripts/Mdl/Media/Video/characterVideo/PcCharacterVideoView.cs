@@ -1,6 +1,4 @@
-using Assets.Scripts.App.Controller.Misc;
 using Assets.Scripts.Common.FenbetoMvc.Core;
-using Assets.Scripts.Common.FenbetoMvc.Views;
 using DG.Tweening;
 using UMP;
 using UnityEngine;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using App.Dm;
 using Assets.Scripts.Mdl.Media.Video;
+using VideoDm = Assets.Scripts.Mdl.Media.Video.VideoDm;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using MelvaTor.Com.Models.ViewModels.AppViewModels.Reg;
 
 namespace MelvaTor.Com.Models.ViewModels.AppViewModels.Nv
 {

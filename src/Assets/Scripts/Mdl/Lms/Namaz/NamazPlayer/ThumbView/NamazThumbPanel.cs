@@ -9,7 +9,6 @@ using Assets.Scripts.Mdl.Lms.Namaz.NamazModel;
 using Assets.Scripts.Mdl.Lms.Namaz.NamazModel.Entities;
 using System.Linq;
 using UnityEngine.Events;
-using App.Player.Data;
 using DG.Tweening;
 using UniRx;
 using Assets.Scripts.Common.CommonUI.UIComps;

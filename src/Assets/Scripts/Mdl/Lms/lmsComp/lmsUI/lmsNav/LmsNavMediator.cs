@@ -3,7 +3,6 @@ using Assets.Scripts.App.Comp.SceneComp;
 using Assets.Scripts.App.Commands;
 using Assets.Scripts.Common.FenbetoMvc;
 using Assets.Scripts.Common.FenbetoMvc.Core;
-using Assets.Scripts.Core;
 using Assets.Scripts.Mdl.Lms.Services;
 using App.EvneMex;
 using App.Dm;

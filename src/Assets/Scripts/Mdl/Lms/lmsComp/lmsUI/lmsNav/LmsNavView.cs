@@ -1,6 +1,5 @@
 using Assets.Scripts.App.Comp.SceneComp;
 using Assets.Scripts.Common.FenbetoMvc.Core;
-using Assets.Scripts.Core;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,9 +1,7 @@
 using Assets.Scripts.App.Comp;
 using Assets.Scripts.App.Comp.SceneComp;
 using Assets.Scripts.App.Commands;
-using Assets.Scripts.Common.FenbetoMvc.Base;
 using Assets.Scripts.Common.FenbetoMvc.Core;
-using Assets.Scripts.Core;
 using App.EvneMex;
 using App.Dm;
 using Lms.Dm;

@@ -4,7 +4,6 @@ using Assets.Scripts.App.Comp.SceneComp;
 using Assets.Scripts.App.Commands;
 using Assets.Scripts.Common.FenbetoMvc;
 using Assets.Scripts.Common.FenbetoMvc.Core;
-using Assets.Scripts.Core;
 using App.EvneMex;
 using App.Dm;
 using Lms.Dm;

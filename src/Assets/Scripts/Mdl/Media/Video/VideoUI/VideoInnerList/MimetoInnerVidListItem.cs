@@ -1,19 +1,15 @@
-using Assets.Scripts.Common.AlcEventArgs;
-using Assets.Scripts.Common.EventChainManager;
 using Assets.Scripts.Mdl.Media.Video.VideoDm;
 using Lms.Dm;
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.Scripts.Common;
 using Assets.Scripts.Mdl.Lms.Services;
-using Assets.Scripts.Mdl.SystemRes;
 using App.EvneMex;
 using App.Dm;
 using System.Security.AccessControl;
 using DG.Tweening;
 using Assets.Scripts.Common.Utils;
 using Assets.Scripts.Games.Common.GameScoreView;
-using Assets.Scripts.Mdl.Lms.Comp;
 
 namespace Assets.Scripts.Mdl.Media.Video.VideoUI.VideoInnerList
 {

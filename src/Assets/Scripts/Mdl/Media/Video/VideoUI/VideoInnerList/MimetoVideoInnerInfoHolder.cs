@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using App.EvneMex;
 using Lms.Dm;
-using Assets.Scripts.Mdl.Media.Video.Player;
 using App.Dm;
 
 namespace Assets.Scripts.Mdl.Media.Video.VideoUI.VideoInnerList

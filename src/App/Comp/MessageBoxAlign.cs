@@ -1,0 +1,14 @@
+namespace App.Comp
+{
+    public enum MessageBoxAlign
+    {
+        None,
+        MiddleCenter,
+        TopLeft,
+        MiddleLeft,
+        BottomLeft,
+        TopRight,
+        MiddleRight,
+        BottomRight
+    }
+}

@@ -1,0 +1,10 @@
+namespace App.Comp
+{
+    public enum MessageBoxState
+    {
+        Invisible,
+        Showing,
+        Visible,
+        Hiding
+    }
+}

@@ -1,0 +1,7 @@
+namespace App.Dm
+{
+    public enum AppPublisher
+    {
+        Cyvirio
+    }
+}

@@ -1,0 +1,11 @@
+namespace App.Dm
+{
+    public enum SceneType
+    {
+        Default,
+        LmsContentVideo,
+        LmsContentActivity,
+        LmsGame,
+        LmsMM
+    }
+}

@@ -1,0 +1,9 @@
+namespace App.Dm
+{
+    public enum UserCharacter
+    {
+        boy,
+        girl,
+        none
+    }
+}

@@ -1,0 +1,10 @@
+namespace App.EvneMex
+{
+    public enum CollectiveBundleGroup
+    {
+        Common,
+        Lms,
+        Elifba,
+        Games
+    }
+}

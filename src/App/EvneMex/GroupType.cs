@@ -1,0 +1,12 @@
+namespace App.EvneMex
+{
+    public enum GroupType
+    {
+        Root,
+        Book,
+        Chapter,
+        ChapterSet,
+        Game,
+        LmsMenu
+    }
+}

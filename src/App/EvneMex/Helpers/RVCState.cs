@@ -1,0 +1,11 @@
+namespace App.EvneMex.Helpers
+{
+    public enum RVCState
+    {
+        Idle,
+        VersionChecking,
+        XmlDownloading,
+        XmlComparing,
+        UpdateStarted
+    }
+}

@@ -1,0 +1,13 @@
+namespace App.EvneMex.ResDownloader
+{
+    public enum PostBundleState
+    {
+        Idle,
+        NotInitiated,
+        Uninitialized,
+        Downloading,
+        Ready,
+        BundleIsReady,
+        DownloadAborted
+    }
+}

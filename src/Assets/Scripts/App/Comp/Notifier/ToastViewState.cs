@@ -1,0 +1,11 @@
+namespace Assets.Scripts.App.Comp.Notifier
+{
+    public enum ToastViewState
+    {
+        OnQueue,
+        ShowAnimPlaying,
+        Visible,
+        HideAnimPlaying,
+        Destroyed
+    }
+}

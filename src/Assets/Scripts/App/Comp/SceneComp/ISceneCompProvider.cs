@@ -1,0 +1,7 @@
+namespace Assets.Scripts.App.Comp.SceneComp
+{
+    public interface ISceneCompProvider
+    {
+        ISceneCompManager compManager { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Scripts.App.EvneMex.Entities.GroupParams
+{
+    public enum LmsAdsShowMethod
+    {
+        None,
+        TossUp,
+        OneThird,
+        Always
+    }
+}

@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Common.CommonUI.UIComps.SmAccordion
+{
+    public enum AnimDirection
+    {
+        Left,
+        Right
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Common.CommonUI.UIComps.SmAccordion
+{
+    public enum SmAccordionPageState
+    {
+        Open,
+        Close,
+        ShowAnimPlaying,
+        HideAnimPlaying
+    }
+}

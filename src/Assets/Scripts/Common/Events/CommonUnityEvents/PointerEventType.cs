@@ -1,0 +1,9 @@
+namespace Assets.Scripts.Common.Events.CommonUnityEvents
+{
+    public enum PointerEventType
+    {
+        Down,
+        Up,
+        Enter
+    }
+}

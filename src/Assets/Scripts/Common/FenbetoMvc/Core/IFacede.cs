@@ -1,0 +1,6 @@
+namespace Assets.Scripts.Common.FenbetoMvc.Core
+{
+    public interface IFacede
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Assets.Scripts.Common.FenbetoMvc.Core
+{
+    public interface IMedView
+    {
+        bool ViewReady();
+    }
+}

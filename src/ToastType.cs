@@ -1,0 +1,6 @@
+public enum ToastType
+{
+    MESSAGE,
+    WARNING,
+    ERROR
+}

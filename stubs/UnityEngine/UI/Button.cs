@@ -1,0 +1,24 @@
+// Stand-in for UnityEngine.UI.Button (Unity UI): a click (pointer click with the left button) on an active,
+// interactable button invokes onClick.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Button : Selectable, IPointerClickHandler
+    {
+        [Serializable] public class ButtonClickedEvent : UnityEvent { }
+
+        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+        public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left) return;
+            if (!IsActive() || !IsInteractable()) return;
+            m_OnClick.Invoke();
+        }
+    }
+}
