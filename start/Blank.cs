@@ -51,7 +51,7 @@ public static class Blank
         }
         if (type == typeof(Sprite)) return Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
         if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(2, 2);
-        if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
+        if (type.IsArray) return Array.CreateInstance(type.GetElementType(), new int[type.GetArrayRank()]);
         if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
         return null;
     }

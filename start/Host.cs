@@ -30,6 +30,7 @@ public static class Host
 
     public static void RegisterContent(BuildSettings settings)
     {
+        AldeVex.CyvirioProtocol.baseuri = ServerUrl;
         Resources.RegisterPrefab("Prefabs/Notifier/ScalingToast", Blank.Prefab<ToastView>("ScalingToast").gameObject);
         Resources.RegisterPrefab("Prefabs/Panels/MessageBox", Blank.Prefab<MessageBoxView>("MessageBox").gameObject);
         Resources.RegisterPrefab("Prefabs/Panels/AskParentCanvas", Blank.Prefab<AskParentWindow>("AskParentCanvas").gameObject);

@@ -10,15 +10,17 @@ public static class Program
     {
         int frames = args.Length > 0 ? int.Parse(args[0]) : 3000;
         Host.RegisterContent(Host.CreateBuildSettings());
-        SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("scene loaded: " + scene.name);
+        bool managerSeen = false, managerDone = false;
+        SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            Console.WriteLine("scene loaded: " + scene.name);
+            managerSeen |= UnityEngine.Object.FindObjectOfType<AppStartupManager>() != null;
+        };
         SceneManager.LoadScene("MainScene");
 
-        bool managerSeen = false, managerDone = false;
         bool ready = EngineHost.RunUntil(() =>
         {
-            bool exists = UnityEngine.Object.FindObjectOfType<AppStartupManager>() != null;
-            managerSeen |= exists;
-            if (managerSeen && !exists && !managerDone)
+            if (managerSeen && UnityEngine.Object.FindObjectOfType<AppStartupManager>() == null && !managerDone)
             {
                 managerDone = true;
                 Console.WriteLine("startup manager completed");

@@ -18,7 +18,7 @@ namespace AldeVex
         
         static readonly System.Net.Http.HttpClient client = new System.Net.Http.HttpClient();
 
-        static readonly string baseuri = "https://api.bookshop.example";
+        public static string baseuri = "https://api.bookshop.example";
         /// <summary>
         /// Coroutine wrapper. On a network or HTTP error the body is dropped and onReady gets null
         /// with success false. Otherwise it gets the body text with success true. The status code
@@ -479,7 +479,7 @@ namespace AldeVex
             int _id = 363;
             if (AlcConfig.isPc) _id = 362;
             
-            string url = $"https://api.bookshop.example/newapi/media/one/{_id}";
+            string url = $"{baseuri}/newapi/media/one/{_id}";
 
             if (Application.internetReachability == NetworkReachability.NotReachable)
             {

@@ -143,9 +143,9 @@ namespace UnityEngine
             if (co != null) co.methodName = methodName;
             return co;
         }
-        public void StopCoroutine(IEnumerator routine) => EngineHost.StopCoroutineWhere(c => c.owner == this && c.root == routine);
+        public void StopCoroutine(IEnumerator routine) => EngineHost.StopCoroutineWhere(c => ReferenceEquals(c.owner, this) && c.root == routine);
         public void StopCoroutine(Coroutine routine) { if (routine != null) EngineHost.StopCoroutineWhere(c => c == routine); }
-        public void StopCoroutine(string methodName) => EngineHost.StopCoroutineWhere(c => c.owner == this && c.methodName == methodName);
+        public void StopCoroutine(string methodName) => EngineHost.StopCoroutineWhere(c => ReferenceEquals(c.owner, this) && c.methodName == methodName);
         public void StopAllCoroutines() => EngineHost.StopCoroutinesOf(this);
 
         public void Invoke(string methodName, float time) => EngineHost.AddInvoke(this, methodName, time, -1f);

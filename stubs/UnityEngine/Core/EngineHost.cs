@@ -75,12 +75,12 @@ namespace UnityEngine
         {
             foreach (var c in coroutines.Where(match).ToList()) { c.done = true; coroutines.Remove(c); }
         }
-        internal static void StopCoroutinesOf(MonoBehaviour mb) => StopCoroutineWhere(c => c.owner == mb);
+        internal static void StopCoroutinesOf(MonoBehaviour mb) => StopCoroutineWhere(c => ReferenceEquals(c.owner, mb));
 
         internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat) =>
             invokes.Add(new InvokeEntry { target = target, method = method, time = Time.time + Math.Max(0, time), repeat = repeat });
-        internal static void CancelInvokes(MonoBehaviour target, string method) => invokes.RemoveAll(i => i.target == target && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour target, string method) => invokes.Any(i => i.target == target && (method == null || i.method == method));
+        internal static void CancelInvokes(MonoBehaviour target, string method) => invokes.RemoveAll(i => ReferenceEquals(i.target, target) && (method == null || i.method == method));
+        internal static bool IsInvoking(MonoBehaviour target, string method) => invokes.Any(i => ReferenceEquals(i.target, target) && (method == null || i.method == method));
 
         // Runs a coroutine until it yields something to wait for (or ends).
         static void Step(Coroutine co)

@@ -153,6 +153,7 @@ namespace Assets.Scripts.App.Installers
             if (nextItem != null)
             {
                 curr = nextItem;
+                Debug.Log(curr.obj.GetType().Name + " initialize");
                 // Initialize runs before polling starts, so IsReady is never checked on an
                 // uninitialized item.
                 curr.obj.Initialize();
