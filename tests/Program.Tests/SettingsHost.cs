@@ -1,0 +1,188 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using App.Comp;
+using Assets.Scripts.Cyvirio.CyvirioSettingsPanels;
+using Assets.Scripts.Mdl.DeskopUpdate;
+using Assets.Scripts.Mdl.IAP;
+using Assets.Scripts.Mdl.SettingsWindow;
+using Assets.Scripts.Mdl.SettingsWindow.subPanels;
+using Assets.Scripts.Mdl.SettingsWindow.subPanels.userPanel;
+using Assets.Scripts.Mdl.SettingsWindow.subPanels.videoPanel;
+using UnityEngine;
+using UnityEngine.UI;
+
+// The host's part for the settings window: the "Panels/SettingsCanvas" prefab that Unity would read from its asset
+// files, with the list item template, the header and one child object per sub-panel named as the menu data names it.
+static class SettingsHost
+{
+    static readonly Dictionary<string, Type> Panels = new Dictionary<string, Type>
+    {
+        { "user_settings", typeof(RallarexSwUPVListItem) },
+        { "sound_settings", typeof(RallarexSwSoundSettingsPanel) },
+        { "content_settings", null },
+        { "video_settings", typeof(RallarexSwVidSettingsPanel) },
+        { "video_download_panel", null },
+        { "bundle_download_panel", null },
+        { "patch_download_panel", typeof(RallarexExeLoadingView) },
+        { "UzLicanseInitial", typeof(CyvirioLicanseInitialPanel) },
+        { "SignIn", typeof(CyvirioLoginPanelView) },
+        { "SignUp", typeof(CyvirioSignUpPanelView) },
+        { "ForgotPassword", typeof(CyvirioForgotPasswordPanelView) },
+        { "ForgetCodeConfirmation", typeof(CyvirioForgotPassConfirmPanelView) },
+        { "ResetPassword", typeof(CyvirioResetPasswordPanelView) },
+        { "licanse_settings", null },
+        { "licanse_info", typeof(CyvirioLicanseInfoPanel) },
+        { "buy_product", null },
+        { "lang_selection", null },
+        { "about", typeof(RallarexSwfAboutPanelView) },
+    };
+
+    public static void RegisterPrefab()
+    {
+        var prefab = EngineHost.NewPrefab("SettingsCanvas", go =>
+        {
+            var window = go.AddComponent<RallarexSettingsWindow>();
+            window.coverView = Child("cover", go.transform).AddComponent<CanvasGroup>();
+            window.contentHolder = (RectTransform)Child("content", go.transform).transform;
+            window.headerView = Blank.Fill(Child("header", window.contentHolder).AddComponent<AlcSWHeaderView>());
+            window.listItemHolder = (RectTransform)Child("list", window.contentHolder).transform;
+            var item = Child("listItem", window.listItemHolder);
+            item.AddComponent<Button>();
+            window.listItemPrefab = Blank.Fill(item.AddComponent<AlcSWListItem>());
+            window.subPanelManager = Child("panels", window.contentHolder).AddComponent<RallarexSettingsPanelManager>();
+            foreach (var panel in Panels)
+            {
+                var panelGo = Child(panel.Key, window.subPanelManager.transform);
+                panelGo.AddComponent<RallarexSettingsSubPanelView>().cg = panelGo.AddComponent<CanvasGroup>();
+                if (panel.Value != null) Blank.Fill((Component)panelGo.AddComponent(panel.Value));
+            }
+            var buy = Child("buyButton", window.subPanelManager.transform.Find("buy_product"));
+            buy.AddComponent<Button>();
+            Blank.Fill(buy.AddComponent<IAPBuyButton>());
+        }, rectTransform: true);
+        Resources.RegisterPrefab("Prefabs/Panels/SettingsCanvas", prefab);
+    }
+
+    static GameObject Child(string name, Transform parent)
+    {
+        var go = new GameObject(name);
+        go.AddComponent<RectTransform>();
+        go.transform.SetParent(parent, false);
+        return go;
+    }
+
+    // Starts the app to the map menu with the settings window's prefab registered.
+    public static void StartApp()
+    {
+        RegisterPrefab();
+        TestApp.Start();
+        EngineHost.RunFrame();
+        if (!EngineHost.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "MapMenu", 600))
+            throw new InvalidOperationException("the map menu was not reached");
+        EngineHost.RunFrames(2);
+    }
+
+    public static RallarexSettingsWindowMed Med => App.EvneMex.Facade.ins.GetMediator<RallarexSettingsWindowMed>();
+
+    public static T Panel<T>(string name) where T : Component =>
+        Med.GetView().subPanelManager.transform.Find(name).GetComponent<T>();
+
+    // The text of the message box and a click on one of its buttons, as the user would give it.
+    public static string MessageText => UnityEngine.Object.FindObjectOfType<MessageBoxView>()?.textArea.text;
+
+    public static void ClickMessageButton(int key)
+    {
+        UnityEngine.Object.FindObjectOfType<MessageBoxView>().OnBtnClick(key);
+        EngineHost.RunFrames(2);
+    }
+
+    public static void Click(Button button)
+    {
+        UnityEngine.EventSystems.EventSystem.SimulateClick(button.gameObject);
+        EngineHost.RunFrames(2);
+    }
+}
+
+// A host on 127.0.0.1 that answers every request through the test's own handler, and keeps what it was asked.
+sealed class LocalHost : IDisposable
+{
+    readonly HttpListener listener = new HttpListener();
+    readonly Func<string, string, (int status, string body)> handler;
+    public readonly List<string> Requests = new List<string>();
+    public readonly string Url;
+    public byte[] FileBody;
+
+    public LocalHost(Func<string, string, (int status, string body)> handler)
+    {
+        this.handler = handler;
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        Url = "http://127.0.0.1:" + port;
+        listener.Prefixes.Add(Url + "/");
+        listener.Start();
+        new Thread(Serve) { IsBackground = true }.Start();
+    }
+
+    // An address on this machine where nothing listens: requests to it are refused.
+    public static string ClosedUrl()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return "http://127.0.0.1:" + port;
+    }
+
+    void Serve()
+    {
+        while (listener.IsListening)
+        {
+            HttpListenerContext context;
+            try { context = listener.GetContext(); } catch { return; }
+            string form;
+            using (var reader = new StreamReader(context.Request.InputStream)) form = reader.ReadToEnd();
+            var path = context.Request.Url.PathAndQuery;
+            lock (Requests) Requests.Add(path);
+            var (status, body) = handler(path, form);
+            context.Response.StatusCode = status;
+            var bytes = body == null ? FileBody : Encoding.UTF8.GetBytes(body);
+            context.Response.ContentLength64 = bytes.Length;
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.Close();
+        }
+    }
+
+    public void Dispose() => listener.Close();
+}
+
+// A receipt as the app stores it (the player prefs PaymentDm reads at startup), and PaymentDm built again on it as
+// the startup queue builds it.
+static class PurchaseHost
+{
+    public static void SetStoredReceipt(PaymentMethod method)
+    {
+        PlayerPrefs.SetInt("hsrpt", 1);
+        PlayerPrefs.SetInt("alcpymthd", (int)method);
+        Rebuild();
+    }
+
+    public static void ClearStoredReceipt()
+    {
+        PlayerPrefs.DeleteKey("hsrpt");
+        PlayerPrefs.DeleteKey("alcpymthd");
+        Rebuild();
+    }
+
+    public static void Rebuild()
+    {
+        PaymentDm.instance?.Destroy();
+        new PaymentDm().Initialize();
+    }
+}
