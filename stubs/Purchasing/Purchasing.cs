@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Purchasing (Unity IAP): a billing stand-in that answers unpaid. Initialize reports the
-// configured products (no receipts) on the next frame; a purchase fails with PaymentDeclined on a later frame unless
+// configured products (no receipts) on the next frame; a purchase fails as cancelled (UserCancelled) on a later frame unless
 // a test has called UnityPurchasing.SetBoughtForTest(productId), in which case ProcessPurchase gets a receipt.
 using System;
 using System.Collections;
@@ -164,7 +164,7 @@ namespace UnityEngine.Purchasing
                 {
                     if (!IsBought(product.definition.id))
                     {
-                        listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
+                        listener.OnPurchaseFailed(product, PurchaseFailureReason.UserCancelled);
                         return;
                     }
                     Deliver(product);
