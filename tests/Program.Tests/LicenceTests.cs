@@ -94,36 +94,12 @@ public class LicenceTests
         });
     }
 
-    // The API host, answering the serial key requests through the test's handler; the app restarts onto it.
-    static void WithApiHost(Func<string, string, (int, string)> answer, Action<LocalHost> test)
-    {
-        using (var host = new LocalHost(answer))
-        {
-            var settings = AlcConfig.buildSettings;
-            var api = settings.apiBaseUrl;
-            settings.apiBaseUrl = host.Url;
-            try
-            {
-                SettingsHost.StartApp();
-                test(host);
-            }
-            finally
-            {
-                settings.apiBaseUrl = api;
-                var model = UserLisanceModelHelper.GetModel();
-                model.licanseState = UserLisanceState.waitForConfirm;
-                model.LisanceKey = null;
-                PurchaseHost.ClearStoredReceipt();
-            }
-        }
-    }
-
     [Fact]
     public void AStoredReceiptThatFailsValidationIsCleared()
     {
         // The Cyvirio session cannot be stored here (its prefs cipher needs the scene's secret), so the
         // receipt is one bought with a serial key, which the host no longer validates.
-        WithApiHost((path, form) => path.Contains("/lkk/validateKey")
+        ApiHost.With((path, form) => path.Contains("/lkk/validateKey")
             ? (200, "{\"success\":false,\"message\":\"banned\",\"keyState\":\"keyBanned\"}")
             : (403, ""), host =>
         {
@@ -145,7 +121,7 @@ public class LicenceTests
     public void TheSerialKeyIsRefused()
     {
         var refusal = "";
-        WithApiHost((path, form) => refusal == "" ? (403, "") : (200, refusal), host =>
+        ApiHost.With((path, form) => refusal == "" ? (403, "") : (200, refusal), host =>
         {
             var model = UserLisanceModelHelper.GetModel();
             model.LisanceKey = "ABCD-EFGH-IJKL";

@@ -13,6 +13,8 @@ using Assets.Scripts.Mdl.SettingsWindow;
 using Assets.Scripts.Mdl.SettingsWindow.subPanels;
 using Assets.Scripts.Mdl.SettingsWindow.subPanels.userPanel;
 using Assets.Scripts.Mdl.SettingsWindow.subPanels.videoPanel;
+using Assets.Scripts.Mdl.SettingsWindow.subPanels.lisansePanel.lisanceModel;
+using App.Dm;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -81,7 +83,6 @@ static class SettingsHost
     {
         RegisterPrefab();
         TestApp.Start();
-        EngineHost.RunFrame();
         if (!EngineHost.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "MapMenu", 600))
             throw new InvalidOperationException("the map menu was not reached");
         EngineHost.RunFrames(2);
@@ -184,5 +185,33 @@ static class PurchaseHost
     {
         PaymentDm.instance?.Destroy();
         new PaymentDm().Initialize();
+    }
+}
+
+static class ApiHost
+{
+    // The API host, answering through the test's handler; the app restarts onto it.
+    public static void With(Func<string, string, (int, string)> answer, Action<LocalHost> test)
+    {
+        using (var host = new LocalHost(answer))
+        {
+            if (AlcConfig.buildSettings == null) SettingsHost.StartApp();
+            var settings = AlcConfig.buildSettings;
+            var api = settings.apiBaseUrl;
+            settings.apiBaseUrl = host.Url;
+            try
+            {
+                SettingsHost.StartApp();
+                test(host);
+            }
+            finally
+            {
+                settings.apiBaseUrl = api;
+                var model = UserLisanceModelHelper.GetModel();
+                model.licanseState = UserLisanceState.waitForConfirm;
+                model.LisanceKey = null;
+                PurchaseHost.ClearStoredReceipt();
+            }
+        }
     }
 }

@@ -33,6 +33,8 @@ static class TestApp
         started = true;
         Log.Clear();
         SceneManager.LoadScene("MainScene");
+        // The load happens at the next frame start; until then the scene of an earlier start is still active.
+        EngineHost.RunFrame();
     }
 
     // The services in the order the startup queue initialized them.

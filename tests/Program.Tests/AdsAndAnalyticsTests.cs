@@ -1,0 +1,32 @@
+using App.EvneMex;
+using Assets.Scripts.Common.Belnovio;
+using Assets.Scripts.Mdl.AlcAnalytics;
+using Assets.Scripts.Mdl.CaltaRex;
+using Xunit;
+
+public class AdsAndAnalyticsTests
+{
+    [Fact]
+    public void AnAdRequestRunsItsActionAndAnalyticsEventsGoNowhere()
+    {
+        SettingsHost.StartApp();
+
+        // The startup initialised the ads singleton; this build does not support ads, so the action runs at once.
+        var ads = Singleton<CalvaRex>.Instance;
+        Assert.False(ads.isSupported);
+        var ran = 0;
+        ads.ShowRewardOrInterstitalAd(() => ran++);
+        ads.ShowRewardedAd(() => ran++);
+        Assert.Equal(2, ran);
+        Assert.False(ads.isShowing);
+
+        // The analytics calls build their events and send them nowhere.
+        var group = ResManager.ins.dm.sceneTree.root;
+        var logged = TestApp.Log.Count;
+        AlcLmsAnalytics.OnLmsStart(group);
+        AlcLmsAnalytics.OnLmsExit(group);
+        AlcGameAnalytics.OnGameStart(group);
+        AlcGameAnalytics.OnGameExit(group);
+        Assert.Equal(logged, TestApp.Log.Count);
+    }
+}
