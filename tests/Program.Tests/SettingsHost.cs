@@ -131,16 +131,6 @@ sealed class LocalHost : IDisposable
         new Thread(Serve) { IsBackground = true }.Start();
     }
 
-    // An address on this machine where nothing listens: requests to it are refused.
-    public static string ClosedUrl()
-    {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        return "http://127.0.0.1:" + port;
-    }
-
     void Serve()
     {
         while (listener.IsListening)
