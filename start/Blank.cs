@@ -1,6 +1,7 @@
 // The host's part for prefabs and scene objects, which Unity would read from its asset files: a component gets
-// every unset serialized reference filled with a blank object of the referenced type (a child object holding that
-// component, an empty child, a blank 2x2 sprite or texture), as a prefab built in the editor would hold them.
+// every unset serialized reference that the inspector shows filled with a blank object of the referenced type (a child
+// object holding that component, an empty child, a blank 2x2 sprite or texture, an empty event), as a prefab built in
+// the editor would hold them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -30,6 +31,7 @@ public static class Blank
             {
                 if (field.IsInitOnly || field.IsNotSerialized) continue;
                 if (!field.IsPublic && !field.GetCustomAttributes(false).Any(a => a is SerializeField)) continue;
+                if (field.GetCustomAttributes(false).Any(a => a is HideInInspector)) continue;
                 var value = field.GetValue(component);
                 if (value is UnityEngine.Object o ? o : value != null) continue;
                 var made = Make(field.FieldType, field.Name, component.transform, depth);
@@ -53,6 +55,7 @@ public static class Blank
         if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(2, 2);
         if (type.IsArray) return Array.CreateInstance(type.GetElementType(), new int[type.GetArrayRank()]);
         if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
+        if (typeof(UnityEngine.Events.UnityEventBase).IsAssignableFrom(type) && !type.IsAbstract) return Activator.CreateInstance(type);
         return null;
     }
 

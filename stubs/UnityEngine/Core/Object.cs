@@ -182,7 +182,8 @@ namespace UnityEngine
             {
                 if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                 var value = f.GetValue(src);
-                if (IsUnityEvent(f.FieldType)) continue;
+                // An event is copied without the listeners added at run time, as Unity copies it.
+                if (IsUnityEvent(f.FieldType)) { f.SetValue(dst, value == null ? null : Activator.CreateInstance(value.GetType(), true)); continue; }
                 f.SetValue(dst, CopyValue(value, map, 0));
             }
         }

@@ -1,0 +1,126 @@
+using System.Linq;
+using App.Dm;
+using App.EvneMex;
+using Assets.Scripts.Games.Common.GameComps.GameTimers;
+using Assets.Scripts.Games.Common.GameMenu;
+using Assets.Scripts.Games.Common.GameScoreView;
+using Assets.Scripts.Mdl.Media.Sound;
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+public class GameFrameworkTests
+{
+    [Fact]
+    public void AGameStartsFromItsLevelMenuAndAWonLevelUnlocksTheNextAfterAReload()
+    {
+        GameHost.StartAtMapMenu();
+        var dm = GameHost.OpenLevelMenu();
+        Assert.Equal(GameHost.Game, CGReg.ins.currentGameReg.gameName);
+        Assert.Equal(5, dm.stageList.Count);
+        Assert.Equal(2, Object.FindObjectsOfType<GameLevelMenuPageView>().Count(p => p.name.StartsWith("page_")));
+
+        var starter = GameHost.PlayLevel(0);
+        Assert.Same(dm.stageList[0], dm.currentLevel);
+        Assert.NotNull(GmEffectPlayer.ins);
+        Assert.True(EngineHost.RunUntil(() => starter.GetComponentInChildren<BackgroundMusicPlayer>().GetComponent<AudioSource>()?.isPlaying == true, 30));
+
+        GameHost.CollectAll();
+        var panel = starter.scorePanel;
+        Assert.NotNull(panel);
+        Assert.Equal(3, panel.headerView.starCount);
+        Assert.Equal("200", panel.fieldsHolder.GetComponentsInChildren<GameScoreFieldLineGroup>().Single().valueField.text);
+        Assert.Equal(" +6", panel.skillCoinView.newCountLabel.text);
+        Assert.False(dm.stageList[1].reg.locked);
+
+        EventSystem.SimulateClick(panel.nextStageBtn.gameObject);
+        Assert.True(EngineHost.RunUntil(() => dm.currentLevel?.index == 1, 60));
+        EventSystem.SimulateClick(starter.scorePanel.menuBtn.gameObject);
+        Assert.True(GameHost.RunUntilScene("MapMenu"));
+
+        GameHost.StartAtMapMenu();
+        dm = GameHost.OpenLevelMenu();
+        Assert.False(GameHost.MenuItem(1).lockLayer.activeSelf);
+        Assert.True(GameHost.MenuItem(0).starView.rightStar.gameObject.activeSelf);
+        Assert.Equal(3, dm.stageList[0].reg.rewardEntity.starCount);
+    }
+
+    [Fact]
+    public void LevelsPastTheDemoCountAreClosedAndALockedLevelOnlyShakes()
+    {
+        GameHost.StartAtMapMenu();
+        var dm = GameHost.OpenLevelMenu();
+        var demo = ResManager.ins.dm.sceneTree.GetGameGroup(GameHost.Game).guardedParams.demoContentCount;
+        Assert.InRange(demo, 1, 4);
+        Assert.Equal(Enumerable.Range(0, 5).Select(i => i < demo), dm.stageList.Select(l => l.accessible));
+
+        var item = GameHost.MenuItem(4);
+        Assert.True(item.lockLayer.activeSelf);
+        Application.SetPlatform(RuntimePlatform.WindowsPlayer);
+        try
+        {
+            EventSystem.SimulateClick(item.gameObject);
+        }
+        finally
+        {
+            Application.SetPlatform(RuntimePlatform.WindowsEditor);
+        }
+        Assert.True(DOTween.IsTweening(item.lockLayer.transform.Find("lockIcon")));
+        EngineHost.RunFrames(30);
+        Assert.Equal("ballBalanceLevelMenu", SceneMediator.ins.currentSceneDm.key);
+        Assert.Null(dm.currentLevel);
+    }
+
+    [Fact]
+    public void CompletingALevelUnlocksTheNextButTheLastOneWrapsWithoutUnlocking()
+    {
+        GameHost.StartAtMapMenu();
+        var dm = GameHost.OpenLevelMenu();
+        var first = dm.stageList[0].reg;
+        first.locked = true;
+        dm.SetCurrLevel(4);
+        dm.OnCurrentModelCompleted(2);
+        Assert.True(first.locked);
+        Assert.Equal(2, dm.stageList[4].reg.rewardEntity.starCount);
+        first.locked = false;
+
+        dm.SetCurrLevel(2);
+        dm.OnCurrentModelCompleted(1);
+        Assert.False(dm.stageList[3].reg.locked);
+        Assert.Same(dm.stageList[3], dm.SetNextLevelModel());
+    }
+
+    class TimerListener : IGameTimerListener
+    {
+        public int ticks, timeOuts;
+        public void Tick(float time) => ticks++;
+        public void OnTimeOut() => timeOuts++;
+    }
+
+    [Fact]
+    public void TheBackwardTimerWarnsBelowItsLimitAndTimesOutOnce()
+    {
+        GameHost.StartAtMapMenu();
+        GameHost.OpenLevelMenu();
+        GameHost.PlayLevel(0);
+        var timer = Blank.SceneObject<GameBackwardTimerVertical>("timer");
+        var clock = timer.clockIcon.gameObject.AddComponent<Animator>();
+        var listener = new TimerListener();
+        timer.startSecond = 3;
+        timer.minWarningTime = 2;
+        timer.RegisterListener(listener);
+
+        EngineHost.RunFrames(15);
+        Assert.False(clock.GetBool("shake"));
+        EngineHost.RunFrames(20);
+        Assert.True(clock.GetBool("shake"));
+        Assert.True(timer.GetComponentInChildren<GmEffectPlayer>().IsPlaying());
+        Assert.Equal(0, listener.timeOuts);
+
+        EngineHost.RunFrames(60);
+        Assert.Equal(1, listener.timeOuts);
+        Assert.Equal(0f, timer.bufferSecond);
+        Assert.True(listener.ticks >= 3);
+    }
+}

@@ -1,0 +1,117 @@
+using System.Linq;
+using App.EvneMex;
+using App.EvneMex.ResDownloader;
+using Assets.Scripts.App.Commands;
+using Assets.Scripts.App.Comp.RallarexUI.RallarexWindows;
+using Assets.Scripts.Games.BallBalance;
+using Assets.Scripts.Games.Common;
+using Assets.Scripts.Games.Common.GameMenu;
+using Assets.Scripts.Games.Common.GameModel;
+using Assets.Scripts.Games.Common.GameScoreView;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The host's part for the games: the level menu scene, the ball game's scene, its level prefabs and the shared
+// score window, as Unity would read them from the scene and bundle files (blank art).
+static class GameHost
+{
+    public const string Game = "ballBalance";
+    static bool registered;
+
+    public static void Register()
+    {
+        if (registered) return;
+        registered = true;
+        EngineHost.RegisterScene("GameLevelMenu", () =>
+        {
+            var menu = Blank.SceneObject<GameLevelMenuScene>("GameLevelMenu");
+            new GameObject("lockIcon").transform.SetParent(menu.itemPrefab.lockLayer.transform, false);
+        });
+        EngineHost.RegisterScene("BallBalance", () =>
+        {
+            Blank.SceneObject<ValnoVo>("GameStarter");
+            var game = new GameObject("BallBalance");
+            var ball = new GameObject("Ball");
+            ball.AddComponent<Rigidbody>();
+            game.AddComponent<BallBalanceGameManager>().ball = ball.AddComponent<BallControl>();
+            ball.transform.SetParent(game.transform, false);
+            Blank.Fill(Blank.Fill(game.GetComponent<BallBalanceGameManager>()).ball);
+        });
+        for (var i = 1; i <= 5; i++)
+            AssetBundle.RegisterPrefab("game_ball_balance_data.dat", "Level " + i, EngineHost.NewPrefab("Level " + i, level =>
+            {
+                var item = new GameObject("Red");
+                item.AddComponent<Collider>();
+                item.AddComponent<BallBalanceCollectables>();
+                item.transform.SetParent(level.transform, false);
+            }));
+        AssetBundle.RegisterPrefab("game_shared.dat", "GameScoreWindow", EngineHost.NewPrefab("GameScoreWindow", window =>
+        {
+            Blank.Fill(window.AddComponent<DSWindow>());
+            var panel = new GameObject("panel");
+            panel.AddComponent<RectTransform>();
+            panel.transform.SetParent(window.transform, false);
+            var view = Blank.Fill(panel.AddComponent<GameScorePanelView>());
+            view.headerView.gameObject.AddComponent<Animator>();
+            view.skillCoinView.newCountLabel.gameObject.AddComponent<CanvasGroup>();
+            view.infoCoinView.newCountLabel.gameObject.AddComponent<CanvasGroup>();
+        }, rectTransform: true));
+    }
+
+    // The app restarts from the map menu, as a language change restarts it; a game left open is closed first.
+    public static void StartAtMapMenu()
+    {
+        Register();
+        if (SceneMediator.ins?.currentSceneDm != null && SceneMediator.ins.currentSceneDm.key != "MapMenu")
+        {
+            SceneCommand.SceneChangeHandler.ClearCurrentProgress();
+            Facade.ins.Fire(new SceneCommand { action = App.Dm.SceneAction.BacktoMapMenu });
+            Assert.True(RunUntilScene("MapMenu"));
+        }
+        TestApp.Start();
+        EngineHost.RunFrame();
+        Assert.True(RunUntilScene("MapMenu"));
+        // The map menu's music list and animation bundle are not shipped yet, so its initialization stops before it
+        // clears the scene change in progress and leaves the music box unprepared; the game starts as the map menu's
+        // button starts it once that initialization finishes.
+        SceneCommand.SceneChangeHandler.ClearCurrentProgress();
+        Rallarex.ins.musicBox = null;
+    }
+
+    // From the map menu to the game's level menu, as a game button does.
+    public static BallBalanceGameDm OpenLevelMenu()
+    {
+        Facade.ins.Fire(new GameStartCommand { gameName = Game });
+        Assert.True(RunUntilScene("ballBalanceLevelMenu"));
+        return (BallBalanceGameDm)GameAbsDm.GetCurrent();
+    }
+
+    public static GameLevelMenuItemView MenuItem(int index) =>
+        Object.FindObjectsOfType<GameLevelMenuItemView>().Single(v => v.model != null && v.model.model.index == index);
+
+    // A click on the level in the menu, then the game scene with the level loaded.
+    public static ValnoVo PlayLevel(int index)
+    {
+        EventSystem.SimulateClick(MenuItem(index).gameObject);
+        Assert.True(RunUntilScene("ballBalance"));
+        var starter = Find<ValnoVo>();
+        Assert.True(EngineHost.RunUntil(() => starter.sharedBundle.currState == PostBundleState.Ready && Find<BallBalanceCollectables>() != null, 100));
+        return starter;
+    }
+
+    public static bool RunUntilScene(string sceneKey) =>
+        EngineHost.RunUntil(() => SceneMediator.ins?.currentSceneDm?.key == sceneKey && SceneMediator.ins.currMainNode != null
+                                  && SceneManager.GetActiveScene().name == SceneMediator.ins.currentSceneDm.name, 600);
+
+    public static T Find<T>() where T : Object => Object.FindObjectsOfType<T>().FirstOrDefault();
+
+    // The ball rolls into the level's only pickup: the engine sends the trigger message to the ball.
+    public static void CollectAll()
+    {
+        var ball = Find<BallControl>();
+        foreach (var item in Object.FindObjectsOfType<BallBalanceCollectables>())
+            ball.SendMessage("OnTriggerEnter", item.GetComponent<Collider>());
+    }
+}
