@@ -50,6 +50,6 @@ public static class Host
             rallarex.sceneFader.transform.SetParent(rallarex.transform, false);
             rallarex.startSceneKey = "MapMenu";
         });
-        EngineHost.RegisterScene("MapMenu", () => Blank.SceneObject<LmsMapMenu>("MapMenu"));
+        EngineHost.RegisterScene("MapMenu", () => MapMenuScene.Build());
     }
 }

@@ -61,8 +61,8 @@ namespace Assets.Scripts.Mdl.MapMenu
 
 
             // The first call only asks for the bundle and returns. Nothing plays until a later
-            // call finds the bundle past Uninitialized and Downloading.
-            if (bnle.currState == PostBundleState.Uninitialized)
+            // call finds the bundle past Idle and Downloading.
+            if (bnle.currState == PostBundleState.Idle)
             {
                 bnle.PrepareBundle();
                 return;

@@ -218,7 +218,7 @@ namespace Assets.Scripts.Mdl.MapMenu
                 yield return new WaitForEndOfFrame();
             }
 
-            if (postBundle.currState == PostBundleState.Uninitialized)
+            if (postBundle.currState == PostBundleState.Idle)
             {
                 yield return new WaitForEndOfFrame();
                 postBundle.PrepareBundle();
