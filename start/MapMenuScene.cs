@@ -30,7 +30,7 @@ public static class MapMenuScene
         var camera = Child(root.transform, "Main Camera", new Vector3(0, 0, -10)).AddComponent<Camera>();
         camera.tag = "MainCamera";
         camera.orthographic = true;
-        camera.orthographicSize = 10;
+        camera.orthographicSize = 5;
         var panner = camera.gameObject.AddComponent<CameraPanAndZoom>();
         panner.cam = camera;
 
@@ -45,7 +45,7 @@ public static class MapMenuScene
         menu.bgGrid = grid;
 
         var holder = Child(root.transform, "AnimasyonHolder", Vector3.zero).transform;
-        MapButton(Child(holder, "Oyun", Vector3.zero).transform, "labirent", new Vector3(-20, 8, 0), b =>
+        MapButton(Child(holder, "Oyun", Vector3.zero).transform, "labirent", new Vector3(20, -8, 0), b =>
         {
             b.buttonType = MapMenuButtonType.Game;
             b.gameName = GameName.labirent;
@@ -64,7 +64,7 @@ public static class MapMenuScene
         var links = Child(holder, "digerleri", Vector3.zero).transform;
         foreach (var lang in new[] { AlcLang.uz, AlcLang.tr })
         {
-            var go = Child(links, "site_" + lang, new Vector3(20, -10, 0));
+            var go = Child(links, "site_" + lang, new Vector3(-20, 10, 0));
             go.SetActive(false);
             go.AddComponent<BoxCollider2D>().size = new Vector2(4, 4);
             var link = go.AddComponent<MapMenuLinkButton>();

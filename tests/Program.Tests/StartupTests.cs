@@ -17,6 +17,7 @@ public class StartupTests
     public void ServicesComeUpInQueueOrderAndTheMapMenuLoads()
     {
         TestApp.Start();
+        Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainScene", 10));
 
         Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "MapMenu", 600));
         EngineHost.RunFrames(2);
