@@ -21,7 +21,7 @@ static class TestApp
         Debug.logged += (type, message) => Log.Add(message);
     }
 
-    // Loads MainScene; after the first time the app restarts the way a language change restarts it.
+    // Loads MainScene; after the first time the app restarts the way RestartCommand restarts it.
     public static void Start()
     {
         if (!registered)
@@ -29,7 +29,11 @@ static class TestApp
             Host.RegisterContent(Host.CreateBuildSettings());
             registered = true;
         }
-        if (started) AppStartupManager.SetLangChangeFlag(true);
+        if (started)
+        {
+            AppStartupManager.SetLangChangeFlag(true);
+            App.EvneMex.ResManager.ins?.bundleManager.UnloadAllBundles();
+        }
         started = true;
         Log.Clear();
         SceneManager.LoadScene("MainScene");
