@@ -32,10 +32,10 @@ public static class Host
     {
         AldeVex.CyvirioProtocol.baseuri = ServerUrl;
         Resources.RegisterPrefab("Prefabs/Notifier/ScalingToast", Blank.Prefab<ToastView>("ScalingToast").gameObject);
-        Resources.RegisterPrefab("Prefabs/Panels/MessageBox", Blank.Prefab<MessageBoxView>("MessageBox").gameObject);
+        Resources.RegisterPrefab("Prefabs/Panels/MessageBox", MessageBoxPrefab("MessageBox").gameObject);
         Resources.RegisterPrefab("Prefabs/Panels/AskParentCanvas", Blank.Prefab<AskParentWindow>("AskParentCanvas").gameObject);
         Resources.RegisterPrefab("Prefabs/PlatformSpecific/PcAppIntroContainer", Blank.Prefab<AppIntroPlayer>("PcAppIntroContainer").gameObject);
-        var messageBox = Blank.Prefab<MessageBoxView>("MessageBoxView").gameObject;
+        var messageBox = MessageBoxPrefab("MessageBoxView").gameObject;
         var splash = Blank.Prefab<RallarexSplashCanvas>("RallarexSplashCanvas");
 
         EngineHost.RegisterScene("MainScene", () =>
@@ -52,4 +52,16 @@ public static class Host
         });
         EngineHost.RegisterScene("MapMenu", () => Blank.SceneObject<LmsMapMenu>("MapMenu"));
     }
+
+    // The message box: its buttons holder points back at the box, its option button template holds a label and a
+    // layout element.
+    static MessageBoxView MessageBoxPrefab(string name) => EngineHost.NewPrefab(name, go =>
+    {
+        var holder = Blank.Fill(go.AddComponent<MessageBoxView>()).btnsHolder;
+        UnityEngine.Object.DestroyImmediate(holder.parentView.gameObject, true);
+        holder.parentView = go.GetComponent<MessageBoxView>();
+        var option = holder.customBtnPrefab.gameObject;
+        option.AddComponent<UnityEngine.UI.LayoutElement>();
+        new GameObject("Label", typeof(RectTransform), typeof(UnityEngine.UI.Text)).transform.SetParent(option.transform, false);
+    }, rectTransform: true).GetComponent<MessageBoxView>();
 }

@@ -1,9 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using App.Core;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 // Starts the app on its own data, except for a scene map that also holds a course (a menu and two chapters of
 // content) and a game (a start scene and two more), whose scenes the host registers with a plain scene root. The map
@@ -63,7 +61,7 @@ static class NavApp
                 EngineHost.RegisterScene(name, () => Blank.SceneObject<AbstractSceneNode>(name));
             }
             EngineHost.RegisterScene("MapMenu", () => Blank.SceneObject<AbstractSceneNode>("MapMenu"));
-            if (!EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "MapMenu", 600))
+            if (!RunUntilScene("MapMenu"))
                 throw new InvalidOperationException("the map menu was not reached");
             EngineHost.RunFrames(2);
             body();
@@ -77,8 +75,8 @@ static class NavApp
 
     // Runs frames until the named scene is active and initialised.
     public static bool RunUntilScene(string key) =>
-        EngineHost.RunUntil(() => App.EvneMex.SceneMediator.ins.currentSceneDm?.key == key
-                                  && App.EvneMex.SceneMediator.ins.currMainNode?.GetSceneResDm()?.key == key, 300);
+        EngineHost.RunUntil(() => App.EvneMex.SceneMediator.ins?.currentSceneDm?.key == key
+                                  && App.EvneMex.SceneMediator.ins.currMainNode?.GetSceneResDm()?.key == key, 600);
 
     // Links every entry of from into to, except the one file at replacePath, which gets content.
     static void Mirror(string from, string to, string replacePath, string content)

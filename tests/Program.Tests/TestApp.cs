@@ -33,6 +33,8 @@ static class TestApp
         started = true;
         Log.Clear();
         SceneManager.LoadScene("MainScene");
+        // The load happens at the next frame's start; until then the scene left by an earlier test is still active.
+        EngineHost.RunFrame();
     }
 
     // The services in the order the startup queue initialized them.
