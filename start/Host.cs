@@ -31,12 +31,14 @@ public static class Host
     public static void RegisterContent(BuildSettings settings)
     {
         AldeVex.CyvirioProtocol.baseuri = ServerUrl;
-        Resources.RegisterPrefab("Prefabs/Notifier/ScalingToast", Blank.Prefab<ToastView>("ScalingToast").gameObject);
+        Resources.RegisterPrefab("Prefabs/Notifier/ScalingToast", ToastPrefab("ScalingToast").gameObject);
         Resources.RegisterPrefab("Prefabs/Panels/MessageBox", MessageBoxPrefab("MessageBox").gameObject);
         Resources.RegisterPrefab("Prefabs/Panels/AskParentCanvas", Blank.Prefab<AskParentWindow>("AskParentCanvas").gameObject);
         Resources.RegisterPrefab("Prefabs/PlatformSpecific/PcAppIntroContainer", Blank.Prefab<AppIntroPlayer>("PcAppIntroContainer").gameObject);
         var messageBox = MessageBoxPrefab("MessageBoxView").gameObject;
-        var splash = Blank.Prefab<RallarexSplashCanvas>("RallarexSplashCanvas");
+        var splash = EngineHost.NewPrefab("RallarexSplashCanvas", go =>
+            Blank.Fill(go.AddComponent<RallarexSplashCanvas>()).progressHolder.AddComponent<CanvasGroup>(), rectTransform: true)
+            .GetComponent<RallarexSplashCanvas>();
 
         EngineHost.RegisterScene("MainScene", () =>
         {
@@ -64,4 +66,12 @@ public static class Host
         option.AddComponent<UnityEngine.UI.LayoutElement>();
         new GameObject("Label", typeof(RectTransform), typeof(UnityEngine.UI.Text)).transform.SetParent(option.transform, false);
     }, rectTransform: true).GetComponent<MessageBoxView>();
+
+    // The toast: its label fits its text, its canvas has the screen's size.
+    static ToastView ToastPrefab(string name) => EngineHost.NewPrefab(name, go =>
+    {
+        var view = Blank.Fill(go.AddComponent<ToastView>());
+        view.label.gameObject.AddComponent<UnityEngine.UI.ContentSizeFitter>();
+        view.canvasRect.sizeDelta = new Vector2(Screen.width, Screen.height);
+    }, rectTransform: true).GetComponent<ToastView>();
 }

@@ -35,7 +35,7 @@ public class BackButtonTests
         EngineHost.RunFrames(60);
 
         var box = Object.FindObjectOfType<MessageBoxView>();
-        var options = box.btnsHolder.GetComponentsInChildren<Button>().Where(b => b.gameObject.name.StartsWith(box.btnsHolder.customBtnPrefab.name)).ToList();
+        var options = box.btnsHolder.GetComponentsInChildren<Button>();
         Assert.Equal(new[] { "Ha", "Yo'q" }, options.Select(b => b.GetComponentInChildren<Text>().text));
 
         EventSystem.SimulateClick(options[1].gameObject);
