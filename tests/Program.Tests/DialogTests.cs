@@ -5,24 +5,16 @@ using Assets.Scripts.App.Comp.Notifier;
 using Assets.Scripts.Common.CommonComps.AskParent;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using static Assets.Scripts.Common.CommonComps.AskParent.AskParentWindow;
 
 public class DialogTests
 {
-    static void StartApp()
-    {
-        TestApp.Start();
-        Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "MapMenu", 600));
-        EngineHost.RunFrames(2);
-    }
-
     // A toast left on screen by an earlier test (the startup's 150 s no-internet toast) goes first.
     static void StartWithoutToast()
     {
-        StartApp();
+        NavApp.StartOnMap();
         Toast.Dismiss();
         EngineHost.RunFrames(30);
     }
@@ -38,7 +30,7 @@ public class DialogTests
     [Fact]
     public void TheMessageBoxShowsAlertsInfoOptionsAndYesNo()
     {
-        StartApp();
+        NavApp.StartOnMap();
         var clicks = new List<int>();
 
         MessageBoxMed.ShowAlert("alert", clicks.Add);
@@ -122,7 +114,7 @@ public class DialogTests
     [Fact]
     public void TheParentalGateAsksAnAdditionAndRemembersARightAnswer()
     {
-        StartApp();
+        NavApp.StartOnMap();
         var results = new List<APWAction>();
 
         Open(results.Add);

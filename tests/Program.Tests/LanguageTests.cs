@@ -10,17 +10,10 @@ using Xunit;
 
 public class LanguageTests
 {
-    static void StartApp()
-    {
-        TestApp.Start();
-        Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "MapMenu", 600));
-        EngineHost.RunFrames(2);
-    }
-
     [Fact]
     public void ChangingTheLanguageRestartsTheAppUnderIt()
     {
-        StartApp();
+        NavApp.StartOnMap();
         TestApp.Log.Clear();
         try
         {
@@ -53,7 +46,7 @@ public class LanguageTests
     [Fact]
     public void LabelComponentsShowTheCurrentLanguage()
     {
-        StartApp();
+        NavApp.StartOnMap();
         var uzSprite = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
         var root = new GameObject("labels", typeof(RectTransform));
         root.SetActive(false);
@@ -87,7 +80,7 @@ public class LanguageTests
     [Fact]
     public void LookupsFallBackAndSubstitute()
     {
-        StartApp();
+        NavApp.StartOnMap();
         var lang = LangDm.ins;
 
         Assert.Equal("Ha", lang.Lcl(" yes "));

@@ -3,9 +3,10 @@ using System.IO;
 using App.Core;
 using UnityEngine;
 
-// Starts the app on its own data, except for a scene map that also holds a course (a menu and two chapters of
-// content) and a game (a start scene and two more), whose scenes the host registers with a plain scene root. The map
-// menu scene gets a plain root as well while navigation runs, so these tests do not rest on the map menu's content.
+// Starts the app on the map menu (StartOnMap), or (Run) on its own data except for a scene map that also holds a course
+// (a menu and two chapters of content) and a game (a start scene and two more), whose scenes the host registers with a
+// plain scene root. The map menu scene gets a plain root as well while navigation runs, so these tests do not rest on
+// the map menu's content.
 static class NavApp
 {
     public const string Map = @"<?xml version=""1.0"" encoding=""utf-8""?>
@@ -71,6 +72,15 @@ static class NavApp
             Application.SetDataPath(original);
             EngineHost.RegisterScene("MapMenu", () => Blank.SceneObject<LmsMapMenu>("MapMenu"));
         }
+    }
+
+    // Starts the app on its own data and runs until the map menu is up.
+    public static void StartOnMap()
+    {
+        TestApp.Start();
+        if (!EngineHost.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "MapMenu", 600))
+            throw new InvalidOperationException("the map menu was not reached");
+        EngineHost.RunFrames(30);
     }
 
     // Runs frames until the named scene is active and initialised.

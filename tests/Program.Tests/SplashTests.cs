@@ -3,22 +3,14 @@ using Assets.Scripts.App.Comp.AlcUI.ProgresBar;
 using Assets.Scripts.App.Comp.ProgresBar;
 using Assets.Scripts.App.Comp.RallarexUI.RallarexSplash;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class SplashTests
 {
-    static void StartApp()
-    {
-        TestApp.Start();
-        Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "MapMenu", 600));
-        EngineHost.RunFrames(30);
-    }
-
     [Fact]
     public void TheSplashFadesInRunsItsActionShowsProgressAndHides()
     {
-        StartApp();
+        NavApp.StartOnMap();
         int ran = 0;
         Rallarex.ins.ShowSplash(() => { ran++; return true; }, true);
         var splashMed = Rallarex.ins.splashMed;
@@ -52,7 +44,7 @@ public class SplashTests
     [Fact]
     public void TheSceneFaderFadesToItsLimitAndOut()
     {
-        StartApp();
+        NavApp.StartOnMap();
         var fader = Rallarex.ins.sceneFader;
 
         Rallarex.ins.ShowSceneFader(SceneAction.BacktoMapMenu);
