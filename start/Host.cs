@@ -37,6 +37,7 @@ public static class Host
         Resources.RegisterPrefab("Prefabs/PlatformSpecific/PcAppIntroContainer", Blank.Prefab<AppIntroPlayer>("PcAppIntroContainer").gameObject);
         var messageBox = Blank.Prefab<MessageBoxView>("MessageBoxView").gameObject;
         var splash = Blank.Prefab<RallarexSplashCanvas>("RallarexSplashCanvas");
+        splash.progressHolder.AddComponent<CanvasGroup>(); // the splash fades its progress bar in and out
 
         EngineHost.RegisterScene("MainScene", () =>
         {

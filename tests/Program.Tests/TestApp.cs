@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using App.Dm;
 using Assets.Scripts.App.Installers;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -10,6 +11,8 @@ using UnityEngine.SceneManagement;
 static class TestApp
 {
     public static readonly List<string> Log = new List<string>();
+    // The BuildSettings asset MainScene's AlcPreInitializer holds; a test may point its hosts elsewhere.
+    public static readonly BuildSettings Settings = Host.CreateBuildSettings();
     static bool registered, started;
 
     static TestApp()
@@ -26,13 +29,14 @@ static class TestApp
     {
         if (!registered)
         {
-            Host.RegisterContent(Host.CreateBuildSettings());
+            Host.RegisterContent(Settings);
             registered = true;
         }
         if (started) AppStartupManager.SetLangChangeFlag(true);
         started = true;
         Log.Clear();
         SceneManager.LoadScene("MainScene");
+        EngineHost.RunFrame(); // the scene loads at the start of the next frame
     }
 
     // The services in the order the startup queue initialized them.

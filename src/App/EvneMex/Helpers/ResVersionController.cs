@@ -280,7 +280,7 @@ namespace App.EvneMex.Helpers
                 //error
                 Debug.Log(req.error);
                 RallarexLogger.Error("güncelleme veri dosyası indirilemedi : " + remoteXmlPath);
-                Toast.Show(LangDm.ins.Lcl("msg_down_error_occurred", "Dosya indirme hatası !"), 6, ToastType.ERROR); // show toast message
+                Toast.Show(LangDm.TLcl("msg_down_error_occurred", "Dosya indirme hatası !"), 6, ToastType.ERROR); // show toast message
                 GoOn();
             }
             else

@@ -39,7 +39,7 @@ namespace App.EvneMex.ResDownloader
             this.fileList = fileList;
             UnityEngine.Debug.Log("sub files download start");
             // Each item is started as a new coroutine from the previous one. If a download or
-            // write fails, the chain stops, and progress reports neither an error nor completion.
+            // write fails, the chain stops and progress reports the error.
             Observable.FromCoroutine(DownloadNextItem).Subscribe();
         }
 
@@ -110,15 +110,17 @@ namespace App.EvneMex.ResDownloader
                     }
                     catch (Exception ex)
                     {
-                        var message = LangDm.ins.Lcl("msg_please_be_sure_empty_disc_space");
+                        progress.OnError(ex);
+                        var message = LangDm.TLcl("msg_please_be_sure_empty_disc_space");
                         MessageBoxMed.ShowAlert(message, null);
                     }
                 }
                 else
                 {
-                    Toast.Show(LangDm.ins.Lcl("msg_down_error_occurred", "Dosya indirme hatası !"), 6, ToastType.ERROR);
+                    Toast.Show(LangDm.TLcl("msg_down_error_occurred", "Dosya indirme hatası !"), 6, ToastType.ERROR);
                     UnityEngine.Debug.Log(req.error);
                     AlcLogger.Error("güncelleme veri dosyası indirilemedi : " + url);
+                    progress.OnError(new Exception(req.error + " : " + url));
                 }
 
             }
