@@ -64,6 +64,7 @@ sealed class ContentWorld : IDisposable
     public void Dispose()
     {
         Server.Dispose();
+        AssetBundle.UnloadAllAssetBundles(true);
         Application.SetPlatform(platform);
         Application.SetDataPath(dataPath);
         Application.SetPersistentDataPath(persistent);
