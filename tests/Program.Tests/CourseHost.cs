@@ -1,0 +1,60 @@
+using System;
+using App.EvneMex;
+using Assets.Scripts.App.Commands;
+using Lms.Elifba;
+using Lms.Elifba.EbMenu;
+using Lms.Elifba.EbParts;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+// The host's part for the course scenes: what the EBMenu and EbLesson scenes and the lesson bundles hold
+// (blank art), registered the way Unity would find them.
+static class CourseHost
+{
+    public static EBMenuScene Menu => UnityEngine.Object.FindObjectOfType<EBMenuScene>();
+    public static ElifbaPageManagerScene Lesson => ElifbaPageManagerScene.instance;
+
+    // Starts the app, registers the course scenes and waits for the map menu.
+    public static void StartApp()
+    {
+        TestApp.Start();
+        RegisterScenes();
+        if (!EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "MapMenu", 600))
+            throw new InvalidOperationException("the map menu was not reached");
+        EngineHost.RunFrames(2);
+        // The map menu's music box has no track list in this area's data, so its setup stops before the
+        // scene change is marked finished and the half-made music box would stop every later change:
+        // the course scenes are reached without it.
+        SceneCommand.SceneChangeHandler.ClearCurrentProgress();
+        Rallarex.ins.musicBox = null;
+    }
+
+    static void RegisterScenes()
+    {
+        var item = Blank.Prefab<EbMenuItemView>("EbMenuItem");
+        item.gameObject.AddComponent<Button>();
+        EngineHost.RegisterScene("EBMenu", () =>
+        {
+            var menu = Blank.SceneObject<EBMenuScene>("EBMenu");
+            menu.menuItemPrefab = item;
+            foreach (var holder in new[] { menu.ebRectHolder, menu.tcRectHolder })
+            {
+                var scroll = Blank.SceneObject<ExExampleGridScrollRect>("scroll");
+                scroll.transform.SetParent(menu.transform, false);
+                var viewport = new GameObject("viewport").AddComponent<RectTransform>();
+                viewport.SetParent(scroll.transform, false);
+                holder.SetParent(viewport, false);
+            }
+        });
+    }
+
+    // Runs frames until the named scene is active and its root has been given its SceneResDm.
+    public static bool WaitForScene(string name, int frames = 600) =>
+        EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == name
+                                  && SceneMediator.ins.currentSceneDm?.name == name, frames)
+        && EngineHost.RunUntil(() => true, 3);
+
+    public static void Fire<T>(T command) where T : Assets.Scripts.Common.FenbetoMvc.Core.ICommand =>
+        Facade.ins.Fire(command);
+}
