@@ -58,3 +58,13 @@ static class CourseHost
     public static void Fire<T>(T command) where T : Assets.Scripts.Common.FenbetoMvc.Core.ICommand =>
         Facade.ins.Fire(command);
 }
+
+// Course tests leave the app on a scene of their own, so that a later start waits for MapMenu afresh.
+public abstract class CourseTestBase : IDisposable
+{
+    public void Dispose()
+    {
+        SceneManager.LoadScene("CourseTestsDone");
+        EngineHost.RunFrame();
+    }
+}

@@ -9,7 +9,7 @@ using Lms.Elifba.EbMenu;
 using UnityEngine;
 using Xunit;
 
-public class CourseTests
+public class CourseTests : CourseTestBase
 {
     [Fact]
     public void TheCourseStartBuildsTheTreeAndLoadsItsMenu()

@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class ElifbaMenuTests
+public class ElifbaMenuTests : CourseTestBase
 {
     static EbMenuItemView[] Items(RectTransform holder) => holder.GetComponentsInChildren<EbMenuItemView>(true)
         .Where(v => v.gameObject.activeSelf).ToArray();
