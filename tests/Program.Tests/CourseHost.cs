@@ -28,10 +28,14 @@ static class CourseHost
         // the course scenes are reached without it.
         SceneCommand.SceneChangeHandler.ClearCurrentProgress();
         Rallarex.ins.musicBox = null;
+        // The splash prefab's progress bar holder fades in through its CanvasGroup when a lesson's bundles load.
+        var progressHolder = Rallarex.ins.splashPrefabTr.progressHolder;
+        if (!progressHolder.GetComponent<CanvasGroup>()) progressHolder.AddComponent<CanvasGroup>();
     }
 
     static void RegisterScenes()
     {
+        RegisterLesson();
         var item = Blank.Prefab<EbMenuItemView>("EbMenuItem");
         item.gameObject.AddComponent<Button>();
         EngineHost.RegisterScene("EBMenu", () =>
@@ -47,6 +51,23 @@ static class CourseHost
                 holder.SetParent(viewport, false);
             }
         });
+    }
+
+    // The lesson scene and the page views of the shared lesson bundle.
+    static void RegisterLesson()
+    {
+        const string bundle = "elifba_common.dat";
+        AssetBundle.RegisterPrefab(bundle, "page_intro", Blank.Prefab<Lms.Elifba.EbPageViews.EbIntroPageView>("page_intro").gameObject);
+        var lecture = Blank.Prefab<Lms.Elifba.EbPageViews.EbLecturePageView>("page_lecture");
+        lecture.scrollContent.gameObject.AddComponent<VerticalLayoutGroup>();
+        AssetBundle.RegisterPrefab(bundle, "page_lecture", lecture.gameObject);
+        AssetBundle.RegisterPrefab(bundle, "page_example", Blank.Prefab<Lms.Elifba.EbExample.EbExamplePageView>("page_example").gameObject);
+        var quiz = Blank.Prefab<Lms.Elifba.EbQuiz.EbQuizPageView>("page_quiz");
+        quiz.optPrefab.gameObject.AddComponent<Button>();
+        AssetBundle.RegisterPrefab(bundle, "page_quiz", quiz.gameObject);
+        AssetBundle.RegisterPrefab(bundle, "page_print", Blank.Prefab<Lms.Elifba.EbPrint.EbPrintPageView>("page_print").gameObject);
+        AssetBundle.RegisterPrefab(bundle, "page_award", Blank.Prefab<Lms.Elifba.EbPageViews.EbAwardPageView>("page_award").gameObject);
+        EngineHost.RegisterScene("EbLesson", () => Blank.SceneObject<ElifbaPageManagerScene>("EbLesson"));
     }
 
     // Runs frames until the named scene is active and its root has been given its SceneResDm.

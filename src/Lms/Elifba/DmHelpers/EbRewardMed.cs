@@ -22,26 +22,8 @@ namespace Lms.Elifba.DmHelpers
             
             var startIndex = 0;
 
-            // pageLen counts distinct page kinds present (at most 3), not pages, so a lesson with
-            // several pages of one kind still divides the chunks as if it had one.
-            var any_quiz=lessonModel.pageModelList.Where(x => x is EbQuizPageModel).Any();
-            var any_ex = lessonModel.pageModelList.Where(x => x is EbExamplePageModel).Any();
-            var any_lec = lessonModel.pageModelList.Where(x => x is EbLecturePageModel).Any();
-            
-            var pageLen = 0;
-            if (any_quiz)
-            {
-                pageLen++;
-            }
-
-            if (any_ex)
-            {
-                pageLen++;
-            }
-            if (any_lec)
-            {
-                pageLen++;
-            }
+            // One slice per example, lecture or quiz page, so two pages of one kind get a slice each.
+            var pageLen = pageList.Count(x => x is EbExamplePageModel || x is EbLecturePageModel || x is EbQuizPageModel);
             
             var definedChunks = reg.progressChunks;
             var chunkLen = definedChunks.Count();
@@ -57,7 +39,7 @@ namespace Lms.Elifba.DmHelpers
                     pageReg.startIndex = startIndex;
                     pageReg.length = sliceLen;
                     // Only the slice numbered pageLen - 1 absorbs the remainder. Example: 10
-                    // chunks over 3 kinds gives slices 3, 3, 4.
+                    // chunks over 3 pages gives slices 3, 3, 4.
                     if (control == pageLen - 1)
                     {
                         if (sliceLen * pageLen != chunkLen)
