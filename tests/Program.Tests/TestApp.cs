@@ -33,6 +33,8 @@ static class TestApp
         started = true;
         Log.Clear();
         SceneManager.LoadScene("MainScene");
+        // The load happens at the next frame start; run it so the scene a previous test left is gone.
+        EngineHost.RunFrame();
     }
 
     // The services in the order the startup queue initialized them.

@@ -1,0 +1,67 @@
+using System.Linq;
+using App.Dm;
+using Assets.Scripts.App.Dm.Serializable;
+using Assets.Scripts.Mdl.Lms.Services;
+using Assets.Scripts.Mdl.Media.Video.PlayList;
+using Assets.Scripts.Mdl.Media.Video.VideoDm;
+using Assets.Scripts.Mdl.Reward;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class VideoLessonTests
+{
+    [Fact]
+    public void AChapterFromThePlayListPlaysFromItsSavedTimeEarnsItsChunksAndGoesNext()
+    {
+        CourseMediaKit.StartAtMap();
+        LmsDataService.ins.InitLmsDm("rabbimiSeviyorum");
+        CGReg.ins.currentLmsReg.lastVisitedChapter = "rs_bolum2";
+        var list = CourseMediaKit.Build<MIMETOPlayListScene>("MIMETOPlayListScene");
+        CourseMediaKit.ListItem(list.buttonPrefab);
+        list.SetSceneDm(CourseMediaKit.Scene("rs_menu"));
+        EngineHost.RunFrames(120);
+
+        var items = list.buttonsContainer.GetComponentsInChildren<MIMETOPlayListItem>().ToList();
+        Assert.Equal(new[] { "1-qism", "2-qism" }, items.Select(i => i.titleLabel.text));
+        Assert.Equal(new[] { false, true }, items.Select(i => i.bookmarkRect.gameObject.activeSelf));
+
+        CookieHelper.appCookie.videoQuality = VideoQuality.Normal;
+        CookieHelper.appCookie.autoPlayVideo = CookieHelper.appCookie.repeatSingleVideo = false;
+        CookieHelper.appCookie.offlineVideoModeOn = false;
+        var local = CourseMediaKit.PlaceLocalVideo("rabbimiSeviyorum", "RALLAREX4_480p", "rs_1_1.mp4", 20000);
+        items[0].GetComponent<Button>().onClick.Invoke();
+        var content = LmsDataService.ins.currContent;
+        Assert.Equal("rs_1_1", content.GetScreenKey());
+        content.contentRegDm.lastTime = 10000;
+        var coins = RewardService.ins.buffer.GetCointCount(RewardDm.CoinType.Info);
+
+        // The scene load hands the content's scene to the video scene's root.
+        var scene = CourseMediaKit.VideoScene();
+        scene.SetSceneDm(content.sceneNode);
+        Assert.True(EngineHost.RunUntil(() => scene.player.IsPlaying, 60));
+        Assert.Equal(local, scene.player.Path);
+        Assert.InRange(scene.player.Time, 10000, 10500);
+        Assert.Equal("rs_bolum1", CGReg.ins.currentLmsReg.lastVisitedChapter);
+
+        // Played from the middle to the end: the chunks played through are marked, one coin each, the skipped
+        // ones between stay open.
+        Assert.True(EngineHost.RunUntil(() => !scene.player.IsPlaying, 1200));
+        var chunks = content.contentRegDm.progressChunks;
+        Assert.Equal(new[] { 0, 0, 0, 0, 1, 1, 1, 1, 1 }, chunks.Skip(1));
+        Assert.Equal(coins + chunks.Sum(), RewardService.ins.buffer.GetCointCount(RewardDm.CoinType.Info));
+
+        scene.uiView.nextButton.onClick.Invoke();
+        Assert.Equal("rs_1_2", LmsDataService.ins.currContent.GetScreenKey());
+        Object.DestroyImmediate(scene.gameObject);
+
+        // The next lesson has no local copy: it opens from the server; back from it is the first lesson again.
+        scene = CourseMediaKit.VideoScene();
+        scene.SetSceneDm(LmsDataService.ins.currContent.sceneNode);
+        EngineHost.RunFrames(3);
+        Assert.Equal(AppSettings.ins.baseVideoUrl + "/uz/rabbimiSeviyorum/RALLAREX4_480p/rs_1_2.mp4", scene.player.Path);
+        scene.uiView.prevButton.onClick.Invoke();
+        Assert.Equal("rs_1_1", LmsDataService.ins.currContent.GetScreenKey());
+        Object.DestroyImmediate(scene.gameObject);
+    }
+}
