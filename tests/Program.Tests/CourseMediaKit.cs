@@ -22,7 +22,7 @@ static class CourseMediaKit
         EngineHost.RunFrames(2);
     }
 
-    public static SceneResDm Scene(string key) => LmsDataService.ins.treeDm.groupDm.FindSceneChild(key, true);
+    public static SceneResDm Scene(string lms, string key) => ResManager.ins.dm.sceneTree.GetLmsGroup(lms).FindSceneChild(key, true);
 
     // T on an object built inactive, its references filled and the parts its views look up added, then
     // activated, so Awake sees a complete object as it would in a scene or prefab.
@@ -51,11 +51,16 @@ static class CourseMediaKit
         var scene = Build<MIMETOScene>("MIMETOScene");
         Object.DestroyImmediate(scene.pcComp.gameObject);
         scene.pcComp = null;
-        var view = Build<VideoMobileUIView>("VideoMobileUIView", scene.transform);
+        scene.uiView = MobileVideoView(scene.transform);
+        return scene;
+    }
+
+    public static VideoMobileUIView MobileVideoView(Transform parent)
+    {
+        var view = Build<VideoMobileUIView>("VideoMobileUIView", parent);
         view.bottomView.AddComponent<CanvasGroup>();
         view.headerView.AddComponent<CanvasGroup>();
-        scene.uiView = view;
-        return scene;
+        return view;
     }
 
     // A list item prefab as built in the editor: a button, and a label inside its download-state button.

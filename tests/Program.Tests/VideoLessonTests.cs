@@ -19,7 +19,7 @@ public class VideoLessonTests
         CGReg.ins.currentLmsReg.lastVisitedChapter = "rs_bolum2";
         var list = CourseMediaKit.Build<MIMETOPlayListScene>("MIMETOPlayListScene");
         CourseMediaKit.ListItem(list.buttonPrefab);
-        list.SetSceneDm(CourseMediaKit.Scene("rs_menu"));
+        list.SetSceneDm(CourseMediaKit.Scene("rabbimiSeviyorum", "rs_menu"));
         EngineHost.RunFrames(120);
 
         var items = list.buttonsContainer.GetComponentsInChildren<MIMETOPlayListItem>().ToList();

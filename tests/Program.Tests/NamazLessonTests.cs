@@ -1,0 +1,87 @@
+using System.Linq;
+using App.Dm;
+using Assets.Scripts.Mdl.Lms.Namaz.NamazMenu;
+using Assets.Scripts.Mdl.Lms.Namaz.NamazModel;
+using Assets.Scripts.Mdl.Lms.Namaz.NamazPlayer;
+using Assets.Scripts.Mdl.Lms.Namaz.NamazPlayer.ThumbView;
+using Assets.Scripts.Mdl.Lms.Services;
+using Assets.Scripts.Mdl.Media.Video.PlayList;
+using Assets.Scripts.Mdl.Media.Video.VideoDm;
+using Assets.Scripts.Mdl.Media.Video.VideoUI;
+using UMP;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class NamazLessonTests
+{
+    [Fact]
+    public void TheMenuTabsListTheLessonsAndALessonPlaysItsPartsWithTheirCues()
+    {
+        CourseMediaKit.StartAtMap();
+        var menu = CourseMediaKit.Build<NamazMenuSceneNode>("NamazMenu");
+        var tabs = menu.tabManager;
+        tabs.abdestBtn = Tab("abdest", tabs.transform);
+        tabs.eNamazBtn = Tab("erkek", tabs.transform);
+        tabs.bNamazBtn = Tab("kiz", tabs.transform);
+        menu.SetSceneDm(CourseMediaKit.Scene("namazHocasi", "nh_menu"));
+        EngineHost.RunFrames(30);
+
+        var tree = LmsDataService.ins.GetTreeDm<NamazContentTree>();
+        Assert.Equal(new[] { "abdest_1", "abdest_2", "namaz_1", "namaz_2" }, tree.GetChapter("parts").contentList.Select(c => c.GetScreenKey()));
+        Assert.Equal(new[] { "Tahorat olish", "Tahoratning farzlari" }, Titles(tabs.abdestBtn));
+        Assert.Equal(new[] { "O'g'il bolalar uchun namoz", "Bomdod namozi", "Juma namozi", "Namozning farzlari" }, Titles(tabs.eNamazBtn));
+
+        tabs.abdestBtn.panel.scrollContent.GetComponentsInChildren<Button>().First().onClick.Invoke();
+        var content = (NamazLmsContentNode)LmsDataService.ins.currContent;
+        Assert.Equal("abdest", content.GetScreenKey());
+        Assert.Equal(new[] { "abdest_1", "abdest_2" }, content.partList.Select(p => p.model.id));
+
+        CookieHelper.appCookie.videoQuality = VideoQuality.Normal;
+        CookieHelper.appCookie.offlineVideoModeOn = false;
+        CourseMediaKit.PlaceLocalVideo("namazHocasi", "RALLAREX4_480p", "abdest_1.mp4", 40000);
+        CourseMediaKit.PlaceLocalVideo("namazHocasi", "RALLAREX4_480p", "abdest_2.mp4", 30000);
+        var scene = CourseMediaKit.Build<NamazVideoPlayer>("NamazVideoPlayer");
+        Object.DestroyImmediate(scene.pcComp.gameObject);
+        scene.pcComp = null;
+        scene.uiView = CourseMediaKit.MobileVideoView(scene.transform);
+        var thumbs = scene.thumbPanel;
+        thumbs.OnNodeClick = new NamazThumbEvent();
+        thumbs.btnPrefab = Labelled(CourseMediaKit.Build<NamazThumbImgButton>("thumb", thumbs.transform));
+        thumbs.seperatorPrefab = Labelled(CourseMediaKit.Build<NamazThumbSeperator>("part", thumbs.transform));
+        scene.SetSceneDm(content.sceneNode);
+        var player = () => scene.GetComponentsInChildren<UniversalMediaPlayer>().Single(p => p.gameObject.activeSelf);
+
+        Assert.True(EngineHost.RunUntil(() => player().IsPlaying, 60));
+        Assert.EndsWith("abdest_1.mp4", player().Path);
+        var thumbButtons = thumbs.scrollContent.GetComponentsInChildren<NamazThumbImgButton>();
+        Assert.Equal(new[] { "Niyat", "Qo'llar", "Yuz", "Bosh", "Oyoqlar" }, thumbButtons.Select(b => b.GetComponentInChildren<Text>().text));
+
+        // The cue under the playing time is the active thumbnail; the next part follows the first.
+        Assert.True(EngineHost.RunUntil(() => player().Time > 12000, 1200));
+        Assert.Equal(new[] { "Qo'llar" }, thumbButtons.Where(b => b.isActiveState).Select(b => b.node.title));
+        Assert.True(EngineHost.RunUntil(() => player().Path.EndsWith("abdest_2.mp4") && player().IsPlaying, 2400));
+        Assert.Equal(new[] { "Bosh" }, thumbButtons.Where(b => b.isActiveState).Select(b => b.node.title));
+    }
+
+    static NamazMenuTabButton Tab(string name, Transform parent)
+    {
+        var tab = CourseMediaKit.Build<NamazMenuTabButton>(name, parent);
+        tab.panel = CourseMediaKit.Build<NamazMenuTabPanel>(name + "Panel", tab.transform);
+        tab.panel.listItemPrefab = CourseMediaKit.ListItem(CourseMediaKit.Build<MIMETOPlayListItem>("item", tab.panel.transform));
+        new GameObject("Text").AddComponent<Text>().transform.SetParent(tab.panel.seperatorPrefab.transform, false);
+        return tab;
+    }
+
+    // A button prefab with its image and caption.
+    static T Labelled<T>(T prefab) where T : Component
+    {
+        prefab.gameObject.AddComponent<Image>();
+        prefab.gameObject.AddComponent<Button>();
+        new GameObject("Text").AddComponent<Text>().transform.SetParent(prefab.transform, false);
+        return prefab;
+    }
+
+    static string[] Titles(NamazMenuTabButton tab) =>
+        tab.panel.scrollContent.GetComponentsInChildren<MIMETOPlayListItem>().Select(i => i.titleLabel.text).ToArray();
+}
