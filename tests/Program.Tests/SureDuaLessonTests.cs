@@ -1,0 +1,87 @@
+using System.Linq;
+using App.Dm;
+using Assets.Scripts.Mdl.Lms.Services;
+using Assets.Scripts.Mdl.Lms.sureDua.menu;
+using Assets.Scripts.Mdl.Lms.sureDua.player;
+using Assets.Scripts.Mdl.Lms.sureDua.SureDuaModel;
+using Assets.Scripts.Mdl.Media.Video.VideoDm;
+using Assets.Scripts.Mdl.Media.Video.VideoUI;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class SureDuaLessonTests
+{
+    [Fact]
+    public void TheDesktopMenuListsTheSetsAndASurahPlaysThenItsMeaningThenRepeats()
+    {
+        CourseMediaKit.StartAtMap();
+        CookieHelper.appCookie.videoQuality = VideoQuality.Normal;
+        CookieHelper.appCookie.offlineVideoModeOn = CookieHelper.appCookie.repeatSingleVideo = false;
+        CookieHelper.appCookie.autoPlayVideo = true;
+        CourseMediaKit.PlaceLocalVideo("surelerDualar", "RALLAREX4_480p", "ihlas_ar.mp4", 5000);
+        CourseMediaKit.PlaceLocalVideo("surelerDualar", "RALLAREX4_480p", "ihlas_meal.mp4", 4000);
+
+        var scene = CourseMediaKit.Build<SureDuaPlayer>("SureDuaPlayer");
+        var pc = scene.pcComp;
+        Object.DestroyImmediate(pc.mimetoRef.gameObject);
+        Object.DestroyImmediate(scene.innerListComp.gameObject);
+        pc.mimetoHolderRef = scene.gameObject;
+        pc.uiView = CourseMediaKit.Build<VideoPcUIView>("VideoPcUIView", pc.transform);
+        Object.DestroyImmediate(pc.uiView.pcHelper.gameObject);
+        pc.uiView.pcHelper = pc;
+        scene.uiView = pc.uiView;
+        var menu = CourseMediaKit.Build<SureDuaPcMenuComp>("SureDuaPcMenu", pc.transform);
+        menu.listItemPrefab.gameObject.AddComponent<Button>();
+        foreach (var holder in new[] { menu.surelerHolder, menu.dualarHolder, menu.asirlerHolder })
+            new GameObject("Content").AddComponent<RectTransform>().SetParent(holder, false);
+        pc.playList = menu;
+
+        scene.SetSceneDm(CourseMediaKit.Scene("surelerDualar", "sd_menu"));
+        EngineHost.RunFrames(2);
+        Assert.Equal(new[] { "Fotiha", "Ixlos" }, Labels(menu.surelerHolder));
+        Assert.Equal(new[] { "Subhanaka" }, Labels(menu.dualarHolder));
+
+        menu.surelerHolder.GetComponentsInChildren<Button>()[1].onClick.Invoke();
+        Assert.Equal("ihlas_ar", LmsDataService.ins.currContent.GetScreenKey());
+        Assert.True(EngineHost.RunUntil(() => scene.player.IsPlaying, 60));
+        Assert.EndsWith("ihlas_ar.mp4", scene.player.Path);
+
+        // At the end the next video in the tree follows, the meaning; with repeat on it plays again.
+        Assert.True(EngineHost.RunUntil(() => scene.player.Path.EndsWith("ihlas_meal.mp4") && scene.player.IsPlaying, 600));
+        Assert.Equal("ihlas_meal", LmsDataService.ins.currContent.GetScreenKey());
+        CookieHelper.appCookie.repeatSingleVideo = true;
+        Assert.True(EngineHost.RunUntil(() => scene.player.Time > 3500, 600));
+        Assert.True(EngineHost.RunUntil(() => scene.player.Time < 1000 && scene.player.IsPlaying, 600));
+        Assert.EndsWith("ihlas_meal.mp4", scene.player.Path);
+        Object.DestroyImmediate(scene.gameObject);
+    }
+
+    static string[] Labels(RectTransform holder) =>
+        holder.GetComponentsInChildren<SureDuaMenuListItemView>().Select(v => v.label.text).ToArray();
+
+    [Fact]
+    public void TheLinearOrderFollowsThePlayModeKeptInPrefsAndWrapsAround()
+    {
+        CourseMediaKit.StartAtMap();
+        PlayerPrefs.DeleteKey("sureDuaPlayMode");
+        LmsDataService.ins.InitLmsDm("surelerDualar");
+        var tree = LmsDataService.ins.GetTreeDm<SureDuaContentTree>();
+        string Next(string key) => tree.GetNextScreenDm(tree.GetNode(key).sceneNode).key;
+        string Prev(string key) => tree.GetPrevScreenDm(tree.GetNode(key).sceneNode).key;
+
+        Assert.Equal(SureDuaPlayMode.QuranMeal, tree.playMode);
+        Assert.Equal("fatiha_meal", Next("fatiha_ar"));
+        Assert.Equal("ihlas_ar", Next("fatiha_meal"));
+
+        tree.SetPlayMode(SureDuaPlayMode.Quran);
+        Assert.Equal("ihlas_ar", Next("fatiha_ar"));
+        Assert.Equal("fatiha_ar", Next("subhaneke_ar"));
+        Assert.Equal("subhaneke_ar", Prev("fatiha_ar"));
+
+        tree.SetPlayMode(SureDuaPlayMode.Meal);
+        Assert.Equal("ihlas_meal", Next("fatiha_meal"));
+        LmsDataService.ins.InitLmsDm("surelerDualar");
+        Assert.Equal(SureDuaPlayMode.Meal, LmsDataService.ins.GetTreeDm<SureDuaContentTree>().playMode);
+    }
+}
