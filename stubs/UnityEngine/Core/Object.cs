@@ -182,7 +182,12 @@ namespace UnityEngine
             {
                 if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                 var value = f.GetValue(src);
-                if (IsUnityEvent(f.FieldType)) continue;
+                // As in Unity, the copy gets its own event (listeners added at run time are not copied).
+                if (IsUnityEvent(f.FieldType))
+                {
+                    if (value != null && f.GetValue(dst) == null) f.SetValue(dst, Activator.CreateInstance(value.GetType()));
+                    continue;
+                }
                 f.SetValue(dst, CopyValue(value, map, 0));
             }
         }
