@@ -64,4 +64,30 @@ public class VideoLessonTests
         Assert.Equal("rs_1_1", LmsDataService.ins.currContent.GetScreenKey());
         Object.DestroyImmediate(scene.gameObject);
     }
+
+    [Fact]
+    public void TheSourceIsALocalFileAtOrAboveTheChosenQualityElseTheServerOrADownloadWhenOffline()
+    {
+        CourseMediaKit.StartAtMap();
+        LmsDataService.ins.InitLmsDm("rabbimiSeviyorum");
+        var video = LmsDataService.ins.treeDm.GetNode("rs_2_1").GetMimetoVideModel();
+        var server = AppSettings.ins.baseVideoUrl + "/uz/rabbimiSeviyorum/";
+        CookieHelper.appCookie.offlineVideoModeOn = false;
+        CookieHelper.appCookie.videoQuality = VideoQuality.High;
+
+        var low = CourseMediaKit.PlaceLocalVideo("rabbimiSeviyorum", "RALLAREX4_360p", "rs_2_1.mp4", 1000);
+        Assert.Equal(server + "RALLAREX4_720p/rs_2_1.mp4", video.GetAvailblePath());
+        Assert.Equal(VideoSource.RemoteServer, video.vidSourceType);
+
+        var hd = CourseMediaKit.PlaceLocalVideo("rabbimiSeviyorum", "RALLAREX4_1080p", "rs_2_1.mp4", 1000);
+        Assert.Equal(hd, video.GetAvailblePath());
+        Assert.Equal(VideoSource.LocalDisc, video.vidSourceType);
+
+        System.IO.File.Delete(hd);
+        CookieHelper.appCookie.offlineVideoModeOn = true;
+        Assert.Equal(server + "RALLAREX4_720p/rs_2_1.mp4", video.GetAvailblePath());
+        Assert.True(video.forceDownload);
+        System.IO.File.Delete(low);
+        CookieHelper.appCookie.offlineVideoModeOn = false;
+    }
 }
