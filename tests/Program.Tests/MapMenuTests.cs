@@ -20,15 +20,7 @@ public class MapMenuTests
         Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "MapMenu" &&
                                               SceneMediator.ins.currMainNode is LmsMapMenu, 600));
         var menu = (LmsMapMenu)SceneMediator.ins.currMainNode;
-        if (!EngineHost.RunUntil(() => menu.bgGrid.cells != null && menu.bgGrid.cells[1, 1].bigRenderer.sprite, 300))
-        {
-            // After a restart the map's post bundles of the previous run can still be loaded when the new map
-            // asks for them (see the closing note); going to the map again loads them anew.
-            Facade.ins.Fire(new Assets.Scripts.App.Commands.SceneCommand { sceneKey = "MapMenu" });
-            Assert.True(EngineHost.RunUntil(() => SceneMediator.ins.currMainNode is LmsMapMenu m && m && m != menu, 600));
-            menu = (LmsMapMenu)SceneMediator.ins.currMainNode;
-            Assert.True(EngineHost.RunUntil(() => menu.bgGrid.cells != null && menu.bgGrid.cells[1, 1].bigRenderer.sprite, 300));
-        }
+        Assert.True(EngineHost.RunUntil(() => menu.bgGrid.cells != null && menu.bgGrid.cells[1, 1].bigRenderer.sprite, 300));
         EngineHost.RunFrames(5);
         return menu;
     }

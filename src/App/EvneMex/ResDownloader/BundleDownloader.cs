@@ -203,9 +203,12 @@ namespace App.EvneMex.ResDownloader
             }
 
             // On cancellation this instance is torn down and nothing is sent to the observer, so
-            // no completion or error is emitted.
+            // no completion or error is emitted. The bundle the request loaded is unloaded, so a
+            // later load of the same file is not refused.
             if (cancellationToken.IsCancellationRequested)
             {
+                if (req.assetBundle != null)
+                    req.assetBundle.Unload(true);
                 Destroy();
                 yield break;
             }
