@@ -130,6 +130,7 @@ public static class MapMenuScene
         Blank.Fill(item.AddComponent<MusicBoxListItem>());
         view.ListBoxItemPrefab = item;
         var playPause = UiChild(view.boxPanel.transform, "playPause");
+        playPause.AddComponent<Image>();
         playPause.AddComponent<Button>();
         UiChild(playPause.transform, "label").AddComponent<Text>();
         view.playPauseBtn = Blank.Fill(playPause.AddComponent<TextToggleButton>());
