@@ -4,10 +4,14 @@ using App.EvneMex;
 using Assets.Scripts.Games.Common.GameComps.GameTimers;
 using Assets.Scripts.Games.Common.GameMenu;
 using Assets.Scripts.Games.Common.GameScoreView;
+using Assets.Scripts.Mdl.IAP;
 using Assets.Scripts.Mdl.Media.Sound;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.Purchasing;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 public class GameFrameworkTests
@@ -34,8 +38,13 @@ public class GameFrameworkTests
         Assert.Equal(" +6", panel.skillCoinView.newCountLabel.text);
         Assert.False(dm.stageList[1].reg.locked);
 
+        // The window slides in; "next" closes it and plays level 2, whose win shows a new window with "menu".
+        EngineHost.RunFrames(30);
         EventSystem.SimulateClick(panel.nextStageBtn.gameObject);
-        Assert.True(EngineHost.RunUntil(() => dm.currentLevel?.index == 1, 60));
+        Assert.True(EngineHost.RunUntil(() => dm.currentLevel?.index == 1 && panel == null, 60));
+        GameHost.CollectAll();
+        Assert.NotSame(panel, starter.scorePanel);
+        EngineHost.RunFrames(30);
         EventSystem.SimulateClick(starter.scorePanel.menuBtn.gameObject);
         Assert.True(GameHost.RunUntilScene("MapMenu"));
 
@@ -70,6 +79,47 @@ public class GameFrameworkTests
         EngineHost.RunFrames(30);
         Assert.Equal("ballBalanceLevelMenu", SceneMediator.ins.currentSceneDm.key);
         Assert.Null(dm.currentLevel);
+    }
+
+    [Fact]
+    public void NextIntoALevelPastTheDemoAsksToBuyAndTheBoughtAppOpensEveryLevel()
+    {
+        SettingsHost.RegisterPrefab();
+        GameHost.StartAtMapMenu();
+        var dm = GameHost.OpenLevelMenu();
+        try
+        {
+            // On a store platform PaymentDm builds the store listener, which initialises the billing.
+            Application.SetPlatform(RuntimePlatform.Android);
+            PurchaseHost.Rebuild();
+            Application.SetPlatform(RuntimePlatform.WindowsEditor);
+            var starter = GameHost.PlayLevel(dm.stageList.Count(l => l.accessible) - 1);
+            GameHost.CollectAll();
+            EventSystem.SimulateClick(starter.scorePanel.nextStageBtn.gameObject);
+            Assert.True(EngineHost.RunUntil(() => SettingsHost.MessageText != null, 60));
+            Assert.Equal(LangDm.ins.Lcl("must_buy_to_play_stage", "Bu Bölümü Oynayabilmek İçin Uygulamayı Satın Almalısınız."), SettingsHost.MessageText);
+            Assert.False(dm.currentLevel.accessible);
+
+            // "Buy" goes back to the map, where the settings window opens its buy panel; the test buys the product.
+            SettingsHost.ClickMessageButton(0);
+            Assert.True(GameHost.RunUntilScene("MapMenu"));
+            EngineHost.RunFrames(30);
+            Assert.Equal("buy_product", SettingsHost.Med.GetView().subPanelManager.currPanel.name);
+            UnityPurchasing.SetBoughtForTest(StorePaymentListener.kProductIDNonConsumable);
+            SettingsHost.Click(SettingsHost.Panel<RectTransform>("buy_product").GetComponentInChildren<Button>());
+            Assert.True(PaymentDm.hasReceip);
+
+            // The app restarts on the receipt, and every level is open to play.
+            Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainScene", 600));
+            Assert.True(GameHost.RunUntilScene("MapMenu"));
+            dm = GameHost.OpenLevelMenu();
+            Assert.All(dm.stageList, l => Assert.True(l.accessible));
+        }
+        finally
+        {
+            Application.SetPlatform(RuntimePlatform.WindowsEditor);
+            PurchaseHost.ClearStoredReceipt();
+        }
     }
 
     [Fact]

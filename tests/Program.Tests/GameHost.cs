@@ -5,9 +5,11 @@ using Assets.Scripts.App.Commands;
 using Assets.Scripts.App.Comp.RallarexUI.RallarexWindows;
 using Assets.Scripts.Games.BallBalance;
 using Assets.Scripts.Games.Common;
+using Assets.Scripts.Games.Common.GameComps.GmTextNotifier;
 using Assets.Scripts.Games.Common.GameMenu;
 using Assets.Scripts.Games.Common.GameModel;
 using Assets.Scripts.Games.Common.GameScoreView;
+using Assets.Scripts.Games.Common.LevelSelectWindow;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -60,24 +62,12 @@ static class GameHost
         }, rectTransform: true));
     }
 
-    // The app restarts from the map menu, as a language change restarts it; a game left open is closed first.
+    // The app restarts as a language change restarts it, and reaches its map menu.
     public static void StartAtMapMenu()
     {
         Register();
-        if (SceneMediator.ins?.currentSceneDm != null && SceneMediator.ins.currentSceneDm.key != "MapMenu")
-        {
-            SceneCommand.SceneChangeHandler.ClearCurrentProgress();
-            Facade.ins.Fire(new SceneCommand { action = App.Dm.SceneAction.BacktoMapMenu });
-            Assert.True(RunUntilScene("MapMenu"));
-        }
         TestApp.Start();
-        EngineHost.RunFrame();
         Assert.True(RunUntilScene("MapMenu"));
-        // The map menu's music list and animation bundle are not shipped yet, so its initialization stops before it
-        // clears the scene change in progress and leaves the music box unprepared; the game starts as the map menu's
-        // button starts it once that initialization finishes.
-        SceneCommand.SceneChangeHandler.ClearCurrentProgress();
-        Rallarex.ins.musicBox = null;
     }
 
     // From the map menu to the game's level menu, as a game button does.
@@ -113,5 +103,29 @@ static class GameHost
         var ball = Find<BallControl>();
         foreach (var item in Object.FindObjectsOfType<BallBalanceCollectables>())
             ball.SendMessage("OnTriggerEnter", item.GetComponent<Collider>());
+    }
+
+    // The in-game level window of a game scene: the mediator with its window, page and item templates, built inactive
+    // and then woken, as a scene object is.
+    public static LevelSelectWinMed LevelSelectWindow()
+    {
+        var go = new GameObject("levelWinMed");
+        go.SetActive(false);
+        var med = Blank.Fill(go.AddComponent<LevelSelectWinMed>());
+        var window = Blank.Fill(med.windowPrefab);
+        Blank.Fill(window.itemPrefab);
+        Blank.Fill(window.paginationView);
+        new GameObject("lockIcon").transform.SetParent(window.itemPrefab.lockLayer.transform, false);
+        go.SetActive(true);
+        return med;
+    }
+
+    // A text notifier with its view template, as a game scene holds it (no view showing yet).
+    public static GmTextNotifierManager TextNotifier()
+    {
+        var notifier = Blank.SceneObject<GmTextNotifierManager>("textNotifier");
+        Object.DestroyImmediate(notifier.currView.gameObject);
+        notifier.viewPrefab.gameObject.SetActive(false);
+        return notifier;
     }
 }
