@@ -1,5 +1,6 @@
 using System.IO;
 using App.EvneMex;
+using App.EvneMex.ResDownloader;
 using UnityEngine;
 using Xunit;
 
@@ -76,6 +77,29 @@ public class BundleTests
 
             Assert.Equal("in app", scene.LoadAsset<TextAsset>("hello").text);
             Assert.Equal(0, world.Requests("/AssetBundles"));
+        }
+    }
+
+    [Fact]
+    public void APostBundleIsPreparedOnDemandAndAFailedOneIsReplacedNextTime()
+    {
+        using (var world = World(RuntimePlatform.Android))
+        {
+            Directory.Delete(Path.Combine(world.Content, "AssetBundles/100/Android/Bundles/pics"), true);
+            Assert.True(world.StartApp());
+
+            var post = PostBundleDownloader.CreateInstance("pics");
+            post.PrepareBundle();
+            Assert.True(EngineHost.RunUntil(() => post.currState == PostBundleState.DownloadAborted, 300));
+
+            world.Bundle("AssetBundles/100/Android/Bundles/pics", ("hello.txt", "hi"));
+            var again = PostBundleDownloader.CreateInstance("pics");
+            Assert.NotSame(post, again);
+            bool ready = false;
+            again.onReady += () => ready = true;
+            again.PrepareBundle();
+            Assert.True(EngineHost.RunUntil(() => ready, 300));
+            Assert.Equal("hi", again.LoadAsset<TextAsset>("hello").text);
         }
     }
 }

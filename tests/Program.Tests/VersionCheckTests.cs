@@ -69,6 +69,22 @@ public class VersionCheckTests
     }
 
     [Fact]
+    public void ARestartDuringTheFirstRunDownloadWaitsForTheDataAgain()
+    {
+        using (var world = new ContentWorld(RuntimePlatform.Android))
+        {
+            TestApp.Start();
+            EngineHost.RunFrames(2);
+            Assert.Equal("ResVersionController", TestApp.Initialized().Last());
+
+            Assert.True(world.StartApp());
+
+            Assert.Equal(new[] { "go on action trigger", "AppSettings initialize" },
+                TestApp.Log.Where(m => m == "go on action trigger" || m == "AppSettings initialize"));
+        }
+    }
+
+    [Fact]
     public void VersionsCompareByNumberAndNewMissingOrNewerFilesCountAsChanged()
     {
         Assert.True(ResVersionController.IsGreaterVersion("1.10", "1.9"));

@@ -159,14 +159,15 @@ namespace Assets.Scripts.App.Installers
                 curr.obj.Initialize();
 
                 // Completion fires when CheckCurrItem returns, that is, once the item is ready.
-                // The item's ratio is then added and the next item is started.
+                // The item's ratio is then added and the next item is started. The wait ends with
+                // this manager, so a restart's new queue is not advanced by an older wait.
                 currCoroutine = Observable.FromCoroutine(() => CheckCurrItem(), false).Subscribe(x => { return; }, () =>
                 {
                     completedProgress += curr.progressRatio;
                     UpdateProgress(completedProgress);
                     MoveNext();
                     return;
-                });
+                }).AddTo(this);
                 return;
             }
             // Reached when the queue has no more items.
