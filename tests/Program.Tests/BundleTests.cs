@@ -1,4 +1,5 @@
 using System.IO;
+using App.Dm;
 using App.EvneMex;
 using App.EvneMex.ResDownloader;
 using UnityEngine;
@@ -81,16 +82,19 @@ public class BundleTests
     }
 
     [Fact]
-    public void APostBundleIsPreparedOnDemandAndAFailedOneIsReplacedNextTime()
+    public void APostBundleIsPreparedOnDemandAndAFailedOneShowsItsAlertAndIsReplacedNextTime()
     {
         using (var world = World(RuntimePlatform.Android))
         {
             Directory.Delete(Path.Combine(world.Content, "AssetBundles/100/Android/Bundles/pics"), true);
             Assert.True(world.StartApp());
+            Toast.Dismiss();
 
             var post = PostBundleDownloader.CreateInstance("pics");
             post.PrepareBundle();
             Assert.True(EngineHost.RunUntil(() => post.currState == PostBundleState.DownloadAborted, 300));
+            Assert.NotNull(Toast.toastCanvas.label.text);
+            Assert.Equal(LangDm.ins.Lcl("msg_down_net_error_occurred"), Toast.toastCanvas.label.text);
 
             world.Bundle("AssetBundles/100/Android/Bundles/pics", ("hello.txt", "hi"));
             var again = PostBundleDownloader.CreateInstance("pics");
