@@ -1,5 +1,7 @@
 using System.IO;
+using App.Dm;
 using App.EvneMex;
+using App.EvneMex.ResDownloader;
 using UnityEngine;
 using Xunit;
 
@@ -76,6 +78,32 @@ public class BundleTests
 
             Assert.Equal("in app", scene.LoadAsset<TextAsset>("hello").text);
             Assert.Equal(0, world.Requests("/AssetBundles"));
+        }
+    }
+
+    [Fact]
+    public void APostBundleIsPreparedOnDemandAndAFailedOneShowsItsAlertAndIsReplacedNextTime()
+    {
+        using (var world = World(RuntimePlatform.Android))
+        {
+            Directory.Delete(Path.Combine(world.Content, "AssetBundles/100/Android/Bundles/pics"), true);
+            Assert.True(world.StartApp());
+            Toast.Dismiss();
+
+            var post = PostBundleDownloader.CreateInstance("pics");
+            post.PrepareBundle();
+            Assert.True(EngineHost.RunUntil(() => post.currState == PostBundleState.DownloadAborted, 300));
+            Assert.NotNull(Toast.toastCanvas.label.text);
+            Assert.Equal(LangDm.ins.Lcl("msg_down_net_error_occurred"), Toast.toastCanvas.label.text);
+
+            world.Bundle("AssetBundles/100/Android/Bundles/pics", ("hello.txt", "hi"));
+            var again = PostBundleDownloader.CreateInstance("pics");
+            Assert.NotSame(post, again);
+            bool ready = false;
+            again.onReady += () => ready = true;
+            again.PrepareBundle();
+            Assert.True(EngineHost.RunUntil(() => ready, 300));
+            Assert.Equal("hi", again.LoadAsset<TextAsset>("hello").text);
         }
     }
 }
