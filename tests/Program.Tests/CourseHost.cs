@@ -23,14 +23,6 @@ static class CourseHost
         if (!EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "MapMenu", 600))
             throw new InvalidOperationException("the map menu was not reached");
         EngineHost.RunFrames(2);
-        // The map menu's music box has no track list in this area's data, so its setup stops before the
-        // scene change is marked finished and the half-made music box would stop every later change:
-        // the course scenes are reached without it.
-        SceneCommand.SceneChangeHandler.ClearCurrentProgress();
-        Rallarex.ins.musicBox = null;
-        // The splash prefab's progress bar holder fades in through its CanvasGroup when a lesson's bundles load.
-        var progressHolder = Rallarex.ins.splashPrefabTr.progressHolder;
-        if (!progressHolder.GetComponent<CanvasGroup>()) progressHolder.AddComponent<CanvasGroup>();
     }
 
     static void RegisterScenes()
@@ -78,14 +70,4 @@ static class CourseHost
 
     public static void Fire<T>(T command) where T : Assets.Scripts.Common.FenbetoMvc.Core.ICommand =>
         Facade.ins.Fire(command);
-}
-
-// Course tests leave the app on a scene of their own, so that a later start waits for MapMenu afresh.
-public abstract class CourseTestBase : IDisposable
-{
-    public void Dispose()
-    {
-        SceneManager.LoadScene("CourseTestsDone");
-        EngineHost.RunFrame();
-    }
 }

@@ -9,7 +9,7 @@ using Lms.Elifba.EbMenu;
 using UnityEngine;
 using Xunit;
 
-public class CourseTests : CourseTestBase
+public class CourseTests
 {
     [Fact]
     public void TheCourseStartBuildsTheTreeAndLoadsItsMenu()

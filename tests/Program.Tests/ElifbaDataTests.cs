@@ -6,7 +6,7 @@ using Lms.Elifba;
 using Lms.Elifba.EbQuiz;
 using Xunit;
 
-public class ElifbaDataTests : CourseTestBase
+public class ElifbaDataTests
 {
     static EbLessonModel Lesson(string name) =>
         (EbLessonModel)LmsDataService.ins.treeDm.chapters.Single(c => c.Name == name);

@@ -5,7 +5,7 @@ using Lms.Elifba;
 using UnityEngine;
 using Xunit;
 
-public class ElifbaLessonTests : CourseTestBase
+public class ElifbaLessonTests
 {
     static ElifbaPageManagerScene OpenLesson(string chapter)
     {

@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class ElifbaMenuTests : CourseTestBase
+public class ElifbaMenuTests
 {
     static EbMenuItemView[] Items(RectTransform holder) => holder.GetComponentsInChildren<EbMenuItemView>(true)
         .Where(v => v.gameObject.activeSelf).ToArray();

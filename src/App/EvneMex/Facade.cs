@@ -4,6 +4,8 @@ using App.Core;
 using Assets.Scripts.App.Commands;
 using Assets.Scripts.App.Comp.RallarexUI.RallarexWindows;
 using Assets.Scripts.Mdl.Lms.Services;
+using Assets.Scripts.Mdl.Lms.lmsComp.lmsUI.lmsNav;
+using Assets.Scripts.Mdl.Lms.lmsComp.lmsUI.timelineUI;
 using Assets.Scripts.Common.Extensions;
 using Assets.Scripts.Common.Log;
 using Assets.Scripts.Common.FenbetoMvc;
@@ -49,6 +51,8 @@ namespace App.EvneMex
             medContainer.RegisterMed(new MusicBoxMediator(),null);
             medContainer.RegisterMed(new MessageBoxMed(),GetPrefab<MessageBoxView>());
             medContainer.RegisterMed(new RallarexSettingsWindowMed(),null);
+            medContainer.RegisterMed(new LmsNavMediator(),null);
+            medContainer.RegisterMed(new TimeLineMediator(),null);
         }
  
         

@@ -59,6 +59,7 @@ namespace Assets.Scripts.Mdl.Lms.IB.core
             LmsNavMediator med = global::App.EvneMex.Facade.ins.GetMediator<LmsNavMediator>();
             // Hides the top navigation UI while the activity runs.
             med.topUIActive = false;
+            med.ShowView();
         }
 
         private void OnTimelineCompleted()

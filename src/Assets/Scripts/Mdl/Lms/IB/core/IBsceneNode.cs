@@ -9,6 +9,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Lms.Dm;
+using Lms.Dm.TimelineDm;
+using System.Linq;
 using Assets.Scripts.App.Comp.SceneComp;
 
 namespace Assets.Scripts.Mdl.Lms.IB.core
@@ -68,6 +70,11 @@ namespace Assets.Scripts.Mdl.Lms.IB.core
             if(hasSoundFile)
             {
                 var audioFile = audioDm.Value;
+                var subtitle = ResManager.ins.LoadAsset<TextAsset>(chapter.ChapterParams().GetSubtitleFile().Value);
+                var timeline = new ChapterTimeline(subtitle.text).sceneTimelineList.Single(x => x.sceneKey == sceneDm.key);
+                this._timelineMed = global::App.EvneMex.Facade.ins.GetMediator<TimeLineMediator>();
+                this._timelineMed.ShowView();
+                this._timelineMed.InitTimeline(timeline, audioFile);
             }
         }
 
