@@ -49,7 +49,11 @@ static class CourseHost
     static void RegisterLesson()
     {
         const string bundle = "elifba_common.dat";
-        AssetBundle.RegisterPrefab(bundle, "page_intro", Blank.Prefab<Lms.Elifba.EbPageViews.EbIntroPageView>("page_intro").gameObject);
+        // The intro's download panel fades through its CanvasGroup; its events are wired to the page in the prefab.
+        var intro = Blank.Prefab<Lms.Elifba.EbPageViews.EbIntroPageView>("page_intro");
+        intro.downloader.gameObject.AddComponent<CanvasGroup>();
+        intro.gameObject.AddComponent<IntroPrefabEvents>();
+        AssetBundle.RegisterPrefab(bundle, "page_intro", intro.gameObject);
         var lecture = Blank.Prefab<Lms.Elifba.EbPageViews.EbLecturePageView>("page_lecture");
         lecture.scrollContent.gameObject.AddComponent<VerticalLayoutGroup>();
         AssetBundle.RegisterPrefab(bundle, "page_lecture", lecture.gameObject);
@@ -70,4 +74,16 @@ static class CourseHost
 
     public static void Fire<T>(T command) where T : Assets.Scripts.Common.FenbetoMvc.Core.ICommand =>
         Facade.ins.Fire(command);
+}
+
+// The intro prefab's inspector-wired events (the download panel's completion and error call the page), which each
+// copy of the prefab holds.
+class IntroPrefabEvents : MonoBehaviour
+{
+    void Awake()
+    {
+        var intro = GetComponent<Lms.Elifba.EbPageViews.EbIntroPageView>();
+        intro.downloader.onComplete.AddListener(intro.OnDownloadComplete);
+        intro.downloader.onError.AddListener(intro.OnDownloadError);
+    }
 }

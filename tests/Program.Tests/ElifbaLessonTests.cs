@@ -1,4 +1,11 @@
+using System;
+using System.IO;
 using System.Linq;
+using App.Comp;
+using App.Dm;
+using Assets.Scripts.App.Dm.Serializable;
+using Assets.Scripts.Mdl.Media.Video.VideoDm;
+using Lms.Elifba.EbPageViews;
 using Assets.Scripts.App.Commands;
 using Assets.Scripts.Mdl.Lms.Services;
 using Lms.Elifba;
@@ -7,9 +14,10 @@ using Xunit;
 
 public class ElifbaLessonTests
 {
-    static ElifbaPageManagerScene OpenLesson(string chapter)
+    static ElifbaPageManagerScene OpenLesson(string chapter, Action before = null)
     {
         CourseHost.StartApp();
+        before?.Invoke();
         CourseHost.Fire(new LmsStartCommand { lmsName = "elifba" });
         Assert.True(CourseHost.WaitForScene("EBMenu"));
         CourseHost.Fire(new ContentPlayCommand { chapterName = chapter });
@@ -34,5 +42,29 @@ public class ElifbaLessonTests
 
         lesson.prevButton.onClick.Invoke();
         Assert.True(EngineHost.RunUntil(() => lesson.currPageIndex == 0 && lesson.pageList[0].isActivePage, 100));
+    }
+
+    [Fact]
+    public void TheIntroDownloadsItsMissingVideoPlaysItAndSlidesOn()
+    {
+        var local = "";
+        var lesson = OpenLesson("eb_ders_01", () =>
+        {
+            var server = Path.Combine(Application.temporaryCachePath, "video-host");
+            var file = Path.Combine(server, "uz", "elifba", "RALLAREX4_480p", "eb_intro_01.mp4");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllBytes(file, new byte[2000]);
+            AppSettings.ins.baseVideoUrl = new Uri(server).AbsoluteUri;
+            CookieHelper.appCookie.videoQuality = VideoQuality.Normal;
+            // The player stand-in's length of the file the download writes.
+            local = Path.Combine(Application.persistentDataPath, "uz", "elifba", "rallarex4_480p", "eb_intro_01.mp4");
+            Directory.CreateDirectory(Path.GetDirectoryName(local));
+            File.WriteAllText(local + ".length", "2000");
+        });
+        var intro = (EbIntroPageView)lesson.pageList[0];
+
+        Assert.True(EngineHost.RunUntil(() => intro.mediaPlayer.IsPlaying, 300));
+        Assert.Equal(2000, new FileInfo(local).Length);
+        Assert.True(EngineHost.RunUntil(() => lesson.currPageIndex == 1 && lesson.pageList[1].isActivePage, 300));
     }
 }
