@@ -23,14 +23,6 @@ static class CourseHost
         if (!EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "MapMenu", 600))
             throw new InvalidOperationException("the map menu was not reached");
         EngineHost.RunFrames(2);
-        // The map menu's music box has no track list in this area's data, so its setup stops before the
-        // scene change is marked finished and the half-made music box would stop every later change:
-        // the course scenes are reached without it.
-        SceneCommand.SceneChangeHandler.ClearCurrentProgress();
-        Rallarex.ins.musicBox = null;
-        // The splash prefab's progress bar holder fades in through its CanvasGroup when a lesson's bundles load.
-        var progressHolder = Rallarex.ins.splashPrefabTr.progressHolder;
-        if (!progressHolder.GetComponent<CanvasGroup>()) progressHolder.AddComponent<CanvasGroup>();
     }
 
     static void RegisterScenes()
@@ -57,7 +49,11 @@ static class CourseHost
     static void RegisterLesson()
     {
         const string bundle = "elifba_common.dat";
-        AssetBundle.RegisterPrefab(bundle, "page_intro", Blank.Prefab<Lms.Elifba.EbPageViews.EbIntroPageView>("page_intro").gameObject);
+        // The intro's download panel fades through its CanvasGroup; its events are wired to the page in the prefab.
+        var intro = Blank.Prefab<Lms.Elifba.EbPageViews.EbIntroPageView>("page_intro");
+        intro.downloader.gameObject.AddComponent<CanvasGroup>();
+        intro.gameObject.AddComponent<IntroPrefabEvents>();
+        AssetBundle.RegisterPrefab(bundle, "page_intro", intro.gameObject);
         var lecture = Blank.Prefab<Lms.Elifba.EbPageViews.EbLecturePageView>("page_lecture");
         lecture.scrollContent.gameObject.AddComponent<VerticalLayoutGroup>();
         AssetBundle.RegisterPrefab(bundle, "page_lecture", lecture.gameObject);
@@ -80,12 +76,14 @@ static class CourseHost
         Facade.ins.Fire(command);
 }
 
-// Course tests leave the app on a scene of their own, so that a later start waits for MapMenu afresh.
-public abstract class CourseTestBase : IDisposable
+// The intro prefab's inspector-wired events (the download panel's completion and error call the page), which each
+// copy of the prefab holds.
+class IntroPrefabEvents : MonoBehaviour
 {
-    public void Dispose()
+    void Awake()
     {
-        SceneManager.LoadScene("CourseTestsDone");
-        EngineHost.RunFrame();
+        var intro = GetComponent<Lms.Elifba.EbPageViews.EbIntroPageView>();
+        intro.downloader.onComplete.AddListener(intro.OnDownloadComplete);
+        intro.downloader.onError.AddListener(intro.OnDownloadError);
     }
 }
