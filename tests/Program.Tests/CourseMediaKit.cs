@@ -22,7 +22,7 @@ static class CourseMediaKit
         EngineHost.RunFrames(2);
     }
 
-    public static SceneResDm Scene(string lms, string key) => ResManager.ins.dm.sceneTree.GetLmsGroup(lms).FindSceneChild(key, true);
+    public static SceneResDm Scene(string lms, string key) => ResManager.ins.dm.sceneTree.GetGroupDm(lms).FindSceneChild(key, true);
 
     // T on an object built inactive, its references filled and the parts its views look up added, then
     // activated, so Awake sees a complete object as it would in a scene or prefab.

@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 // The host's part for the map's windows, which Unity would read from its asset files: the toolbar window in
-// Resources ("Prefabs/PlatformSpecific/AlcToolBarWindow", two buttons a page) and the reward window prefab the map
+// Resources ("Prefabs/PlatformSpecific/AlcToolBarWindow", three buttons a page) and the reward window prefab the map
 // scene holds, with their list item templates. Art is blank.
 static class MapWindowsHost
 {
@@ -21,7 +21,7 @@ static class MapWindowsHost
         {
             Blank.Fill(go.AddComponent<DSWindow>());
             var toolbar = Blank.Fill(go.AddComponent<RallarexToolbarWindow>());
-            toolbar.pageItemCount = 2;
+            toolbar.pageItemCount = 3;
             toolbar.scrollContent.transform.SetParent(toolbar.scroller.transform, false);
             toolbar.scroller.GetComponent<ScrollRect>().content = (RectTransform)toolbar.scrollContent.transform;
             ((RectTransform)toolbar.scroller.transform).sizeDelta = new Vector2(600, 200);

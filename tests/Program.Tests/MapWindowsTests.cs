@@ -26,7 +26,7 @@ public class MapWindowsTests
         menu.OpenToolBarWindow(false);
         RallarexToolbarWindow toolbar = null;
         Assert.True(EngineHost.RunUntil(() => (toolbar = Object.FindObjectOfType<RallarexToolbarWindow>()) &&
-                                              toolbar.scrollContent.GetComponentsInChildren<RallarexToolbarBtn>().Length == 3, 100));
+                                              toolbar.scrollContent.GetComponentsInChildren<RallarexToolbarBtn>().Length == 6, 100));
         EngineHost.RunFrames(2);
         return toolbar;
     }
@@ -39,10 +39,11 @@ public class MapWindowsTests
         var menu = MapMenuTests.OpenMap();
         var toolbar = OpenToolbar(menu);
         var buttons = toolbar.scrollContent.GetComponentsInChildren<RallarexToolbarBtn>();
-        Assert.Equal(new[] { "elifba", "labirent", "ballBalance" }, buttons.Select(b => b.name));
+        Assert.Equal(new[] { "rabbimiSeviyorum", "namazHocasi", "surelerDualar", "elifba", "labirent", "ballBalance" },
+            buttons.Select(b => b.name));
         Assert.Equal(2, toolbar.scrollContent.transform.childCount);
-        Assert.Equal("elifba", buttons[0].icon.sprite.name);
-        Assert.Equal("Alifbo", buttons[0].label.text);
+        Assert.Equal("elifba", buttons[3].icon.sprite.name);
+        Assert.Equal("Alifbo", buttons[3].label.text);
 
         toolbar.scroller.GoToScreen(1);
         EngineHost.RunFrames(60);
@@ -111,9 +112,10 @@ public class MapWindowsTests
             var page = window.pageList[0];
             Assert.Equal("+" + RewardService.ins.commontEntity.GetCointCount(CoinType.Skill), page.skillCountLabel.text);
             Assert.Equal(AlcCookies.ins.GetData<UserCookieDm>().userName, page.userNameLabel.text);
-            // The course rows come first; the game rows follow once a course's content tree loads (the Elifba
-            // data is not shipped yet).
+            // The course rows come first, each loading its content tree; the game rows follow.
             Assert.Contains(page.GetComponentsInChildren<RWLmsListItemView>(), r => r.label.text == "Alifbo");
+            var game = page.GetComponentsInChildren<RwGameListItemView>().Single(r => r.label.text == "Muvozanat");
+            Assert.Equal(CGReg.ins.GetGameReg(GameHost.Game).rewardEntity.GetCointCount(CoinType.Skill).ToString(), game.diamondLabel.text);
         }
         finally
         {
