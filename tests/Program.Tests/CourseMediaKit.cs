@@ -1,3 +1,4 @@
+using System.Linq;
 using System.IO;
 using App.Dm;
 using App.EvneMex;
@@ -11,15 +12,26 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// The host's part for the course media scenes: the app started at the map, a course opened, scene roots built
-// with their components and blank art, and local video files placed where a download would put them.
+// The host's part for the course media scenes: the app started at the map, the course scenes registered with
+// their roots, components and blank art, and local video files placed where a download would put them.
 static class CourseMediaKit
 {
     public static void StartAtMap()
     {
         TestApp.Start();
+        EngineHost.RegisterScene("MIMETOPlayList", () => ListItem(Build<MIMETOPlayListScene>("MIMETOPlayListScene").buttonPrefab));
+        EngineHost.RegisterScene("MIMETOScene", () => VideoScene());
         Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "MapMenu", 600));
         EngineHost.RunFrames(2);
+    }
+
+    // Runs until the scene of the given key is up and its root T has been handed the scene.
+    public static T WaitFor<T>(string key) where T : Component
+    {
+        Assert.True(EngineHost.RunUntil(() => SceneMediator.ins.currentSceneDm?.key == key && SceneMediator.ins.currMainNode is T, 600),
+            string.Join("\n", TestApp.Log.TakeLast(40)));
+        EngineHost.RunFrames(2);
+        return (T)SceneMediator.ins.currMainNode;
     }
 
     public static SceneResDm Scene(string lms, string key) => ResManager.ins.dm.sceneTree.GetLmsGroup(lms).FindSceneChild(key, true);

@@ -1,5 +1,7 @@
 using System.Linq;
 using App.Dm;
+using App.EvneMex;
+using Assets.Scripts.App.Commands;
 using Assets.Scripts.Mdl.Lms.Namaz.NamazMenu;
 using Assets.Scripts.Mdl.Lms.Namaz.NamazModel;
 using Assets.Scripts.Mdl.Lms.Namaz.NamazPlayer;
@@ -19,12 +21,10 @@ public class NamazLessonTests
     public void TheMenuTabsListTheLessonsAndALessonPlaysItsPartsWithTheirCues()
     {
         CourseMediaKit.StartAtMap();
-        var menu = CourseMediaKit.Build<NamazMenuSceneNode>("NamazMenu");
-        var tabs = menu.tabManager;
-        tabs.abdestBtn = Tab("abdest", tabs.transform);
-        tabs.eNamazBtn = Tab("erkek", tabs.transform);
-        tabs.bNamazBtn = Tab("kiz", tabs.transform);
-        menu.SetSceneDm(CourseMediaKit.Scene("namazHocasi", "nh_menu"));
+        EngineHost.RegisterScene("NamazMenu", () => Menu());
+        EngineHost.RegisterScene("NamazVideoPlayer", () => Player());
+        Facade.ins.Fire(new LmsStartCommand { lmsName = "namazHocasi" });
+        var tabs = CourseMediaKit.WaitFor<NamazMenuSceneNode>("nh_menu").tabManager;
         EngineHost.RunFrames(30);
 
         var tree = LmsDataService.ins.GetTreeDm<NamazContentTree>();
@@ -32,24 +32,17 @@ public class NamazLessonTests
         Assert.Equal(new[] { "Tahorat olish", "Tahoratning farzlari" }, Titles(tabs.abdestBtn));
         Assert.Equal(new[] { "O'g'il bolalar uchun namoz", "Bomdod namozi", "Juma namozi", "Namozning farzlari" }, Titles(tabs.eNamazBtn));
 
+        CookieHelper.appCookie.videoQuality = VideoQuality.Normal;
+        CookieHelper.appCookie.offlineVideoModeOn = false;
+        CourseMediaKit.PlaceLocalVideo("namazHocasi", "RALLAREX4_480p", "abdest_1.mp4", 40000);
+        CourseMediaKit.PlaceLocalVideo("namazHocasi", "RALLAREX4_480p", "abdest_2.mp4", 30000);
         tabs.abdestBtn.panel.scrollContent.GetComponentsInChildren<Button>().First().onClick.Invoke();
         var content = (NamazLmsContentNode)LmsDataService.ins.currContent;
         Assert.Equal("abdest", content.GetScreenKey());
         Assert.Equal(new[] { "abdest_1", "abdest_2" }, content.partList.Select(p => p.model.id));
 
-        CookieHelper.appCookie.videoQuality = VideoQuality.Normal;
-        CookieHelper.appCookie.offlineVideoModeOn = false;
-        CourseMediaKit.PlaceLocalVideo("namazHocasi", "RALLAREX4_480p", "abdest_1.mp4", 40000);
-        CourseMediaKit.PlaceLocalVideo("namazHocasi", "RALLAREX4_480p", "abdest_2.mp4", 30000);
-        var scene = CourseMediaKit.Build<NamazVideoPlayer>("NamazVideoPlayer");
-        Object.DestroyImmediate(scene.pcComp.gameObject);
-        scene.pcComp = null;
-        scene.uiView = CourseMediaKit.MobileVideoView(scene.transform);
+        var scene = CourseMediaKit.WaitFor<NamazVideoPlayer>("abdest");
         var thumbs = scene.thumbPanel;
-        thumbs.OnNodeClick = new NamazThumbEvent();
-        thumbs.btnPrefab = Labelled(CourseMediaKit.Build<NamazThumbImgButton>("thumb", thumbs.transform));
-        thumbs.seperatorPrefab = Labelled(CourseMediaKit.Build<NamazThumbSeperator>("part", thumbs.transform));
-        scene.SetSceneDm(content.sceneNode);
         var player = () => scene.GetComponentsInChildren<UniversalMediaPlayer>().Single(p => p.gameObject.activeSelf);
 
         Assert.True(EngineHost.RunUntil(() => player().IsPlaying, 60));
@@ -62,6 +55,27 @@ public class NamazLessonTests
         Assert.Equal(new[] { "Qo'llar" }, thumbButtons.Where(b => b.isActiveState).Select(b => b.node.title));
         Assert.True(EngineHost.RunUntil(() => player().Path.EndsWith("abdest_2.mp4") && player().IsPlaying, 2400));
         Assert.Equal(new[] { "Bosh" }, thumbButtons.Where(b => b.isActiveState).Select(b => b.node.title));
+    }
+
+    static void Menu()
+    {
+        var tabs = CourseMediaKit.Build<NamazMenuSceneNode>("NamazMenu").tabManager;
+        tabs.abdestBtn = Tab("abdest", tabs.transform);
+        tabs.eNamazBtn = Tab("erkek", tabs.transform);
+        tabs.bNamazBtn = Tab("kiz", tabs.transform);
+    }
+
+    // The player scene in its mobile layout, with its thumbnail and part separator prefabs.
+    static void Player()
+    {
+        var scene = CourseMediaKit.Build<NamazVideoPlayer>("NamazVideoPlayer");
+        Object.DestroyImmediate(scene.pcComp.gameObject);
+        scene.pcComp = null;
+        scene.uiView = CourseMediaKit.MobileVideoView(scene.transform);
+        var thumbs = scene.thumbPanel;
+        thumbs.OnNodeClick = new NamazThumbEvent();
+        thumbs.btnPrefab = Labelled(CourseMediaKit.Build<NamazThumbImgButton>("thumb", thumbs.transform));
+        thumbs.seperatorPrefab = Labelled(CourseMediaKit.Build<NamazThumbSeperator>("part", thumbs.transform));
     }
 
     static NamazMenuTabButton Tab(string name, Transform parent)

@@ -1,7 +1,10 @@
 using System.Linq;
 using App.Dm;
+using App.EvneMex;
+using Assets.Scripts.App.Commands;
 using Assets.Scripts.App.Dm.Serializable;
 using Assets.Scripts.Mdl.Lms.Services;
+using Assets.Scripts.Mdl.Media.Video;
 using Assets.Scripts.Mdl.Media.Video.PlayList;
 using Assets.Scripts.Mdl.Media.Video.VideoDm;
 using Assets.Scripts.Mdl.Reward;
@@ -15,11 +18,9 @@ public class VideoLessonTests
     public void AChapterFromThePlayListPlaysFromItsSavedTimeEarnsItsChunksAndGoesNext()
     {
         CourseMediaKit.StartAtMap();
-        LmsDataService.ins.InitLmsDm("rabbimiSeviyorum");
+        Facade.ins.Fire(new LmsStartCommand { lmsName = "rabbimiSeviyorum" });
         CGReg.ins.currentLmsReg.lastVisitedChapter = "rs_bolum2";
-        var list = CourseMediaKit.Build<MIMETOPlayListScene>("MIMETOPlayListScene");
-        CourseMediaKit.ListItem(list.buttonPrefab);
-        list.SetSceneDm(CourseMediaKit.Scene("rabbimiSeviyorum", "rs_menu"));
+        var list = CourseMediaKit.WaitFor<MIMETOPlayListScene>("rs_menu");
         EngineHost.RunFrames(120);
 
         var items = list.buttonsContainer.GetComponentsInChildren<MIMETOPlayListItem>().ToList();
@@ -36,9 +37,7 @@ public class VideoLessonTests
         content.contentRegDm.lastTime = 10000;
         var coins = RewardService.ins.buffer.GetCointCount(RewardDm.CoinType.Info);
 
-        // The scene load hands the content's scene to the video scene's root.
-        var scene = CourseMediaKit.VideoScene();
-        scene.SetSceneDm(content.sceneNode);
+        var scene = CourseMediaKit.WaitFor<MIMETOScene>("rs_1_1");
         Assert.True(EngineHost.RunUntil(() => scene.player.IsPlaying, 60));
         Assert.Equal(local, scene.player.Path);
         Assert.InRange(scene.player.Time, 10000, 10500);
@@ -51,18 +50,13 @@ public class VideoLessonTests
         Assert.Equal(new[] { 0, 0, 0, 0, 1, 1, 1, 1, 1 }, chunks.Skip(1));
         Assert.Equal(coins + chunks.Sum(), RewardService.ins.buffer.GetCointCount(RewardDm.CoinType.Info));
 
+        // On the editor platform the next lesson reopens the scene; it has no local copy and opens from the server.
         scene.uiView.nextButton.onClick.Invoke();
-        Assert.Equal("rs_1_2", LmsDataService.ins.currContent.GetScreenKey());
-        Object.DestroyImmediate(scene.gameObject);
-
-        // The next lesson has no local copy: it opens from the server; back from it is the first lesson again.
-        scene = CourseMediaKit.VideoScene();
-        scene.SetSceneDm(LmsDataService.ins.currContent.sceneNode);
+        scene = CourseMediaKit.WaitFor<MIMETOScene>("rs_1_2");
         EngineHost.RunFrames(3);
         Assert.Equal(AppSettings.ins.baseVideoUrl + "/uz/rabbimiSeviyorum/RALLAREX4_480p/rs_1_2.mp4", scene.player.Path);
         scene.uiView.prevButton.onClick.Invoke();
-        Assert.Equal("rs_1_1", LmsDataService.ins.currContent.GetScreenKey());
-        Object.DestroyImmediate(scene.gameObject);
+        CourseMediaKit.WaitFor<MIMETOScene>("rs_1_1");
     }
 
     [Fact]
