@@ -1,6 +1,8 @@
-using System.IO;
 using System.Linq;
+using App.Comp;
+using App.Dm;
 using App.EvneMex;
+using Assets.Scripts.App.Commands;
 using Assets.Scripts.Mdl.Lms.Kutuphane;
 using Assets.Scripts.Mdl.Lms.Kutuphane.Menu;
 using UnityEngine;
@@ -9,27 +11,9 @@ using Xunit;
 public class LibraryTests
 {
     [Fact]
-    public void TheMenuPagesThreeCoversAPageAndABookTurnsItsPages()
+    public void TheMenuPagesThreeCoversAPageAndACoverOpensItsBookWhichTurnsItsPages()
     {
-        CourseMediaKit.StartAtMap();
-        var covers = LoadBundle("kutuphane_covers", "MasallarResim.png", "HikayelerResim.png", "RamazanResim.png", "HacResim.png");
-        var bookPrefab = EngineHost.NewPrefab("Masallar", go =>
-        {
-            var book = go.AddComponent<Book>();
-            book.bookPages = Enumerable.Range(0, 6).Select(_ => Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero)).ToArray();
-            go.AddComponent<AutoFlip>().ControledBook = book;
-        }, rectTransform: true);
-        AssetBundle.RegisterPrefab("kutuphane_books", "Masallar", bookPrefab);
-        var books = LoadBundle("kutuphane_books", "Masallar.prefab");
-
-        var menuDm = CourseMediaKit.Scene("kutuphane", "KutuphaneMenu");
-        menuDm.InitSceneBundlesDm();
-        menuDm.GetBundle("kutuphane_covers").SetBundle(covers);
-        var menu = CourseMediaKit.Build<KutuphaneMenuScene>("KutuphaneMenu");
-        menu.paginationView.firstItem.onClick = new UnityEngine.UI.Toggle.ToggleEvent();
-        menu.SetSceneDm(menuDm);
-        EngineHost.RunFrames(200);
-
+        var menu = OpenMenu();
         var pages = menu.contentHolder.GetComponentsInChildren<KutuphaneMenuPageView>();
         Assert.Equal(2, menu.paginationView.GetComponentsInChildren<KutuphanePaginationToggle>().Length);
         Assert.Equal(new[] { 3, 1 }, pages.Select(p => p.GetComponentsInChildren<KutuphaneMenuItemView>().Length));
@@ -38,13 +22,10 @@ public class LibraryTests
         Assert.All(first, i => Assert.NotNull(i.image.sprite));
         Assert.All(first, i => Assert.True(i.lockLayer.activeSelf));
 
-        // The book scene: its book from the scene's bundle under the book canvas, pages turned by the buttons.
-        var viewDm = CourseMediaKit.Scene("kutuphane", "BookView_Masallar");
-        viewDm.InitSceneBundlesDm();
-        viewDm.GetAllBundleDm()[0].SetBundle(books);
-        new GameObject("CanvasBook").AddComponent<RectTransform>();
-        var view = new GameObject("KutuphaneBookView").AddComponent<KutuphaneBookViewScene>();
-        view.SetSceneDm(viewDm);
+        // In the editor a locked cover opens too: its book scene, the book from the scene's bundle under the book
+        // canvas, pages turned by the buttons.
+        first[0].OnPointerClick(null);
+        var view = CourseMediaKit.WaitFor<KutuphaneBookViewScene>("BookView_Masallar");
         var shown = GameObject.Find("CanvasBook").GetComponentInChildren<Book>();
         Assert.Equal(KutuphaneBookViewScene.KutuphaneBookName.Masallar, view.currentBookName);
         view.RightPage();
@@ -53,11 +34,48 @@ public class LibraryTests
         Assert.Equal(2, shown.currentPage);
     }
 
-    static AssetBundle LoadBundle(string name, params string[] files)
+    [Fact]
+    public void OutsideTheEditorALockedCoverAsksForTheProductKeyAndStays()
     {
-        var dir = Path.Combine(Application.temporaryCachePath, "bundles", name);
-        Directory.CreateDirectory(dir);
-        foreach (var file in files) File.WriteAllBytes(Path.Combine(dir, file), new byte[0]);
-        return AssetBundle.LoadFromFile(dir);
+        var menu = OpenMenu();
+        Application.SetPlatform(RuntimePlatform.WindowsPlayer);
+        try
+        {
+            menu.contentHolder.GetComponentInChildren<KutuphaneMenuItemView>().OnPointerClick(null);
+            EngineHost.RunFrames(30);
+            Assert.Equal(LangDm.ins.Lcl("must_register_to_watch", "Bu İçeriği İzleyebilmek İçin Urün Anahtarı Girmelisiniz"), Object.FindObjectOfType<MessageBoxView>().textArea.text);
+            Assert.Equal("KutuphaneMenu", SceneMediator.ins.currentSceneDm.key);
+        }
+        finally
+        {
+            Application.SetPlatform(RuntimePlatform.WindowsEditor);
+        }
+    }
+
+    // The library menu reached from the map as the back button reaches it, its covers from its in-app bundle.
+    static KutuphaneMenuScene OpenMenu()
+    {
+        CourseMediaKit.StartAtMap();
+        EngineHost.RegisterScene("KutuphaneMenu", () =>
+        {
+            var menu = CourseMediaKit.Build<KutuphaneMenuScene>("KutuphaneMenu");
+            menu.paginationView.firstItem.onClick = new UnityEngine.UI.Toggle.ToggleEvent();
+            new GameObject("lockIcon").transform.SetParent(menu.itemPrefab.lockLayer.transform, false);
+        });
+        EngineHost.RegisterScene("KutuphaneBookView", () =>
+        {
+            new GameObject("CanvasBook").AddComponent<RectTransform>();
+            new GameObject("KutuphaneBookView").AddComponent<KutuphaneBookViewScene>();
+        });
+        AssetBundle.RegisterPrefab("kutuphane_books.dat", "Masallar", EngineHost.NewPrefab("Masallar", go =>
+        {
+            var book = go.AddComponent<Book>();
+            book.bookPages = Enumerable.Range(0, 6).Select(_ => Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero)).ToArray();
+            go.AddComponent<AutoFlip>().ControledBook = book;
+        }, rectTransform: true));
+        Facade.ins.Fire(new SceneCommand { action = SceneAction.LoadLmsMenu, sceneKey = "KutuphaneMenu" });
+        var scene = CourseMediaKit.WaitFor<KutuphaneMenuScene>("KutuphaneMenu");
+        EngineHost.RunFrames(200);
+        return scene;
     }
 }

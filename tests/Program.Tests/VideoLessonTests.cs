@@ -1,4 +1,5 @@
 using System.Linq;
+using App.Comp;
 using App.Dm;
 using App.EvneMex;
 using Assets.Scripts.App.Commands;
@@ -57,6 +58,31 @@ public class VideoLessonTests
         Assert.Equal(AppSettings.ins.baseVideoUrl + "/uz/rabbimiSeviyorum/RALLAREX4_480p/rs_1_2.mp4", scene.player.Path);
         scene.uiView.prevButton.onClick.Invoke();
         CourseMediaKit.WaitFor<MIMETOScene>("rs_1_1");
+    }
+
+    [Fact]
+    public void OfflineALessonWithoutALocalCopyAlertsAndGoesBackToTheList()
+    {
+        CourseMediaKit.StartAtMap();
+        CookieHelper.appCookie.offlineVideoModeOn = false;
+        Facade.ins.Fire(new LmsStartCommand { lmsName = "rabbimiSeviyorum" });
+        var list = CourseMediaKit.WaitFor<MIMETOPlayListScene>("rs_menu");
+        EngineHost.RunFrames(120);
+        Application.SetInternetReachability(NetworkReachability.NotReachable);
+        try
+        {
+            list.buttonsContainer.GetComponentsInChildren<MIMETOPlayListItem>()[1].GetComponent<Button>().onClick.Invoke();
+            var scene = CourseMediaKit.WaitFor<MIMETOScene>("rs_2_1");
+            var box = Object.FindObjectOfType<MessageBoxView>();
+            Assert.Equal("Internet aloqasi yo'q.\n" + LangDm.ins.Lcl("msg_content_can_use_after_download"), box.textArea.text);
+            Assert.False(scene.player.IsPlaying);
+            box.OnBtnClick(0);
+            CourseMediaKit.WaitFor<MIMETOPlayListScene>("rs_menu");
+        }
+        finally
+        {
+            Application.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
+        }
     }
 
     [Fact]
