@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using App.Comp;
 using App.Dm;
 using Assets.Scripts.App.Dm.Serializable;
+using Assets.Scripts.Common.CommonComps.AskParent;
 using Assets.Scripts.Mdl.Lms.LmsDownload;
 using Assets.Scripts.Mdl.Lms.Services;
 using Assets.Scripts.Mdl.Media.Video.VideoDm;
@@ -15,14 +18,7 @@ public class CourseDownloadTests
     public void AChapterDownloadsItsMissingVideosIntoTheQualityFolderAndATooSmallFileFails()
     {
         CourseMediaKit.StartAtMap();
-        var server = Path.Combine(Application.temporaryCachePath, "video-host");
-        var folder = Path.Combine(server, "uz", "rabbimiSeviyorum", "RALLAREX4_480p");
-        Directory.CreateDirectory(folder);
-        File.WriteAllBytes(Path.Combine(folder, "rs_1_1.mp4"), new byte[60000]);
-        File.WriteAllBytes(Path.Combine(folder, "rs_1_2.mp4"), new byte[90000]);
-        File.WriteAllBytes(Path.Combine(folder, "rs_2_1.mp4"), new byte[1000]);
-        var videoUrl = AppSettings.ins.baseVideoUrl;
-        AppSettings.ins.baseVideoUrl = new Uri(server).AbsoluteUri;
+        var videoUrl = Serve("video-host", 60000, 90000, 1000);
         var local = Path.Combine(Application.persistentDataPath, "uz", "rabbimiSeviyorum", "rallarex4_480p");
         if (Directory.Exists(local)) Directory.Delete(local, true);
         try
@@ -59,5 +55,80 @@ public class CourseDownloadTests
             AppSettings.ins.baseVideoUrl = videoUrl;
             Directory.Delete(local, true);
         }
+    }
+
+    [Fact]
+    public void ThePanelQueuesTheChaptersAndDeletesOneOrAllBehindTheParentGate()
+    {
+        CourseMediaKit.StartAtMap();
+        var videoUrl = Serve("video-host-all", 60000, 60000, 60000);
+        var local = Path.Combine(Application.persistentDataPath, "uz", "rabbimiSeviyorum", "rallarex4_480p");
+        try
+        {
+            CookieHelper.appCookie.videoQuality = VideoQuality.Normal;
+            LmsDataService.ins.InitLmsDm("rabbimiSeviyorum");
+            LmsDataService.ins.SetChapter(LmsDataService.ins.treeDm.chapters[0]);
+            var med = Panel();
+            med.ShowView();
+            Assert.True(EngineHost.RunUntil(() => med.view.ViewReady(), 60));
+            var rows = med.view.viewList;
+            Assert.Equal(new[] { "rs_bolum1", "rs_bolum2" }, rows.Select(r => r.model.chapter.Name));
+
+            // One chapter downloads at a time, the other waits in the queue, then follows.
+            med.view.downAllButton.onClick.Invoke();
+            Assert.Equal(new[] { VideoExistState.Downloading, VideoExistState.OnQueue }, rows.Select(r => r.model.existState.Value));
+            Assert.True(EngineHost.RunUntil(() => rows.All(r => r.model.existState.Value == VideoExistState.Exist), 600));
+            Assert.Equal(3, Directory.GetFiles(local, "*.mp4").Length);
+            Assert.False(med.isDownloading);
+
+            // Deleting one asks the parent first; the right answer deletes the chapter's videos.
+            rows[1].delButton.onClick.Invoke();
+            EngineHost.RunFrames(40);
+            var gate = UnityEngine.Object.FindObjectOfType<AskParentWindow>();
+            var sum = int.Parse(gate.num_label_0.text) + int.Parse(gate.num_label_1.text);
+            gate.optParent.GetComponentsInChildren<AskParentOptionView>().Single(o => o.txtNumber == sum).buttonRef.onClick.Invoke();
+            Assert.Equal(VideoExistState.NotExist, rows[1].model.existState.Value);
+            Assert.Equal(new[] { "rs_1_1.mp4", "rs_1_2.mp4" }, Directory.GetFiles(local, "*.mp4").Select(Path.GetFileName).OrderBy(f => f));
+
+            // Just after a right answer the gate stays open: deleting all asks only for confirmation.
+            med.view.deleteAllButton.onClick.Invoke();
+            EngineHost.RunFrames(10);
+            UnityEngine.Object.FindObjectOfType<MessageBoxView>().OnBtnClick(300);
+            Assert.All(rows, r => Assert.Equal(VideoExistState.NotExist, r.model.existState.Value));
+            Assert.Empty(Directory.GetFiles(local, "*.mp4"));
+        }
+        finally
+        {
+            AppSettings.ins.baseVideoUrl = videoUrl;
+        }
+    }
+
+    // The course's three videos of sizes rs_1_1, rs_1_2, rs_2_1 served from a file:// folder set as the video host;
+    // returns the host it replaced.
+    static string Serve(string name, params int[] sizes)
+    {
+        var server = Path.Combine(Application.temporaryCachePath, name);
+        var folder = Path.Combine(server, "uz", "rabbimiSeviyorum", "RALLAREX4_480p");
+        Directory.CreateDirectory(folder);
+        var videos = new[] { "rs_1_1", "rs_1_2", "rs_2_1" };
+        for (var i = 0; i < videos.Length; i++) File.WriteAllBytes(Path.Combine(folder, videos[i] + ".mp4"), new byte[sizes[i]]);
+        var videoUrl = AppSettings.ins.baseVideoUrl;
+        AppSettings.ins.baseVideoUrl = new Uri(server).AbsoluteUri;
+        return videoUrl;
+    }
+
+    // The download panel as its prefab holds it: the view and its mediator on one object, a list row with its
+    // labels and buttons, the progress section fading through its canvas group.
+    static VideoDownloadPanelMed Panel()
+    {
+        var go = new GameObject("VideoDownloadPanel");
+        go.SetActive(false);
+        go.AddComponent<RectTransform>();
+        var view = Blank.Fill(go.AddComponent<VideoDownloadPanel>());
+        view.PanelProgressSection.AddComponent<CanvasGroup>();
+        var med = go.AddComponent<VideoDownloadPanelMed>();
+        med.view = view;
+        go.SetActive(true);
+        return med;
     }
 }
