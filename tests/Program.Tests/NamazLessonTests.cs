@@ -10,6 +10,7 @@ using Assets.Scripts.Mdl.Lms.Services;
 using Assets.Scripts.Mdl.Media.Video.PlayList;
 using Assets.Scripts.Mdl.Media.Video.VideoDm;
 using Assets.Scripts.Mdl.Media.Video.VideoUI;
+using Assets.Scripts.Mdl.Reward;
 using UMP;
 using UnityEngine;
 using UnityEngine.UI;
@@ -41,6 +42,7 @@ public class NamazLessonTests
         Assert.Equal("abdest", content.GetScreenKey());
         Assert.Equal(new[] { "abdest_1", "abdest_2" }, content.partList.Select(p => p.model.id));
 
+        var coins = RewardService.ins.buffer.GetCointCount(RewardDm.CoinType.Info);
         var scene = CourseMediaKit.WaitFor<NamazVideoPlayer>("abdest");
         var thumbs = scene.thumbPanel;
         var player = () => scene.GetComponentsInChildren<UniversalMediaPlayer>().Single(p => p.gameObject.activeSelf);
@@ -55,6 +57,14 @@ public class NamazLessonTests
         Assert.Equal(new[] { "Qo'llar" }, thumbButtons.Where(b => b.isActiveState).Select(b => b.node.title));
         Assert.True(EngineHost.RunUntil(() => player().Path.EndsWith("abdest_2.mp4") && player().IsPlaying, 2400));
         Assert.Equal(new[] { "Bosh" }, thumbButtons.Where(b => b.isActiveState).Select(b => b.node.title));
+
+        // Watched through both parts: a chunk of the lesson (7 s of 70) is marked, with a coin, when it is left with
+        // less than a second of it uncounted. The scene hands the time on every 600 ms here, so the two chunks that end
+        // exactly on a report (at 21 s, and 9 s into the second part) are left with a full second and stay open.
+        Assert.True(EngineHost.RunUntil(() => !player().IsPlaying, 2400));
+        var chunks = content.contentRegDm.progressChunks;
+        Assert.Equal(new[] { 1, 1, 0, 1, 1, 1, 0, 1, 1, 1 }, chunks);
+        Assert.Equal(coins + 8, RewardService.ins.buffer.GetCointCount(RewardDm.CoinType.Info));
     }
 
     static void Menu()

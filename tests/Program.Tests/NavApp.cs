@@ -89,7 +89,7 @@ static class NavApp
                                   && App.EvneMex.SceneMediator.ins.currMainNode?.GetSceneResDm()?.key == key, 600);
 
     // Links every entry of from into to, except the one file at replacePath, which gets content.
-    static void Mirror(string from, string to, string replacePath, string content)
+    internal static void Mirror(string from, string to, string replacePath, string content)
     {
         Directory.CreateDirectory(to);
         var first = replacePath.Split(Path.DirectorySeparatorChar)[0];
