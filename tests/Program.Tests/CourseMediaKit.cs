@@ -29,7 +29,7 @@ static class CourseMediaKit
     public static T WaitFor<T>(string key) where T : Component
     {
         Assert.True(EngineHost.RunUntil(() => SceneMediator.ins.currentSceneDm?.key == key && SceneMediator.ins.currMainNode is T, 600),
-            string.Join("\n", TestApp.Log.TakeLast(40)));
+            SceneMediator.ins.currentSceneDm?.key + " " + SceneMediator.ins.currMainNode + " " + SceneManager.GetActiveScene().name + "\n" + string.Join("\n", TestApp.Log.TakeLast(40)));
         EngineHost.RunFrames(2);
         return (T)SceneMediator.ins.currMainNode;
     }

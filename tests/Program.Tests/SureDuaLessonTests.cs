@@ -1,6 +1,9 @@
 using System.Linq;
 using App.Dm;
+using App.EvneMex;
+using Assets.Scripts.App.Commands;
 using Assets.Scripts.Mdl.Lms.Services;
+using Assets.Scripts.Mdl.Media.Video;
 using Assets.Scripts.Mdl.Lms.sureDua.menu;
 using Assets.Scripts.Mdl.Lms.sureDua.player;
 using Assets.Scripts.Mdl.Lms.sureDua.SureDuaModel;
@@ -55,6 +58,48 @@ public class SureDuaLessonTests
         Assert.True(EngineHost.RunUntil(() => scene.player.Time < 1000 && scene.player.IsPlaying, 600));
         Assert.EndsWith("ihlas_meal.mp4", scene.player.Path);
         Object.DestroyImmediate(scene.gameObject);
+    }
+
+    [Fact]
+    public void TheMobileMenuListsTheSetsOnItsPagesAndOpensASurahInThePlayMode()
+    {
+        CourseMediaKit.StartAtMap();
+        EngineHost.RegisterScene("SureDuaMenu", () =>
+        {
+            var menu = CourseMediaKit.Build<SureDuaMenuScene>("SureDuaMenu");
+            menu.listItemPrefab.gameObject.AddComponent<Button>();
+            foreach (var holder in new[] { menu.surelerHolder, menu.dualarHolder, menu.asirlerHolder })
+                new GameObject("Content").AddComponent<RectTransform>().SetParent(holder, false);
+            var pages = menu.horizontalScroll.GetComponent<ScrollRect>();
+            pages.content = new GameObject("Pages").AddComponent<RectTransform>();
+            pages.content.SetParent(pages.transform, false);
+        });
+        // The mobile player scene: the video scene with the Sure/Dua extension (play mode, repeat) on its player.
+        EngineHost.RegisterScene("SureDuaPlayer", () =>
+        {
+            var scene = CourseMediaKit.VideoScene();
+            scene.useCustomReachEndEvent = true;
+            var ext = CourseMediaKit.Build<SureDuaPlayerExt>("SureDuaPlayerExt", scene.transform);
+            Object.DestroyImmediate(ext.mimetoRef.gameObject);
+            Object.DestroyImmediate(ext.pcHelper.gameObject);
+            ext.mimetoRef = scene;
+        });
+        CookieHelper.appCookie.videoQuality = VideoQuality.Normal;
+        CookieHelper.appCookie.offlineVideoModeOn = false;
+        CourseMediaKit.PlaceLocalVideo("surelerDualar", "RALLAREX4_480p", "ihlas_meal.mp4", 4000);
+        PlayerPrefs.DeleteKey("sureDuaPlayMode");
+        Facade.ins.Fire(new LmsStartCommand { lmsName = "surelerDualar" });
+        LmsDataService.ins.GetTreeDm<SureDuaContentTree>().SetPlayMode(SureDuaPlayMode.Meal);
+        var menu = CourseMediaKit.WaitFor<SureDuaMenuScene>("sd_menu");
+        Assert.Equal(new[] { "Fotiha", "Ixlos" }, Labels(menu.surelerHolder));
+        Assert.Equal(new[] { "Subhanaka" }, Labels(menu.dualarHolder));
+
+        // Each set is also a page of the horizontal scroll; a surah there opens its meaning in this play mode.
+        var page = menu.horizontalScroll.GetComponentsInChildren<SureDuaMenuListItemView>().Single(v => v.label.text == "Ixlos");
+        page.GetComponent<Button>().onClick.Invoke();
+        var scene = CourseMediaKit.WaitFor<MIMETOScene>("ihlas_meal");
+        Assert.True(EngineHost.RunUntil(() => scene.player.IsPlaying, 60));
+        Assert.EndsWith("ihlas_meal.mp4", scene.player.Path);
     }
 
     static string[] Labels(RectTransform holder) =>
