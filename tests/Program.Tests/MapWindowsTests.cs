@@ -26,7 +26,7 @@ public class MapWindowsTests
         menu.OpenToolBarWindow(false);
         RallarexToolbarWindow toolbar = null;
         Assert.True(EngineHost.RunUntil(() => (toolbar = Object.FindObjectOfType<RallarexToolbarWindow>()) &&
-                                              toolbar.scrollContent.GetComponentsInChildren<RallarexToolbarBtn>().Length == 6, 100));
+                                              toolbar.scrollContent.GetComponentsInChildren<RallarexToolbarBtn>().Length == 7, 100));
         EngineHost.RunFrames(2);
         return toolbar;
     }
@@ -39,11 +39,11 @@ public class MapWindowsTests
         var menu = MapMenuTests.OpenMap();
         var toolbar = OpenToolbar(menu);
         var buttons = toolbar.scrollContent.GetComponentsInChildren<RallarexToolbarBtn>();
-        Assert.Equal(new[] { "rabbimiSeviyorum", "namazHocasi", "surelerDualar", "elifba", "labirent", "ballBalance" },
+        Assert.Equal(new[] { "rabbimiSeviyorum", "namazHocasi", "surelerDualar", "duaEtmeyiSeviyorum", "elifba", "labirent", "ballBalance" },
             buttons.Select(b => b.name));
-        Assert.Equal(2, toolbar.scrollContent.transform.childCount);
-        Assert.Equal("elifba", buttons[3].icon.sprite.name);
-        Assert.Equal("Alifbo", buttons[3].label.text);
+        Assert.Equal(3, toolbar.scrollContent.transform.childCount);
+        Assert.Equal("elifba", buttons[4].icon.sprite.name);
+        Assert.Equal("Alifbo", buttons[4].label.text);
 
         toolbar.scroller.GoToScreen(1);
         EngineHost.RunFrames(60);
@@ -53,7 +53,7 @@ public class MapWindowsTests
         Assert.Equal(1, toolbar.scroller.CurrentPage);
 
         TestApp.Log.Clear();
-        EventSystem.SimulateClick(toolbar.scrollContent.transform.GetChild(1).Find("ballBalance").gameObject);
+        EventSystem.SimulateClick(toolbar.scrollContent.transform.GetChild(2).Find("ballBalance").gameObject);
         Assert.Contains("gamestartcommad ballBalance", TestApp.Log);
         // Closed before the scene goes: an open window destroyed with its scene leaves the shared DSWindow.isActive
         // set (see the note).
