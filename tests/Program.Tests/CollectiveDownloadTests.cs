@@ -67,7 +67,7 @@ public class CollectiveDownloadTests
             Prepare();
             Answer(1);
             EngineHost.RunFrames(30);
-            Assert.Equal(0, world.Requests("/AssetBundles"));
+            Assert.Equal(0, world.Requests("/pics") + world.Requests("/lms_extra"));
             Assert.Equal(LangDm.ins.Lcl("cbd_start_not_confirmed"), Toast.toastCanvas.label.text);
 
             Prepare();
