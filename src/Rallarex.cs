@@ -115,6 +115,8 @@ public class Rallarex : MonoBehaviour
             this.awake = null;
         }
 
+        // The toast on screen is a child of this object and goes with it.
+        Toast.Dismiss();
         Destroy(this.gameObject);
         
         

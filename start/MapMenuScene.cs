@@ -118,7 +118,8 @@ public static class MapMenuScene
         go.SetActive(false);
         go.AddComponent<Canvas>();
         go.AddComponent<CanvasScaler>().referenceResolution = new Vector2(Screen.width, Screen.height);
-        go.AddComponent<FenbetoCanvasRect>();
+        // Keyed as the view reads its scale; the mediator renames the object to its view key.
+        go.AddComponent<FenbetoCanvasRect>().key = "MusicBox";
         var view = go.AddComponent<MusicBoxView>();
         view.boxPanel = UiChild(go.transform, "boxPanel");
         view.boxPanel.AddComponent<CanvasGroup>();

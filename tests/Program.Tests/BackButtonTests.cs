@@ -28,12 +28,23 @@ public class BackButtonTests
     }
 
     [Fact]
-    public void EscapeOnTheMapAsksWhetherToLeaveTheApp() => NavApp.Run(() =>
+    public void EscapeOnTheMapClosesTheOpenMusicBoxFirstThenAsksWhetherToLeaveTheApp()
     {
+        var menu = MapMenuTests.OpenMap();
         Application.quitRequested = false;
+        EngineHost.RunFrames(70);
+        menu.OpenMusicPanel();
+        EngineHost.RunFrames(70);
+        var music = Rallarex.ins.musicBox;
+        Assert.True(music.IsActive);
+
+        PressEscape();
+        EngineHost.RunFrames(90);
+        Assert.False(music.IsActive);
+        Assert.Null(Object.FindObjectOfType<MessageBoxView>());
+
         PressEscape();
         EngineHost.RunFrames(60);
-
         var box = Object.FindObjectOfType<MessageBoxView>();
         var options = box.btnsHolder.GetComponentsInChildren<Button>();
         Assert.Equal(new[] { "Ha", "Yo'q" }, options.Select(b => b.GetComponentInChildren<Text>().text));
@@ -42,7 +53,7 @@ public class BackButtonTests
         EngineHost.RunFrames(90);
         Assert.False(Application.quitRequested);
         Assert.Equal("MapMenu", Current);
-    });
+    }
 
     [Fact]
     public void BackClosesAnOpenWindowFirstThenGoesUpByGroup() => NavApp.Run(() =>

@@ -1,24 +1,18 @@
 using System.Collections.Generic;
 using System.Linq;
 using App.Comp;
+using App.Dm;
 using Assets.Scripts.App.Comp.Notifier;
 using Assets.Scripts.Common.CommonComps.AskParent;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using static Assets.Scripts.Common.CommonComps.AskParent.AskParentWindow;
 
 public class DialogTests
 {
-    // A toast left on screen by an earlier test (the startup's 150 s no-internet toast) goes first.
-    static void StartWithoutToast()
-    {
-        NavApp.StartOnMap();
-        Toast.Dismiss();
-        EngineHost.RunFrames(30);
-    }
-
     static MessageBoxView Box => Object.FindObjectOfType<MessageBoxView>();
 
     static void Click(Button button)
@@ -70,7 +64,7 @@ public class DialogTests
     [Fact]
     public void ToastsShowOneAtATimeInOrder()
     {
-        StartWithoutToast();
+        NavApp.StartOnMap();
         var shown = new List<string>();
         EngineHost.FrameEnded += Record;
         void Record()
@@ -98,7 +92,7 @@ public class DialogTests
     [Fact]
     public void ShowOnceAndDismissWorkOnTheToastOnScreen()
     {
-        StartWithoutToast();
+        NavApp.StartOnMap();
         Assert.NotNull(Toast.ShowOnce("once", 5, 7, ToastType.WARNING));
         Assert.Null(Toast.ShowOnce("once", 5, 7, ToastType.WARNING));
         Toast.Show("queued", 5, ToastType.MESSAGE);
@@ -109,6 +103,26 @@ public class DialogTests
         EngineHost.RunFrames(30);
         Assert.False(Toast.isActive);
         Assert.Empty(Object.FindObjectsOfType<ToastView>());
+    }
+
+    [Fact]
+    public void AToastOnScreenAtALanguageChangeDoesNotHoldBackTheNextOne()
+    {
+        NavApp.StartOnMap();
+        Toast.Show("before", 10, ToastType.MESSAGE);
+        TestApp.Log.Clear();
+        try
+        {
+            LangDm.ins.SetNewLang(AlcLang.tr, true);
+            Assert.True(EngineHost.RunUntil(() => TestApp.Initialized().Count == 14 && SceneManager.GetActiveScene().name == "MapMenu", 600));
+            Toast.Show("after", 3, ToastType.MESSAGE);
+            EngineHost.RunFrames(30);
+            Assert.Equal(new[] { "after" }, Object.FindObjectsOfType<ToastView>().Select(v => v.label.text));
+        }
+        finally
+        {
+            PlayerPrefs.SetString("app_lang_key", "uz");
+        }
     }
 
     [Fact]

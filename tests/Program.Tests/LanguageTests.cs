@@ -24,6 +24,9 @@ public class LanguageTests
             Assert.Equal(AlcLang.tr, LangDm.ins.lang);
             Assert.Equal(AlcLang.tr, AppSettings.ins.langCode);
             Assert.Equal("Evet", LangDm.ins.Lcl("yes"));
+            // The map comes up whole on the new language's data (music list, help sounds).
+            EngineHost.RunFrames(60);
+            Assert.DoesNotContain(TestApp.Log, m => m.Contains("Exception"));
 
             var label = new GameObject("label", typeof(RectTransform)).AddComponent<UpperCaseLangLabel>();
             label.text = "iyi";
