@@ -9,7 +9,9 @@
 //   version) and the app version of <content>/update.json, answering in the UpdateReqResultModel shape; the rest of
 //   update.json (dbKey, info, config) is passed on, "{server}" in it standing for this server's address;
 // - lkk/getPatchInfo: the served patch of <content>/patch.json ({newVersion, file, message}) with its address and size;
-// - lkk/register, lkk/validateKey: always refused (keyNotFound); no key is ever made.
+// - lkk/register, lkk/validateKey: always refused (keyNotFound); no key is ever made;
+// - the licence and account host (newapi/...): it holds no account, so a sign-in is refused as unauthorised (401)
+//   and every other request with the error status of an unknown profile (errcode 2).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -97,6 +99,12 @@ public sealed class ContentServer : IDisposable
             case "/lkk/register":
             case "/lkk/validateKey":
                 return Json(new JsonObject { ["success"] = false, ["keyState"] = "keyNotFound", ["message"] = "key not found" });
+            case "/newapi/site/login": return (401, Array.Empty<byte>(), "text/plain");
+        }
+        if (path.StartsWith("/newapi/", StringComparison.Ordinal))
+        {
+            var status = new JsonObject { ["status"] = new JsonArray(new JsonObject { ["errcode"] = 2, ["msg"] = "" }) };
+            return Json(new JsonObject { ["data"] = status.ToJsonString() });
         }
         var marker = path.IndexOf("/StreamingAssets/", StringComparison.Ordinal);
         if (marker > 0)

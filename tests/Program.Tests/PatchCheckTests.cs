@@ -9,13 +9,10 @@ public class PatchCheckTests
 {
     const string FileName = "app_setup_2.exe";
 
-    static (int, string) PatchHost(string path, string form, string url)
-    {
-        if (path.Contains("/lkk/getPatchInfo"))
-            return (200, "{\"installUrl\":\"" + url + "/files/" + FileName + "\",\"message\":\"2.0\",\"newVersion\":\"2.0\",\"fileSize\":50000}");
-        if (path.EndsWith(FileName)) return (200, null);
-        return (403, "");
-    }
+    // The stand-in server's patch: a newer version and its installer file.
+    static void ServePatch(ContentWorld world) => world.Bundle("",
+        ("patch.json", "{\"newVersion\":\"2.0\",\"file\":\"" + FileName + "\",\"message\":\"2.0\"}"),
+        (FileName, new string('0', 50000)));
 
     [Fact]
     public void ANewerVersionIsDownloadedAndHandedToTheInstaller()
@@ -24,13 +21,11 @@ public class PatchCheckTests
         var downloads = Environment.ExpandEnvironmentVariables(@"%USERPROFILE%\Downloads").Replace("%USERPROFILE%", profile);
         Directory.CreateDirectory(downloads);
         Environment.SetEnvironmentVariable("USERPROFILE", profile);
-        string url = null;
         try
         {
-            ApiHost.With((path, form) => PatchHost(path, form, url), host =>
+            ServerApp.With(world =>
             {
-                url = host.Url;
-                host.FileBody = new byte[50000];
+                ServePatch(world);
                 new DeskopPatchChecker().Check();
                 EngineHost.RunFrames(3);
 
@@ -58,17 +53,16 @@ public class PatchCheckTests
     [Fact]
     public void TheUserIsAskedAtMostTenTimesPerFile()
     {
-        string url = null;
-        ApiHost.With((path, form) => PatchHost(path, form, url), host =>
+        ServerApp.With(world =>
         {
-            url = host.Url;
+            ServePatch(world);
             PlayerPrefs.SetInt(FileName, 10);
             try
             {
                 new DeskopPatchChecker().Check();
                 EngineHost.RunFrames(3);
 
-                Assert.Contains(host.Requests, x => x.Contains("/lkk/getPatchInfo"));
+                Assert.Equal(1, world.Requests("/lkk/getPatchInfo"));
                 Assert.DoesNotContain(TestApp.Log, x => x.EndsWith("has req result "));
             }
             finally

@@ -1,10 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using App.Comp;
 using Assets.Scripts.Cyvirio.CyvirioSettingsPanels;
 using Assets.Scripts.Mdl.DeskopUpdate;
@@ -61,7 +56,8 @@ static class SettingsHost
             {
                 var panelGo = Child(panel.Key, window.subPanelManager.transform);
                 panelGo.AddComponent<RallarexSettingsSubPanelView>().cg = panelGo.AddComponent<CanvasGroup>();
-                if (panel.Value != null) Blank.Fill((Component)panelGo.AddComponent(panel.Value));
+                // The panel's own view sits on a child: the sub-panel initialises its own components and its children's.
+                if (panel.Value != null) Blank.Fill((Component)Child("view", panelGo.transform).AddComponent(panel.Value));
             }
             var buy = Child("buyButton", window.subPanelManager.transform.Find("buy_product"));
             buy.AddComponent<Button>();
@@ -91,7 +87,7 @@ static class SettingsHost
     public static RallarexSettingsWindowMed Med => App.EvneMex.Facade.ins.GetMediator<RallarexSettingsWindowMed>();
 
     public static T Panel<T>(string name) where T : Component =>
-        Med.GetView().subPanelManager.transform.Find(name).GetComponent<T>();
+        Med.GetView().subPanelManager.transform.Find(name).GetComponentInChildren<T>(true);
 
     // The text of the message box and a click on one of its buttons, as the user would give it.
     public static string MessageText => UnityEngine.Object.FindObjectOfType<MessageBoxView>()?.textArea.text;
@@ -107,50 +103,6 @@ static class SettingsHost
         UnityEngine.EventSystems.EventSystem.SimulateClick(button.gameObject);
         EngineHost.RunFrames(2);
     }
-}
-
-// A host on 127.0.0.1 that answers every request through the test's own handler, and keeps what it was asked.
-sealed class LocalHost : IDisposable
-{
-    readonly HttpListener listener = new HttpListener();
-    readonly Func<string, string, (int status, string body)> handler;
-    public readonly List<string> Requests = new List<string>();
-    public readonly string Url;
-    public byte[] FileBody;
-
-    public LocalHost(Func<string, string, (int status, string body)> handler)
-    {
-        this.handler = handler;
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        Url = "http://127.0.0.1:" + port;
-        listener.Prefixes.Add(Url + "/");
-        listener.Start();
-        new Thread(Serve) { IsBackground = true }.Start();
-    }
-
-    void Serve()
-    {
-        while (listener.IsListening)
-        {
-            HttpListenerContext context;
-            try { context = listener.GetContext(); } catch { return; }
-            string form;
-            using (var reader = new StreamReader(context.Request.InputStream)) form = reader.ReadToEnd();
-            var path = context.Request.Url.PathAndQuery;
-            lock (Requests) Requests.Add(path);
-            var (status, body) = handler(path, form);
-            context.Response.StatusCode = status;
-            var bytes = body == null ? FileBody : Encoding.UTF8.GetBytes(body);
-            context.Response.ContentLength64 = bytes.Length;
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.Close();
-        }
-    }
-
-    public void Dispose() => listener.Close();
 }
 
 // A receipt as the app stores it (the player prefs PaymentDm reads at startup), and PaymentDm built again on it as
@@ -178,25 +130,24 @@ static class PurchaseHost
     }
 }
 
-static class ApiHost
+static class ServerApp
 {
-    // The API host, answering through the test's handler; the app restarts onto it.
-    public static void With(Func<string, string, (int, string)> answer, Action<LocalHost> test)
+    // The app restarted onto the project's stand-in server, as its API and its licence and account host; the
+    // licence model and a stored receipt are forgotten after the test.
+    public static void With(Action<ContentWorld> test)
     {
-        using (var host = new LocalHost(answer))
+        using (var world = new ContentWorld(Application.platform))
         {
-            if (AlcConfig.buildSettings == null) SettingsHost.StartApp();
-            var settings = AlcConfig.buildSettings;
-            var api = settings.apiBaseUrl;
-            settings.apiBaseUrl = host.Url;
             try
             {
                 SettingsHost.StartApp();
-                test(host);
+                // The start's registration points the licence host at the start's server; this test's is the world's.
+                AldeVex.CyvirioProtocol.baseuri = world.Server.Url;
+                test(world);
             }
             finally
             {
-                settings.apiBaseUrl = api;
+                AldeVex.CyvirioProtocol.baseuri = Host.ServerUrl;
                 var model = UserLisanceModelHelper.GetModel();
                 model.licanseState = UserLisanceState.waitForConfirm;
                 model.LisanceKey = null;
