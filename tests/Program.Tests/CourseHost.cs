@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using App.EvneMex;
 using Assets.Scripts.App.Commands;
 using Lms.Elifba;
@@ -57,13 +58,70 @@ static class CourseHost
         var lecture = Blank.Prefab<Lms.Elifba.EbPageViews.EbLecturePageView>("page_lecture");
         lecture.scrollContent.gameObject.AddComponent<VerticalLayoutGroup>();
         AssetBundle.RegisterPrefab(bundle, "page_lecture", lecture.gameObject);
-        AssetBundle.RegisterPrefab(bundle, "page_example", Blank.Prefab<Lms.Elifba.EbExample.EbExamplePageView>("page_example").gameObject);
+        // The example grid's scroll view has a scrollbar, hidden while the grid fits.
+        var example = Blank.Prefab<Lms.Elifba.EbExample.EbExamplePageView>("page_example");
+        var scrollbar = NewChild<Scrollbar>("scrollbar", example.gridView.scrollRect.transform);
+        scrollbar.gameObject.SetActive(false);
+        example.gridView.scrollRect.verticalScrollbar = scrollbar;
+        FillExampleSection(example.navSection);
+        AssetBundle.RegisterPrefab(bundle, "page_example", example.gameObject);
         var quiz = Blank.Prefab<Lms.Elifba.EbQuiz.EbQuizPageView>("page_quiz");
         quiz.optPrefab.gameObject.AddComponent<Button>();
         AssetBundle.RegisterPrefab(bundle, "page_quiz", quiz.gameObject);
         AssetBundle.RegisterPrefab(bundle, "page_print", Blank.Prefab<Lms.Elifba.EbPrint.EbPrintPageView>("page_print").gameObject);
         AssetBundle.RegisterPrefab(bundle, "page_award", Blank.Prefab<Lms.Elifba.EbPageViews.EbAwardPageView>("page_award").gameObject);
-        EngineHost.RegisterScene("EbLesson", () => Blank.SceneObject<ElifbaPageManagerScene>("EbLesson"));
+        var button = Blank.Prefab<Lms.Elifba.EbParts.EbExampleButtons.EbExampleButton3>("EbExampleButton3");
+        button.trImage.gameObject.AddComponent<CanvasGroup>();
+        AssetBundle.RegisterPrefab(bundle, "EbExampleButton3", button.gameObject);
+        EngineHost.RegisterScene("EbLesson", () =>
+        {
+            var scene = Blank.SceneObject<ElifbaPageManagerScene>("EbLesson");
+            // The nav bar fades through its CanvasGroup and holds the header sections of the page kinds that have one.
+            var nav = scene.navUIView;
+            nav.gameObject.AddComponent<CanvasGroup>();
+            var sections = new[]
+            {
+                Section<Lms.Elifba.EbExample.EbExampleNavSection>(nav, EbPageType.Example),
+                Section<Lms.Elifba.EbQuiz.EbQuizHeaderSection>(nav, EbPageType.Quiz),
+                Section<Lms.Elifba.EbPrint.EbPrintNavSection>(nav, EbPageType.Print),
+            };
+            typeof(EbNavUI).GetField("sectionPrefabs", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(nav, sections);
+            FillExampleSection(sections[0].GetComponent<Lms.Elifba.EbExample.EbExampleNavSection>());
+            // The example page's sound settings popup lies on the holder canvas.
+            var settings = Blank.SceneObject<Lms.Elifba.EbExample.EbExampleSoundSettingsPanel>("soundSettingsPopup");
+            settings.transform.SetParent(scene.holderCanvas.transform, false);
+            settings.rectTr = (RectTransform)settings.transform;
+        });
+    }
+
+    static EbHeaderPageSection Section<T>(EbNavUI nav, EbPageType type) where T : Component
+    {
+        var section = Blank.SceneObject<EbHeaderPageSection>(type + "Section");
+        section.pageType = type;
+        section.gameObject.AddComponent<CanvasGroup>();
+        Blank.Fill(section.gameObject.AddComponent<T>());
+        section.transform.SetParent(nav.transform, false);
+        section.gameObject.SetActive(false);
+        return section;
+    }
+
+    // The example bar's play icon and its speaker menu of three images (both, teacher, children).
+    static void FillExampleSection(Lms.Elifba.EbExample.EbExampleNavSection section)
+    {
+        NewChild<Image>("icon", section.playPauseButton.transform);
+        var modes = section.soundModeBtn;
+        modes.targetBtn.gameObject.AddComponent<Image>();
+        modes.holder.gameObject.AddComponent<CanvasGroup>();
+        for (var i = 0; i < 3; i++)
+            modes.imgList.Add(NewChild<Image>("mode" + i, modes.holder).gameObject.AddComponent<Button>());
+    }
+
+    static T NewChild<T>(string name, Transform parent) where T : Component
+    {
+        var go = new GameObject(name);
+        go.AddComponent<RectTransform>();
+        go.transform.SetParent(parent, false);
+        return go.AddComponent<T>();
     }
 
     // Runs frames until the named scene is active and its root has been given its SceneResDm.

@@ -40,8 +40,10 @@ public class ElifbaLessonTests
         var chunks = LmsDataService.ins.currChapter.contentList[0].contentRegDm.progressChunks;
         Assert.Equal(3, chunks.Count(c => c == 1));
 
+        // The second lecture slides on to the example when its item ends; the prev button slides back to it.
+        Assert.True(EngineHost.RunUntil(() => lesson.currPageIndex == 2 && lesson.pageList[2].isActivePage, 300));
         lesson.prevButton.onClick.Invoke();
-        Assert.True(EngineHost.RunUntil(() => lesson.currPageIndex == 0 && lesson.pageList[0].isActivePage, 100));
+        Assert.True(EngineHost.RunUntil(() => lesson.currPageIndex == 1 && lesson.pageList[1].isActivePage, 100));
     }
 
     [Fact]

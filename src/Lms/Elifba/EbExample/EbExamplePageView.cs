@@ -10,7 +10,7 @@ using UnityEngine;
 namespace Lms.Elifba.EbExample
 {
     /// <summary>
-    /// Example grid page; in Queue mode, items play one after another.
+    /// Example grid page; in PlayAll mode, items play one after another.
     /// </summary>
     public class EbExamplePageView : EbBaseDmPageView<EbExamplePageModel> ,IEbNavUIListenerView
     {
@@ -81,11 +81,11 @@ namespace Lms.Elifba.EbExample
             {
                 return;
             }
-            // The last active item finishes the activity; earlier items record a chunk and then
-            // move on or stop.
+            // Every item records its chunk; the last active item finishes the activity, earlier
+            // items move on or stop.
+            model.regEntity.OnChunkCompleted(index);
             if (currentExIndex + 1 < model.exampleModel.activeButtonCount)
             {
-                model.regEntity.OnChunkCompleted(index);
                 if (EbExampleSoundPlayer.currSoundPlayMode == EbSoundPlayMode.PlayAll)
                 {
                     triggerNextCor = StartCoroutine(TriggerUpdateNext());

@@ -1,0 +1,80 @@
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Scripts.App.Commands;
+using Assets.Scripts.Mdl.Lms.Services;
+using Assets.Scripts.Mdl.Reward;
+using Lms.Elifba;
+using Lms.Elifba.EbExample;
+using Lms.Elifba.EbSound;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+// Lesson 1's example, quiz, print and award pages (pages 2 to 5, after the intro and the lecture).
+public class ElifbaPageTests
+{
+    static ElifbaPageManagerScene OpenPage(int page)
+    {
+        CourseHost.StartApp();
+        CourseHost.Fire(new LmsStartCommand { lmsName = "elifba" });
+        Assert.True(CourseHost.WaitForScene("EBMenu"));
+        CourseHost.Fire(new ContentPlayCommand { chapterName = "eb_ders_01" });
+        Assert.True(CourseHost.WaitForScene("EbLesson"));
+        var lesson = CourseHost.Lesson;
+        // The intro's video is on no host here: the intro gives way to the lecture, and the test slides on from there.
+        Assert.True(EngineHost.RunUntil(() => lesson.pageList[1].isActivePage, 300));
+        lesson.GotoPage(page);
+        Assert.True(EngineHost.RunUntil(() => lesson.pageList[page].isActivePage, 100));
+        return lesson;
+    }
+
+    static int InfoCoins => RewardService.ins.buffer.GetCointCount(RewardDm.CoinType.Info);
+    static int[] Chunks => LmsDataService.ins.currChapter.contentList[0].contentRegDm.progressChunks;
+
+    static List<string> Played(EbExamplePageView page)
+    {
+        var played = new List<string>();
+        page.soundPlayer.player.onPlayBegin.AddListener(played.Add);
+        return played;
+    }
+
+    [Fact]
+    public void TheExamplePagePlaysTeacherAndChildrenPairsOfItsActiveButtonsThenMarksItsSliceGivesCoinsAndSlidesOn()
+    {
+        var lesson = OpenPage(2);
+        var page = (EbExamplePageView)lesson.pageList[2];
+        var played = Played(page);
+        var coins = InfoCoins;
+
+        // Five buttons, the last disabled: four pairs play one after another and the lesson slides to the quiz.
+        Assert.Equal(5, page.gridView.buttonList.Count);
+        Assert.True(EngineHost.RunUntil(() => lesson.currPageIndex == 3, 600));
+        Assert.Equal(new[] { "t001", "c001", "t002", "c002", "t003", "c003", "t004", "c004" }, played);
+        Assert.Equal(1f, page.model.regEntity.GetProgress());
+        // 10 chunks over the lecture, example and quiz pages: the example's slice is chunks 3 to 5.
+        Assert.Equal(new[] { 0, 0, 0, 1, 1, 1, 0, 0, 0, 0 }, Chunks);
+        Assert.Equal(coins + 40, InfoCoins);
+    }
+
+    [Fact]
+    public void InPlayOneModeWithTheTeacherAloneAClickedButtonPlaysItsTeacherSoundAndStops()
+    {
+        var lesson = OpenPage(2);
+        var page = (EbExamplePageView)lesson.pageList[2];
+
+        // The settings button pauses the page; the panel's toggles choose one sound at a time and the teacher only.
+        page.navSection.soundSettingsButton.onClick.Invoke();
+        var settings = lesson.holderCanvas.GetComponentInChildren<EbExampleSoundSettingsPanel>();
+        settings.playOneToggle.isOn = true;
+        settings.pModeToggleTeacher.isOn = true;
+        Assert.Equal((EbSoundPlayMode.PlayOne, EbSpeakerMode.teacher), (EbExampleSoundPlayer.currSoundPlayMode, EbExampleSoundPlayer.currSpeakerMode));
+        Assert.Equal(new[] { "t001", "t002", "t003", "t004" }, page.soundPlayer.player.playList);
+
+        var played = Played(page);
+        EventSystem.SimulateClick(page.gridView.buttonList[1].gameObject);
+        EngineHost.RunFrames(200);
+        Assert.Equal(new[] { "t002" }, played);
+        Assert.Equal(2, lesson.currPageIndex);
+        Assert.Equal(1, page.model.regEntity.GetCompletedCount());
+    }
+}
