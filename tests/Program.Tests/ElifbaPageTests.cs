@@ -6,6 +6,11 @@ using Assets.Scripts.Mdl.Reward;
 using Lms.Elifba;
 using Lms.Elifba.EbExample;
 using Lms.Elifba.EbSound;
+using Lms.Elifba.EbQuiz;
+using Lms.Elifba.EbPrint;
+using System.IO;
+using Assets.Scripts.Games.Common.GameScoreView;
+using UnityEngine.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -76,5 +81,61 @@ public class ElifbaPageTests
         Assert.Equal(new[] { "t002" }, played);
         Assert.Equal(2, lesson.currPageIndex);
         Assert.Equal(1, page.model.regEntity.GetCompletedCount());
+    }
+
+    [Fact]
+    public void TheQuizAsksItsFourQuestionsAndItsScoreWindowCountsCorrectWrongAndEmptyAnswers()
+    {
+        GameHost.Register();
+        var lesson = OpenPage(3);
+        var quiz = (EbQuizPageView)lesson.pageList[3];
+        var header = Object.FindObjectsOfType<EbQuizHeaderSection>().Single();
+        var options = quiz.GetComponentsInChildren<EbQuizOptionView>().Where(v => v != quiz.optPrefab).ToList();
+        var coins = InfoCoins;
+
+        // The start layer's play button fades it out and the first question comes up.
+        quiz.startLayer.OnPlayClick();
+        void Answer(int question, bool? correct)
+        {
+            Assert.True(EngineHost.RunUntil(() => header.questionNoLabel.text == question.ToString(), 700));
+            Assert.Single(options, v => v.isCorrectOpt);
+            if (correct.HasValue) options.First(v => v.isCorrectOpt == correct).GetComponent<Button>().onClick.Invoke();
+        }
+        Answer(1, true);
+        Answer(2, false);
+        Answer(3, null);  // its 20 seconds run out
+        Answer(4, true);
+
+        var panel = (GameScorePanelView)null;
+        Assert.True(EngineHost.RunUntil(() => (panel = Object.FindObjectOfType<GameScorePanelView>()) != null, 900));
+        Assert.Equal(new[] { "2", "1", "1" }, panel.fieldsHolder.GetComponentsInChildren<GameScoreFieldLineGroup>().Select(l => l.valueField.text));
+        Assert.Equal(2, panel.headerView.starCount);
+        Assert.Equal(new[] { "2", "1", "4" }, new[] { header.correctNoLabel.text, header.wrongNoLabel.text, header.questionCountLabel.text });
+
+        // "Next" on the score window finishes the page: half its slice (chunks 6 to 9) and 20 coins.
+        EventSystem.SimulateClick(panel.nextStageBtn.gameObject);
+        Assert.True(EngineHost.RunUntil(() => lesson.currPageIndex == 4, 60));
+        Assert.Equal(new[] { 0, 0, 0, 0, 0, 0, 1, 1, 0, 0 }, Chunks);
+        Assert.Equal(coins + 20, InfoCoins);
+    }
+
+    [Fact]
+    public void ThePrintPageSharesItsSheetsAsPngFilesAndTheAwardPageEndsTheLesson()
+    {
+        var lesson = OpenPage(4);
+        var section = Object.FindObjectsOfType<EbPrintNavSection>().Single();
+
+        section.printBtn.onClick.Invoke();
+        var share = NativeShare.Shared.Single();
+        Assert.Equal(new[] { "EbLesson_eb01_print_1.png", "EbLesson_eb01_print_2.png" }, share.Files.Select(Path.GetFileName));
+        Assert.All(share.Files, f => Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(f).Take(4)));
+        Assert.NotEmpty(share.Title);
+        Assert.Equal(LmsDataService.ins.currChapter.groupDm.title, share.Title);
+
+        // The award page is the last: the nav bar's next button goes dark there.
+        lesson.nextButton.onClick.Invoke();
+        Assert.True(EngineHost.RunUntil(() => lesson.pageList[5].isActivePage, 100));
+        Assert.IsType<Lms.Elifba.EbPageViews.EbAwardPageView>(lesson.pageList[5]);
+        Assert.False(lesson.navUIView.nextBtn.interactable);
     }
 }
