@@ -12,6 +12,9 @@
 // - lkk/register, lkk/validateKey: always refused (keyNotFound); no key is ever made;
 // - the licence and account host (newapi/...): it holds no account, so a sign-in is refused as unauthorised (401)
 //   and every other request with the error status of an unknown profile (errcode 2).
+// How these refuse can be set in <content>/refusal.json: {"signIn": HTTP status of a sign-in, "errcode": the error
+// status of the other account requests, "key": an HTTP status that lkk/register and lkk/validateKey answer instead
+// of keyNotFound}. A value that would let a request through (a status below 400, an errcode below 1) is not taken.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -98,12 +101,14 @@ public sealed class ContentServer : IDisposable
             case "/lkk/getPatchInfo": return Json(PatchInfo());
             case "/lkk/register":
             case "/lkk/validateKey":
+                var keyStatus = Refusal("key", 200, 400);
+                if (keyStatus != 200) return (keyStatus, Array.Empty<byte>(), "text/plain");
                 return Json(new JsonObject { ["success"] = false, ["keyState"] = "keyNotFound", ["message"] = "key not found" });
-            case "/newapi/site/login": return (401, Array.Empty<byte>(), "text/plain");
+            case "/newapi/site/login": return (Refusal("signIn", 401, 400), Array.Empty<byte>(), "text/plain");
         }
         if (path.StartsWith("/newapi/", StringComparison.Ordinal))
         {
-            var status = new JsonObject { ["status"] = new JsonArray(new JsonObject { ["errcode"] = 2, ["msg"] = "" }) };
+            var status = new JsonObject { ["status"] = new JsonArray(new JsonObject { ["errcode"] = Refusal("errcode", 2, 1), ["msg"] = "" }) };
             return Json(new JsonObject { ["data"] = status.ToJsonString() });
         }
         var marker = path.IndexOf("/StreamingAssets/", StringComparison.Ordinal);
@@ -146,6 +151,13 @@ public sealed class ContentServer : IDisposable
             ["message"] = (string)patch["message"],
             ["fileSize"] = File.Exists(local) ? new FileInfo(local).Length : 0
         };
+    }
+
+    // The value of refusal.json's field, or the fallback where it is missing or below the least that refuses.
+    int Refusal(string field, int fallback, int least)
+    {
+        var value = (int?)ReadJson("refusal.json")?[field] ?? fallback;
+        return value >= least ? value : fallback;
     }
 
     string ServedResVersion() =>

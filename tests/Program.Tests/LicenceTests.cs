@@ -64,6 +64,32 @@ public class LicenceTests
         });
     }
 
+    [Fact]
+    public void TheHostsRefusalCodesBecomeTheCodesExceptions()
+    {
+        ServerApp.With(world =>
+        {
+            Action signIn = () => CyvirioProtocol.SignIn("user@mail.example", "secret1");
+            Refused<InvalidCredentialsException>(world, "{\"signIn\":401}", signIn);
+            Refused<DeviceLimitExceededException>(world, "{\"signIn\":402}", signIn);
+            Refused<AccountBlockedException>(world, "{\"signIn\":403}", signIn);
+            Refused<UnknownErrorException>(world, "{\"signIn\":500}", signIn);
+
+            Refused<RequredFieldsNotSpecifiedException>(world, "{\"errcode\":1}", () => CyvirioProtocol.ConfirmSignUp("+998901234567", "1234"));
+            Refused<ExistingAccountException>(world, "{\"errcode\":2}", () => CyvirioProtocol.ConfirmForget("+998901234567", "1234"));
+            Refused<UnknownErrorException>(world, "{\"errcode\":7}", () => CyvirioProtocol.PasswordChange("+998901234567", "secret1", "secret1"));
+        });
+    }
+
+    static void Refused<T>(ContentWorld world, string refusal, Action request) where T : Exception
+    {
+        Refuse(world, refusal);
+        Assert.Throws<T>(request);
+    }
+
+    // How the stand-in server refuses from now on (its content folder's refusal.json).
+    static void Refuse(ContentWorld world, string refusal) => world.Bundle("", ("refusal.json", refusal));
+
     static CyvirioLoginPanelView ShowSignIn()
     {
         SettingsHost.Med.ShowAndActivateSubPanel(CyvirioPanelNames.SignIn);
@@ -116,10 +142,19 @@ public class LicenceTests
             model.LisanceKey = "ABCD-EFGH-IJKL";
             var panel = new KeyPanel();
 
-            // A key the host does not know is banned and forgotten.
+            // A host that answers with an HTTP error is taken as no connection: the key waits for confirmation.
+            Refuse(world, "{\"key\":403}");
             SerialKeyPaymentListener.instance.CheckLisanceKey(panel);
             EngineHost.RunFrames(2);
             Assert.Equal(1, world.Requests("/lkk/register"));
+            Assert.Equal("connection", panel.result);
+            Assert.Equal(UserLisanceState.waitForConfirm, model.licanseState);
+
+            // A key the host does not know is banned and forgotten.
+            Refuse(world, "{}");
+            SerialKeyPaymentListener.instance.CheckLisanceKey(panel);
+            EngineHost.RunFrames(2);
+            Assert.Equal(2, world.Requests("/lkk/register"));
             Assert.Equal("wrong", panel.result);
             Assert.Equal(UserLisanceState.banned, model.licanseState);
             Assert.Equal("", model.LisanceKey);
