@@ -17,12 +17,9 @@ public class CourseDownloadTests
     [Fact]
     public void AChapterDownloadsItsMissingVideosIntoTheQualityFolderAndATooSmallFileFails()
     {
-        CourseMediaKit.StartAtMap();
-        var videoUrl = Serve("video-host", 60000, 90000, 1000);
-        var local = Path.Combine(Application.persistentDataPath, "uz", "rabbimiSeviyorum", "rallarex4_480p");
-        if (Directory.Exists(local)) Directory.Delete(local, true);
-        try
+        using (var world = Serve(60000, 90000, 1000))
         {
+            var local = Path.Combine(Application.persistentDataPath, "uz", "rabbimiSeviyorum", "rallarex4_480p");
             CookieHelper.appCookie.videoQuality = VideoQuality.Normal;
             LmsDataService.ins.InitLmsDm("rabbimiSeviyorum");
             var factory = new VideoDownloadModelFactory();
@@ -36,6 +33,7 @@ public class CourseDownloadTests
             Assert.True(EngineHost.RunUntil(() => model.existState.Value == VideoExistState.Exist, 600));
 
             Assert.Equal(90000, new FileInfo(Path.Combine(local, "rs_1_2.mp4")).Length);
+            Assert.Equal(1, world.Requests("/video/uz/rabbimiSeviyorum/RALLAREX4_480p/rs_1_2.mp4"));
             Assert.True(File.Exists(Path.Combine(local, "rs_1_1.mp4")));
             Assert.NotEmpty(progress);
             Assert.Empty(Directory.GetFiles(local, "*.bk"));
@@ -50,21 +48,14 @@ public class CourseDownloadTests
             Assert.False(File.Exists(Path.Combine(local, "rs_2_1.mp4")));
             Assert.NotEqual(VideoExistState.Exist, small.existState.Value);
         }
-        finally
-        {
-            AppSettings.ins.baseVideoUrl = videoUrl;
-            Directory.Delete(local, true);
-        }
     }
 
     [Fact]
     public void ThePanelQueuesTheChaptersAndDeletesOneOrAllBehindTheParentGate()
     {
-        CourseMediaKit.StartAtMap();
-        var videoUrl = Serve("video-host-all", 60000, 60000, 60000);
-        var local = Path.Combine(Application.persistentDataPath, "uz", "rabbimiSeviyorum", "rallarex4_480p");
-        try
+        using (var world = Serve(60000, 60000, 60000))
         {
+            var local = Path.Combine(Application.persistentDataPath, "uz", "rabbimiSeviyorum", "rallarex4_480p");
             CookieHelper.appCookie.videoQuality = VideoQuality.Normal;
             LmsDataService.ins.InitLmsDm("rabbimiSeviyorum");
             LmsDataService.ins.SetChapter(LmsDataService.ins.treeDm.chapters[0]);
@@ -97,24 +88,20 @@ public class CourseDownloadTests
             Assert.All(rows, r => Assert.Equal(VideoExistState.NotExist, r.model.existState.Value));
             Assert.Empty(Directory.GetFiles(local, "*.mp4"));
         }
-        finally
-        {
-            AppSettings.ins.baseVideoUrl = videoUrl;
-        }
     }
 
-    // The course's three videos of sizes rs_1_1, rs_1_2, rs_2_1 served from a file:// folder set as the video host;
-    // returns the host it replaced.
-    static string Serve(string name, params int[] sizes)
+    // The course's three videos of sizes rs_1_1, rs_1_2, rs_2_1 on the stand-in server, under the video host the
+    // app's settings name; the app started at the map with its hosts pointed at that server.
+    static ContentWorld Serve(params int[] sizes)
     {
-        var server = Path.Combine(Application.temporaryCachePath, name);
-        var folder = Path.Combine(server, "uz", "rabbimiSeviyorum", "RALLAREX4_480p");
+        var world = new ContentWorld(RuntimePlatform.WindowsEditor);
+        var folder = Path.Combine(world.Content, "video", "uz", "rabbimiSeviyorum", "RALLAREX4_480p");
         Directory.CreateDirectory(folder);
         var videos = new[] { "rs_1_1", "rs_1_2", "rs_2_1" };
         for (var i = 0; i < videos.Length; i++) File.WriteAllBytes(Path.Combine(folder, videos[i] + ".mp4"), new byte[sizes[i]]);
-        var videoUrl = AppSettings.ins.baseVideoUrl;
-        AppSettings.ins.baseVideoUrl = new Uri(server).AbsoluteUri;
-        return videoUrl;
+        CourseMediaKit.StartAtMap();
+        Assert.Equal(world.Server.Url + "/video", AppSettings.ins.baseVideoUrl);
+        return world;
     }
 
     // The download panel as its prefab holds it: the view and its mediator on one object, a list row with its

@@ -16,52 +16,70 @@ using Xunit;
 public class SureDuaLessonTests
 {
     [Fact]
-    public void TheDesktopMenuListsTheSetsAndASurahPlaysThenItsMeaningThenRepeats()
+    public void TheDesktopMenuListsTheSetsAndASurahPlaysThenItsMeaningInTheSameScene()
     {
         CourseMediaKit.StartAtMap();
+        // The desktop menu scene: the video scene with its desktop helper, whose play list is the Sure/Dua menu, and the
+        // Sure/Dua extension on its player.
+        EngineHost.RegisterScene("SureDuaMenu", () =>
+        {
+            var scene = CourseMediaKit.Build<MIMETOScene>("SureDuaMenu");
+            scene.starterLms = LmsName.surelerDualar;
+            scene.useCustomReachEndEvent = true;
+            var pc = scene.pcComp;
+            Object.DestroyImmediate(pc.mimetoRef.gameObject);
+            Object.DestroyImmediate(pc.uiView.gameObject);
+            Object.DestroyImmediate(pc.playList.gameObject);
+            Object.DestroyImmediate(scene.uiView.gameObject);
+            pc.mimetoRef = scene;
+            scene.uiView = pc.uiView = CourseMediaKit.Build<VideoPcUIView>("VideoPcUIView", pc.transform);
+            Object.DestroyImmediate(pc.uiView.pcHelper.gameObject);
+            pc.uiView.pcHelper = pc;
+            var menu = CourseMediaKit.Build<SureDuaPcMenuComp>("SureDuaPcMenu", pc.transform);
+            menu.listItemPrefab.gameObject.AddComponent<Button>();
+            foreach (var holder in new[] { menu.surelerHolder, menu.dualarHolder, menu.asirlerHolder })
+                new GameObject("Content").AddComponent<RectTransform>().SetParent(holder, false);
+            pc.playList = menu;
+            var ext = CourseMediaKit.Build<SureDuaPlayerExt>("SureDuaPlayerExt", scene.transform);
+            Object.DestroyImmediate(ext.mimetoRef.gameObject);
+            Object.DestroyImmediate(ext.pcHelper.gameObject);
+            ext.mimetoRef = scene;
+            ext.pcHelper = pc;
+        });
         CookieHelper.appCookie.videoQuality = VideoQuality.Normal;
         CookieHelper.appCookie.offlineVideoModeOn = CookieHelper.appCookie.repeatSingleVideo = false;
         CookieHelper.appCookie.autoPlayVideo = true;
         CourseMediaKit.PlaceLocalVideo("surelerDualar", "RALLAREX4_480p", "ihlas_ar.mp4", 5000);
         CourseMediaKit.PlaceLocalVideo("surelerDualar", "RALLAREX4_480p", "ihlas_meal.mp4", 4000);
-
-        var scene = CourseMediaKit.Build<SureDuaPlayer>("SureDuaPlayer");
-        var pc = scene.pcComp;
-        Object.DestroyImmediate(pc.mimetoRef.gameObject);
-        Object.DestroyImmediate(scene.innerListComp.gameObject);
-        pc.mimetoHolderRef = scene.gameObject;
-        pc.uiView = CourseMediaKit.Build<VideoPcUIView>("VideoPcUIView", pc.transform);
-        Object.DestroyImmediate(pc.uiView.pcHelper.gameObject);
-        pc.uiView.pcHelper = pc;
-        scene.uiView = pc.uiView;
-        var menu = CourseMediaKit.Build<SureDuaPcMenuComp>("SureDuaPcMenu", pc.transform);
-        menu.listItemPrefab.gameObject.AddComponent<Button>();
-        foreach (var holder in new[] { menu.surelerHolder, menu.dualarHolder, menu.asirlerHolder })
-            new GameObject("Content").AddComponent<RectTransform>().SetParent(holder, false);
-        pc.playList = menu;
-
-        scene.SetSceneDm(CourseMediaKit.Scene("surelerDualar", "sd_menu"));
-        EngineHost.RunFrames(2);
+        PlayerPrefs.SetInt("sureDuaPlayMode", (int)SureDuaPlayMode.QuranMeal);
+        Facade.ins.Fire(new LmsStartCommand { lmsName = "surelerDualar" });
+        var scene = CourseMediaKit.WaitFor<MIMETOScene>("sd_menu");
+        var menu = (SureDuaPcMenuComp)scene.pcComp.playList;
         Assert.Equal(new[] { "Fotiha", "Ixlos" }, Labels(menu.surelerHolder));
         Assert.Equal(new[] { "Subhanaka" }, Labels(menu.dualarHolder));
 
-        menu.surelerHolder.GetComponentsInChildren<Button>()[1].onClick.Invoke();
-        Assert.Equal("ihlas_ar", LmsDataService.ins.currContent.GetScreenKey());
-        Assert.True(EngineHost.RunUntil(() => scene.player.IsPlaying, 60));
-        Assert.EndsWith("ihlas_ar.mp4", scene.player.Path);
+        // The desktop player (not the editor) goes on to the next lesson in this scene.
+        Application.SetPlatform(RuntimePlatform.WindowsPlayer);
+        try
+        {
+            menu.surelerHolder.GetComponentsInChildren<Button>()[1].onClick.Invoke();
+            Assert.Equal("ihlas_ar", LmsDataService.ins.currContent.GetScreenKey());
+            Assert.True(EngineHost.RunUntil(() => scene.player.IsPlaying, 60));
+            Assert.EndsWith("ihlas_ar.mp4", scene.player.Path);
 
-        // At the end the next video in the tree follows, the meaning; with repeat on it plays again.
-        Assert.True(EngineHost.RunUntil(() => scene.player.Path.EndsWith("ihlas_meal.mp4") && scene.player.IsPlaying, 600));
-        Assert.Equal("ihlas_meal", LmsDataService.ins.currContent.GetScreenKey());
-        CookieHelper.appCookie.repeatSingleVideo = true;
-        Assert.True(EngineHost.RunUntil(() => scene.player.Time > 3500, 600));
-        Assert.True(EngineHost.RunUntil(() => scene.player.Time < 1000 && scene.player.IsPlaying, 600));
-        Assert.EndsWith("ihlas_meal.mp4", scene.player.Path);
-        Object.DestroyImmediate(scene.gameObject);
+            // At the end the next video in the tree follows, the meaning, in the same scene.
+            Assert.True(EngineHost.RunUntil(() => scene.player.Path.EndsWith("ihlas_meal.mp4") && scene.player.IsPlaying, 600));
+            Assert.Equal("ihlas_meal", LmsDataService.ins.currContent.GetScreenKey());
+            Assert.Equal("sd_menu", SceneMediator.ins.currentSceneDm.key);
+        }
+        finally
+        {
+            Application.SetPlatform(RuntimePlatform.WindowsEditor);
+        }
     }
 
     [Fact]
-    public void TheMobileMenuListsTheSetsOnItsPagesAndOpensASurahInThePlayMode()
+    public void TheMobileMenuListsTheSetsOnItsPagesAndOpensASurahInThePlayModeThatRepeats()
     {
         CourseMediaKit.StartAtMap();
         EngineHost.RegisterScene("SureDuaMenu", () =>
@@ -99,6 +117,12 @@ public class SureDuaLessonTests
         page.GetComponent<Button>().onClick.Invoke();
         var scene = CourseMediaKit.WaitFor<MIMETOScene>("ihlas_meal");
         Assert.True(EngineHost.RunUntil(() => scene.player.IsPlaying, 60));
+        Assert.EndsWith("ihlas_meal.mp4", scene.player.Path);
+
+        // With repeat on, at its end it plays again.
+        CookieHelper.appCookie.repeatSingleVideo = true;
+        Assert.True(EngineHost.RunUntil(() => scene.player.Time > 3500, 600));
+        Assert.True(EngineHost.RunUntil(() => scene.player.Time < 1000 && scene.player.IsPlaying, 600));
         Assert.EndsWith("ihlas_meal.mp4", scene.player.Path);
     }
 
