@@ -16,14 +16,11 @@ static class CourseHost
     public static EBMenuScene Menu => UnityEngine.Object.FindObjectOfType<EBMenuScene>();
     public static ElifbaPageManagerScene Lesson => ElifbaPageManagerScene.instance;
 
-    // Starts the app, registers the course scenes and waits for the map menu.
+    // Starts the app on the map menu and registers the course scenes.
     public static void StartApp()
     {
-        TestApp.Start();
+        NavApp.StartOnMap();
         RegisterScenes();
-        if (!EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "MapMenu", 600))
-            throw new InvalidOperationException("the map menu was not reached");
-        EngineHost.RunFrames(2);
     }
 
     static void RegisterScenes()

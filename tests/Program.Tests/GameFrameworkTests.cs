@@ -46,7 +46,7 @@ public class GameFrameworkTests
         Assert.NotSame(panel, starter.scorePanel);
         EngineHost.RunFrames(30);
         EventSystem.SimulateClick(starter.scorePanel.menuBtn.gameObject);
-        Assert.True(GameHost.RunUntilScene("MapMenu"));
+        Assert.True(NavApp.RunUntilScene("MapMenu"));
 
         GameHost.StartAtMapMenu();
         dm = GameHost.OpenLevelMenu();
@@ -102,7 +102,7 @@ public class GameFrameworkTests
 
             // "Buy" goes back to the map, where the settings window opens its buy panel; the test buys the product.
             SettingsHost.ClickMessageButton(0);
-            Assert.True(GameHost.RunUntilScene("MapMenu"));
+            Assert.True(NavApp.RunUntilScene("MapMenu"));
             EngineHost.RunFrames(30);
             Assert.Equal("buy_product", SettingsHost.Med.GetView().subPanelManager.currPanel.name);
             UnityPurchasing.SetBoughtForTest(StorePaymentListener.kProductIDNonConsumable);
@@ -111,7 +111,7 @@ public class GameFrameworkTests
 
             // The app restarts on the receipt, and every level is open to play.
             Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainScene", 600));
-            Assert.True(GameHost.RunUntilScene("MapMenu"));
+            Assert.True(NavApp.RunUntilScene("MapMenu"));
             dm = GameHost.OpenLevelMenu();
             Assert.All(dm.stageList, l => Assert.True(l.accessible));
         }

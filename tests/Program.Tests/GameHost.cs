@@ -67,14 +67,14 @@ static class GameHost
     {
         Register();
         TestApp.Start();
-        Assert.True(RunUntilScene("MapMenu"));
+        Assert.True(NavApp.RunUntilScene("MapMenu"));
     }
 
     // From the map menu to the game's level menu, as a game button does.
     public static BallBalanceGameDm OpenLevelMenu()
     {
         Facade.ins.Fire(new GameStartCommand { gameName = Game });
-        Assert.True(RunUntilScene("ballBalanceLevelMenu"));
+        Assert.True(NavApp.RunUntilScene("ballBalanceLevelMenu"));
         return (BallBalanceGameDm)GameAbsDm.GetCurrent();
     }
 
@@ -85,15 +85,11 @@ static class GameHost
     public static ValnoVo PlayLevel(int index)
     {
         EventSystem.SimulateClick(MenuItem(index).gameObject);
-        Assert.True(RunUntilScene("ballBalance"));
+        Assert.True(NavApp.RunUntilScene("ballBalance"));
         var starter = Find<ValnoVo>();
         Assert.True(EngineHost.RunUntil(() => starter.sharedBundle.currState == PostBundleState.Ready && Find<BallBalanceCollectables>() != null, 100));
         return starter;
     }
-
-    public static bool RunUntilScene(string sceneKey) =>
-        EngineHost.RunUntil(() => SceneMediator.ins?.currentSceneDm?.key == sceneKey && SceneMediator.ins.currMainNode != null
-                                  && SceneManager.GetActiveScene().name == SceneMediator.ins.currentSceneDm.name, 600);
 
     public static T Find<T>() where T : Object => Object.FindObjectsOfType<T>().FirstOrDefault();
 

@@ -58,7 +58,7 @@ public class MapWindowsTests
         // Closed before the scene goes: an open window destroyed with its scene leaves the shared DSWindow.isActive
         // set (see the note).
         toolbar.GetComponent<DSWindow>().Hide();
-        Assert.True(GameHost.RunUntilScene("ballBalanceLevelMenu"));
+        Assert.True(NavApp.RunUntilScene("ballBalanceLevelMenu"));
         GameHost.StartAtMapMenu();
     }
 
@@ -72,7 +72,7 @@ public class MapWindowsTests
         var gameSkill = CGReg.ins.GetGameReg(GameHost.Game).rewardEntity.GetCointCount(CoinType.Skill);
 
         Facade.ins.Fire(new GameStartCommand { gameName = GameHost.Game });
-        Assert.True(GameHost.RunUntilScene("ballBalanceLevelMenu"));
+        Assert.True(NavApp.RunUntilScene("ballBalanceLevelMenu"));
         RewardService.ins.AddSkillCoin(3);
         RewardService.ins.AddInfoCoin(2);
         RewardService.ins.AddScore(40);
@@ -80,10 +80,10 @@ public class MapWindowsTests
         Assert.Equal((GameHost.Game, 40L, 3), (vm.gameName, vm.score, vm.rewardEntity.GetCointCount(CoinType.Skill)));
         Assert.Equal(skill + 3, vm.totalRewardEntity.GetCointCount(CoinType.Skill));
         Facade.ins.Fire(new SceneCommand { action = SceneAction.BacktoMapMenu });
-        Assert.True(GameHost.RunUntilScene("MapMenu"));
+        Assert.True(NavApp.RunUntilScene("MapMenu"));
 
         TestApp.Start();
-        Assert.True(GameHost.RunUntilScene("MapMenu"));
+        Assert.True(NavApp.RunUntilScene("MapMenu"));
         var menu = (LmsMapMenu)SceneMediator.ins.currMainNode;
         var game = CGReg.ins.GetGameReg(GameHost.Game).rewardEntity;
         Assert.Equal(gameSkill + 3, game.GetCointCount(CoinType.Skill));

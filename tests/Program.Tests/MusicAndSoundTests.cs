@@ -14,7 +14,7 @@ public class MusicAndSoundTests
     static LmsMapMenu StartMap()
     {
         TestApp.Start();
-        Assert.True(GameHost.RunUntilScene("MapMenu"));
+        Assert.True(NavApp.RunUntilScene("MapMenu"));
         return (LmsMapMenu)SceneMediator.ins.currMainNode;
     }
 

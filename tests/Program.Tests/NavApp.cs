@@ -85,8 +85,8 @@ static class NavApp
 
     // Runs frames until the named scene is active and initialised.
     public static bool RunUntilScene(string key) =>
-        EngineHost.RunUntil(() => App.EvneMex.SceneMediator.ins?.currentSceneDm?.key == key
-                                  && App.EvneMex.SceneMediator.ins.currMainNode?.GetSceneResDm()?.key == key, 600);
+        EngineHost.RunUntil(() => App.EvneMex.SceneMediator.ins?.currentSceneDm?.key == key && App.EvneMex.SceneMediator.ins.currMainNode != null
+                                  && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == App.EvneMex.SceneMediator.ins.currentSceneDm.name, 600);
 
     // Links every entry of from into to, except the one file at replacePath, which gets content.
     internal static void Mirror(string from, string to, string replacePath, string content)

@@ -91,7 +91,7 @@ public class PrayerRegionTests
     public void ACountryWithOneCityGoesStraightToItsDistricts()
     {
         TestApp.Start();
-        Assert.True(GameHost.RunUntilScene("MapMenu"));
+        Assert.True(NavApp.RunUntilScene("MapMenu"));
         var pages = RegionPages();
         pages.ShowPage("ulkeSelect");
         Click(pages, "ulkeSelect", "O'zbekiston");

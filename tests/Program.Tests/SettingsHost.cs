@@ -78,10 +78,7 @@ static class SettingsHost
     public static void StartApp()
     {
         RegisterPrefab();
-        TestApp.Start();
-        if (!EngineHost.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "MapMenu", 600))
-            throw new InvalidOperationException("the map menu was not reached");
-        EngineHost.RunFrames(2);
+        NavApp.StartOnMap();
     }
 
     public static RallarexSettingsWindowMed Med => App.EvneMex.Facade.ins.GetMediator<RallarexSettingsWindowMed>();
