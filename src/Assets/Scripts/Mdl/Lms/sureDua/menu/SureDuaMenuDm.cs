@@ -9,27 +9,6 @@ using Text = TMPro.TextMeshProUGUI;
 namespace Assets.Scripts.Mdl.Lms.sureDua.menu
 {
     /// <summary>
-    /// Category of menu entries, with a key and a label.
-    /// </summary>
-    public class SureDuaCatDm
-    {
-        public string key;
-        public string label;
-        public List<SureDuaEntityDm> entityList;        
-        public SureDuaCatDm(string key)
-        {
-            this.key = key;
-            entityList = new List<SureDuaEntityDm>();
-        }
-    }
-
-    public class SureDuaEntityDm
-    {
-        public string key;
-        public string label;
-    }
-
-    /// <summary>
     /// Holds the three fixed categories, which start with empty entity lists.
     /// </summary>
     public class SureDuaMenuDm
