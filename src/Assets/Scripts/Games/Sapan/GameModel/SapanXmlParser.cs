@@ -1,4 +1,5 @@
 using System.Xml;
+using Assets.Scripts.Common.Extensions;
 using Assets.Scripts.Games.Common.GameModel;
 using Assets.Scripts.Games.Common.GameModel.GameXml;
 using UnityEngine;
@@ -33,8 +34,8 @@ namespace Assets.Scripts.Games.Sapan.GameModel
 
 
 
-            // Creates one stage for each /main/levels/level node, in document order. The node's
-            // content is not read, so time and numOfBalls keep their default values.
+            // Creates one stage for each /main/levels/level node, in document order. Only the
+            // node's time attribute is read, so numOfBalls keeps its default value.
             XmlNodeList levelItemNodes = doc.SelectNodes("/main/levels/level");
             int levelItemCount = levelItemNodes.Count;
 
@@ -48,6 +49,7 @@ namespace Assets.Scripts.Games.Sapan.GameModel
                 levelDm.accessible = true;
                 levelDm.index = i;
                 levelDm.iconName = "clipart1101727";
+                levelDm.time = levelNode.Attributes["time"].Int32Value();
                 if (gameReg != null)
                 {
                     levelDm.reg = gameReg.GetLevelReg(i);

@@ -1,0 +1,144 @@
+using System.Linq;
+using App.EvneMex;
+using Assets.Scripts.Games.Common;
+using Assets.Scripts.Games.Common.GameComps.GameTimers;
+using Assets.Scripts.Games.Common.GameScoreView;
+using Assets.Scripts.Games.Sapan;
+using Assets.Scripts.Games.ZipZip;
+using Cinemachine;
+using TMPro;
+using UnityEngine;
+
+// The host's part for the slingshot, word search, bouncer and sentence games: their scenes and level prefabs as Unity
+// would read them from the scene and bundle files (blank art), and the input the engine delivers to them.
+static class Games15Host
+{
+    static bool sapanRegistered, zipZipRegistered;
+
+    // The slingshot scene (its manager with timer and progress bar, the ground) and its level prefabs: a slingshot
+    // holding two balls, its fire point, ball rest point and bands, and two crates to the right.
+    public static void RegisterSapan()
+    {
+        if (sapanRegistered) return;
+        sapanRegistered = true;
+        EngineHost.RegisterScene("Sapan", () =>
+        {
+            Blank.SceneObject<ValnoVo>("GameStarter");
+            new GameObject("Ground").tag = "Ground";
+            var manager = new GameObject("SapanGame").AddComponent<SapanGameManager>();
+            manager.timerView = Timer();
+            manager.coinProgressView = Blank.SceneObject<CoinProgressView>("coinProgress");
+        });
+        for (var i = 1; i <= 3; i++)
+            AssetBundle.RegisterPrefab("game_sapan_data.dat", "Level" + i, EngineHost.NewPrefab("Level" + i, level =>
+            {
+                Child("pivot", level.transform, new Vector3(1, 1));
+                var sapan = Child("Sapan", level.transform, new Vector3(3, 3));
+                Child("SapanFirePoint", sapan.transform, new Vector3(0, 1));
+                Child("DefaultPosCannonballToFire", sapan.transform, new Vector3(0, 1));
+                Child("Sapan_left", sapan.transform, new Vector3(-0.3f, 1)).AddComponent<LineRenderer>();
+                Child("Sapan_right", sapan.transform, new Vector3(0.3f, 1)).AddComponent<LineRenderer>();
+                for (var b = 0; b < 2; b++)
+                {
+                    var ball = Child("Cannonball" + b, sapan.transform, new Vector3(-1 - b, -1));
+                    ball.AddComponent<Rigidbody2D>();
+                    ball.AddComponent<CircleCollider2D>();
+                    ball.AddComponent<Cannonball>();
+                }
+                sapan.AddComponent<BoxCollider2D>();
+                sapan.AddComponent<Sapan>();
+                for (var c = 0; c < 2; c++)
+                {
+                    var crate = Child("Crate" + c, level.transform, new Vector3(12, 1 + c));
+                    crate.AddComponent<Rigidbody2D>();
+                    crate.AddComponent<BoxCollider2D>();
+                    crate.AddComponent<Crate>();
+                }
+            }));
+    }
+
+    // The bouncer's scene (its manager with timer, star counter, health bar "1".."3", following camera and the star
+    // copies that fly to the counter; the main camera) and its level prefabs: the ground, the character with its body,
+    // enemy sensor and ground sensor, four coloured stars, an enemy and the big star.
+    public static void RegisterZipZip()
+    {
+        if (zipZipRegistered) return;
+        zipZipRegistered = true;
+        EngineHost.RegisterScene("ZipZip", () =>
+        {
+            Blank.SceneObject<ValnoVo>("GameStarter");
+            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+            var manager = new GameObject("ZipZipGame").AddComponent<ZipZipGameManager>();
+            manager.timer = Timer();
+            manager.starsText = new GameObject("starsText").AddComponent<TextMeshProUGUI>();
+            manager.followingCamera = new GameObject("followCam").AddComponent<CinemachineVirtualCamera>();
+            manager.healthBar = new GameObject("healthBar");
+            for (var i = 1; i <= 3; i++)
+                Child(i.ToString(), manager.healthBar.transform, Vector3.zero);
+            manager.blueS = EngineHost.NewPrefab("blueS", go => go.AddComponent<CircleCollider2D>());
+            manager.greenS = EngineHost.NewPrefab("greenS", go => go.AddComponent<CircleCollider2D>());
+        });
+        for (var i = 1; i <= 3; i++)
+            AssetBundle.RegisterPrefab("game_zipzip_data.dat", "Level " + i, EngineHost.NewPrefab("Level " + i, level =>
+            {
+                Child("ground", level.transform, new Vector3(0, -3)).AddComponent<BoxCollider2D>().tag = "ZipZipGround";
+                var player = Child("player", level.transform, Vector3.zero);
+                player.AddComponent<Rigidbody2D>();
+                player.AddComponent<Animator>();
+                player.AddComponent<CapsuleCollider2D>();
+                Child("body", player.transform, Vector3.zero).AddComponent<CircleCollider2D>().gameObject.AddComponent<BodyController>();
+                Child("hitBox", player.transform, Vector3.zero).AddComponent<CircleCollider2D>().gameObject.AddComponent<PlayerEnemyCollisionController>();
+                Child("feet", player.transform, new Vector3(0, -0.5f)).AddComponent<BoxCollider2D>().gameObject.AddComponent<TriggerController>();
+                var controller = player.AddComponent<PlayerController>();
+                controller.onGroundSpeed = 2;
+                controller.onAirSpeed = 1.5f;
+                var types = new[] { Stars.StarType.Blue, Stars.StarType.Green, Stars.StarType.Orange, Stars.StarType.Yellow, Stars.StarType.Enemy, Stars.StarType.Big };
+                for (var t = 0; t < types.Length; t++)
+                {
+                    var star = Child(types[t] + "Star" + t, level.transform, new Vector3(2 + t, 1));
+                    star.AddComponent<CircleCollider2D>();
+                    star.AddComponent<Stars>().type = types[t];
+                }
+            }));
+    }
+
+    static GameBackwardTimerVertical Timer()
+    {
+        var timer = Blank.SceneObject<GameBackwardTimerVertical>("timer");
+        timer.clockIcon.gameObject.AddComponent<Animator>();
+        return timer;
+    }
+
+    // A trigger contact between a child of the character (body, hitBox, feet) and an object, as the physics reports it.
+    public static void Touch(PlayerController player, string part, Component other) =>
+        Physics2D.SendTriggerEnter(player.transform.Find(part).GetComponent<Collider2D>(), other.GetComponent<Collider2D>());
+
+    static GameObject Child(string name, Transform parent, Vector3 localPosition)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        go.transform.localPosition = localPosition;
+        return go;
+    }
+
+    // A pull on the slingshot as the engine delivers mouse input over its collider: press, drag the loaded ball to a
+    // point below and left of the fire point, release. Returns the ball that was fired.
+    public static Cannonball Shoot(Sapan sapan)
+    {
+        var ball = sapan.GetComponentsInChildren<Cannonball>().First(c => !c.launched);
+        var cam = SceneMediator.ins.sceneCompManager.GetFrontCamera();
+        Input.SetMouse(cam.WorldToScreenPoint(sapan.sapanFiringPos.position + new Vector3(-1.5f, -0.5f)));
+        sapan.SendMessage("OnMouseDown");
+        sapan.SendMessage("OnMouseDrag");
+        sapan.SendMessage("OnMouseUp");
+        return ball;
+    }
+
+    // The ball strikes the given crates and comes to rest, as the physics would report it.
+    public static void Strike(Cannonball ball, params Crate[] crates)
+    {
+        foreach (var crate in crates)
+            Physics2D.SendCollisionEnter(ball.GetComponent<Collider2D>(), crate.GetComponent<Collider2D>());
+        ball.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+    }
+}
