@@ -4,16 +4,32 @@ using Assets.Scripts.Games.Common;
 using Assets.Scripts.Games.Common.GameComps.GameTimers;
 using Assets.Scripts.Games.Common.GameScoreView;
 using Assets.Scripts.Games.Sapan;
+using Assets.Scripts.Games.SearchPuzzle;
+using Assets.Scripts.Games.SearchPuzzle.gameModel;
+using Assets.Scripts.Games.SearchPuzzle.gameObjects;
 using Assets.Scripts.Games.ZipZip;
 using Cinemachine;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 // The host's part for the slingshot, word search, bouncer and sentence games: their scenes and level prefabs as Unity
 // would read them from the scene and bundle files (blank art), and the input the engine delivers to them.
 static class Games15Host
 {
-    static bool sapanRegistered, zipZipRegistered;
+    static bool sapanRegistered, zipZipRegistered, searchPuzzleRegistered;
+
+    // A data file that a scene holds as a text asset, from src/Assets/Games.
+    public static TextAsset GameText(params string[] path) =>
+        new TextAsset(System.IO.File.ReadAllText(System.IO.Path.Combine(new[] { Application.dataPath, "Games" }.Concat(path).ToArray())));
+
+    // Three difficulty buttons "diff_1".."diff_3" under a settings panel's content.
+    static void DiffButtons(RectTransform content)
+    {
+        for (var i = 1; i <= 3; i++)
+            new GameObject("diff_" + i).AddComponent<Button>().transform.SetParent(content, false);
+    }
 
     // The slingshot scene (its manager with timer and progress bar, the ground) and its level prefabs: a slingshot
     // holding two balls, its fire point, ball rest point and bands, and two crates to the right.
@@ -100,6 +116,51 @@ static class Games15Host
                     star.AddComponent<Stars>().type = types[t];
                 }
             }));
+    }
+
+    // The word search scene: a canvas holding the play scene with its word lists (text assets per language), its grid
+    // (cell template, selection bar), word list, settings panel with difficulty buttons, and an event system.
+    public static void RegisterSearchPuzzle()
+    {
+        if (searchPuzzleRegistered) return;
+        searchPuzzleRegistered = true;
+        EngineHost.RegisterScene("SearchPuzzle", () =>
+        {
+            Blank.SceneObject<ValnoVo>("GameStarter");
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+            var root = new GameObject("SearchPuzzle");
+            root.AddComponent<RectTransform>();
+            root.AddComponent<Canvas>().renderMode = RenderMode.ScreenSpaceOverlay;
+            root.AddComponent<GraphicRaycaster>();
+            var game = Blank.Fill(root.AddComponent<SearchPuzzlePlayScene>());
+            foreach (var lang in new[] { "tr", "uz", "en" })
+                typeof(SearchPuzzleXmlParser).GetField("rawData_" + lang).SetValue(game.dataParser, GameText("SearchPuzzle", "words_" + lang + ".xml"));
+            game.gridView.layoutGroup = game.gridView.gameObject.AddComponent<GridLayoutGroup>();
+            game.gridView.rect = (RectTransform)game.gridView.transform;
+            game.gridView.rect.sizeDelta = new Vector2(700, 700);
+            game.listView.itemPrefab.label.gameObject.AddComponent<Shadow>();
+            DiffButtons(game.settingsPanel.contentRect);
+        });
+    }
+
+    // The grid layout places the cells row by row, 100 units apart (the stand-in solves no layout).
+    public static void LayOutGrid(SPGridView grid)
+    {
+        for (var r = 0; r < grid.cells.GetLength(0); r++)
+            for (var c = 0; c < grid.cells.GetLength(1); c++)
+            {
+                var rect = (RectTransform)grid.cells[r, c].transform;
+                rect.sizeDelta = new Vector2(100, 100);
+                rect.anchoredPosition = new Vector2(c * 100, -r * 100);
+            }
+    }
+
+    // A finger pressed on one cell and dragged over the letters to another, then lifted.
+    public static void DragLetters(SPGridView grid, SpLetterEntity from, SpLetterEntity to)
+    {
+        var start = grid.cells[from.rowIndex, from.colIndex];
+        var end = grid.cells[to.rowIndex, to.colIndex];
+        EventSystem.SimulateDrag(start.gameObject, start.transform.position, end.transform.position, 4);
     }
 
     static GameBackwardTimerVertical Timer()

@@ -64,9 +64,10 @@ namespace Assets.Scripts.Games.SearchPuzzle
             wordEntity.found = true;
             listView.WordFoundAction(wordEntity);
             var count = gameDm.gridDm.entityList.Count();
-            // Each found word adds 1/count of progress; with 8 words each adds 0.125, so a full
-            // game reaches about 1.
-            completedProgress += 1f / count;
+            // Each found word adds 1/count of progress; with 8 words each adds 0.125. It is kept as
+            // (words found) / count, so a full game reaches exactly 1 (float sums of 1/10 or 1/12
+            // miss it).
+            completedProgress = (float)(Math.Round(completedProgress * count) + 1) / count;
             coinProgressView.ProgressTo(completedProgress);
 
             if (gameDm.gridDm.entityList.Where(x => !x.found).Count() == 0)
