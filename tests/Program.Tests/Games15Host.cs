@@ -8,6 +8,8 @@ using Assets.Scripts.Games.SearchPuzzle;
 using Assets.Scripts.Games.SearchPuzzle.gameModel;
 using Assets.Scripts.Games.SearchPuzzle.gameObjects;
 using Assets.Scripts.Games.ZipZip;
+using Assets.Scripts.Games.cumleKurma;
+using Assets.Scripts.Games.cumleKurma.gameObjects;
 using Cinemachine;
 using TMPro;
 using UnityEngine;
@@ -18,7 +20,7 @@ using UnityEngine.UI;
 // would read them from the scene and bundle files (blank art), and the input the engine delivers to them.
 static class Games15Host
 {
-    static bool sapanRegistered, zipZipRegistered, searchPuzzleRegistered;
+    static bool sapanRegistered, zipZipRegistered, searchPuzzleRegistered, cumleKurmaRegistered;
 
     // A data file that a scene holds as a text asset, from src/Assets/Games.
     public static TextAsset GameText(params string[] path) =>
@@ -142,6 +144,39 @@ static class Games15Host
             DiffButtons(game.settingsPanel.contentRect);
         });
     }
+
+    // The sentence scene: the play scene with its sentence lists (text assets per language), the word row with its tile
+    // template, the info panel, the next-question layer, timer and settings panel (category template with its label,
+    // difficulty buttons).
+    public static void RegisterCumleKurma()
+    {
+        if (cumleKurmaRegistered) return;
+        cumleKurmaRegistered = true;
+        EngineHost.RegisterScene("CumleKurma", () =>
+        {
+            Blank.SceneObject<ValnoVo>("GameStarter");
+            var root = new GameObject("CumleKurma");
+            root.AddComponent<RectTransform>().sizeDelta = new Vector2(1600, 900);
+            var game = root.AddComponent<CumleKurmaPlayScene>();
+            var row = new GameObject("words");
+            row.AddComponent<RectTransform>();
+            row.transform.SetParent(root.transform, false);
+            game.wordContainer = row.AddComponent<CumleKurmaWordContainer>();
+            game.wordContainer.gameRef = game;
+            Blank.Fill(game.wordContainer);
+            game.timerView = Timer();
+            Blank.Fill(game);
+            game.jsonData_tr = GameText("cumleKurma", "sentences_tr.json");
+            game.jsonData_uz = GameText("cumleKurma", "sentences_uz.json");
+            game.jsonData_en = GameText("cumleKurma", "sentences_en.json");
+            new GameObject("label").AddComponent<Text>().transform.SetParent(game.settingsPanel.mixCatBtn.transform, false);
+            DiffButtons(game.settingsPanel.contentRect);
+        });
+    }
+
+    // A tile pressed, dragged sideways by dx in small steps and let go.
+    public static void DragTile(CumleKurmaWordView tile, float dx) =>
+        EventSystem.SimulateDrag(tile.gameObject, Vector2.zero, new Vector2(dx, 0), 4 + (int)System.Math.Abs(dx) / 25);
 
     // The grid layout places the cells row by row, 100 units apart (the stand-in solves no layout).
     public static void LayOutGrid(SPGridView grid)
