@@ -20,13 +20,17 @@ public class MapWindowsTests
     // The map opens one panel a second; a second of frames lets the next one open.
     static void WaitForPanelTime() => EngineHost.RunFrames(70);
 
+    // The courses, then every game group of the scene tree.
+    static string[] ToolbarNames() => new[] { "rabbimiSeviyorum", "namazHocasi", "surelerDualar", "duaEtmeyiSeviyorum", "elifba" }
+        .Concat(ResManager.ins.dm.sceneTree.GetAllGameGroups().Select(g => g.name)).ToArray();
+
     static RallarexToolbarWindow OpenToolbar(LmsMapMenu menu)
     {
         WaitForPanelTime();
         menu.OpenToolBarWindow(false);
         RallarexToolbarWindow toolbar = null;
         Assert.True(EngineHost.RunUntil(() => (toolbar = Object.FindObjectOfType<RallarexToolbarWindow>()) &&
-                                              toolbar.scrollContent.GetComponentsInChildren<RallarexToolbarBtn>().Length == 7, 100));
+                                              toolbar.scrollContent.GetComponentsInChildren<RallarexToolbarBtn>().Length == ToolbarNames().Length, 100));
         EngineHost.RunFrames(2);
         return toolbar;
     }
@@ -39,9 +43,8 @@ public class MapWindowsTests
         var menu = MapMenuTests.OpenMap();
         var toolbar = OpenToolbar(menu);
         var buttons = toolbar.scrollContent.GetComponentsInChildren<RallarexToolbarBtn>();
-        Assert.Equal(new[] { "rabbimiSeviyorum", "namazHocasi", "surelerDualar", "duaEtmeyiSeviyorum", "elifba", "labirent", "ballBalance" },
-            buttons.Select(b => b.name));
-        Assert.Equal(3, toolbar.scrollContent.transform.childCount);
+        Assert.Equal(ToolbarNames(), buttons.Select(b => b.name));
+        Assert.Equal((buttons.Length + 2) / 3, toolbar.scrollContent.transform.childCount);
         Assert.Equal("elifba", buttons[4].icon.sprite.name);
         Assert.Equal("Alifbo", buttons[4].label.text);
 
@@ -53,7 +56,7 @@ public class MapWindowsTests
         Assert.Equal(1, toolbar.scroller.CurrentPage);
 
         TestApp.Log.Clear();
-        EventSystem.SimulateClick(toolbar.scrollContent.transform.GetChild(2).Find("ballBalance").gameObject);
+        EventSystem.SimulateClick(toolbar.scrollContent.GetComponentsInChildren<RallarexToolbarBtn>().Single(b => b.name == "ballBalance").gameObject);
         Assert.Contains("gamestartcommad ballBalance", TestApp.Log);
         // Closed before the scene goes: an open window destroyed with its scene leaves the shared DSWindow.isActive
         // set (see the note).

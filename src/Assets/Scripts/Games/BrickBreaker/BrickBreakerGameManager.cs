@@ -161,7 +161,9 @@ namespace Assets.Scripts.Games.BrickBreaker
         {
             if (currentLevelView)
             {
-                Destroy(currentLevelView.gameObject);
+                // Immediate destroy keeps the old level's bricks out of the FindObjectsOfType
+                // search below.
+                DestroyImmediate(currentLevelView.gameObject);
             }
 
             // An index outside the loaded stages leaves an empty board, since the previous level
