@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Collider, Rigidbody, Collision, RaycastHit, ForceMode and Physics (Unity engine, 3D):
-// no 3D solver or shapes; bodies hold their values and forces change the velocity; Physics.Raycast finds nothing.
+// no 3D solver or shapes; bodies hold their values and forces change the velocity; Physics.Raycast finds nothing;
+// collisions come from the host (its own API SendCollisionEnter).
 namespace UnityEngine
 {
     public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
@@ -57,6 +58,20 @@ namespace UnityEngine
         {
             hitInfo = default;
             return false;
+        }
+
+        // Host API: the two colliders touch; each object (and the body it belongs to) gets OnCollisionEnter.
+        public static void SendCollisionEnter(Collider a, Collider b)
+        {
+            Deliver(a, new Collision { collider = b });
+            Deliver(b, new Collision { collider = a });
+        }
+
+        static void Deliver(Collider self, Collision collision)
+        {
+            self.gameObject.SendMessage("OnCollisionEnter", collision, SendMessageOptions.DontRequireReceiver);
+            var body = self.attachedRigidbody;
+            if (body != null && body.gameObject != self.gameObject) body.gameObject.SendMessage("OnCollisionEnter", collision, SendMessageOptions.DontRequireReceiver);
         }
     }
 }
