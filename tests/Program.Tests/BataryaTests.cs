@@ -22,7 +22,8 @@ public class BataryaTests
     {
         var starter = PlayFirstLevel();
         var turret = GameHost.Find<Batarya>();
-        EngineHost.RunFrames(15);
+        // The turret has loaded its first egg and may fire.
+        EngineHost.RunFrames(20);
         var colour = turret.ball.GetComponent<Ball>().type;
         // The level's eggs take random colours; here both are the turret's.
         foreach (var egg in BallStream.Instance.stream) egg.type = colour;

@@ -78,6 +78,7 @@ static class Games10Host
                 var stream = Child<BallStream>(level.transform, "BallStream");
                 stream.initialBallCount = 2;
                 stream.StartPosition = stream.transform;
+                // The turret comes with each level, so its list of colours starts full on every level.
                 var turret = Child<Batarya>(level.transform, "turret");
                 turret.ball = firedEgg;
                 turret.bulletStatic = Child<MeshRenderer>(turret, "bulletStatic").gameObject;
