@@ -71,11 +71,13 @@ static class GameHost
     }
 
     // From the map menu to the game's level menu, as a game button does.
-    public static BallBalanceGameDm OpenLevelMenu(string game = Game)
+    public static BallBalanceGameDm OpenLevelMenu(string game = Game) => OpenLevelMenu<GameAbsDm>(game) as BallBalanceGameDm;
+
+    public static T OpenLevelMenu<T>(string game) where T : GameAbsDm
     {
         Facade.ins.Fire(new GameStartCommand { gameName = game });
         Assert.True(NavApp.RunUntilScene(game + "LevelMenu"));
-        return GameAbsDm.GetCurrent() as BallBalanceGameDm;
+        return (T)GameAbsDm.GetCurrent();
     }
 
     public static GameLevelMenuItemView MenuItem(int index) =>
