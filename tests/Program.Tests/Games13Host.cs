@@ -1,0 +1,131 @@
+using System.Linq;
+using App.EvneMex;
+using Assets.Scripts.App.Commands;
+using Assets.Scripts.Games.Common;
+using System.Collections.Generic;
+using Assets.Scripts.Games.KarTopu;
+using Assets.Scripts.Games.KareYapboz;
+using Assets.Scripts.Games.KarTopu.character;
+using Assets.Scripts.Games.KarTopu.playObjects;
+using UnityEngine;
+using Xunit;
+
+// The host's part for the games KarTopu, KareYapboz, KediFare, Labirent and NoktaBirlestirme: their scenes and
+// level prefabs as Unity would read them from the scene and bundle files (blank art), and the input the engine
+// would deliver.
+static class Games13Host
+{
+    static bool registered;
+
+    public static void Register()
+    {
+        if (registered) return;
+        registered = true;
+        EngineHost.RegisterScene("KarTopu", () =>
+        {
+            Blank.SceneObject<ValnoVo>("GameStarter");
+            var game = new GameObject("KarTopu");
+            game.SetActive(false);
+            var scene = Blank.Fill(game.AddComponent<KarTopuPlayScene>());
+            scene.ballGenerator.ballPrefab = Blank.Fill(new GameObject("ball").AddComponent<KartopuBallView>());
+            foreach (var sound in new[] { "thud", "Splat02", "Splat03" })
+                scene.kpSfx.clipList.Add(AudioClip.Create(sound, 4410, 1, 44100, false));
+            scene.ballGenerator.ballPrefab.transform.SetParent(scene.ballGenerator.transform, false);
+            for (var i = 0; i < 3; i++)
+            {
+                var character = new GameObject("char" + i);
+                character.transform.SetParent(game.transform, false);
+                character.transform.position = new Vector3(-3 + 3 * i, 0, 0);
+                var view = Blank.Fill(character.AddComponent<KarTopuCharacterView>());
+                view.hideY = -10;
+                Object.DestroyImmediate(view.siblingView.gameObject);
+                view.readyAnim.targetRenderer.gameObject.AddComponent<PolygonCollider2D>().points =
+                    new[] { new Vector2(-1, -1), new Vector2(1, -1), new Vector2(1, 1), new Vector2(-1, 1) };
+                scene.characterList.Add(view);
+            }
+            game.SetActive(true);
+        });
+        EngineHost.RegisterScene("KareYapboz", () =>
+        {
+            Blank.SceneObject<ValnoVo>("GameStarter");
+            var board = Blank.SceneObject<KareYapbozPlayScene>("KareYapboz").boardView;
+            ((RectTransform)board.transform).sizeDelta = new Vector2(600, 600);
+            Object.DestroyImmediate(board.blockPrefab.rectTr.gameObject);
+            board.blockPrefab.rectTr = (RectTransform)board.blockPrefab.transform;
+            Object.DestroyImmediate(board.playScene.gameObject);
+        });
+    }
+
+    // The app at its map menu, then the game's level menu.
+    public static T OpenLevelMenu<T>(string gameName) where T : Assets.Scripts.Games.Common.GameModel.GameAbsDm
+    {
+        Register();
+        GameHost.StartAtMapMenu();
+        return (T)GameHost.OpenLevelMenu(gameName);
+    }
+
+    // From the map menu to a game without a level menu: its scene comes up with the shared bundle ready.
+    public static ValnoVo StartGame(string gameName, string sceneKey)
+    {
+        Register();
+        GameHost.StartAtMapMenu();
+        Facade.ins.Fire(new GameStartCommand { gameName = gameName });
+        Assert.True(NavApp.RunUntilScene(sceneKey));
+        var starter = GameHost.Find<ValnoVo>();
+        Assert.True(EngineHost.RunUntil(() => starter.sharedBundle.currState == App.EvneMex.ResDownloader.PostBundleState.Ready, 100));
+        return starter;
+    }
+
+    // A mouse click at a screen point: pressed for one frame, then released.
+    public static void Click(Vector3 screenPoint)
+    {
+        Input.SetMouse(screenPoint, 0, true);
+        EngineHost.RunFrame();
+        Input.SetMouse(screenPoint, 0, false);
+        EngineHost.RunFrame();
+    }
+
+    // KarTopu: waits for a character standing up at its place and throws a ball at it.
+    public static void HitACharacter(KarTopuPlayScene scene)
+    {
+        KarTopuCharacterView target = null;
+        Assert.True(EngineHost.RunUntil(() => (target = scene.characterList.FirstOrDefault(c =>
+            c.charState == KarTopuCharState.Ready && c.transform.position == c.showPosition)) != null, 600));
+        Click(scene.cam.WorldToScreenPoint(target.showPosition));
+        EngineHost.RunFrames(15);
+    }
+
+    // KareYapboz: the shortest run of clicks on blocks next to the gap that brings every block home (a search over
+    // the board as the player sees it).
+    public static List<KareYapbozBlockView> SolveKareYapboz(KareYapbozBoardView board)
+    {
+        var blocks = board.GetComponentsInChildren<KareYapbozBlockView>().Where(b => b.gameObject.activeSelf && b != board.blockPrefab).ToList();
+        var size = (int)System.Math.Round(System.Math.Sqrt(blocks.Count + 1));
+        int[] start = blocks.Select(b => b.rowIndex * size + b.colIndex).ToArray();
+        int[] goal = blocks.Select(b => b.correctRowIndex * size + b.correctColIndex).ToArray();
+        var seen = new Dictionary<string, (string from, int block)> { [string.Join(",", start)] = (null, -1) };
+        var queue = new Queue<int[]>();
+        queue.Enqueue(start);
+        var goalKey = string.Join(",", goal);
+        while (!seen.ContainsKey(goalKey))
+        {
+            var cells = queue.Dequeue();
+            var gap = Enumerable.Range(0, size * size).Except(cells).Single();
+            for (var i = 0; i < cells.Length; i++)
+            {
+                var c = cells[i];
+                if (System.Math.Abs(c / size - gap / size) + System.Math.Abs(c % size - gap % size) != 1) continue;
+                var next = (int[])cells.Clone();
+                next[i] = gap;
+                var key = string.Join(",", next);
+                if (seen.ContainsKey(key)) continue;
+                seen[key] = (string.Join(",", cells), i);
+                queue.Enqueue(next);
+            }
+        }
+        var clicks = new List<KareYapbozBlockView>();
+        for (var key = goalKey; seen[key].from != null; key = seen[key].from)
+            clicks.Insert(0, blocks[seen[key].block]);
+        return clicks;
+    }
+}
