@@ -5,6 +5,7 @@ using Assets.Scripts.Games.Common;
 using System.Collections.Generic;
 using Assets.Scripts.Games.KarTopu;
 using Assets.Scripts.Games.KareYapboz;
+using Assets.Scripts.Games.KediFare;
 using Assets.Scripts.Games.KarTopu.character;
 using Assets.Scripts.Games.KarTopu.playObjects;
 using UnityEngine;
@@ -54,6 +55,77 @@ static class Games13Host
             board.blockPrefab.rectTr = (RectTransform)board.blockPrefab.transform;
             Object.DestroyImmediate(board.playScene.gameObject);
         });
+        EngineHost.RegisterScene("KediFare", () =>
+        {
+            Blank.SceneObject<ValnoVo>("GameStarter");
+            var manager = Blank.SceneObject<KediFareGameManager>("KediFare");
+            Object.DestroyImmediate(manager.player.gameObject);
+        });
+        for (var i = 1; i <= 3; i++)
+            AssetBundle.RegisterPrefab("game_kedifare_data.dat", "Level " + i, EngineHost.NewPrefab("Level " + i, KediFareLevel));
+    }
+
+    const int WallLayer = 8;
+
+    // A KediFare level on its 0.6 grid: the mouse at the origin with walls above and to its left, a big and a small
+    // cheese to its right, a cat three cells below.
+    static void KediFareLevel(GameObject level)
+    {
+        var mouse = Part(level, "mouse1", Vector2.zero, typeof(Rigidbody2D), typeof(Animator));
+        new GameObject("movePoint").transform.SetParent(mouse.transform, false);
+        var player = mouse.AddComponent<PlayerController>();
+        player.movePoint = mouse.transform.Find("movePoint");
+        player.stopPlayer = 1 << WallLayer;
+        foreach (var at in new[] { new Vector2(0, 0.6f), new Vector2(-0.6f, 0) })
+        {
+            var wall = Part(level, "wall", at);
+            wall.layer = WallLayer;
+            wall.tag = "wall";
+        }
+        Part(level, "bigCheese", new Vector2(0.6f, 0), typeof(Cheese)).GetComponent<Cheese>().type = Cheese.CheeseType.Big;
+        Part(level, "smallCheese", new Vector2(1.2f, 0), typeof(Cheese)).GetComponent<Cheese>().type = Cheese.CheeseType.Small;
+        var cat = Part(level, "cat", new Vector2(0, -1.8f), typeof(Rigidbody2D));
+        cat.tag = "enemy";
+        var enemy = cat.AddComponent<EnemyController>();
+        enemy.left = new GameObject("left");
+        enemy.right = new GameObject("right");
+        enemy.left.transform.SetParent(cat.transform, false);
+        enemy.right.transform.SetParent(cat.transform, false);
+        enemy.left.AddComponent<TriggerController>().enemy = cat;
+        enemy.right.AddComponent<TriggerController>().enemy = cat;
+        foreach (var cheese in level.GetComponentsInChildren<Cheese>())
+            cheese.GetComponent<Collider2D>().isTrigger = true;
+    }
+
+    static GameObject Part(GameObject level, string name, Vector2 at, params System.Type[] components)
+    {
+        var go = new GameObject(name, components);
+        go.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+        go.transform.SetParent(level.transform, false);
+        go.transform.localPosition = at;
+        return go;
+    }
+
+    // KediFare: an arrow key held until the mouse's target moves one cell (or the frame shows a wall stopped it),
+    // then the mouse walks there; the engine reports the cheese and cats it meets, once each.
+    public static void KediFareStep(KeyCode key, HashSet<Collider2D> met)
+    {
+        var player = KediFareGameManager.Instance.player;
+        Input.PressKey(key);
+        EngineHost.RunFrame();
+        Input.ReleaseKey(key);
+        EngineHost.RunUntil(() =>
+        {
+            var own = player.GetComponent<Collider2D>();
+            foreach (var other in Object.FindObjectsOfType<Collider2D>())
+            {
+                if (other == own || met.Contains(other) || Vector2.Distance(other.transform.position, player.transform.position) > 0.3f) continue;
+                met.Add(other);
+                if (other.isTrigger) Physics2D.SendTriggerEnter(own, other);
+                else if (other.CompareTag("enemy")) Physics2D.SendCollisionEnter(own, other);
+            }
+            return player.transform.position == player.movePoint.position;
+        }, 60);
     }
 
     // The app at its map menu, then the game's level menu.
