@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using Assets.Scripts.Games.KarTopu;
 using Assets.Scripts.Games.KareYapboz;
 using Assets.Scripts.Games.KediFare;
+using Assets.Scripts.Games.NoktaBirlestirme;
 using Assets.Scripts.Games.KarTopu.character;
 using Assets.Scripts.Games.KarTopu.playObjects;
 using UnityEngine;
@@ -60,6 +61,23 @@ static class Games13Host
             Blank.SceneObject<ValnoVo>("GameStarter");
             var manager = Blank.SceneObject<KediFareGameManager>("KediFare");
             Object.DestroyImmediate(manager.player.gameObject);
+        });
+        EngineHost.RegisterScene("NoktaBirlestirme", () =>
+        {
+            Blank.SceneObject<ValnoVo>("GameStarter");
+            var scene = Blank.SceneObject<NoktaBirlestirmePlayScene>("NoktaBirlestirme");
+            ((RectTransform)scene.transform).sizeDelta = new Vector2(1600, 900);
+            scene.timerView.clockIcon.gameObject.AddComponent<Animator>();
+            scene.particleLayer.prefabs = new[] { "firework", "wrong" }.Select(n => EngineHost.NewPrefab(n, go => go.AddComponent<ParticleSystem>())).ToArray();
+            var drawer = scene.drawer;
+            ((RectTransform)drawer.transform).sizeDelta = new Vector2(800, 600);
+            drawer.backImage.gameObject.AddComponent<CanvasGroup>();
+            var holder = new GameObject("partsHolder", typeof(RectTransform));
+            holder.transform.SetParent(drawer.transform, false);
+            new GameObject("sign", typeof(RectTransform), typeof(CanvasGroup), typeof(UnityEngine.UI.Image), typeof(NBPointerSignView)).transform.SetParent(holder.transform, false);
+            var pin = new GameObject("pin", typeof(RectTransform), typeof(CanvasGroup)).AddComponent<NBPointView>();
+            pin.transform.SetParent(holder.transform, false);
+            drawer.pointViewPrefab = Blank.Fill(pin);
         });
         for (var i = 1; i <= 3; i++)
             AssetBundle.RegisterPrefab("game_kedifare_data.dat", "Level " + i, EngineHost.NewPrefab("Level " + i, KediFareLevel));
