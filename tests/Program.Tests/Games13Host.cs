@@ -6,6 +6,8 @@ using System.Collections.Generic;
 using Assets.Scripts.Games.KarTopu;
 using Assets.Scripts.Games.KareYapboz;
 using Assets.Scripts.Games.KediFare;
+using Assets.Scripts.Games.Labirent;
+using Assets.Scripts.Games.Labirent.PlayObjects;
 using Assets.Scripts.Games.NoktaBirlestirme;
 using Assets.Scripts.Games.KarTopu.character;
 using Assets.Scripts.Games.KarTopu.playObjects;
@@ -79,6 +81,27 @@ static class Games13Host
             pin.transform.SetParent(holder.transform, false);
             drawer.pointViewPrefab = Blank.Fill(pin);
         });
+        EngineHost.RegisterScene("Labirent", () =>
+        {
+            Blank.SceneObject<ValnoVo>("GameStarter");
+            var root = new GameObject("Labirent");
+            root.SetActive(false);
+            var scene = Blank.Fill(root.AddComponent<LabirentGameScene>());
+            scene.timerView.clockIcon.gameObject.AddComponent<Animator>();
+            var skip = new GameObject("SkipButton");
+            skip.transform.SetParent(new GameObject("UICanvas").transform, false);
+            skip.transform.parent.SetParent(root.transform, false);
+            // The character: its sprite, the move and draw sprites, and the draw controller with its drag view.
+            var character = scene.character;
+            Object.DestroyImmediate(character.currController.gameObject);
+            character.gameObject.AddComponent<SpriteRenderer>();
+            foreach (var name in new[] { "moveSprite", "drawSprite", "dragView" })
+                new GameObject(name).transform.SetParent(character.transform, false);
+            var dragView = character.transform.Find("dragView").gameObject.AddComponent<LabirentDrawDragView>();
+            dragView.img = character.transform.Find("drawSprite").gameObject.AddComponent<SpriteRenderer>();
+            character.gameObject.AddComponent<LabirentCharacterDrawController>().dragView = dragView;
+            root.SetActive(true);
+        });
         for (var i = 1; i <= 3; i++)
             AssetBundle.RegisterPrefab("game_kedifare_data.dat", "Level " + i, EngineHost.NewPrefab("Level " + i, KediFareLevel));
     }
@@ -144,6 +167,18 @@ static class Games13Host
             }
             return player.transform.position == player.movePoint.position;
         }, 60);
+    }
+
+    // Labirent: the finger from the character to a pixel of the maze image (x right, y up), a drag as the engine
+    // delivers it to the character's collider while the pointer is there.
+    public static void LabirentDragTo(float x, float y)
+    {
+        var scene = LabirentGameScene.instance;
+        var from = scene.cam.WorldToScreenPoint(scene.character.transform.position);
+        var to = scene.cam.WorldToScreenPoint(LbrCordinateUtils.PixelToWordPoint(new Vector2(x, y)));
+        Input.SetMouse(to);
+        UnityEngine.EventSystems.EventSystem.SimulateDrag(scene.character.gameObject, from, to);
+        EngineHost.RunFrame();
     }
 
     // The app at its map menu, then the game's level menu.
