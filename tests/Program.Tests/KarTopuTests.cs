@@ -37,7 +37,12 @@ public class KarTopuTests
     {
         var starter = Games13Host.StartGame("karTopu", "karTopu");
         var scene = GameHost.Find<KarTopuPlayScene>();
-        for (var i = 0; i < KarTopuPlayScene.INITIAL_BALL_COUNT; i++)
+        // A second tap within 0.4 s throws nothing.
+        Games13Host.Click(new Vector3(5, 5, 0));
+        Games13Host.Click(new Vector3(5, 5, 0));
+        Assert.Equal(KarTopuPlayScene.INITIAL_BALL_COUNT - 1, scene.ballIndicator.ballCount);
+        EngineHost.RunFrames(12);
+        for (var i = 1; i < KarTopuPlayScene.INITIAL_BALL_COUNT; i++)
         {
             Games13Host.Click(new Vector3(5, 5, 0));
             EngineHost.RunFrames(12);

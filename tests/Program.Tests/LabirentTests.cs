@@ -73,4 +73,15 @@ public class LabirentTests
         scene.TickBtnAction();
         Assert.Equal("lab_yol_cozum", scene.maze.coverImg.sprite.name);
     }
+
+    [Fact]
+    public void TheTimeRunningOutLoses()
+    {
+        var scene = PlayFirstLevel();
+        Assert.Equal(45f, scene.timerView.startSecond);
+        Games13Host.LabirentDragTo(400, 315);
+        Assert.True(EngineHost.RunUntil(() => starter.scorePanel != null, 45 * 31));
+        Assert.True(scene.isGameEnd);
+        Assert.Equal(0, starter.scorePanel.headerView.starCount);
+    }
 }
