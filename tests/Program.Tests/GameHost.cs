@@ -71,7 +71,9 @@ static class GameHost
     }
 
     // From the map menu to the game's level menu, as a game button does.
-    public static BallBalanceGameDm OpenLevelMenu(string game = Game) => OpenLevelMenu<GameAbsDm>(game) as BallBalanceGameDm;
+    public static BallBalanceGameDm OpenLevelMenu() => OpenLevelMenu<BallBalanceGameDm>(Game);
+
+    public static GameAbsDm OpenLevelMenu(string game) => OpenLevelMenu<GameAbsDm>(game);
 
     public static T OpenLevelMenu<T>(string game) where T : GameAbsDm
     {

@@ -20,10 +20,6 @@ public class MapWindowsTests
     // The map opens one panel a second; a second of frames lets the next one open.
     static void WaitForPanelTime() => EngineHost.RunFrames(70);
 
-    // The courses, then every game group of the scene tree.
-    static string[] ToolbarNames() => new[] { "rabbimiSeviyorum", "namazHocasi", "surelerDualar", "duaEtmeyiSeviyorum", "elifba" }
-        .Concat(ResManager.ins.dm.sceneTree.GetAllGameGroups().Select(g => g.name)).ToArray();
-
     static RallarexToolbarWindow OpenToolbar(LmsMapMenu menu)
     {
         WaitForPanelTime();
@@ -34,6 +30,10 @@ public class MapWindowsTests
         EngineHost.RunFrames(2);
         return toolbar;
     }
+
+    // Every course, then every game of the scene map.
+    static string[] ToolbarNames() =>
+        ResManager.ins.dm.sceneTree.GetAllLmsGroups().Concat(ResManager.ins.dm.sceneTree.GetAllGameGroups()).Select(g => g.name).ToArray();
 
     [Fact]
     public void TheToolbarPagesEveryCourseAndGameRemembersItsPageAndAButtonStartsItsGame()
