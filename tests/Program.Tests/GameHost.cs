@@ -71,23 +71,26 @@ static class GameHost
     }
 
     // From the map menu to the game's level menu, as a game button does.
-    public static BallBalanceGameDm OpenLevelMenu()
+    public static BallBalanceGameDm OpenLevelMenu() => (BallBalanceGameDm)OpenLevelMenu(Game);
+
+    public static GameAbsDm OpenLevelMenu(string game)
     {
-        Facade.ins.Fire(new GameStartCommand { gameName = Game });
-        Assert.True(NavApp.RunUntilScene("ballBalanceLevelMenu"));
-        return (BallBalanceGameDm)GameAbsDm.GetCurrent();
+        Facade.ins.Fire(new GameStartCommand { gameName = game });
+        Assert.True(NavApp.RunUntilScene(game + "LevelMenu"));
+        return GameAbsDm.GetCurrent();
     }
 
     public static GameLevelMenuItemView MenuItem(int index) =>
         Object.FindObjectsOfType<GameLevelMenuItemView>().Single(v => v.model != null && v.model.model.index == index);
 
     // A click on the level in the menu, then the game scene with the level loaded.
-    public static ValnoVo PlayLevel(int index)
+    public static ValnoVo PlayLevel(int index, string scene = Game, System.Func<bool> loaded = null)
     {
         EventSystem.SimulateClick(MenuItem(index).gameObject);
-        Assert.True(NavApp.RunUntilScene("ballBalance"));
+        Assert.True(NavApp.RunUntilScene(scene));
         var starter = Find<ValnoVo>();
-        Assert.True(EngineHost.RunUntil(() => starter.sharedBundle.currState == PostBundleState.Ready && Find<BallBalanceCollectables>() != null, 100));
+        loaded = loaded ?? (() => Find<BallBalanceCollectables>() != null);
+        Assert.True(EngineHost.RunUntil(() => starter.sharedBundle.currState == PostBundleState.Ready && loaded(), 100));
         return starter;
     }
 

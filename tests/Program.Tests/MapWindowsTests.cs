@@ -20,13 +20,16 @@ public class MapWindowsTests
     // The map opens one panel a second; a second of frames lets the next one open.
     static void WaitForPanelTime() => EngineHost.RunFrames(70);
 
+    // Every course and game group of the scene map has a button, three to a page.
+    static int GroupCount => ResManager.ins.dm.sceneTree.GetAllLmsGroups().Count() + ResManager.ins.dm.sceneTree.GetAllGameGroups().Count();
+
     static RallarexToolbarWindow OpenToolbar(LmsMapMenu menu)
     {
         WaitForPanelTime();
         menu.OpenToolBarWindow(false);
         RallarexToolbarWindow toolbar = null;
         Assert.True(EngineHost.RunUntil(() => (toolbar = Object.FindObjectOfType<RallarexToolbarWindow>()) &&
-                                              toolbar.scrollContent.GetComponentsInChildren<RallarexToolbarBtn>().Length == 7, 100));
+                                              toolbar.scrollContent.GetComponentsInChildren<RallarexToolbarBtn>().Length == GroupCount, 100));
         EngineHost.RunFrames(2);
         return toolbar;
     }
@@ -40,8 +43,8 @@ public class MapWindowsTests
         var toolbar = OpenToolbar(menu);
         var buttons = toolbar.scrollContent.GetComponentsInChildren<RallarexToolbarBtn>();
         Assert.Equal(new[] { "rabbimiSeviyorum", "namazHocasi", "surelerDualar", "duaEtmeyiSeviyorum", "elifba", "labirent", "ballBalance" },
-            buttons.Select(b => b.name));
-        Assert.Equal(3, toolbar.scrollContent.transform.childCount);
+            buttons.Select(b => b.name).Take(7));
+        Assert.Equal((GroupCount + 2) / 3, toolbar.scrollContent.transform.childCount);
         Assert.Equal("elifba", buttons[4].icon.sprite.name);
         Assert.Equal("Alifbo", buttons[4].label.text);
 

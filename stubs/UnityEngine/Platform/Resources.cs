@@ -78,8 +78,8 @@ namespace UnityEngine
         static string Normalize(string path) => (path ?? "").Replace('\\', '/').Trim('/');
     }
 
-    // Turns files into assets, for Resources and AssetBundle: text files become TextAssets, images a blank 2x2
-    // Texture2D (or a Sprite of it), audio files an AudioClip, .prefab files an empty prefab GameObject.
+    // Turns files into assets, for Resources and AssetBundle: text files become TextAssets, images a blank
+    // Texture2D of the PNG's size (or a Sprite of it), audio files an AudioClip, .prefab files an empty prefab GameObject.
     internal static class AssetFiles
     {
         public enum Kind { None, Text, Image, Audio, Prefab }
@@ -132,9 +132,10 @@ namespace UnityEngine
             {
                 case Kind.Text: return new TextAsset(read()) { name = name };
                 case Kind.Image:
-                    var texture = new Texture2D(2, 2) { name = name };
+                    var size = ImageSize(read());
+                    var texture = new Texture2D(size.x, size.y) { name = name };
                     if (type != typeof(Sprite)) return texture;
-                    var sprite = Sprite.Create(texture, new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f), 100f);
+                    var sprite = Sprite.Create(texture, new Rect(0, 0, size.x, size.y), new Vector2(0.5f, 0.5f), 100f);
                     sprite.name = name;
                     return sprite;
                 case Kind.Audio: return AudioClipData.Create(name, read());
@@ -142,6 +143,12 @@ namespace UnityEngine
                 default: return null;
             }
         }
+
+        // A PNG's own width and height (its IHDR header); other images are 2x2.
+        static (int x, int y) ImageSize(byte[] b) =>
+            b.Length >= 24 && b[1] == 'P' && b[2] == 'N' && b[3] == 'G'
+                ? (b[16] << 24 | b[17] << 16 | b[18] << 8 | b[19], b[20] << 24 | b[21] << 16 | b[22] << 8 | b[23])
+                : (2, 2);
 
         // A prefab asked for by one of its component types gives that component.
         public static Object FromPrefab(Object asset, Type type)

@@ -1,0 +1,60 @@
+using System.Linq;
+using Assets.Scripts.Games.Common;
+using Assets.Scripts.Games.Common.GameScoreView;
+using Assets.Scripts.Games.Saklambac;
+using UnityEngine;
+using Xunit;
+
+public class SaklambacTests
+{
+    static string ShownScore(ValnoVo starter) =>
+        starter.scorePanel.fieldsHolder.GetComponentsInChildren<GameScoreFieldLineGroup>().Single().valueField.text;
+
+    static SaklambacPlayScreen Play(out ValnoVo starter)
+    {
+        Games14Host.Register();
+        GameHost.StartAtMapMenu();
+        GameHost.OpenLevelMenu("saklambac");
+        starter = GameHost.PlayLevel(0, "saklambac", () => GameHost.Find<SaklambacScreenPartView>() != null);
+        return GameHost.Find<SaklambacPlayScreen>();
+    }
+
+    [Fact]
+    public void TappingAllFiveHiddenPartsWinsWithTheTimeLeftInTheScore()
+    {
+        var screen = Play(out var starter);
+        var dm = SaklambacDm.currentDm;
+        Assert.Equal(5, dm.currentLevel.selectedParts.Count);
+        var parts = Games14Host.HiddenParts(screen);
+        Assert.Equal(5, parts.Length);
+
+        foreach (var part in parts)
+            Games14Host.Click(screen.cam, part.transform.position);
+        Assert.All(dm.currentLevel.selectedParts, p => Assert.True(p.found));
+        var left = screen.timerView.bufferSecond;
+        Assert.True(EngineHost.RunUntil(() => starter.scorePanel != null, 60));
+        Assert.Equal(3, starter.scorePanel.headerView.starCount);
+        Assert.Equal(Mathf.Round(left * 0.6f) * 5 + 125, float.Parse(ShownScore(starter)));
+        Assert.Equal(3, dm.currentLevel.reg.rewardEntity.starCount);
+    }
+
+    // A wrong tap costs 10 s, a found part gives 10 s back (up to the start time); running out of time loses, with
+    // stars for the share found and 25 points for each part left.
+    [Fact]
+    public void WrongTapsCostTimeAndTheTimeOutLosesWithStarsForThePartsFound()
+    {
+        var screen = Play(out var starter);
+        var parts = Games14Host.HiddenParts(screen);
+        Games14Host.Click(screen.cam, new Vector3(-9, -9));
+        Assert.InRange(screen.timerView.bufferSecond, 19, 20);
+        Games14Host.Click(screen.cam, parts[0].transform.position);
+        Assert.InRange(screen.timerView.bufferSecond, 29, 30);
+        Games14Host.Click(screen.cam, parts[1].transform.position);
+        for (var i = 0; i < 3; i++)
+            Games14Host.Click(screen.cam, new Vector3(-9, -9));
+
+        Assert.True(EngineHost.RunUntil(() => starter.scorePanel != null, 90));
+        Assert.Equal(2, starter.scorePanel.headerView.starCount);
+        Assert.Equal("75", ShownScore(starter));
+    }
+}
