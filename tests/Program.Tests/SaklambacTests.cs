@@ -1,15 +1,11 @@
 using System.Linq;
 using Assets.Scripts.Games.Common;
-using Assets.Scripts.Games.Common.GameScoreView;
 using Assets.Scripts.Games.Saklambac;
 using UnityEngine;
 using Xunit;
 
 public class SaklambacTests
 {
-    static string ShownScore(ValnoVo starter) =>
-        starter.scorePanel.fieldsHolder.GetComponentsInChildren<GameScoreFieldLineGroup>().Single().valueField.text;
-
     static SaklambacPlayScreen Play(out ValnoVo starter)
     {
         Games14Host.Register();
@@ -34,7 +30,7 @@ public class SaklambacTests
         var left = screen.timerView.bufferSecond;
         Assert.True(EngineHost.RunUntil(() => starter.scorePanel != null, 60));
         Assert.Equal(3, starter.scorePanel.headerView.starCount);
-        Assert.Equal(Mathf.Round(left * 0.6f) * 5 + 125, float.Parse(ShownScore(starter)));
+        Assert.Equal(Mathf.Round(left * 0.6f) * 5 + 125, float.Parse(Games14Host.ShownScore(starter)));
         Assert.Equal(3, dm.currentLevel.reg.rewardEntity.starCount);
     }
 
@@ -55,6 +51,6 @@ public class SaklambacTests
 
         Assert.True(EngineHost.RunUntil(() => starter.scorePanel != null, 90));
         Assert.Equal(2, starter.scorePanel.headerView.starCount);
-        Assert.Equal("75", ShownScore(starter));
+        Assert.Equal("75", Games14Host.ShownScore(starter));
     }
 }

@@ -56,7 +56,10 @@ namespace UnityEngine
 
         internal static void ScheduleDestroy(Object obj, float time)
         {
-            if (!destroyQueue.Any(d => ReferenceEquals(d.obj, obj))) destroyQueue.Add((obj, time));
+            // An object already due goes at the earlier of its two times, as Unity destroys it at the first.
+            var i = destroyQueue.FindIndex(d => ReferenceEquals(d.obj, obj));
+            if (i < 0) destroyQueue.Add((obj, time));
+            else if (time < destroyQueue[i].time) destroyQueue[i] = (obj, time);
         }
 
         public static Coroutine StartCoroutine(IEnumerator routine) => StartCoroutineFor(null, routine);

@@ -1,0 +1,71 @@
+using Assets.Scripts.Games.Paint;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+public class PaintTests
+{
+    static T Toggle<T>(string name, ToggleGroup group = null) where T : Component
+    {
+        var go = new GameObject(name);
+        var toggle = go.AddComponent<Toggle>();
+        toggle.SetIsOnWithoutNotify(false);
+        toggle.group = group;
+        return go.AddComponent<T>();
+    }
+
+    static void Press(Vector2 screen)
+    {
+        Input.SetMouse(screen, 0, true);
+        EngineHost.RunFrame();
+        Input.SetMouse(screen, 0, false);
+        EngineHost.RunFrame();
+    }
+
+    // No scene of the first commit holds the painting tools, so the test lays out the painting component with its
+    // picture, the brush and fill toggles (one group), the pan/zoom toggle and the clear button that find it through
+    // PaintManager.
+    [Fact]
+    public void TheTogglesSwitchBrushFillAndPanZoomAndTheButtonClearsThePicture()
+    {
+        EngineHost.Reset();
+        var paint = new GameObject("MobilePaint").AddComponent<MobilePaint>();
+        var picture = paint.drawingTexture = new Texture2D(40, 30);
+        paint.ClearImage();
+        var modes = new GameObject("modes").AddComponent<ToggleGroup>();
+        var brush = Toggle<ToggleBrushModeUI>("brush", modes);
+        var fill = Toggle<ToggleFloodFillModeUI>("fill", modes);
+        var pan = Toggle<TogglePanZoomModeUI>("pan");
+        var clear = new GameObject("clear");
+        clear.AddComponent<Button>();
+        clear.AddComponent<ClearImageButton>();
+        EngineHost.RunFrame();
+        var middle = new Vector2(Screen.width / 2, Screen.height / 2);
+
+        EventSystem.SimulateClick(fill.gameObject);
+        Assert.Equal(MobilePaint.DrawMode.FloodFill, paint.drawMode);
+        EventSystem.SimulateClick(brush.gameObject);
+        Assert.Equal(MobilePaint.DrawMode.Default, paint.drawMode);
+        Press(middle);
+        Assert.Equal(Color.black, picture.GetPixel(20, 15));
+        Assert.Equal(Color.white, picture.GetPixel(0, 0));
+
+        EventSystem.SimulateClick(fill.gameObject);
+        paint.paintColor = Color.red;
+        Press(Vector2.one);
+        Assert.Equal(Color.red, picture.GetPixel(39, 29));
+        Assert.Equal(Color.black, picture.GetPixel(20, 15));
+
+        EventSystem.SimulateClick(pan.gameObject);
+        Assert.True(paint.panZoomMode);
+        Press(middle);
+        Assert.Equal(Color.black, picture.GetPixel(20, 15));
+        EventSystem.SimulateClick(pan.gameObject);
+        Assert.False(paint.panZoomMode);
+
+        EventSystem.SimulateClick(clear);
+        Assert.Equal(Color.white, picture.GetPixel(20, 15));
+        Assert.Equal(Color.white, picture.GetPixel(39, 29));
+    }
+}
