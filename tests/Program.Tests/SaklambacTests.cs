@@ -2,6 +2,7 @@ using System.Linq;
 using Assets.Scripts.Games.Common;
 using Assets.Scripts.Games.Saklambac;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 public class SaklambacTests
@@ -52,5 +53,21 @@ public class SaklambacTests
         Assert.True(EngineHost.RunUntil(() => starter.scorePanel != null, 90));
         Assert.Equal(2, starter.scorePanel.headerView.starCount);
         Assert.Equal("75", Games14Host.ShownScore(starter));
+    }
+
+    // Opened with no game data current, the scene parses the data of its bundle itself and plays the first level.
+    [Fact]
+    public void WithNoGameDataCurrentTheSceneParsesItsOwnAndPlaysTheFirstLevel()
+    {
+        Games14Host.Register();
+        GameHost.StartAtMapMenu();
+        var menuDm = GameHost.OpenLevelMenu("saklambac");
+        EventSystem.SimulateClick(GameHost.MenuItem(0).gameObject);
+        SaklambacDm.ClearCurrent2();
+        Assert.True(NavApp.RunUntilScene("saklambac"));
+        Assert.True(EngineHost.RunUntil(() => GameHost.Find<SaklambacScreenPartView>() != null, 100));
+        Assert.NotSame(menuDm, SaklambacDm.currentDm);
+        Assert.Same(SaklambacDm.currentDm.stageList[0], SaklambacDm.currentDm.currentLevel);
+        Assert.Equal(5, Games14Host.HiddenParts(GameHost.Find<SaklambacPlayScreen>()).Length);
     }
 }
