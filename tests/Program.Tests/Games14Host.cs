@@ -14,8 +14,9 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// The host's part for the archery, painting, popping-balls, table-tennis and hide-and-seek games: their scenes as
-// Unity would read them from the scene files (blank art), and the taps the engine would deliver.
+// The host's part for the archery, popping-balls, table-tennis and hide-and-seek games: their scenes and level prefabs
+// as Unity would read them from the scene and bundle files (blank art), and the input and contacts the engine would
+// deliver.
 static class Games14Host
 {
     static bool registered;
@@ -94,9 +95,10 @@ static class Games14Host
     }
 
     // A mouse click at a world point, pressed for one frame and released the next.
-    public static void Click(Camera cam, Vector3 world)
+    public static void Click(Camera cam, Vector3 world) => Press(cam.WorldToScreenPoint(world));
+
+    public static void Press(Vector3 screen)
     {
-        var screen = cam.WorldToScreenPoint(world);
         Input.SetMouse(screen, 0, true);
         EngineHost.RunFrame();
         Input.SetMouse(screen, 0, false);

@@ -15,14 +15,6 @@ public class PaintTests
         return go.AddComponent<T>();
     }
 
-    static void Press(Vector2 screen)
-    {
-        Input.SetMouse(screen, 0, true);
-        EngineHost.RunFrame();
-        Input.SetMouse(screen, 0, false);
-        EngineHost.RunFrame();
-    }
-
     // No scene of the first commit holds the painting tools, so the test lays out the painting component with its
     // picture, the brush and fill toggles (one group), the pan/zoom toggle and the clear button that find it through
     // PaintManager.
@@ -41,25 +33,25 @@ public class PaintTests
         clear.AddComponent<Button>();
         clear.AddComponent<ClearImageButton>();
         EngineHost.RunFrame();
-        var middle = new Vector2(Screen.width / 2, Screen.height / 2);
+        var middle = new Vector3(Screen.width / 2, Screen.height / 2);
 
         EventSystem.SimulateClick(fill.gameObject);
         Assert.Equal(MobilePaint.DrawMode.FloodFill, paint.drawMode);
         EventSystem.SimulateClick(brush.gameObject);
         Assert.Equal(MobilePaint.DrawMode.Default, paint.drawMode);
-        Press(middle);
+        Games14Host.Press(middle);
         Assert.Equal(Color.black, picture.GetPixel(20, 15));
         Assert.Equal(Color.white, picture.GetPixel(0, 0));
 
         EventSystem.SimulateClick(fill.gameObject);
         paint.paintColor = Color.red;
-        Press(Vector2.one);
+        Games14Host.Press(Vector3.one);
         Assert.Equal(Color.red, picture.GetPixel(39, 29));
         Assert.Equal(Color.black, picture.GetPixel(20, 15));
 
         EventSystem.SimulateClick(pan.gameObject);
         Assert.True(paint.panZoomMode);
-        Press(middle);
+        Games14Host.Press(middle);
         Assert.Equal(Color.black, picture.GetPixel(20, 15));
         EventSystem.SimulateClick(pan.gameObject);
         Assert.False(paint.panZoomMode);
