@@ -50,13 +50,13 @@ public class PinponTests
         Assert.Equal("", starter.scorePanel.skillCoinView.newCountLabel.text);
     }
 
-    // A bonus appears on the table in time (its sprite from Resources); only a ball the player hit last takes it: a
-    // bigger racket, a bigger ball, or 100 a hit for a while.
+    // A bonus appears on the table in time (a try every 20 s, each a coin toss; its sprite from Resources); only a ball
+    // the player hit last takes it: a bigger racket, a bigger ball, or 100 a hit for a while.
     [Fact]
     public void ABonusTakenAfterThePlayersHitActsByItsKind()
     {
         var game = Games14Host.PlayPinpon(out _);
-        Assert.True(EngineHost.RunUntil(() => GameHost.Find<BonusController>() != null, 30 * 60));
+        Assert.True(EngineHost.RunUntil(() => GameHost.Find<BonusController>() != null, 30 * 200));
         EngineHost.RunFrame();
         var bonus = GameHost.Find<BonusController>();
         bonus.name = "tableBonus";
