@@ -1,0 +1,86 @@
+using System.Linq;
+using App.EvneMex;
+using Assets.Scripts.App.Commands;
+using Assets.Scripts.Common.CommonComps.PrefabProvider;
+using Assets.Scripts.Games.Common;
+using Assets.Scripts.Games.Common.GameComps.ScoreIndicator;
+using Assets.Scripts.Games.EggCatching;
+using Assets.Scripts.Games.EggCatching.PlayObjects;
+using Assets.Scripts.Games.EggCatching.PlayObjects.Eggs;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The host's part for the games of CaveRun, ColoringBook, Crossword, DenizMacerasi and EggCatching: their scenes and
+// the prefabs their inspectors hold, as Unity would read them from the scene and bundle files (blank art, silent clips).
+static class Games11Host
+{
+    static bool registered;
+
+    public static void StartAtMapMenu()
+    {
+        if (!registered)
+        {
+            registered = true;
+            EngineHost.RegisterScene("EggCatching", BuildEggCatching);
+        }
+        GameHost.StartAtMapMenu();
+    }
+
+    // A game button on the map starts the game group; the run ends when its first scene is up.
+    public static void StartGame(string gameName, string sceneKey)
+    {
+        Facade.ins.Fire(new GameStartCommand { gameName = gameName });
+        Assert.True(NavApp.RunUntilScene(sceneKey));
+    }
+
+    public static AudioClip Clip(string name) => AudioClip.Create(name, 4410, 1, 44100, false);
+
+    static GameObject Prefab(string name, System.Action<GameObject> build) => EngineHost.NewPrefab(name, build);
+
+    static void BuildEggCatching()
+    {
+        Blank.SceneObject<ValnoVo>("GameStarter");
+        var go = new GameObject("EggCatching");
+        var scene = go.AddComponent<EggCatchingPlayScene>();
+        scene.notyfManager = GameHost.TextNotifier();
+        scene.notyfManager.transform.SetParent(go.transform, false);
+
+        var basket = new GameObject("basket").AddComponent<ECBasketComp>();
+        basket.transform.SetParent(go.transform, false);
+        var basketRenderer = new GameObject("basketRenderer");
+        basketRenderer.transform.SetParent(basket.transform, false);
+        basket.eggCollider = basketRenderer.AddComponent<PolygonCollider2D>();
+        basket.spriteRenderer = basketRenderer.AddComponent<SpriteRenderer>();
+        basket.animRef = basket.gameObject.AddComponent<Animator>();
+        basket.explodingComp = Blank.SceneObject<ECBasketExplodingComp>("exploding");
+        basket.explodingComp.explodeAnim = Blank.SceneObject<Assets.Scripts.Common.FlashToUnity.F2UAnimator>("explodeAnim");
+        scene.basketComp = basket;
+        Blank.Fill(scene);
+        basket.cam = scene.cam;
+        scene.timerView.autoStart = false;
+        scene.timerView.clockIcon.gameObject.AddComponent<Animator>();
+        scene.eggGenerator.prefabProvider = scene.prefabProvider;
+        scene.egg_sfx.clipList = new[] { "beepLow", "beepHigh", "basketCatch", "Explode", "swoosh1", "swoosh3", "gainTime" }
+            .Select(Clip).ToList();
+
+        var eggs = Enumerable.Range(1, 6).Select(i => Egg<ECScoreGainEgg>("f2u_EggAnim_" + i))
+            .Append(Egg<ECEggRotten>(EggCatchingEggGenerator.rottenEggName))
+            .Append(Egg<ECEggExplode>(EggCatchingEggGenerator.mineEggName))
+            .Append(Egg<ECGainTimeEgg>(EggCatchingEggGenerator.timeEggName));
+        var text = Prefab("ScoreGainText", t => t.AddComponent<ScoreGain2DTextView>().textComp = t.AddComponent<TextMeshPro>());
+        scene.prefabProvider.prefabList = eggs.Append(text).ToArray();
+    }
+
+    static GameObject Egg<T>(string name) where T : Component => Prefab(name, egg =>
+    {
+        egg.AddComponent<Rigidbody2D>();
+        egg.AddComponent<CircleCollider2D>();
+        egg.AddComponent<EggCatchingEggComp>();
+        egg.AddComponent<T>();
+        var art = new GameObject("art");
+        art.AddComponent<SpriteRenderer>();
+        art.transform.SetParent(egg.transform, false);
+    });
+}
