@@ -13,10 +13,8 @@ public class EggCatchingTests
 {
     static EggCatchingPlayScene StartRound()
     {
-        Games11Host.StartAtMapMenu();
-        Games11Host.StartGame("renkliYumurtalar", "renkliYumurtalar");
-        var scene = GameHost.Find<EggCatchingPlayScene>();
-        Assert.True(EngineHost.RunUntil(() => scene.eggGenerator.generateFlag, 300));
+        Games11Host.StartGame("renkliYumurtalar", "renkliYumurtalar", () => EggCatchingPlayScene.instance.eggGenerator.generateFlag);
+        var scene = EggCatchingPlayScene.instance;
         Assert.Equal(30f, scene.timerView.bufferSecond, 1);
         return scene;
     }

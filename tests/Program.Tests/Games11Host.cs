@@ -4,6 +4,7 @@ using Assets.Scripts.App.Commands;
 using Assets.Scripts.Common.CommonComps.PrefabProvider;
 using Assets.Scripts.Games.Common;
 using Assets.Scripts.Games.Common.GameComps.ScoreIndicator;
+using Assets.Scripts.Games.DenizMacerasi;
 using Assets.Scripts.Games.EggCatching;
 using Assets.Scripts.Games.EggCatching.PlayObjects;
 using Assets.Scripts.Games.EggCatching.PlayObjects.Eggs;
@@ -18,21 +19,24 @@ static class Games11Host
 {
     static bool registered;
 
-    public static void StartAtMapMenu()
+    static void StartAtMapMenu()
     {
         if (!registered)
         {
             registered = true;
             EngineHost.RegisterScene("EggCatching", BuildEggCatching);
+            EngineHost.RegisterScene("DenizMacerasi", BuildDenizMacerasi);
         }
         GameHost.StartAtMapMenu();
     }
 
-    // A game button on the map starts the game group; the run ends when its first scene is up.
-    public static void StartGame(string gameName, string sceneKey)
+    // From the map a game button starts the game group; the run ends when its first scene is up and, if given, ready.
+    public static void StartGame(string gameName, string sceneKey, System.Func<bool> ready = null)
     {
+        StartAtMapMenu();
         Facade.ins.Fire(new GameStartCommand { gameName = gameName });
         Assert.True(NavApp.RunUntilScene(sceneKey));
+        if (ready != null) Assert.True(EngineHost.RunUntil(ready, 300));
     }
 
     public static AudioClip Clip(string name) => AudioClip.Create(name, 4410, 1, 44100, false);
@@ -71,6 +75,62 @@ static class Games11Host
             .Append(Egg<ECGainTimeEgg>(EggCatchingEggGenerator.timeEggName));
         var text = Prefab("ScoreGainText", t => t.AddComponent<ScoreGain2DTextView>().textComp = t.AddComponent<TextMeshPro>());
         scene.prefabProvider.prefabList = eggs.Append(text).ToArray();
+    }
+
+    // The engine's solver for the bodies the test follows: each frame a body moves by its velocity.
+    public static void RunMoving(int frames, params Rigidbody2D[] bodies)
+    {
+        for (var i = 0; i < frames; i++)
+        {
+            EngineHost.RunFrame();
+            foreach (var body in bodies.Where(b => b))
+                body.transform.position += (Vector3)(body.velocity * Time.deltaTime);
+        }
+    }
+
+    static GameObject Body(string name, string tag, Transform parent, float x)
+    {
+        var go = new GameObject(name) { tag = tag };
+        go.AddComponent<Rigidbody2D>();
+        go.AddComponent<BoxCollider2D>();
+        go.transform.SetParent(parent, false);
+        go.transform.position = new Vector3(x, 0);
+        return go;
+    }
+
+    static void BuildDenizMacerasi()
+    {
+        Blank.SceneObject<ValnoVo>("GameStarter");
+        var go = new GameObject("DenizMacerasi");
+        var game = go.AddComponent<DenizMacerasiGameManager>();
+        game.playerPrefab = Prefab("Player", p =>
+        {
+            p.tag = "player";
+            p.AddComponent<Rigidbody2D>();
+            p.AddComponent<BoxCollider2D>();
+            p.AddComponent<Animator>();
+            var controller = p.AddComponent<PlayerController>();
+            controller.speed = 10;
+            controller.jump = 8;
+            var feet = new GameObject("groundCheck");
+            feet.AddComponent<BoxCollider2D>().isTrigger = true;
+            feet.AddComponent<TriggerControl>().player = p;
+            feet.transform.SetParent(p.transform, false);
+        });
+        game.coinsPrefab = Prefab("Coins", c =>
+        {
+            for (var i = 1; i <= 3; i++)
+                Body("coin" + i, "Untagged", c.transform, 10 * i).AddComponent<Coin>();
+        });
+        game.shipsPrefab = Prefab("Ships", s => Body("ship", "Untagged", s.transform, 20).AddComponent<ShipController>().speed = 2);
+        Blank.Fill(game);
+        Body("seaFloor", "ground", go.transform, 0);
+        var shark = Body("shark", "enemy", go.transform, 305);
+        var wake = Body("sharkWake", "Untagged", go.transform, 300).AddComponent<WakeUpMove>();
+        wake.shark = shark;
+        wake.fallingStone = Body("stone", "enemy", go.transform, 300);
+        wake.speed = -3;
+        wake.gravity = 1;
     }
 
     static GameObject Egg<T>(string name) where T : Component => Prefab(name, egg =>
