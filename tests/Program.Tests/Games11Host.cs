@@ -4,6 +4,7 @@ using Assets.Scripts.App.Commands;
 using Assets.Scripts.Common.CommonComps.PrefabProvider;
 using Assets.Scripts.Games.Common;
 using Assets.Scripts.Games.Common.GameComps.ScoreIndicator;
+using Assets.Scripts.Games.Crossword;
 using Assets.Scripts.Games.DenizMacerasi;
 using Assets.Scripts.Games.EggCatching;
 using Assets.Scripts.Games.EggCatching.PlayObjects;
@@ -26,6 +27,17 @@ static class Games11Host
             registered = true;
             EngineHost.RegisterScene("EggCatching", BuildEggCatching);
             EngineHost.RegisterScene("DenizMacerasi", BuildDenizMacerasi);
+            EngineHost.RegisterScene("Crossword", BuildCrossword);
+            AssetBundle.RegisterPrefab("game_crossword_data.dat", "Board", Prefab("Board", board =>
+                board.AddComponent<BoardManager>().tilePrefab = Prefab("Tile", tile =>
+                {
+                    tile.AddComponent<SpriteRenderer>();
+                    var canvas = Child("Canvas", tile);
+                    Child("LetterText", canvas).AddComponent<TextMeshProUGUI>();
+                    Child("Text", Child("PreviewContainer", canvas)).AddComponent<TextMeshProUGUI>();
+                    tile.AddComponent<BoxCollider2D>();
+                    tile.AddComponent<TileView>();
+                })));
         }
         GameHost.StartAtMapMenu();
     }
@@ -131,6 +143,28 @@ static class Games11Host
         wake.fallingStone = Body("stone", "enemy", go.transform, 300);
         wake.speed = -3;
         wake.gravity = 1;
+    }
+
+    static GameObject Child(string name, GameObject parent)
+    {
+        var go = new GameObject(name);
+        go.AddComponent<RectTransform>();
+        go.transform.SetParent(parent.transform, false);
+        return go;
+    }
+
+    static void BuildCrossword()
+    {
+        Blank.SceneObject<ValnoVo>("GameStarter");
+        var game = Blank.SceneObject<CrosswordGameManager>("Crossword");
+        Object.DestroyImmediate(game.boardManager.gameObject);
+        game.wordLinker.lineRenderer.Points = new Vector2[0];
+        game.wordLinker.letterViewPrefab = Prefab("Letter", l =>
+        {
+            l.AddComponent<RectTransform>();
+            l.AddComponent<TextMeshProUGUI>();
+            l.AddComponent<WordLinkerLetterUI>();
+        });
     }
 
     static GameObject Egg<T>(string name) where T : Component => Prefab(name, egg =>
