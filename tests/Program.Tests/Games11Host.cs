@@ -2,6 +2,14 @@ using System.Linq;
 using App.EvneMex;
 using Assets.Scripts.App.Commands;
 using Assets.Scripts.Common.CommonComps.PrefabProvider;
+using Assets.Scripts.Games.CaveRun;
+using Assets.Scripts.Games.CaveRun.character;
+using Assets.Scripts.Games.CaveRun.gameModel;
+using Assets.Scripts.Games.CaveRun.gameWord;
+using Assets.Scripts.Games.CaveRun.gameWord.collectable;
+using Assets.Scripts.Games.CaveRun.gameWord.obstacles;
+using Assets.Scripts.Games.CaveRun.helpers;
+using Assets.Scripts.Games.CaveRun.stateMachine;
 using Assets.Scripts.Games.Common;
 using Assets.Scripts.Games.Common.GameComps.ScoreIndicator;
 using Assets.Scripts.Games.Crossword;
@@ -28,6 +36,7 @@ static class Games11Host
             EngineHost.RegisterScene("EggCatching", BuildEggCatching);
             EngineHost.RegisterScene("DenizMacerasi", BuildDenizMacerasi);
             EngineHost.RegisterScene("Crossword", BuildCrossword);
+            EngineHost.RegisterScene("CaveRun", BuildCaveRun);
             AssetBundle.RegisterPrefab("game_crossword_data.dat", "Board", Prefab("Board", board =>
                 board.AddComponent<BoardManager>().tilePrefab = Prefab("Tile", tile =>
                 {
@@ -165,6 +174,51 @@ static class Games11Host
             l.AddComponent<TextMeshProUGUI>();
             l.AddComponent<WordLinkerLetterUI>();
         });
+    }
+
+    // A platform block of the cave is 134x114 pixels at 100 per unit: one unit wide and high once its edges overlap.
+    static Sprite Block(int i) => Sprite.Create(new Texture2D(134, 114) { name = "block_" + i }, new Rect(0, 0, 134, 114), new Vector2(0.5f, 0.5f));
+
+    static void BuildCaveRun()
+    {
+        Blank.SceneObject<ValnoVo>("GameStarter");
+        var go = new GameObject("CaveRun");
+        var scene = go.AddComponent<CaveRunPlayScene>();
+        scene.textNotifier = GameHost.TextNotifier();
+        var character = scene.character = new GameObject("character").AddComponent<CaveRunCharacterView>();
+        character.transform.SetParent(go.transform, false);
+        character.rigidBody = character.gameObject.AddComponent<Rigidbody2D>();
+        character.boxCollider = character.gameObject.AddComponent<BoxCollider2D>();
+        character.stateMachine = new GameObject("states").AddComponent<CaveStateMachine>();
+        character.stateMachine.transform.SetParent(character.transform, false);
+        character.stateMachine.character = character;
+        Blank.Fill(character.stateMachine);
+        Blank.Fill(scene);
+        foreach (var field in typeof(CaveRunSfx).GetFields().Where(f => f.FieldType == typeof(AudioClip)))
+            field.SetValue(scene.caveSfx, Clip(field.Name));
+        var walkWay = scene.parallax.walkWay;
+        walkWay.cam = scene.cam;
+        walkWay.blockSprites = Enumerable.Range(0, 4).Select(Block).ToArray();
+        walkWay.bundlePrefab = Prefab("bundle", b =>
+        {
+            var bundle = b.AddComponent<CaveRunPathBlockBundle>();
+            bundle.boxCollider = b.AddComponent<BoxCollider2D>();
+            bundle.blockPrefab = Prefab("block", k => k.AddComponent<CaveRunPathBlock>().spriteRenderer = k.AddComponent<SpriteRenderer>())
+                .GetComponent<CaveRunPathBlock>();
+        }).GetComponent<CaveRunPathBlockBundle>();
+        var obstacles = new[] { ("ice_floor", CaveRunCharState.HitIce), ("water_floor", CaveRunCharState.HitIce),
+            ("f2u_cr_volcano", CaveRunCharState.HitFire), ("water_rock_1", CaveRunCharState.HitCommon), ("water_rock_2", CaveRunCharState.HitCommon) };
+        scene.prefabProvider.prefabList = obstacles.Select(o => Prefab(o.Item1, p =>
+            {
+                p.AddComponent<BoxCollider2D>().isTrigger = true;
+                p.AddComponent<CaveRunObstacleComp>().switchState = o.Item2;
+            }))
+            .Append(Prefab("gold_coin", c =>
+            {
+                c.AddComponent<CircleCollider2D>().isTrigger = true;
+                c.AddComponent<CaveRunCollactableBase>();
+            })).ToArray();
+        new GameObject("caveFloor").AddComponent<BoxCollider2D>().gameObject.AddComponent<CaveRunGroundLayer>();
     }
 
     static GameObject Egg<T>(string name) where T : Component => Prefab(name, egg =>
