@@ -10,7 +10,11 @@ using Assets.Scripts.Games.CaveRun.gameWord.collectable;
 using Assets.Scripts.Games.CaveRun.gameWord.obstacles;
 using Assets.Scripts.Games.CaveRun.helpers;
 using Assets.Scripts.Games.CaveRun.stateMachine;
+using Assets.Scripts.Games.ColoringBook;
+using Assets.Scripts.Games.ColoringBook.ColoringBookUI;
+using Assets.Scripts.Games.ColoringBook.FreeColoring;
 using Assets.Scripts.Games.Common;
+using Assets.Scripts.Games.Common.GameComps.GameParticle;
 using Assets.Scripts.Games.Common.GameComps.ScoreIndicator;
 using Assets.Scripts.Games.Crossword;
 using Assets.Scripts.Games.DenizMacerasi;
@@ -37,6 +41,9 @@ static class Games11Host
             EngineHost.RegisterScene("DenizMacerasi", BuildDenizMacerasi);
             EngineHost.RegisterScene("Crossword", BuildCrossword);
             EngineHost.RegisterScene("CaveRun", BuildCaveRun);
+            EngineHost.RegisterScene("ColoringBookMenu", BuildColoringBookMenu);
+            EngineHost.RegisterScene("ColoringBook", BuildColoringBook);
+            EngineHost.RegisterScene("FreeColoring", BuildFreeColoring);
             AssetBundle.RegisterPrefab("game_crossword_data.dat", "Board", Prefab("Board", board =>
                 board.AddComponent<BoardManager>().tilePrefab = Prefab("Tile", tile =>
                 {
@@ -219,6 +226,68 @@ static class Games11Host
                 c.AddComponent<CaveRunCollactableBase>();
             })).ToArray();
         new GameObject("caveFloor").AddComponent<BoxCollider2D>().gameObject.AddComponent<CaveRunGroundLayer>();
+    }
+
+    // The type menu's three buttons (picture, free, maze), named by their game type, and a hint that fades in.
+    static void BuildColoringBookMenu()
+    {
+        var menu = new GameObject("ColoringBookMenu").AddComponent<CLBTypeSelectorMenuScene>();
+        menu.buttons = Enumerable.Range(0, 3).Select(i => Child("type_" + i, menu.gameObject).AddComponent<CLBTypeSelectorMenuButton>().transform as RectTransform).ToArray();
+        menu.fadeInAfterMoveList = new[] { Child("hint", menu.gameObject).AddComponent<CanvasGroup>() };
+    }
+
+    // The drawing is shown at its pixel size with its bottom-left corner at the screen's, so a screen point is its pixel.
+    static T PlaySection<T>(GameObject scene, System.Func<T, Image> image, System.Func<T, ColoringBookPointerView> pointer) where T : Component
+    {
+        var section = Child("playSection", scene);
+        section.transform.position = new Vector3(420, 315);
+        Child("partsHolder", section);
+        var play = Blank.Fill(section.AddComponent<T>());
+        image(play).rectTransform.sizeDelta = new Vector2(840, 630);
+        pointer(play).gameObject.AddComponent<Image>();
+        return play;
+    }
+
+    static CLBColorSelectUI ColorSelector(GameObject scene)
+    {
+        var selector = Child("colors", scene).AddComponent<CLBColorSelectUI>();
+        selector.btnPrefab = Blank.Fill(Child("colorBtn", selector.gameObject).AddComponent<CLBSelectColorBtn>());
+        selector.btnPrefab.gameObject.AddComponent<Button>();
+        return Blank.Fill(selector);
+    }
+
+    static FenbetoParticleLayer Particles(GameObject scene)
+    {
+        var layer = Blank.Fill(Child("particles", scene).AddComponent<FenbetoParticleLayer>());
+        layer.prefabs = new[] { "wrong", "CFX_Firework_Trails_Gravity" }.Select(n => Prefab(n, p => p.AddComponent<ParticleSystem>())).ToArray();
+        return layer;
+    }
+
+    static void BuildColoringBook()
+    {
+        Blank.SceneObject<ValnoVo>("GameStarter");
+        var go = new GameObject("ColoringBook");
+        var scene = go.AddComponent<ColoringBookPlayScene>();
+        scene.playSection = PlaySection<ColoringBookPlaySection>(go, p => p.image, p => p.pointerView);
+        var zoomer = scene.playSection.zoomer;
+        zoomer.targetCam = null;
+        zoomer.scrollRect.sizeDelta = zoomer.scrollContent.sizeDelta = new Vector2(840, 630);
+        scene.colorSelector = ColorSelector(go);
+        scene.particleLayer = Particles(go);
+        Blank.Fill(scene);
+        Child("label", scene.freeModeToggle.gameObject).AddComponent<Text>();
+        scene.timerView.clockIcon.gameObject.AddComponent<Animator>();
+    }
+
+    static void BuildFreeColoring()
+    {
+        Blank.SceneObject<ValnoVo>("GameStarter");
+        var go = new GameObject("FreeColoring");
+        var scene = go.AddComponent<FreeColoringPlayScene>();
+        scene.playSection = PlaySection<FreeColorinPlaySection>(go, p => p.image, p => p.pointerView);
+        scene.colorSelector = ColorSelector(go);
+        scene.particleLayer = Particles(go);
+        Blank.Fill(scene);
     }
 
     static GameObject Egg<T>(string name) where T : Component => Prefab(name, egg =>

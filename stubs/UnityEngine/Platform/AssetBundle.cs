@@ -1,8 +1,8 @@
 // Stand-in for UnityEngine.AssetBundle and AssetBundleCreateRequest (Unity engine): a bundle is a folder of named
 // assets, or a zip of one (a single top-level folder in the zip gives the bundle its name). Text files become
-// TextAssets, images a blank Texture2D/Sprite, audio an AudioClip, "x.prefab" an empty prefab; the host may register
-// prefabs with AssetBundle.RegisterPrefab (the stand-in's own API). Assets are found as Unity does: by file name
-// with or without extension, or by the path inside the bundle, ignoring case. As in Unity, a bundle whose name is
+// TextAssets, images a Texture2D/Sprite of their pixels, audio an AudioClip, "x.prefab" an empty prefab; the host
+// may register prefabs with AssetBundle.RegisterPrefab (the stand-in's own API). Assets are found as Unity does: by
+// file name with or without extension, or by the path inside the bundle, ignoring case. As in Unity, a bundle whose name is
 // already loaded cannot be loaded again until it is unloaded.
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.TextAsset and UnityEngine.Resources (Unity engine): Resources.Load reads
-// <dataPath>/Resources/<path>.<ext> (text as TextAsset, images as a blank 2x2 Texture2D or Sprite, audio as an
+// <dataPath>/Resources/<path>.<ext> (text as TextAsset, images as a Texture2D or Sprite of their pixels, audio as an
 // AudioClip); prefabs come from the host's registry (Resources.RegisterPrefab, the stand-in's own API), otherwise
 // the load gives null as Unity does for a missing asset. Loaded assets are kept, so a path loads the same object.
 using System;
@@ -78,8 +78,8 @@ namespace UnityEngine
         static string Normalize(string path) => (path ?? "").Replace('\\', '/').Trim('/');
     }
 
-    // Turns files into assets, for Resources and AssetBundle: text files become TextAssets, images a blank 2x2
-    // Texture2D (or a Sprite of it), audio files an AudioClip, .prefab files an empty prefab GameObject.
+    // Turns files into assets, for Resources and AssetBundle: text files become TextAssets, images a Texture2D
+    // of their pixels (or a Sprite of it), audio files an AudioClip, .prefab files an empty prefab GameObject.
     internal static class AssetFiles
     {
         public enum Kind { None, Text, Image, Audio, Prefab }
@@ -132,15 +132,34 @@ namespace UnityEngine
             {
                 case Kind.Text: return new TextAsset(read()) { name = name };
                 case Kind.Image:
-                    var texture = new Texture2D(2, 2) { name = name };
+                    var texture = ImageTexture(name, read);
                     if (type != typeof(Sprite)) return texture;
-                    var sprite = Sprite.Create(texture, new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f), 100f);
+                    var sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f), 100f);
                     sprite.name = name;
                     return sprite;
                 case Kind.Audio: return AudioClipData.Create(name, read());
                 case Kind.Prefab: return EngineHost.NewPrefab(name);
                 default: return null;
             }
+        }
+
+        // An image keeps its own size and pixels (rows from the bottom, as Unity holds them); a file that does not
+        // decode gives a blank 2x2 texture.
+        static Texture2D ImageTexture(string name, Func<byte[]> read)
+        {
+            StbImageSharp.ImageResult image;
+            try { image = StbImageSharp.ImageResult.FromMemory(read(), StbImageSharp.ColorComponents.RedGreenBlueAlpha); }
+            catch (Exception) { return new Texture2D(2, 2) { name = name }; }
+            var texture = new Texture2D(image.Width, image.Height) { name = name };
+            var pixels = new Color32[image.Width * image.Height];
+            for (int y = 0; y < image.Height; y++)
+                for (int x = 0; x < image.Width; x++)
+                {
+                    int i = ((image.Height - 1 - y) * image.Width + x) * 4;
+                    pixels[y * image.Width + x] = new Color32(image.Data[i], image.Data[i + 1], image.Data[i + 2], image.Data[i + 3]);
+                }
+            texture.SetPixels32(pixels);
+            return texture;
         }
 
         // A prefab asked for by one of its component types gives that component.

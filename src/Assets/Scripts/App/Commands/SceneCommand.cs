@@ -87,7 +87,8 @@ namespace Assets.Scripts.App.Commands
 
             bool LoadGameAction()
             {
-                return LoadByDm(command.sceneDmRef);
+                // A command that names the scene by its game group and key is given that scene.
+                return LoadByDm(command.sceneDmRef ?? ResManager.ins.dm.sceneTree.GetGameGroup(command.groupKey).FindSceneChild(command.sceneKey, true));
             }
 
             /// <summary>

@@ -12,8 +12,8 @@ using FENBETO.PixelWorks;
 
 namespace Assets.Scripts.Games.ColoringBook.FreeColoring {
     /// <summary>
-    /// Play section for the free coloring scene; nothing here checks answers, and no tap handler
-    /// calls FloodFillAction.
+    /// Play section for the free coloring scene; nothing here checks answers, and a tap (the
+    /// pointer coming up) fills through FloodFillAction.
     /// </summary>
     public class FreeColorinPlaySection : MonoBehaviour,IPointerDownHandler, IPointerUpHandler {
         public ColoringBookPointerView pointerView;
@@ -37,6 +37,11 @@ namespace Assets.Scripts.Games.ColoringBook.FreeColoring {
         public void OnPointerUp(PointerEventData eventData) {
             downFlag = false;
             pointerView.UpAction();
+            // The tap point, from the image's pivot to its bottom-left, is the texture pixel.
+            RectTransform rect = image.transform as RectTransform;
+            if (RectTransformUtility.ScreenPointToLocalPointInRectangle(rect, eventData.position, eventData.pressEventCamera, out Vector2 loc)) {
+                FloodFillAction((int)(loc.x + rect.rect.size.x * rect.pivot.x), (int)(loc.y + rect.rect.size.y * rect.pivot.y));
+            }
         }
 
         public void OnPointerDown(PointerEventData eventData) {
