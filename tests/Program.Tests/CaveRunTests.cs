@@ -85,4 +85,19 @@ public class CaveRunTests
         Assert.Equal(CaveRunCharState.Run, ch.state);
         Assert.True(scene.score.Value < 1);
     }
+
+    [Fact]
+    public void EveryThirtySecondsOfRunningIsANewStageAndEachNewPathBundleCarriesAnObstacle()
+    {
+        var scene = StartRun();
+        Assert.Equal(1, scene.stageDm.stageIndex);
+        EngineHost.RunFrames(31 * 30);
+        Assert.Equal(2, scene.stageDm.stageIndex);
+        Assert.InRange(scene.score.Value, 305f, 315f);
+        var seen = Object.FindObjectsOfType<CaveRunPathBlockBundle>().Select(b => b.orderIndex).ToList();
+        Assert.True(EngineHost.RunUntil(() => Object.FindObjectsOfType<CaveRunPathBlockBundle>().Any(b => !seen.Contains(b.orderIndex)), 300));
+        var fresh = Object.FindObjectsOfType<CaveRunPathBlockBundle>().Where(b => !seen.Contains(b.orderIndex)).ToList();
+        // One obstacle up to stage 2 (a random count from 1 below the stage number).
+        Assert.All(fresh, b => Assert.Single(b.GetComponentsInChildren<CaveRunObstacleComp>()));
+    }
 }
