@@ -71,11 +71,13 @@ static class GameHost
     }
 
     // From the map menu to the game's level menu, as a game button does.
-    public static BallBalanceGameDm OpenLevelMenu()
+    public static BallBalanceGameDm OpenLevelMenu() => OpenLevelMenu<BallBalanceGameDm>(Game);
+
+    public static T OpenLevelMenu<T>(string game) where T : GameAbsDm
     {
-        Facade.ins.Fire(new GameStartCommand { gameName = Game });
-        Assert.True(NavApp.RunUntilScene("ballBalanceLevelMenu"));
-        return (BallBalanceGameDm)GameAbsDm.GetCurrent();
+        Facade.ins.Fire(new GameStartCommand { gameName = game });
+        Assert.True(NavApp.RunUntilScene(game + "LevelMenu"));
+        return (T)GameAbsDm.GetCurrent();
     }
 
     public static GameLevelMenuItemView MenuItem(int index) =>

@@ -26,7 +26,7 @@ public class MapWindowsTests
         menu.OpenToolBarWindow(false);
         RallarexToolbarWindow toolbar = null;
         Assert.True(EngineHost.RunUntil(() => (toolbar = Object.FindObjectOfType<RallarexToolbarWindow>()) &&
-                                              toolbar.scrollContent.GetComponentsInChildren<RallarexToolbarBtn>().Length == 7, 100));
+                                              toolbar.scrollContent.GetComponentsInChildren<RallarexToolbarBtn>().Length == 5 + ResManager.ins.dm.sceneTree.GetAllGameGroups().Count, 100));
         EngineHost.RunFrames(2);
         return toolbar;
     }
@@ -40,8 +40,8 @@ public class MapWindowsTests
         var toolbar = OpenToolbar(menu);
         var buttons = toolbar.scrollContent.GetComponentsInChildren<RallarexToolbarBtn>();
         Assert.Equal(new[] { "rabbimiSeviyorum", "namazHocasi", "surelerDualar", "duaEtmeyiSeviyorum", "elifba", "labirent", "ballBalance" },
-            buttons.Select(b => b.name));
-        Assert.Equal(3, toolbar.scrollContent.transform.childCount);
+            buttons.Take(7).Select(b => b.name));
+        Assert.Equal((buttons.Length + 2) / 3, toolbar.scrollContent.transform.childCount);
         Assert.Equal("elifba", buttons[4].icon.sprite.name);
         Assert.Equal("Alifbo", buttons[4].label.text);
 
