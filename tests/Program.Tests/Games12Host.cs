@@ -1,5 +1,7 @@
 using System.Linq;
 using Assets.Scripts.Games.Common;
+using Assets.Scripts.Games.FarkBulmaca;
+using Assets.Scripts.Games.FarkBulmaca.PlayObjects;
 using Assets.Scripts.Games.Hafiza;
 using Assets.Scripts.Games.Hafiza.PlayObjests;
 using UnityEngine;
@@ -31,6 +33,53 @@ static class Games12Host
             scene.cardViewPrefab.image = Child(scene.cardViewPrefab.wrapperRect.gameObject, "front").gameObject.AddComponent<Image>();
             scene.cardViewPrefab.backImage = Child(scene.cardViewPrefab.wrapperRect.gameObject, "back").gameObject.AddComponent<Image>();
         });
+        EngineHost.RegisterScene("FarkBul", BuildFarkBul);
+    }
+
+    // The two pictures side by side, each in its own viewport with its zoomer (centres at x 400 and 1200, y 450; 600x700),
+    // the zoomer's tap event wired to its picture as the inspector wires it; a screen-space canvas, so no camera.
+    static void BuildFarkBul()
+    {
+        Blank.SceneObject<ValnoVo>("GameStarter");
+        var go = new GameObject("FarkBul", typeof(RectTransform));
+        var scene = go.AddComponent<FarkBulPlayScene>();
+        scene.leftImg = Picture(go, 0, 400);
+        scene.rightImg = Picture(go, 1, 1200);
+        ((FarkBulMagnetView)scene.leftImg.zoomer).siblingView = (FarkBulMagnetView)scene.rightImg.zoomer;
+        ((FarkBulMagnetView)scene.rightImg.zoomer).siblingView = (FarkBulMagnetView)scene.leftImg.zoomer;
+        Blank.Fill(scene);
+        scene.circleSignPrefab.gameObject.AddComponent<Image>();
+        scene.timerView.clockIcon.gameObject.AddComponent<Animator>();
+        scene.timerView.startSecond = 60;
+    }
+
+    static FBImageView Picture(GameObject scene, int order, float x)
+    {
+        var viewport = Child(scene, "viewport" + order);
+        viewport.sizeDelta = new Vector2(600, 700);
+        viewport.anchoredPosition = new Vector2(x, 450);
+        var content = Child(viewport.gameObject, "picture" + order);
+        content.sizeDelta = viewport.sizeDelta;
+        content.gameObject.AddComponent<Image>();
+        var view = content.gameObject.AddComponent<FBImageView>();
+        view.orderIndex = order;
+        view.partsHolder = Child(content.gameObject, "parts");
+        view.partsHolder.anchorMin = Vector2.zero;
+        (view.partsHolder.anchorMax, view.partsHolder.sizeDelta) = (Vector2.one, Vector2.zero);
+        var zoomer = viewport.gameObject.AddComponent<FarkBulMagnetView>();
+        (zoomer.scrollRect, zoomer.scrollContent, zoomer.onTap) = (viewport, content, new Assets.Scripts.Common.Events.CommonUnityEvents.Vector2Event());
+        zoomer.onTap.AddListener(view.OnZoomerTab);
+        view.zoomer = zoomer;
+        return view;
+    }
+
+    // A mouse click at a screen point, pressed one frame and released the next.
+    public static void ClickAt(Vector2 point)
+    {
+        Input.SetMouse(point, 0, true);
+        EngineHost.RunFrame();
+        Input.SetMouse(point, 0, false);
+        EngineHost.RunFrame();
     }
 
     static RectTransform Child(GameObject parent, string name)
@@ -48,7 +97,8 @@ static class Games12Host
         EventSystem.SimulateClick(GameHost.MenuItem(index).gameObject);
         Assert.True(NavApp.RunUntilScene(sceneKey));
         var starter = Find<ValnoVo>();
-        Assert.True(EngineHost.RunUntil(() => starter.sharedBundle.currState == App.EvneMex.ResDownloader.PostBundleState.Ready, 100));
+        Assert.True(EngineHost.RunUntil(() => starter.sharedBundle?.currState == App.EvneMex.ResDownloader.PostBundleState.Ready, 100),
+            TestApp.Log.LastOrDefault(l => l.Contains("Exception")));
         return starter;
     }
 

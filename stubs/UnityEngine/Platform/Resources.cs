@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.TextAsset and UnityEngine.Resources (Unity engine): Resources.Load reads
-// <dataPath>/Resources/<path>.<ext> (text as TextAsset, images as a blank 2x2 Texture2D or Sprite, audio as an
+// <dataPath>/Resources/<path>.<ext> (text as TextAsset, images as a blank Texture2D or Sprite of the PNG's size, audio as an
 // AudioClip); prefabs come from the host's registry (Resources.RegisterPrefab, the stand-in's own API), otherwise
 // the load gives null as Unity does for a missing asset. Loaded assets are kept, so a path loads the same object.
 using System;
@@ -132,9 +132,14 @@ namespace UnityEngine
             {
                 case Kind.Text: return new TextAsset(read()) { name = name };
                 case Kind.Image:
-                    var texture = new Texture2D(2, 2) { name = name };
+                    // Blank, of the size a PNG's header gives (else 2x2).
+                    var bytes = read();
+                    bool png = bytes.Length >= 24 && bytes[12] == 'I' && bytes[13] == 'H' && bytes[14] == 'D' && bytes[15] == 'R';
+                    int width = png ? bytes[16] << 24 | bytes[17] << 16 | bytes[18] << 8 | bytes[19] : 2;
+                    int height = png ? bytes[20] << 24 | bytes[21] << 16 | bytes[22] << 8 | bytes[23] : 2;
+                    var texture = new Texture2D(width, height) { name = name };
                     if (type != typeof(Sprite)) return texture;
-                    var sprite = Sprite.Create(texture, new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f), 100f);
+                    var sprite = Sprite.Create(texture, new Rect(0, 0, width, height), new Vector2(0.5f, 0.5f), 100f);
                     sprite.name = name;
                     return sprite;
                 case Kind.Audio: return AudioClipData.Create(name, read());
