@@ -3,6 +3,7 @@ using Assets.Scripts.Games.Common;
 using Assets.Scripts.Games.FarkBulmaca;
 using Assets.Scripts.Games.FarkBulmaca.PlayObjects;
 using Assets.Scripts.Games.Hafiza;
+using Assets.Scripts.Games.JigsawPuzzle;
 using Assets.Scripts.Games.Hafiza.PlayObjests;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -34,6 +35,7 @@ static class Games12Host
             scene.cardViewPrefab.backImage = Child(scene.cardViewPrefab.wrapperRect.gameObject, "back").gameObject.AddComponent<Image>();
         });
         EngineHost.RegisterScene("FarkBul", BuildFarkBul);
+        EngineHost.RegisterScene("Jigsaw", BuildJigsaw);
     }
 
     // The two pictures side by side, each in its own viewport with its zoomer (centres at x 400 and 1200, y 450; 600x700),
@@ -51,6 +53,28 @@ static class Games12Host
         scene.circleSignPrefab.gameObject.AddComponent<Image>();
         scene.timerView.clockIcon.gameObject.AddComponent<Animator>();
         scene.timerView.startSecond = 60;
+    }
+
+    // The board (800x600, the picture's size) in a full-screen viewport with its zoomer; pieces are anchored at the
+    // board's lower-left corner.
+    static void BuildJigsaw()
+    {
+        Blank.SceneObject<ValnoVo>("GameStarter");
+        var go = new GameObject("Jigsaw", typeof(RectTransform));
+        var scene = go.AddComponent<JigsawPlayScene>();
+        var viewport = Child(go, "viewport");
+        (viewport.sizeDelta, viewport.anchoredPosition) = (new Vector2(1600, 900), new Vector2(800, 450));
+        scene.grid = Child(viewport.gameObject, "grid");
+        scene.grid.sizeDelta = new Vector2(800, 600);
+        scene.magnetView = viewport.gameObject.AddComponent<JigsawMagnetView>();
+        (scene.magnetView.scrollRect, scene.magnetView.scrollContent) = (viewport, scene.grid);
+        var cell = Child(scene.grid.gameObject, "cell");
+        (cell.anchorMin, cell.anchorMax, cell.pivot) = (Vector2.zero, Vector2.zero, Vector2.zero);
+        scene.cellPrefab = cell.gameObject.AddComponent<JigsawCellView>();
+        (scene.cellPrefab.rectTr, scene.cellPrefab.cg) = (cell, cell.gameObject.AddComponent<CanvasGroup>());
+        scene.cellPrefab.buttonRef = cell.gameObject.AddComponent<Button>();
+        Blank.Fill(scene.cellPrefab);
+        Blank.Fill(scene).viewList = null; // a two-dimensional array is not serialized
     }
 
     static FBImageView Picture(GameObject scene, int order, float x)
@@ -90,6 +114,15 @@ static class Games12Host
     }
 
     public static T Find<T>() where T : Object => GameHost.Find<T>();
+
+    // The app on its map, the game's level menu (its model parsed), then a level played in the game's scene.
+    public static ValnoVo Play<T>(string game, int level, out T dm) where T : Assets.Scripts.Games.Common.GameModel.GameAbsDm
+    {
+        Register();
+        GameHost.StartAtMapMenu();
+        dm = GameHost.OpenLevelMenu<T>(game);
+        return PlayLevel(level, game);
+    }
 
     // A click on the level in the menu, then the game scene with its starter and score window bundle ready.
     public static ValnoVo PlayLevel(int index, string sceneKey)

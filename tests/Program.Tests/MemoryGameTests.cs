@@ -12,12 +12,9 @@ public class MemoryGameTests
     [Fact]
     public void TheCardsAreDealtAndAWrongPairTurnsBackWhileMatchedPairsWinTheLevel()
     {
-        Games12Host.Register();
-        GameHost.StartAtMapMenu();
-        var dm = GameHost.OpenLevelMenu<HafizaDm>("hafiza");
+        var starter = Games12Host.Play<HafizaDm>("hafiza", 0, out var dm);
         Assert.Equal(3, dm.stageList.Count);
         Assert.Equal("meva", dm.stageList[0].category.key);
-        var starter = Games12Host.PlayLevel(0, "hafiza");
 
         // Difficulty 1 deals three pairs on a 2x3 grid, each card on its own cell, face down.
         var cards = Cards();
@@ -53,10 +50,7 @@ public class MemoryGameTests
     [Fact]
     public void ATapWhileAWrongPairIsOpenTurnsItBackAtOnceAndCountsTheMistake()
     {
-        Games12Host.Register();
-        GameHost.StartAtMapMenu();
-        GameHost.OpenLevelMenu<HafizaDm>("hafiza");
-        Games12Host.PlayLevel(0, "hafiza");
+        Games12Host.Play<HafizaDm>("hafiza", 0, out _);
         var cards = Cards();
         var first = cards[0];
         var wrong = cards.First(c => c.pair != first.pair);

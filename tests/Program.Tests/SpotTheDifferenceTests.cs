@@ -10,10 +10,7 @@ public class SpotTheDifferenceTests
 {
     static FarkBulPlayScene Start(out FarkBulDm dm, out Assets.Scripts.Games.Common.ValnoVo starter)
     {
-        Games12Host.Register();
-        GameHost.StartAtMapMenu();
-        dm = GameHost.OpenLevelMenu<FarkBulDm>("farkBul");
-        starter = Games12Host.PlayLevel(0, "farkBul");
+        starter = Games12Host.Play("farkBul", 0, out dm);
         return Games12Host.Find<FarkBulPlayScene>();
     }
 
