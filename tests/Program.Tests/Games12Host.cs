@@ -2,7 +2,15 @@ using System.Linq;
 using Assets.Scripts.Games.Common;
 using Assets.Scripts.Games.FarkBulmaca;
 using Assets.Scripts.Games.FarkBulmaca.PlayObjects;
+using Assets.Scripts.Common.CommonComps.PrefabProvider;
+using Assets.Scripts.Common.FlashToUnity;
+using Assets.Scripts.Games.EggCatching;
 using Assets.Scripts.Games.Hafiza;
+using Assets.Scripts.Games.HamHam;
+using Assets.Scripts.Games.HamHam.gameModel;
+using Assets.Scripts.Games.HamHam.Helpers;
+using Assets.Scripts.Games.HamHam.hero;
+using Assets.Scripts.Games.HamHam.playObjects;
 using Assets.Scripts.Games.JigsawPuzzle;
 using Assets.Scripts.Games.Hafiza.PlayObjests;
 using UnityEngine;
@@ -36,6 +44,7 @@ static class Games12Host
         });
         EngineHost.RegisterScene("FarkBul", BuildFarkBul);
         EngineHost.RegisterScene("Jigsaw", BuildJigsaw);
+        EngineHost.RegisterScene("HamHam", BuildHamHam);
     }
 
     // The two pictures side by side, each in its own viewport with its zoomer (centres at x 400 and 1200, y 450; 600x700),
@@ -75,6 +84,77 @@ static class Games12Host
         scene.cellPrefab.buttonRef = cell.gameObject.AddComponent<Button>();
         Blank.Fill(scene.cellPrefab);
         Blank.Fill(scene).viewList = null; // a two-dimensional array is not serialized
+    }
+
+    // The sea: a camera over it, the hero (its three forms with their colliders, a body for the hit checker), the
+    // fish templates the generator copies (each with its "renderer" child collider), the UI, the in-game level
+    // window, the text notifier and the level XML the scene holds as a text asset.
+    static void BuildHamHam()
+    {
+        Blank.SceneObject<ValnoVo>("GameStarter");
+        var go = new GameObject("HamHam", typeof(RectTransform));
+        var scene = go.AddComponent<HamHamPlayScene>();
+        scene.levelXmlAsset = new TextAsset(System.IO.File.ReadAllText(System.IO.Path.Combine(Application.dataPath, "Games/HamHam/HamHamLevels.xml")));
+        scene.cam = new GameObject("Main Camera").AddComponent<Camera>();
+        (scene.cam.orthographic, scene.cam.orthographicSize) = (true, 5);
+        scene.cam.transform.position = new Vector3(0, 0, -10);
+        scene.hhSfx = new GameObject("sfx").AddComponent<EggCatchingSfx>();
+
+        var hero = new GameObject("hero", typeof(Rigidbody2D));
+        scene.hero = hero.AddComponent<HamHamHeroView>();
+        hero.AddComponent<HamHamHeroHitChecker>();
+        scene.inputFollower = hero.AddComponent<HamHamMouseFollower>();
+        (scene.inputFollower.cam, scene.hero.stateList) = (scene.cam, new System.Collections.Generic.List<HamHamHeroState>());
+        for (var i = 0; i < 3; i++)
+        {
+            var state = new GameObject("state" + i, typeof(BoxCollider2D));
+            state.transform.SetParent(hero.transform, false);
+            state.SetActive(false);
+            var comp = state.AddComponent<HamHamHeroState>();
+            (comp.normalAnim, comp.hitAnim) = (Clip(state, "normal"), Clip(state, "hit"));
+            state.SetActive(i == 0);
+            scene.hero.stateList.Add(comp);
+        }
+
+        scene.prefabProvider = new GameObject("prefabs").AddComponent<BasePrefabProvider>();
+        scene.prefabProvider.prefabList = new[]
+        {
+            Fish("f2u_fish_0", SeaAnimalName.YellowFish, true), Fish("f2u_fish_3", SeaAnimalName.RedFish, true),
+            Fish("f2u_fish_1", SeaAnimalName.PurpleFish, false), Fish("f2u_fish_2", SeaAnimalName.GreenFish, false),
+            Fish("f2u_shark_clip", SeaAnimalName.Shark, false), Fish("f2u_sea_star", SeaAnimalName.SeaStar, false),
+            Clip(null, "f2u_hero_bite_clip").gameObject
+        };
+        scene.fishGenerator = new GameObject("fishes").AddComponent<HamHamFishGenerator>();
+        scene.fishGenerator.prefabProvider = scene.prefabProvider;
+        scene.levelWinMed = GameHost.LevelSelectWindow();
+        scene.notfiyManager = GameHost.TextNotifier();
+        Blank.Fill(scene);
+    }
+
+    static GameObject Fish(string name, SeaAnimalName animal, bool prey) => EngineHost.NewPrefab(name, go =>
+    {
+        var clip = Clip(go);
+        clip.targetRenderer.gameObject.AddComponent<BoxCollider2D>();
+        var view = go.AddComponent<HamHamFishView>();
+        (view.animalName, view.isPrey, view.animRef) = (animal, prey, clip);
+        if (animal == SeaAnimalName.SeaStar) go.AddComponent<HamHamSeaStarView>().img = clip.targetRenderer;
+    });
+
+    // A clip of frames drawn on its "renderer" child.
+    static F2UAnimator Clip(GameObject go)
+    {
+        var clip = go.AddComponent<F2UAnimator>();
+        clip.targetRenderer = new GameObject("renderer").AddComponent<SpriteRenderer>();
+        clip.targetRenderer.transform.SetParent(go.transform, false);
+        (clip.onEndOfFrame, clip.onStartOfFrame) = (new UnityEngine.Events.UnityEvent(), new UnityEngine.Events.UnityEvent());
+        return clip;
+    }
+
+    static F2UAnimator Clip(GameObject parent, string name)
+    {
+        var go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent.transform, false);
+        return Clip(go);
     }
 
     static FBImageView Picture(GameObject scene, int order, float x)
