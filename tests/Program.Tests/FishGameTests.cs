@@ -98,4 +98,19 @@ public class FishGameTests
             PurchaseHost.ClearStoredReceipt();
         }
     }
+
+    [Fact]
+    public void ALevelsFirstStageHasAtLeastEighteenSmallFishAndItsSpeedDefaultsToTen()
+    {
+        GameHost.StartAtMapMenu();
+        var counts = string.Concat(new[] { "A", "B", "C" }.SelectMany(d => Enumerable.Range(1, 4).Select(j => $"<fishSpecie{j}{d}>5</fishSpecie{j}{d}>")));
+        var dm = new HamHamXmlParser().CreateDm(new TextAsset($"<levels><level><endScore>300</endScore><fishRunRadius>50</fishRunRadius>{counts}</level></levels>"));
+        var level = dm.currentLevel;
+        Assert.Equal((1.5f, 10f), (level.fishRunRadius, level.speedScale));
+        Assert.Equal(18, level.subStages[0].fishCountMap[SeaAnimalName.RedFish] + level.subStages[0].fishCountMap[SeaAnimalName.YellowFish]);
+        Assert.Equal(5, level.subStages[1].fishCountMap[SeaAnimalName.RedFish] + level.subStages[1].fishCountMap[SeaAnimalName.YellowFish]);
+        // Only the prey a stage allows count towards its score: red and yellow first, then purple, then green.
+        Assert.Equal(18 * 10 + level.subStages[0].fishCountMap[SeaAnimalName.RedFish] * 5, level.subStages[0].calcScore);
+        Assert.Equal(level.subStages[1].fishCountMap[SeaAnimalName.RedFish] * 5 + 5 * 10 + 5 * 20, level.subStages[1].calcScore);
+    }
 }

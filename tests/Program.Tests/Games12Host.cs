@@ -6,13 +6,13 @@ using Assets.Scripts.Common.CommonComps.PrefabProvider;
 using Assets.Scripts.Common.FlashToUnity;
 using Assets.Scripts.Games.EggCatching;
 using Assets.Scripts.Games.Hafiza;
+using Assets.Scripts.Games.Hafiza.PlayObjests;
 using Assets.Scripts.Games.HamHam;
 using Assets.Scripts.Games.HamHam.gameModel;
 using Assets.Scripts.Games.HamHam.Helpers;
 using Assets.Scripts.Games.HamHam.hero;
 using Assets.Scripts.Games.HamHam.playObjects;
 using Assets.Scripts.Games.JigsawPuzzle;
-using Assets.Scripts.Games.Hafiza.PlayObjests;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -28,23 +28,26 @@ static class Games12Host
     {
         if (registered) return;
         registered = true;
-        EngineHost.RegisterScene("Hafiza", () =>
-        {
-            Blank.SceneObject<ValnoVo>("GameStarter");
-            var scene = Blank.SceneObject<HafizaPlayScene>("HafizaPlayScene");
-            ((RectTransform)scene.cardsHolder.transform).sizeDelta = new Vector2(1200, 900);
-            Object.DestroyImmediate(scene.cardViewPrefab.gameObject);
-            var card = new GameObject("card", typeof(RectTransform), typeof(Button), typeof(CanvasGroup));
-            ((RectTransform)card.transform).sizeDelta = new Vector2(200, 250);
-            card.transform.SetParent(scene.transform, false);
-            scene.cardViewPrefab = card.AddComponent<HafizaCardView>();
-            scene.cardViewPrefab.wrapperRect = Child(card, "wrapper");
-            scene.cardViewPrefab.image = Child(scene.cardViewPrefab.wrapperRect.gameObject, "front").gameObject.AddComponent<Image>();
-            scene.cardViewPrefab.backImage = Child(scene.cardViewPrefab.wrapperRect.gameObject, "back").gameObject.AddComponent<Image>();
-        });
+        EngineHost.RegisterScene("Hafiza", BuildHafiza);
         EngineHost.RegisterScene("FarkBul", BuildFarkBul);
         EngineHost.RegisterScene("Jigsaw", BuildJigsaw);
         EngineHost.RegisterScene("HamHam", BuildHamHam);
+    }
+
+    // The card grid (1200x900) and the card template: its front and back faces on a wrapper that turns.
+    static void BuildHafiza()
+    {
+        Blank.SceneObject<ValnoVo>("GameStarter");
+        var scene = Blank.SceneObject<HafizaPlayScene>("HafizaPlayScene");
+        ((RectTransform)scene.cardsHolder.transform).sizeDelta = new Vector2(1200, 900);
+        Object.DestroyImmediate(scene.cardViewPrefab.gameObject);
+        var card = new GameObject("card", typeof(RectTransform), typeof(Button), typeof(CanvasGroup));
+        ((RectTransform)card.transform).sizeDelta = new Vector2(200, 250);
+        card.transform.SetParent(scene.transform, false);
+        scene.cardViewPrefab = card.AddComponent<HafizaCardView>();
+        scene.cardViewPrefab.wrapperRect = Child(card, "wrapper");
+        scene.cardViewPrefab.image = Child(scene.cardViewPrefab.wrapperRect.gameObject, "front").gameObject.AddComponent<Image>();
+        scene.cardViewPrefab.backImage = Child(scene.cardViewPrefab.wrapperRect.gameObject, "back").gameObject.AddComponent<Image>();
     }
 
     // The two pictures side by side, each in its own viewport with its zoomer (centres at x 400 and 1200, y 450; 600x700),
