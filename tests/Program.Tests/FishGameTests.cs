@@ -5,20 +5,17 @@ using Assets.Scripts.Games.HamHam;
 using Assets.Scripts.Games.HamHam.gameModel;
 using Assets.Scripts.Games.HamHam.hero;
 using Assets.Scripts.Games.HamHam.playObjects;
-using Assets.Scripts.Mdl.IAP;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
 public class FishGameTests
 {
-    // The app bought (the fish game has no demo levels on a computer), the game scene up and its level window's first
-    // level chosen.
+    // The game scene up and its level window's first level (a demo level) chosen.
     static HamHamPlayScene Start()
     {
         Games12Host.Register();
         GameHost.StartAtMapMenu();
-        PurchaseHost.SetStoredReceipt(PaymentMethod.CyvirioPayPc);
         App.EvneMex.Facade.ins.Fire(new Assets.Scripts.App.Commands.GameStartCommand { gameName = "hamHam" });
         Assert.True(NavApp.RunUntilScene("hamHam"));
         LswMenuItemView item = null;
@@ -41,62 +38,48 @@ public class FishGameTests
     [Fact]
     public void TheFishEatsSmallerFishGrowsThroughItsFormsAndWinsAtTheLevelsEndScore()
     {
-        try
-        {
-            var scene = Start();
-            var level = scene.gameDm.currentLevel;
-            Assert.Equal((90, 1.25f, 10f), (level.endScore, level.fishRunRadius, level.speedScale));
-            for (var i = 0; i < 10 && level.subStageIndex.Value == 0; i++) Meet(scene, SeaAnimalName.YellowFish);
-            Assert.Equal(1, scene.heroState);
-            Assert.True(scene.hero.stateList[1].gameObject.activeSelf && !scene.hero.stateList[0].gameObject.activeSelf);
-            for (var i = 0; i < 10 && level.subStageIndex.Value == 1; i++) Meet(scene, SeaAnimalName.PurpleFish);
-            Assert.Equal(2, scene.heroState);
-            for (var i = 0; i < 10 && scene.isPlaying; i++) Meet(scene, SeaAnimalName.GreenFish);
+        var scene = Start();
+        var level = scene.gameDm.currentLevel;
+        Assert.Equal((90, 1.25f, 10f), (level.endScore, level.fishRunRadius, level.speedScale));
+        for (var i = 0; i < 10 && level.subStageIndex.Value == 0; i++) Meet(scene, SeaAnimalName.YellowFish);
+        Assert.Equal(1, scene.heroState);
+        Assert.True(scene.hero.stateList[1].gameObject.activeSelf && !scene.hero.stateList[0].gameObject.activeSelf);
+        for (var i = 0; i < 10 && level.subStageIndex.Value == 1; i++) Meet(scene, SeaAnimalName.PurpleFish);
+        Assert.Equal(2, scene.heroState);
+        for (var i = 0; i < 10 && scene.isPlaying; i++) Meet(scene, SeaAnimalName.GreenFish);
 
-            var starter = Games12Host.Find<Assets.Scripts.Games.Common.ValnoVo>();
-            Assert.True(EngineHost.RunUntil(() => starter.scorePanel != null, 10));
-            var panel = starter.scorePanel;
-            Assert.True(level.totalScore.Value >= 90);
-            Assert.Equal(3, panel.headerView.starCount);
-            Assert.Equal(level.totalScore.Value.ToString(), panel.fieldsHolder.GetComponentsInChildren<GameScoreFieldLineGroup>().Single().valueField.text);
-            Assert.Equal(" +3", panel.skillCoinView.newCountLabel.text);
-            Assert.False(scene.gameDm.stageList[1].reg.locked);
-        }
-        finally
-        {
-            PurchaseHost.ClearStoredReceipt();
-        }
+        var starter = Games12Host.Find<Assets.Scripts.Games.Common.ValnoVo>();
+        Assert.True(EngineHost.RunUntil(() => starter.scorePanel != null, 10));
+        var panel = starter.scorePanel;
+        Assert.True(level.totalScore.Value >= 90);
+        Assert.Equal(3, panel.headerView.starCount);
+        Assert.Equal(level.totalScore.Value.ToString(), panel.fieldsHolder.GetComponentsInChildren<GameScoreFieldLineGroup>().Single().valueField.text);
+        Assert.Equal(" +3", panel.skillCoinView.newCountLabel.text);
+        Assert.False(scene.gameDm.stageList[1].reg.locked);
     }
 
     [Fact]
     public void ABiggerFishCostsALifeButNotWhileTheHeroBlinksAndTheLastLifeLosesTheLevel()
     {
-        try
-        {
-            var scene = Start();
-            var level = scene.gameDm.currentLevel;
-            Meet(scene, SeaAnimalName.Shark);
-            Assert.Equal(2, level.liveCount.Value);
-            Assert.True(scene.hero.onPrefatorHitState);
-            Meet(scene, SeaAnimalName.Shark);
-            Assert.Equal(2, level.liveCount.Value);
-            Assert.True(EngineHost.RunUntil(() => !scene.hero.onPrefatorHitState, 120));
-            Meet(scene, SeaAnimalName.Shark);
-            Assert.True(EngineHost.RunUntil(() => !scene.hero.onPrefatorHitState, 120));
-            Meet(scene, SeaAnimalName.YellowFish);
-            Meet(scene, SeaAnimalName.Shark);
+        var scene = Start();
+        var level = scene.gameDm.currentLevel;
+        Meet(scene, SeaAnimalName.Shark);
+        Assert.Equal(2, level.liveCount.Value);
+        Assert.True(scene.hero.onPrefatorHitState);
+        Meet(scene, SeaAnimalName.Shark);
+        Assert.Equal(2, level.liveCount.Value);
+        Assert.True(EngineHost.RunUntil(() => !scene.hero.onPrefatorHitState, 120));
+        Meet(scene, SeaAnimalName.Shark);
+        Assert.True(EngineHost.RunUntil(() => !scene.hero.onPrefatorHitState, 120));
+        Meet(scene, SeaAnimalName.YellowFish);
+        Meet(scene, SeaAnimalName.Shark);
 
-            Assert.Equal(0, level.liveCount.Value);
-            Assert.False(scene.isPlaying);
-            var panel = Games12Host.Find<Assets.Scripts.Games.Common.ValnoVo>().scorePanel;
-            Assert.Equal(0, panel.headerView.starCount);
-            Assert.Equal("10", panel.fieldsHolder.GetComponentsInChildren<GameScoreFieldLineGroup>().Single().valueField.text);
-            Assert.True(scene.gameDm.stageList[1].reg.locked);
-        }
-        finally
-        {
-            PurchaseHost.ClearStoredReceipt();
-        }
+        Assert.Equal(0, level.liveCount.Value);
+        Assert.False(scene.isPlaying);
+        var panel = Games12Host.Find<Assets.Scripts.Games.Common.ValnoVo>().scorePanel;
+        Assert.Equal(0, panel.headerView.starCount);
+        Assert.Equal("10", panel.fieldsHolder.GetComponentsInChildren<GameScoreFieldLineGroup>().Single().valueField.text);
+        Assert.True(scene.gameDm.stageList[1].reg.locked);
     }
 
     [Fact]
