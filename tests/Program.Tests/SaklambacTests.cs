@@ -36,7 +36,7 @@ public class SaklambacTests
     }
 
     // A wrong tap costs 10 s, a found part gives 10 s back (up to the start time); running out of time loses, with
-    // stars for the share found and 25 points for each part left.
+    // stars for the share found and 25 points for each part found.
     [Fact]
     public void WrongTapsCostTimeAndTheTimeOutLosesWithStarsForThePartsFound()
     {
@@ -52,7 +52,7 @@ public class SaklambacTests
 
         Assert.True(EngineHost.RunUntil(() => starter.scorePanel != null, 90));
         Assert.Equal(2, starter.scorePanel.headerView.starCount);
-        Assert.Equal("75", Games14Host.ShownScore(starter));
+        Assert.Equal("50", Games14Host.ShownScore(starter));
     }
 
     // Opened with no game data current, the scene parses the data of its bundle itself and plays the first level.

@@ -55,17 +55,16 @@ namespace Assets.Scripts.Games.NoktaBirlestirme
 
         private void Awake()
         {
+            // The events are made on load, so the listeners the scene adds before Start stay.
+            onCorrectClick = new UnityEvent();
+            onWrongClick = new UnityEvent();
+            onCompleted = new UnityEvent();
         }
 
         void Start()
         {
-            // Listeners must be added after this runs, because any wired in the Inspector are
-            // replaced here.
             canUseMouse = Application.platform != RuntimePlatform.Android &&
                                    Application.platform != RuntimePlatform.IPhonePlayer && Input.mousePresent;
-            onCorrectClick = new UnityEvent();
-            onWrongClick = new UnityEvent();
-            onCompleted = new UnityEvent();
             rectTr = transform as RectTransform;
             // A single-point array stands in for an empty line.
             var zeroPoints = new Vector2[] { Vector2.zero };

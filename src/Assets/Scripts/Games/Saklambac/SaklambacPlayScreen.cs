@@ -404,8 +404,8 @@ namespace Assets.Scripts.Games.Saklambac
             float percent = (float)(totalFound - notFoundParts.Count) / totalFound;
             percent = 3 * percent;
             scoreView.starCount = Mathf.CeilToInt(percent);
-            // Score is round(seconds left × 0.3) × part count + 25 for each part not found.
-            scoreView.score = (Mathf.Round(timerView.bufferSecond * 0.3f) * levelTotalPartCount) + (notFoundParts.Count * 25);
+            // Score is round(seconds left × 0.3) × part count + 25 for each part found.
+            scoreView.score = (Mathf.Round(timerView.bufferSecond * 0.3f) * levelTotalPartCount) + ((totalFound - notFoundParts.Count) * 25);
             scoreView.isWin = false;
 
             this.starter.ShowScoreScreen(scoreView);
