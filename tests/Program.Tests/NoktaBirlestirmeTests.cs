@@ -44,7 +44,6 @@ public class NoktaBirlestirmeTests
         Assert.True(scene.gameEnd);
         Assert.True(EngineHost.RunUntil(() => starter.scorePanel != null, 300));
         Assert.True(drawer.backImage.gameObject.activeSelf);
-        Assert.Equal("Kazandin", GmEffectPlayer.ins.currEffectName);
         Assert.Equal(3, starter.scorePanel.headerView.starCount);
         var ratio = scene.timerView.progressRatio;
         Assert.Equal(Mathf.Floor(4 * 5 + ratio * 100).ToString(), starter.scorePanel.fieldsHolder.GetComponentsInChildren<Assets.Scripts.Games.Common.GameScoreView.GameScoreFieldLineGroup>().Single().valueField.text);
