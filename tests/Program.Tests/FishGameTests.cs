@@ -22,7 +22,7 @@ public class FishGameTests
         Assert.True(EngineHost.RunUntil(() => (item = Object.FindObjectsOfType<LswMenuItemView>().FirstOrDefault(v => v.numText.text == "1")) != null, 100));
         EngineHost.RunFrames(30);
         EventSystem.SimulateClick(item.gameObject);
-        var scene = Games12Host.Find<HamHamPlayScene>();
+        var scene = GameHost.Find<HamHamPlayScene>();
         Assert.True(scene.isPlaying);
         return scene;
     }
@@ -48,7 +48,7 @@ public class FishGameTests
         Assert.Equal(2, scene.heroState);
         for (var i = 0; i < 10 && scene.isPlaying; i++) Meet(scene, SeaAnimalName.GreenFish);
 
-        var starter = Games12Host.Find<Assets.Scripts.Games.Common.ValnoVo>();
+        var starter = GameHost.Find<Assets.Scripts.Games.Common.ValnoVo>();
         Assert.True(EngineHost.RunUntil(() => starter.scorePanel != null, 10));
         var panel = starter.scorePanel;
         Assert.True(level.totalScore.Value >= 90);
@@ -76,7 +76,7 @@ public class FishGameTests
 
         Assert.Equal(0, level.liveCount.Value);
         Assert.False(scene.isPlaying);
-        var panel = Games12Host.Find<Assets.Scripts.Games.Common.ValnoVo>().scorePanel;
+        var panel = GameHost.Find<Assets.Scripts.Games.Common.ValnoVo>().scorePanel;
         Assert.Equal(0, panel.headerView.starCount);
         Assert.Equal("10", panel.fieldsHolder.GetComponentsInChildren<GameScoreFieldLineGroup>().Single().valueField.text);
         Assert.True(scene.gameDm.stageList[1].reg.locked);

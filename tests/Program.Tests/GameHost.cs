@@ -92,8 +92,27 @@ static class GameHost
         Assert.True(NavApp.RunUntilScene(game));
         var starter = Find<ValnoVo>();
         loaded ??= () => Find<BallBalanceCollectables>() != null;
-        Assert.True(EngineHost.RunUntil(() => starter.sharedBundle.currState == PostBundleState.Ready && loaded(), 100));
+        Assert.True(EngineHost.RunUntil(() => starter.sharedBundle?.currState == PostBundleState.Ready && loaded(), 100));
         return starter;
+    }
+
+    // From the map menu to a game without a level menu: its scene comes up with the shared bundle ready.
+    public static ValnoVo StartGame(string game, string sceneKey)
+    {
+        Facade.ins.Fire(new GameStartCommand { gameName = game });
+        Assert.True(NavApp.RunUntilScene(sceneKey));
+        var starter = Find<ValnoVo>();
+        Assert.True(EngineHost.RunUntil(() => starter.sharedBundle?.currState == PostBundleState.Ready, 100));
+        return starter;
+    }
+
+    // A mouse click at a screen point, pressed one frame and released the next.
+    public static void ClickAt(Vector3 screen)
+    {
+        Input.SetMouse(screen, 0, true);
+        EngineHost.RunFrame();
+        Input.SetMouse(screen, 0, false);
+        EngineHost.RunFrame();
     }
 
     public static T Find<T>() where T : Object => Object.FindObjectsOfType<T>().FirstOrDefault();

@@ -180,15 +180,6 @@ static class Games12Host
         return view;
     }
 
-    // A mouse click at a screen point, pressed one frame and released the next.
-    public static void ClickAt(Vector2 point)
-    {
-        Input.SetMouse(point, 0, true);
-        EngineHost.RunFrame();
-        Input.SetMouse(point, 0, false);
-        EngineHost.RunFrame();
-    }
-
     static RectTransform Child(GameObject parent, string name)
     {
         var go = new GameObject(name, typeof(RectTransform));
@@ -196,26 +187,13 @@ static class Games12Host
         return (RectTransform)go.transform;
     }
 
-    public static T Find<T>() where T : Object => GameHost.Find<T>();
-
     // The app on its map, the game's level menu (its model parsed), then a level played in the game's scene.
     public static ValnoVo Play<T>(string game, int level, out T dm) where T : Assets.Scripts.Games.Common.GameModel.GameAbsDm
     {
         Register();
         GameHost.StartAtMapMenu();
         dm = GameHost.OpenLevelMenu<T>(game);
-        return PlayLevel(level, game);
-    }
-
-    // A click on the level in the menu, then the game scene with its starter and score window bundle ready.
-    public static ValnoVo PlayLevel(int index, string sceneKey)
-    {
-        EventSystem.SimulateClick(GameHost.MenuItem(index).gameObject);
-        Assert.True(NavApp.RunUntilScene(sceneKey));
-        var starter = Find<ValnoVo>();
-        Assert.True(EngineHost.RunUntil(() => starter.sharedBundle?.currState == App.EvneMex.ResDownloader.PostBundleState.Ready, 100),
-            TestApp.Log.LastOrDefault(l => l.Contains("Exception")));
-        return starter;
+        return GameHost.PlayLevel(level, game, () => true);
     }
 
     public static void Click(Component c) => EventSystem.SimulateClick(c.gameObject);

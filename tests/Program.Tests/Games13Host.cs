@@ -1,6 +1,4 @@
 using System.Linq;
-using App.EvneMex;
-using Assets.Scripts.App.Commands;
 using Assets.Scripts.Games.Common;
 using System.Collections.Generic;
 using Assets.Scripts.Games.KarTopu;
@@ -194,20 +192,7 @@ static class Games13Host
     {
         Register();
         GameHost.StartAtMapMenu();
-        Facade.ins.Fire(new GameStartCommand { gameName = gameName });
-        Assert.True(NavApp.RunUntilScene(sceneKey));
-        var starter = GameHost.Find<ValnoVo>();
-        Assert.True(EngineHost.RunUntil(() => starter.sharedBundle.currState == App.EvneMex.ResDownloader.PostBundleState.Ready, 100));
-        return starter;
-    }
-
-    // A mouse click at a screen point: pressed for one frame, then released.
-    public static void Click(Vector3 screenPoint)
-    {
-        Input.SetMouse(screenPoint, 0, true);
-        EngineHost.RunFrame();
-        Input.SetMouse(screenPoint, 0, false);
-        EngineHost.RunFrame();
+        return GameHost.StartGame(gameName, sceneKey);
     }
 
     // KarTopu: waits for a character standing up at its place and throws a ball at it.
@@ -216,7 +201,7 @@ static class Games13Host
         KarTopuCharacterView target = null;
         Assert.True(EngineHost.RunUntil(() => (target = scene.characterList.FirstOrDefault(c =>
             c.charState == KarTopuCharState.Ready && c.transform.position == c.showPosition)) != null, 600));
-        Click(scene.cam.WorldToScreenPoint(target.showPosition));
+        GameHost.ClickAt(scene.cam.WorldToScreenPoint(target.showPosition));
         EngineHost.RunFrames(15);
     }
 

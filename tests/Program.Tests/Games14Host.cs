@@ -1,7 +1,4 @@
 using System.Linq;
-using App.EvneMex;
-using App.EvneMex.ResDownloader;
-using Assets.Scripts.App.Commands;
 using Assets.Scripts.Games.Common;
 using Assets.Scripts.Games.Common.GameScoreView;
 using Assets.Scripts.Games.Okcu;
@@ -95,15 +92,7 @@ static class Games14Host
     }
 
     // A mouse click at a world point, pressed for one frame and released the next.
-    public static void Click(Camera cam, Vector3 world) => Press(cam.WorldToScreenPoint(world));
-
-    public static void Press(Vector3 screen)
-    {
-        Input.SetMouse(screen, 0, true);
-        EngineHost.RunFrame();
-        Input.SetMouse(screen, 0, false);
-        EngineHost.RunFrame();
-    }
+    public static void Click(Camera cam, Vector3 world) => GameHost.ClickAt(cam.WorldToScreenPoint(world));
 
     // The parts hidden on the picture, as the scene laid them out.
     public static SaklambacScreenPartView[] HiddenParts(SaklambacPlayScreen screen) =>
@@ -194,11 +183,9 @@ static class Games14Host
     {
         Register();
         GameHost.StartAtMapMenu();
-        Facade.ins.Fire(new GameStartCommand { gameName = name });
-        Assert.True(NavApp.RunUntilScene(name));
+        starter = GameHost.StartGame(name, name);
         var game = GameHost.Find<T>();
-        var start = starter = GameHost.Find<ValnoVo>();
-        Assert.True(EngineHost.RunUntil(() => start.sharedBundle.currState == PostBundleState.Ready && ready(game), 300));
+        Assert.True(EngineHost.RunUntil(() => ready(game), 300));
         return game;
     }
 

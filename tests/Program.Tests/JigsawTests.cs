@@ -22,7 +22,7 @@ public class JigsawTests
         var starter = Games12Host.Play<JigsawDm>("yapboz", 0, out var dm);
         Assert.Equal(36, dm.stageList.Count);
         Assert.Equal(new[] { 1, 2, 3 }, dm.stageList.Where((s, i) => i % 12 == 0).Select(s => s.difficulty));
-        var scene = Games12Host.Find<JigsawPlayScene>();
+        var scene = GameHost.Find<JigsawPlayScene>();
         EngineHost.RunFrames(300);
 
         // Difficulty 1: a 4x3 board; each piece is cut from the picture at its place and lies somewhere else.
@@ -51,7 +51,7 @@ public class JigsawTests
     public void APieceDroppedOutOfReachOfItsPlaceStaysLooseAndCanBeDraggedOn()
     {
         Games12Host.Play<JigsawDm>("yapboz", 0, out _);
-        var scene = Games12Host.Find<JigsawPlayScene>();
+        var scene = GameHost.Find<JigsawPlayScene>();
         EngineHost.RunFrames(300);
         var corner = scene.viewList[0, 0];
         DragTo(corner, corner.pieceDm.outherRect.position + new Vector2(20, 0));

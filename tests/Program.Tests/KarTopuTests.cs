@@ -23,7 +23,7 @@ public class KarTopuTests
             Games13Host.HitACharacter(scene);
         Assert.Equal(25 - 15 + 5, scene.ballIndicator.ballCount);
         while (scene.isPlaying)
-            Games13Host.Click(new Vector3(5, 5, 0));
+            GameHost.ClickAt(new Vector3(5, 5, 0));
         Assert.True(EngineHost.RunUntil(() => starter.scorePanel != null, 60));
         Assert.Equal(0, scene.ballIndicator.ballCount);
         Assert.Equal(150, ScoreValue(scene));
@@ -38,13 +38,13 @@ public class KarTopuTests
         var starter = Games13Host.StartGame("karTopu", "karTopu");
         var scene = GameHost.Find<KarTopuPlayScene>();
         // A second tap within 0.4 s throws nothing.
-        Games13Host.Click(new Vector3(5, 5, 0));
-        Games13Host.Click(new Vector3(5, 5, 0));
+        GameHost.ClickAt(new Vector3(5, 5, 0));
+        GameHost.ClickAt(new Vector3(5, 5, 0));
         Assert.Equal(KarTopuPlayScene.INITIAL_BALL_COUNT - 1, scene.ballIndicator.ballCount);
         EngineHost.RunFrames(12);
         for (var i = 1; i < KarTopuPlayScene.INITIAL_BALL_COUNT; i++)
         {
-            Games13Host.Click(new Vector3(5, 5, 0));
+            GameHost.ClickAt(new Vector3(5, 5, 0));
             EngineHost.RunFrames(12);
         }
         Assert.False(scene.isPlaying);

@@ -61,7 +61,7 @@ public class MemoryGameTests
         Assert.False(first.isOpen || wrong.isOpen || third.isOpen);
         Assert.Equal(2, (int)typeof(Assets.Scripts.Games.Hafiza.HafizaPlayScene)
             .GetField("wrongClickCount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-            .GetValue(Games12Host.Find<Assets.Scripts.Games.Hafiza.HafizaPlayScene>()));
+            .GetValue(GameHost.Find<Assets.Scripts.Games.Hafiza.HafizaPlayScene>()));
     }
 
     [Theory]

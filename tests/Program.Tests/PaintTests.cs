@@ -39,19 +39,19 @@ public class PaintTests
         Assert.Equal(MobilePaint.DrawMode.FloodFill, paint.drawMode);
         EventSystem.SimulateClick(brush.gameObject);
         Assert.Equal(MobilePaint.DrawMode.Default, paint.drawMode);
-        Games14Host.Press(middle);
+        GameHost.ClickAt(middle);
         Assert.Equal(Color.black, picture.GetPixel(20, 15));
         Assert.Equal(Color.white, picture.GetPixel(0, 0));
 
         EventSystem.SimulateClick(fill.gameObject);
         paint.paintColor = Color.red;
-        Games14Host.Press(Vector3.one);
+        GameHost.ClickAt(Vector3.one);
         Assert.Equal(Color.red, picture.GetPixel(39, 29));
         Assert.Equal(Color.black, picture.GetPixel(20, 15));
 
         EventSystem.SimulateClick(pan.gameObject);
         Assert.True(paint.panZoomMode);
-        Games14Host.Press(middle);
+        GameHost.ClickAt(middle);
         Assert.Equal(Color.black, picture.GetPixel(20, 15));
         EventSystem.SimulateClick(pan.gameObject);
         Assert.False(paint.panZoomMode);

@@ -11,7 +11,7 @@ public class SpotTheDifferenceTests
     static FarkBulPlayScene Start(out FarkBulDm dm, out Assets.Scripts.Games.Common.ValnoVo starter)
     {
         starter = Games12Host.Play("farkBul", 0, out dm);
-        return Games12Host.Find<FarkBulPlayScene>();
+        return GameHost.Find<FarkBulPlayScene>();
     }
 
     // The centre of a part on the left picture (its lower-left corner at 100, 100 on the screen).
@@ -29,12 +29,12 @@ public class SpotTheDifferenceTests
             .Count(v => v.partViewList.Single(pv => pv.model == p).image.sprite != null)));
 
         var before = scene.timerView.bufferSecond;
-        Games12Host.ClickAt(new Vector2(390, 440));
+        GameHost.ClickAt(new Vector2(390, 440));
         Assert.InRange(before - scene.timerView.bufferSecond, 5f, 5.2f);
         Assert.DoesNotContain(stage.currentParts, p => p.found);
 
         foreach (var part in stage.currentParts)
-            Games12Host.ClickAt(Centre(part));
+            GameHost.ClickAt(Centre(part));
         Assert.All(stage.currentParts, p => Assert.True(p.found));
         Assert.True(scene.gameEnd);
         Assert.True(EngineHost.RunUntil(() => starter.scorePanel != null, 60));
@@ -52,10 +52,10 @@ public class SpotTheDifferenceTests
     {
         var scene = Start(out var dm, out var starter);
         var parts = dm.currentLevel.currentParts;
-        Games12Host.ClickAt(Centre(parts[0]));
-        Games12Host.ClickAt(Centre(parts[1]));
+        GameHost.ClickAt(Centre(parts[0]));
+        GameHost.ClickAt(Centre(parts[1]));
         for (var i = 0; i < 12; i++)
-            Games12Host.ClickAt(new Vector2(105, 795 - i));
+            GameHost.ClickAt(new Vector2(105, 795 - i));
         Assert.True(scene.gameEnd);
         Assert.True(EngineHost.RunUntil(() => starter.scorePanel != null, 90));
 
