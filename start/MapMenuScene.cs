@@ -56,10 +56,16 @@ public static class MapMenuScene
             f2u.target = animator;
             f2u.sourceTextureName = "map_anim_sheet";
         });
-        MapButton(Child(holder, "Egitim", Vector3.zero).transform, "elifba", new Vector3(4, -3, 0), b =>
+        var courses = Child(holder, "Egitim", Vector3.zero).transform;
+        MapButton(courses, "elifba", new Vector3(4, -3, 0), b =>
         {
             b.buttonType = MapMenuButtonType.Lms;
             b.lmsName = LmsName.elifba;
+        });
+        MapButton(courses, "duaEtmeyiSeviyorum", new Vector3(-4, -3, 0), b =>
+        {
+            b.buttonType = MapMenuButtonType.Lms;
+            b.lmsName = LmsName.duaEtmeyiSeviyorum;
         });
         var links = Child(holder, "digerleri", Vector3.zero).transform;
         foreach (var lang in new[] { AlcLang.uz, AlcLang.tr })

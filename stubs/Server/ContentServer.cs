@@ -3,7 +3,9 @@
 // - the app-data folder (a StreamingAssets tree with Xml/RsFile.xml, as src/Assets/PostBuildStreamingAssets):
 //   GET <any prefix>/<served resource version without dots>/StreamingAssets/<path> returns <app-data>/<path>;
 // - the content folder: GET /<path> returns the file <content>/<path>; a folder is sent as a zip of its files,
-//   the stand-in's asset bundle format (bundles, media, nv/country/country_<id>.json ...).
+//   the stand-in's asset bundle format (bundles, media, nv/country/country_<id>.json ...); a bundle under
+//   AssetBundles/ that the content folder lacks is the app's in-app bundle of that name (.StandaloneWindows64/Bundles
+//   of the app data), so a player without in-app bundles (Android) downloads the same ones.
 // API answers, from data files:
 // - update/CheckVersion (form resVersion, appVersion): compares them with the served resource version (RsFile's
 //   version) and the app version of <content>/update.json, answering in the UpdateReqResultModel shape; the rest of
@@ -119,7 +121,13 @@ public sealed class ContentServer : IDisposable
             if (version != ServedResVersion().Replace(".", "")) return NotFound();
             return FileOrFolder(AppDataDir, path.Substring(marker + "/StreamingAssets/".Length));
         }
-        return FileOrFolder(ContentDir, path.TrimStart('/'));
+        var content = FileOrFolder(ContentDir, path.TrimStart('/'));
+        if (content.Item1 != 404 || !path.StartsWith("/AssetBundles/", StringComparison.Ordinal)) return content;
+        // A bundle the content folder does not hold is one the app ships in-app: the folder <name>.dat of the app
+        // data's .StandaloneWindows64/Bundles, under a top folder of that name, which names the bundle.
+        var name = path.Substring(path.LastIndexOf('/') + 1) + ".dat";
+        var inApp = Path.Combine(AppDataDir, ".StandaloneWindows64", "Bundles", name);
+        return Directory.Exists(inApp) ? Zip(inApp, name + "/") : content;
     }
 
     JsonObject CheckVersion(Dictionary<string, string> form)
@@ -189,11 +197,15 @@ public sealed class ContentServer : IDisposable
         var full = Path.GetFullPath(Path.Combine(root, relative));
         if (!full.StartsWith(root, StringComparison.Ordinal)) return NotFound();
         if (File.Exists(full)) return (200, File.ReadAllBytes(full), "application/octet-stream");
-        if (!Directory.Exists(full)) return NotFound();
+        return Directory.Exists(full) ? Zip(full, "") : NotFound();
+    }
+
+    static (int, byte[], string) Zip(string folder, string top)
+    {
         var zip = new MemoryStream();
         using (var archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
-            foreach (var file in Directory.GetFiles(full, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
-                archive.CreateEntryFromFile(file, Path.GetRelativePath(full, file).Replace('\\', '/'));
+            foreach (var file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
+                archive.CreateEntryFromFile(file, top + Path.GetRelativePath(folder, file).Replace('\\', '/'));
         return (200, zip.ToArray(), "application/zip");
     }
 

@@ -6,12 +6,13 @@ using UnityEngine.SceneManagement;
 
 // A world of its own for the content tests: a fresh persistent folder and bundle cache, a copy of the app's data
 // that is both the app's data folder and what the stand-in server serves, the app's hosts pointed at that server,
-// and the platform the test asks for. Dispose puts the engine's settings back.
+// and the platform the test asks for (the Windows player with its in-app bundles). Dispose puts the engine's
+// settings back.
 sealed class ContentWorld : IDisposable
 {
     public readonly string Root, AppData, Content;
     public readonly ContentServer Server;
-    readonly string persistent = Application.persistentDataPath, cache = Application.temporaryCachePath;
+    readonly string persistent = Application.persistentDataPath, cache = Application.temporaryCachePath, streaming = Application.streamingAssetsPath;
     readonly string dataPath = Application.dataPath, api = TestApp.Settings.apiBaseUrl, appData = TestApp.Settings.baseAppDataUrl;
     readonly RuntimePlatform platform = Application.platform;
 
@@ -28,6 +29,8 @@ sealed class ContentWorld : IDisposable
         Application.SetPersistentDataPath(Path.Combine(Root, "persistent"));
         Application.SetTemporaryCachePath(Path.Combine(Root, "cache"));
         Application.SetPlatform(platform);
+        if (platform == RuntimePlatform.WindowsPlayer)
+            Application.SetStreamingAssetsPath(Path.Combine(dataPath, "PostBuildStreamingAssets", ".StandaloneWindows64"));
         TestApp.Settings.apiBaseUrl = TestApp.Settings.apiBaseLocalHost = Server.Url;
         TestApp.Settings.baseAppDataUrl = Server.Url + "/persistance";
         App.EvneMex.Helpers.PerResIO.Init();
@@ -69,6 +72,7 @@ sealed class ContentWorld : IDisposable
         Application.SetDataPath(dataPath);
         Application.SetPersistentDataPath(persistent);
         Application.SetTemporaryCachePath(cache);
+        Application.SetStreamingAssetsPath(streaming);
         TestApp.Settings.apiBaseUrl = TestApp.Settings.apiBaseLocalHost = api;
         TestApp.Settings.baseAppDataUrl = appData;
         App.EvneMex.Helpers.PerResIO.Init();

@@ -39,13 +39,15 @@ public class CourseDownloadTests
             Assert.Empty(Directory.GetFiles(local, "*.bk"));
 
             // A file under 40000 bytes counts as a failed download and is not put in place.
-            var small = factory.GetModel(LmsDataService.ins.treeDm.GetChapter("rs_bolum2"));
+            File.Delete(Path.Combine(local, "rs_1_2.mp4"));
+            File.WriteAllBytes(Path.Combine(world.Content, "video", "uz", "rabbimiSeviyorum", "RALLAREX4_480p", "rs_1_2.mp4"), new byte[1000]);
+            var small = new VideoDownloadModelFactory().GetModel(LmsDataService.ins.treeDm.GetChapter("rs_bolum1"));
             Exception failure = null;
             var failing = new LmsChapterDownloader(small);
             failing.progress.Subscribe(_ => { }, e => failure = e);
             failing.StartDownload();
             Assert.True(EngineHost.RunUntil(() => failure != null, 600));
-            Assert.False(File.Exists(Path.Combine(local, "rs_2_1.mp4")));
+            Assert.False(File.Exists(Path.Combine(local, "rs_1_2.mp4")));
             Assert.NotEqual(VideoExistState.Exist, small.existState.Value);
         }
     }
@@ -65,23 +67,26 @@ public class CourseDownloadTests
             var rows = med.view.viewList;
             Assert.Equal(new[] { "rs_bolum1", "rs_bolum2" }, rows.Select(r => r.model.chapter.Name));
 
-            // One chapter downloads at a time, the other waits in the queue, then follows.
+            // The free chapter downloads; the one past the free lessons is left out.
             med.view.downAllButton.onClick.Invoke();
-            Assert.Equal(new[] { VideoExistState.Downloading, VideoExistState.OnQueue }, rows.Select(r => r.model.existState.Value));
-            Assert.True(EngineHost.RunUntil(() => rows.All(r => r.model.existState.Value == VideoExistState.Exist), 600));
-            Assert.Equal(3, Directory.GetFiles(local, "*.mp4").Length);
+            Assert.Equal(new[] { VideoExistState.Downloading, VideoExistState.NotExist }, rows.Select(r => r.model.existState.Value));
+            Assert.True(EngineHost.RunUntil(() => rows[0].model.existState.Value == VideoExistState.Exist, 600));
+            Assert.Equal(VideoExistState.NotExist, rows[1].model.existState.Value);
             Assert.False(med.isDownloading);
 
             // Deleting one asks the parent first; the right answer deletes the chapter's videos.
-            rows[1].delButton.onClick.Invoke();
+            rows[0].delButton.onClick.Invoke();
             EngineHost.RunFrames(40);
             var gate = UnityEngine.Object.FindObjectOfType<AskParentWindow>();
             var sum = int.Parse(gate.num_label_0.text) + int.Parse(gate.num_label_1.text);
             gate.optParent.GetComponentsInChildren<AskParentOptionView>().Single(o => o.txtNumber == sum).buttonRef.onClick.Invoke();
-            Assert.Equal(VideoExistState.NotExist, rows[1].model.existState.Value);
-            Assert.Equal(new[] { "rs_1_1.mp4", "rs_1_2.mp4" }, Directory.GetFiles(local, "*.mp4").Select(Path.GetFileName).OrderBy(f => f));
+            Assert.Equal(VideoExistState.NotExist, rows[0].model.existState.Value);
+            Assert.Empty(Directory.GetFiles(local, "*.mp4"));
 
             // Just after a right answer the gate stays open: deleting all asks only for confirmation.
+            med.view.downAllButton.onClick.Invoke();
+            Assert.True(EngineHost.RunUntil(() => rows[0].model.existState.Value == VideoExistState.Exist, 600));
+            Assert.Equal(new[] { "rs_1_1.mp4", "rs_1_2.mp4" }, Directory.GetFiles(local, "*.mp4").Select(Path.GetFileName).OrderBy(f => f));
             med.view.deleteAllButton.onClick.Invoke();
             EngineHost.RunFrames(10);
             UnityEngine.Object.FindObjectOfType<MessageBoxView>().OnBtnClick(300);
@@ -91,10 +96,10 @@ public class CourseDownloadTests
     }
 
     // The course's three videos of sizes rs_1_1, rs_1_2, rs_2_1 on the stand-in server, under the video host the
-    // app's settings name; the app started at the map with its hosts pointed at that server.
+    // app's settings name; the app started as the player at the map with its hosts pointed at that server.
     static ContentWorld Serve(params int[] sizes)
     {
-        var world = new ContentWorld(RuntimePlatform.WindowsEditor);
+        var world = new ContentWorld(RuntimePlatform.WindowsPlayer);
         var folder = Path.Combine(world.Content, "video", "uz", "rabbimiSeviyorum", "RALLAREX4_480p");
         Directory.CreateDirectory(folder);
         var videos = new[] { "rs_1_1", "rs_1_2", "rs_2_1" };

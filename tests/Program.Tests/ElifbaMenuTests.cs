@@ -10,6 +10,8 @@ using Xunit;
 
 public class ElifbaMenuTests
 {
+    public ElifbaMenuTests() => TestApp.AsPlayer();
+
     static EbMenuItemView[] Items(RectTransform holder) => holder.GetComponentsInChildren<EbMenuItemView>(true)
         .Where(v => v.gameObject.activeSelf).ToArray();
 
@@ -55,22 +57,14 @@ public class ElifbaMenuTests
     }
 
     [Fact]
-    public void ALockedLessonOpensThePurchaseDialogOutsideTheEditor()
+    public void ALockedLessonOpensTheProductKeyDialog()
     {
         var menu = OpenMenu();
-        Application.SetPlatform(RuntimePlatform.Android);
-        try
-        {
-            Items(menu.ebRectHolder)[3].GetComponent<Button>().onClick.Invoke();
-            EngineHost.RunFrames(2);
-        }
-        finally
-        {
-            Application.SetPlatform(RuntimePlatform.WindowsEditor);
-        }
+        Items(menu.ebRectHolder)[3].GetComponent<Button>().onClick.Invoke();
+        EngineHost.RunFrames(2);
 
         Assert.NotEqual("eb_ders_04", CookieHelper.appCookie.lastVisitedEbLesson);
         Assert.NotEqual("eb_ders_04", LmsDataService.ins.currChapter.Name);
-        Assert.Contains(Object.FindObjectsOfType<MessageBoxView>(), v => v.gameObject.activeInHierarchy);
+        Assert.Equal(LangDm.ins.Lcl("must_register_to_watch", "Bu İçeriği İzleyebilmek İçin Urün Anahtarı Girmelisiniz"), SettingsHost.MessageText);
     }
 }

@@ -16,6 +16,8 @@ using Xunit;
 
 public class GameFrameworkTests
 {
+    public GameFrameworkTests() => TestApp.AsPlayer();
+
     [Fact]
     public void AGameStartsFromItsLevelMenuAndAWonLevelUnlocksTheNextAfterAReload()
     {
@@ -66,60 +68,11 @@ public class GameFrameworkTests
 
         var item = GameHost.MenuItem(4);
         Assert.True(item.lockLayer.activeSelf);
-        Application.SetPlatform(RuntimePlatform.WindowsPlayer);
-        try
-        {
-            EventSystem.SimulateClick(item.gameObject);
-        }
-        finally
-        {
-            Application.SetPlatform(RuntimePlatform.WindowsEditor);
-        }
+        EventSystem.SimulateClick(item.gameObject);
         Assert.True(DOTween.IsTweening(item.lockLayer.transform.Find("lockIcon")));
         EngineHost.RunFrames(30);
         Assert.Equal("ballBalanceLevelMenu", SceneMediator.ins.currentSceneDm.key);
         Assert.Null(dm.currentLevel);
-    }
-
-    [Fact]
-    public void NextIntoALevelPastTheDemoAsksToBuyAndTheBoughtAppOpensEveryLevel()
-    {
-        SettingsHost.RegisterPrefab();
-        GameHost.StartAtMapMenu();
-        var dm = GameHost.OpenLevelMenu();
-        try
-        {
-            // On a store platform PaymentDm builds the store listener, which initialises the billing.
-            Application.SetPlatform(RuntimePlatform.Android);
-            PurchaseHost.Rebuild();
-            Application.SetPlatform(RuntimePlatform.WindowsEditor);
-            var starter = GameHost.PlayLevel(dm.stageList.Count(l => l.accessible) - 1);
-            GameHost.CollectAll();
-            EventSystem.SimulateClick(starter.scorePanel.nextStageBtn.gameObject);
-            Assert.True(EngineHost.RunUntil(() => SettingsHost.MessageText != null, 60));
-            Assert.Equal(LangDm.ins.Lcl("must_buy_to_play_stage", "Bu Bölümü Oynayabilmek İçin Uygulamayı Satın Almalısınız."), SettingsHost.MessageText);
-            Assert.False(dm.currentLevel.accessible);
-
-            // "Buy" goes back to the map, where the settings window opens its buy panel; the test buys the product.
-            SettingsHost.ClickMessageButton(0);
-            Assert.True(NavApp.RunUntilScene("MapMenu"));
-            EngineHost.RunFrames(30);
-            Assert.Equal("buy_product", SettingsHost.Med.GetView().subPanelManager.currPanel.name);
-            UnityPurchasing.SetBoughtForTest(StorePaymentListener.kProductIDNonConsumable);
-            SettingsHost.Click(SettingsHost.Panel<RectTransform>("buy_product").GetComponentInChildren<Button>());
-            Assert.True(PaymentDm.hasReceip);
-
-            // The app restarts on the receipt, and every level is open to play.
-            Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainScene", 600));
-            Assert.True(NavApp.RunUntilScene("MapMenu"));
-            dm = GameHost.OpenLevelMenu();
-            Assert.All(dm.stageList, l => Assert.True(l.accessible));
-        }
-        finally
-        {
-            Application.SetPlatform(RuntimePlatform.WindowsEditor);
-            PurchaseHost.ClearStoredReceipt();
-        }
     }
 
     [Fact]

@@ -10,9 +10,14 @@ using Xunit;
 
 public class LibraryTests
 {
+    // Every book is locked until the app is bought, which a store player (Android) does.
+    public LibraryTests() => TestApp.AsPlayer(RuntimePlatform.Android);
+
     [Fact]
-    public void TheMenuPagesThreeCoversAPageAndACoverOpensItsBookWhichTurnsItsPages()
+    public void TheMenuPagesThreeCoversAPageAndACoverOfTheBoughtAppOpensItsBookWhichTurnsItsPages()
     {
+        CourseMediaKit.StartAtMap();
+        PurchaseHost.BuyInStore();
         var menu = OpenMenu();
         var pages = menu.contentHolder.GetComponentsInChildren<KutuphaneMenuPageView>();
         Assert.Equal(2, menu.paginationView.GetComponentsInChildren<KutuphanePaginationToggle>().Length);
@@ -20,10 +25,10 @@ public class LibraryTests
         var first = pages[0].GetComponentsInChildren<KutuphaneMenuItemView>();
         Assert.Equal(new[] { "Masallar", "Hikayeler", "Ramazan" }, first.Select(i => i.model.name));
         Assert.All(first, i => Assert.NotNull(i.image.sprite));
-        Assert.All(first, i => Assert.True(i.lockLayer.activeSelf));
+        Assert.All(first, i => Assert.False(i.lockLayer.activeSelf));
 
-        // In the editor a locked cover opens too: its book scene, the book from the scene's bundle under the book
-        // canvas, pages turned by the buttons.
+        // A cover opens its book scene, the book from the scene's bundle under the book canvas, pages turned by the
+        // buttons.
         first[0].OnPointerClick(null);
         var view = CourseMediaKit.WaitFor<KutuphaneBookViewScene>("BookView_Masallar");
         var shown = GameObject.Find("CanvasBook").GetComponentInChildren<Book>();
@@ -35,27 +40,21 @@ public class LibraryTests
     }
 
     [Fact]
-    public void OutsideTheEditorALockedCoverAsksForTheProductKeyAndStays()
+    public void ALockedCoverAsksToBuyAndStays()
     {
+        CourseMediaKit.StartAtMap();
         var menu = OpenMenu();
-        Application.SetPlatform(RuntimePlatform.WindowsPlayer);
-        try
-        {
-            menu.contentHolder.GetComponentInChildren<KutuphaneMenuItemView>().OnPointerClick(null);
-            EngineHost.RunFrames(30);
-            Assert.Equal(LangDm.ins.Lcl("must_register_to_watch", "Bu İçeriği İzleyebilmek İçin Urün Anahtarı Girmelisiniz"), Object.FindObjectOfType<MessageBoxView>().textArea.text);
-            Assert.Equal("KutuphaneMenu", SceneMediator.ins.currentSceneDm.key);
-        }
-        finally
-        {
-            Application.SetPlatform(RuntimePlatform.WindowsEditor);
-        }
+        var cover = menu.contentHolder.GetComponentInChildren<KutuphaneMenuItemView>();
+        Assert.True(cover.lockLayer.activeSelf);
+        cover.OnPointerClick(null);
+        EngineHost.RunFrames(30);
+        Assert.Equal(LangDm.ins.Lcl("must_buy_to_watch", "Bu İçeriği İzleyebilmek İçin Uygulamayı Satın Almalısınız."), Object.FindObjectOfType<MessageBoxView>().textArea.text);
+        Assert.Equal("KutuphaneMenu", SceneMediator.ins.currentSceneDm.key);
     }
 
     // The library menu reached from the map as the back button reaches it, its covers from its in-app bundle.
     static KutuphaneMenuScene OpenMenu()
     {
-        CourseMediaKit.StartAtMap();
         EngineHost.RegisterScene("KutuphaneMenu", () =>
         {
             var menu = CourseMediaKit.Build<KutuphaneMenuScene>("KutuphaneMenu");

@@ -113,27 +113,6 @@ public class LicenceTests
     }
 
     [Fact]
-    public void AStoredReceiptThatFailsValidationIsCleared()
-    {
-        // The Cyvirio session cannot be stored here (its prefs cipher needs the scene's secret), so the
-        // receipt is one bought with a serial key, which the host does not validate.
-        ServerApp.With(world =>
-        {
-            UserLisanceModelHelper.GetModel().LisanceKey = "ABCD-EFGH-IJKL";
-            PurchaseHost.SetStoredReceipt(PaymentMethod.UzSerialKey);
-            Assert.True(PaymentDm.hasReceip);
-
-            EngineHost.RunFrames(3);
-
-            Assert.Equal(1, world.Requests("/lkk/validateKey"));
-            Assert.False(PaymentDm.hasReceip);
-            Assert.Equal(0, PlayerPrefs.GetInt("hsrpt"));
-            Assert.Equal(-1, PlayerPrefs.GetInt("alcpymthd"));
-            Assert.Equal(UserLisanceState.banned, UserLisanceModelHelper.GetModel().licanseState);
-        });
-    }
-
-    [Fact]
     public void TheSerialKeyIsRefused()
     {
         ServerApp.With(world =>

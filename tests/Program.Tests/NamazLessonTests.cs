@@ -18,6 +18,8 @@ using Xunit;
 
 public class NamazLessonTests
 {
+    public NamazLessonTests() => TestApp.AsPlayer();
+
     [Fact]
     public void TheMenuTabsListTheLessonsAndALessonPlaysItsPartsWithTheirCues()
     {
@@ -32,6 +34,8 @@ public class NamazLessonTests
         Assert.Equal(new[] { "abdest_1", "abdest_2", "namaz_1", "namaz_2" }, tree.GetChapter("parts").contentList.Select(c => c.GetScreenKey()));
         Assert.Equal(new[] { "Tahorat olish", "Tahoratning farzlari" }, Titles(tabs.abdestBtn));
         Assert.Equal(new[] { "O'g'il bolalar uchun namoz", "Bomdod namozi", "Juma namozi", "Namozning farzlari" }, Titles(tabs.eNamazBtn));
+        // Unpaid, the lesson the data gives as a sample is the only open one.
+        Assert.Equal(new[] { "abdest" }, tree.chapters.SelectMany(c => c.contentList).Where(c => c.accessible == true).Select(c => c.GetScreenKey()));
 
         CookieHelper.appCookie.videoQuality = VideoQuality.Normal;
         CookieHelper.appCookie.offlineVideoModeOn = false;

@@ -11,7 +11,9 @@ using Assets.Scripts.Mdl.SettingsWindow.subPanels.videoPanel;
 using Assets.Scripts.Mdl.SettingsWindow.subPanels.lisansePanel.lisanceModel;
 using App.Dm;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
+using Xunit;
 
 // The host's part for the settings window: the "Panels/SettingsCanvas" prefab that Unity would read from its asset
 // files, with the list item template, the header and one child object per sub-panel named as the menu data names it.
@@ -106,11 +108,15 @@ static class SettingsHost
 // the startup queue builds it.
 static class PurchaseHost
 {
-    public static void SetStoredReceipt(PaymentMethod method)
+    // On a store player (Android) the test buys the product in the store and the store's purchase reaches the app as
+    // the buy button sends it: the app stores the receipt and restarts onto its map.
+    public static void BuyInStore()
     {
-        PlayerPrefs.SetInt("hsrpt", 1);
-        PlayerPrefs.SetInt("alcpymthd", (int)method);
-        Rebuild();
+        UnityPurchasing.SetBoughtForTest(StorePaymentListener.kProductIDNonConsumable);
+        PaymentDm.instance.GetListenerOfType<StorePaymentListener>().BuyNonConsumable();
+        Assert.True(EngineHost.RunUntil(() => PaymentDm.hasReceip, 10));
+        Assert.True(EngineHost.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "MainScene", 600));
+        Assert.True(NavApp.RunUntilScene("MapMenu"));
     }
 
     public static void ClearStoredReceipt()
@@ -129,11 +135,11 @@ static class PurchaseHost
 
 static class ServerApp
 {
-    // The app restarted onto the project's stand-in server, as its API and its licence and account host; the
-    // licence model and a stored receipt are forgotten after the test.
+    // The app restarted as the Windows player onto the project's stand-in server, as its API and its licence and
+    // account host; the licence model is forgotten after the test.
     public static void With(Action<ContentWorld> test)
     {
-        using (var world = new ContentWorld(Application.platform))
+        using (var world = new ContentWorld(RuntimePlatform.WindowsPlayer))
         {
             try
             {
@@ -148,7 +154,6 @@ static class ServerApp
                 var model = UserLisanceModelHelper.GetModel();
                 model.licanseState = UserLisanceState.waitForConfirm;
                 model.LisanceKey = null;
-                PurchaseHost.ClearStoredReceipt();
             }
         }
     }

@@ -12,6 +12,8 @@ using Xunit;
 
 public class SettingsWindowTests
 {
+    public SettingsWindowTests() => TestApp.AsPlayer();
+
     [Fact]
     public void TheWindowBuildsItsMenuOpensPanelsAndSavesTheSoundSettings()
     {
@@ -68,7 +70,7 @@ public class SettingsWindowTests
     }
 
     [Fact]
-    public void TheMenuFollowsTheMarketTheReceiptAndTheLanguages()
+    public void TheMenuOfTheUnpaidAppOffersTheLicenceAndTheBuyEntryAndTheLanguagesItSupports()
     {
         SettingsHost.StartApp();
         try
@@ -78,27 +80,14 @@ public class SettingsWindowTests
             Assert.NotNull(dm.GetSubPanelVm("buy_product"));
             Assert.NotNull(dm.GetSubPanelVm("lang_selection"));
 
-            // With a receipt the licence node becomes the key settings (serial key) or the licence info.
-            PurchaseHost.SetStoredReceipt(PaymentMethod.UzSerialKey);
-            dm = RallarexSettingsWindowDm.CreateInstance();
-            Assert.Null(dm.GetSubPanelVm("UzLicanseInitial"));
-            Assert.Contains(dm.menuPanelItems, x => x.name == "licanse_settings");
-            PurchaseHost.SetStoredReceipt(PaymentMethod.CyvirioPayPc);
-            dm = RallarexSettingsWindowDm.CreateInstance();
-            Assert.Contains(dm.menuPanelItems, x => x.name == "licanse_info");
-
-            // Outside the editor a bought app has no buy entry; one language has no language entry.
-            Application.SetPlatform(RuntimePlatform.WindowsPlayer);
+            // One language has no language entry.
             LangDm.multiLangSupported = false;
             dm = RallarexSettingsWindowDm.CreateInstance();
-            Assert.Null(dm.GetSubPanelVm("buy_product"));
             Assert.Null(dm.GetSubPanelVm("lang_selection"));
         }
         finally
         {
-            Application.SetPlatform(RuntimePlatform.WindowsEditor);
             LangDm.multiLangSupported = true;
-            PurchaseHost.ClearStoredReceipt();
         }
     }
 

@@ -15,6 +15,8 @@ using Xunit;
 
 public class SureDuaLessonTests
 {
+    public SureDuaLessonTests() => TestApp.AsPlayer();
+
     [Fact]
     public void TheDesktopMenuListsTheSetsAndASurahPlaysThenItsMeaningInTheSameScene()
     {
@@ -49,8 +51,8 @@ public class SureDuaLessonTests
         CookieHelper.appCookie.videoQuality = VideoQuality.Normal;
         CookieHelper.appCookie.offlineVideoModeOn = CookieHelper.appCookie.repeatSingleVideo = false;
         CookieHelper.appCookie.autoPlayVideo = true;
-        CourseMediaKit.PlaceLocalVideo("surelerDualar", "RALLAREX4_480p", "ihlas_ar.mp4", 5000);
-        CourseMediaKit.PlaceLocalVideo("surelerDualar", "RALLAREX4_480p", "ihlas_meal.mp4", 4000);
+        CourseMediaKit.PlaceLocalVideo("surelerDualar", "RALLAREX4_480p", "fatiha_ar.mp4", 5000);
+        CourseMediaKit.PlaceLocalVideo("surelerDualar", "RALLAREX4_480p", "fatiha_meal.mp4", 4000);
         PlayerPrefs.SetInt("sureDuaPlayMode", (int)SureDuaPlayMode.QuranMeal);
         Facade.ins.Fire(new LmsStartCommand { lmsName = "surelerDualar" });
         var scene = CourseMediaKit.WaitFor<MIMETOScene>("sd_menu");
@@ -58,24 +60,16 @@ public class SureDuaLessonTests
         Assert.Equal(new[] { "Fotiha", "Ixlos" }, Labels(menu.surelerHolder));
         Assert.Equal(new[] { "Subhanaka" }, Labels(menu.dualarHolder));
 
-        // The desktop player (not the editor) goes on to the next lesson in this scene.
-        Application.SetPlatform(RuntimePlatform.WindowsPlayer);
-        try
-        {
-            menu.surelerHolder.GetComponentsInChildren<Button>()[1].onClick.Invoke();
-            Assert.Equal("ihlas_ar", LmsDataService.ins.currContent.GetScreenKey());
-            Assert.True(EngineHost.RunUntil(() => scene.player.IsPlaying, 60));
-            Assert.EndsWith("ihlas_ar.mp4", scene.player.Path);
+        // The desktop player goes on to the next lesson in this scene.
+        menu.surelerHolder.GetComponentsInChildren<Button>()[0].onClick.Invoke();
+        Assert.Equal("fatiha_ar", LmsDataService.ins.currContent.GetScreenKey());
+        Assert.True(EngineHost.RunUntil(() => scene.player.IsPlaying, 60));
+        Assert.EndsWith("fatiha_ar.mp4", scene.player.Path);
 
-            // At the end the next video in the tree follows, the meaning, in the same scene.
-            Assert.True(EngineHost.RunUntil(() => scene.player.Path.EndsWith("ihlas_meal.mp4") && scene.player.IsPlaying, 600));
-            Assert.Equal("ihlas_meal", LmsDataService.ins.currContent.GetScreenKey());
-            Assert.Equal("sd_menu", SceneMediator.ins.currentSceneDm.key);
-        }
-        finally
-        {
-            Application.SetPlatform(RuntimePlatform.WindowsEditor);
-        }
+        // At the end the next video in the tree follows, the meaning, in the same scene.
+        Assert.True(EngineHost.RunUntil(() => scene.player.Path.EndsWith("fatiha_meal.mp4") && scene.player.IsPlaying, 600));
+        Assert.Equal("fatiha_meal", LmsDataService.ins.currContent.GetScreenKey());
+        Assert.Equal("sd_menu", SceneMediator.ins.currentSceneDm.key);
     }
 
     [Fact]
@@ -104,7 +98,7 @@ public class SureDuaLessonTests
         });
         CookieHelper.appCookie.videoQuality = VideoQuality.Normal;
         CookieHelper.appCookie.offlineVideoModeOn = false;
-        CourseMediaKit.PlaceLocalVideo("surelerDualar", "RALLAREX4_480p", "ihlas_meal.mp4", 4000);
+        CourseMediaKit.PlaceLocalVideo("surelerDualar", "RALLAREX4_480p", "fatiha_meal.mp4", 4000);
         PlayerPrefs.DeleteKey("sureDuaPlayMode");
         Facade.ins.Fire(new LmsStartCommand { lmsName = "surelerDualar" });
         LmsDataService.ins.GetTreeDm<SureDuaContentTree>().SetPlayMode(SureDuaPlayMode.Meal);
@@ -113,17 +107,17 @@ public class SureDuaLessonTests
         Assert.Equal(new[] { "Subhanaka" }, Labels(menu.dualarHolder));
 
         // Each set is also a page of the horizontal scroll; a surah there opens its meaning in this play mode.
-        var page = menu.horizontalScroll.GetComponentsInChildren<SureDuaMenuListItemView>().Single(v => v.label.text == "Ixlos");
+        var page = menu.horizontalScroll.GetComponentsInChildren<SureDuaMenuListItemView>().Single(v => v.label.text == "Fotiha");
         page.GetComponent<Button>().onClick.Invoke();
-        var scene = CourseMediaKit.WaitFor<MIMETOScene>("ihlas_meal");
+        var scene = CourseMediaKit.WaitFor<MIMETOScene>("fatiha_meal");
         Assert.True(EngineHost.RunUntil(() => scene.player.IsPlaying, 60));
-        Assert.EndsWith("ihlas_meal.mp4", scene.player.Path);
+        Assert.EndsWith("fatiha_meal.mp4", scene.player.Path);
 
         // With repeat on, at its end it plays again.
         CookieHelper.appCookie.repeatSingleVideo = true;
         Assert.True(EngineHost.RunUntil(() => scene.player.Time > 3500, 600));
         Assert.True(EngineHost.RunUntil(() => scene.player.Time < 1000 && scene.player.IsPlaying, 600));
-        Assert.EndsWith("ihlas_meal.mp4", scene.player.Path);
+        Assert.EndsWith("fatiha_meal.mp4", scene.player.Path);
     }
 
     static string[] Labels(RectTransform holder) =>

@@ -24,6 +24,16 @@ static class TestApp
         Debug.logged += (type, message) => Log.Add(message);
     }
 
+    // Makes this process the installed player the start runs as (the Windows player, or the platform given), its hosts
+    // the stand-in server, which sends the player its data on its first run: the code's purchase locks hold, and only
+    // the test's own UnityPurchasing.SetBoughtForTest buys. Called before the app first starts.
+    public static void AsPlayer(RuntimePlatform platform = RuntimePlatform.WindowsPlayer)
+    {
+        Host.AsPlayer(platform);
+        Settings.apiBaseUrl = Settings.apiBaseLocalHost = Host.ServerUrl;
+        Settings.baseAppDataUrl = Host.ServerUrl + "/persistance";
+    }
+
     // Loads MainScene; after the first time the app restarts the way RestartCommand restarts it.
     public static void Start()
     {

@@ -15,6 +15,8 @@ using Xunit;
 
 public class VideoLessonTests
 {
+    public VideoLessonTests() => TestApp.AsPlayer();
+
     [Fact]
     public void AChapterFromThePlayListPlaysFromItsSavedTimeEarnsItsChunksAndGoesNext()
     {
@@ -51,13 +53,15 @@ public class VideoLessonTests
         Assert.Equal(new[] { 0, 0, 0, 0, 1, 1, 1, 1, 1 }, chunks.Skip(1));
         Assert.Equal(coins + chunks.Sum(), RewardService.ins.buffer.GetCointCount(RewardDm.CoinType.Info));
 
-        // On the editor platform the next lesson reopens the scene; it has no local copy and opens from the server.
+        // The player plays the next lesson in the same scene; it has no local copy and opens from the server.
         scene.uiView.nextButton.onClick.Invoke();
-        scene = CourseMediaKit.WaitFor<MIMETOScene>("rs_1_2");
         EngineHost.RunFrames(3);
+        Assert.Equal("rs_1_2", LmsDataService.ins.currContent.GetScreenKey());
         Assert.Equal(AppSettings.ins.baseVideoUrl + "/uz/rabbimiSeviyorum/RALLAREX4_480p/rs_1_2.mp4", scene.player.Path);
         scene.uiView.prevButton.onClick.Invoke();
-        CourseMediaKit.WaitFor<MIMETOScene>("rs_1_1");
+        EngineHost.RunFrames(3);
+        Assert.Equal("rs_1_1", LmsDataService.ins.currContent.GetScreenKey());
+        Assert.Equal(local, scene.player.Path);
     }
 
     [Fact]
@@ -71,8 +75,8 @@ public class VideoLessonTests
         Application.SetInternetReachability(NetworkReachability.NotReachable);
         try
         {
-            list.buttonsContainer.GetComponentsInChildren<MIMETOPlayListItem>()[1].GetComponent<Button>().onClick.Invoke();
-            var scene = CourseMediaKit.WaitFor<MIMETOScene>("rs_2_1");
+            list.buttonsContainer.GetComponentsInChildren<MIMETOPlayListItem>()[0].GetComponent<Button>().onClick.Invoke();
+            var scene = CourseMediaKit.WaitFor<MIMETOScene>("rs_1_1");
             var box = Object.FindObjectOfType<MessageBoxView>();
             Assert.Equal("Internet aloqasi yo'q.\n" + LangDm.ins.Lcl("msg_content_can_use_after_download"), box.textArea.text);
             Assert.False(scene.player.IsPlaying);
@@ -83,6 +87,25 @@ public class VideoLessonTests
         {
             Application.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
         }
+    }
+
+    [Fact]
+    public void ALessonPastTheFreeOnesAsksForTheProductKeyAndCancelGoesBackToTheList()
+    {
+        CourseMediaKit.StartAtMap();
+        Facade.ins.Fire(new LmsStartCommand { lmsName = "rabbimiSeviyorum" });
+        var list = CourseMediaKit.WaitFor<MIMETOPlayListScene>("rs_menu");
+        EngineHost.RunFrames(120);
+        Assert.Equal(new bool?[] { true, true, false }, LmsDataService.ins.treeDm.linearContentList.Select(c => c.accessible));
+
+        list.buttonsContainer.GetComponentsInChildren<MIMETOPlayListItem>()[1].GetComponent<Button>().onClick.Invoke();
+        var scene = CourseMediaKit.WaitFor<MIMETOScene>("rs_2_1");
+        EngineHost.RunFrames(3);
+        var box = Object.FindObjectOfType<MessageBoxView>();
+        Assert.Equal(LangDm.ins.Lcl("must_register_to_watch", "Bu İçeriği İzleyebilmek İçin Urün Anahtarı Girmelisiniz"), box.textArea.text);
+        Assert.False(scene.player.IsPlaying);
+        box.OnBtnClick(1);
+        CourseMediaKit.WaitFor<MIMETOPlayListScene>("rs_menu");
     }
 
     [Fact]
