@@ -53,7 +53,7 @@ public class ElifbaDataTests
         Assert.Equal(("center", 5), (items[0].align, items[0].paddingLeft));
         Assert.Equal(("left", 10, 5), (items[1].align, items[1].paddingLeft, items[1].paddingRight));
         Assert.True(Lesson("eb_ders_01").GetPageModel<EbQuizPageModel>().vars.useAtlasImage);
-        Assert.True(Lesson("eb_ders_02").pageModelList[0].fixedUI);
+        Assert.True(Lesson("eb_ders_02").pageModelList[1].fixedUI);
         Assert.False(Lesson("eb_ders_02").GetPageModel<EbExamplePageModel>().exampleModel.buttonVmList[1].enable);
     }
 

@@ -30,20 +30,21 @@ public class ElifbaLessonTests
     {
         var lesson = OpenLesson("eb_ders_02");
 
-        Assert.Equal(new[] { "page_lecture", "page_lecture", "page_example" }, lesson.pageList.Select(p => p.pageModel.viewName));
+        Assert.Equal(new[] { "page_intro", "page_lecture", "page_lecture", "page_example" }, lesson.pageList.Select(p => p.pageModel.viewName));
         Assert.Equal("eb_ders_02", App.Dm.CGReg.ins.currentLmsReg.lastVisitedChapter);
-        Assert.True(lesson.pageList[0].isActivePage);
+        // The intro's video is on no host here: the intro gives way to the lecture.
+        Assert.True(EngineHost.RunUntil(() => lesson.currPageIndex == 1 && lesson.pageList[1].isActivePage, 300));
 
         // The lecture page plays both its items and, after the last, the lesson slides to the next page.
-        Assert.True(EngineHost.RunUntil(() => lesson.currPageIndex == 1 && lesson.pageList[1].isActivePage, 300));
-        Assert.Equal(1f, lesson.pageList[0].pageModel.regEntity.GetProgress());
+        Assert.True(EngineHost.RunUntil(() => lesson.currPageIndex == 2 && lesson.pageList[2].isActivePage, 300));
+        Assert.Equal(1f, lesson.pageList[1].pageModel.regEntity.GetProgress());
         var chunks = LmsDataService.ins.currChapter.contentList[0].contentRegDm.progressChunks;
         Assert.Equal(3, chunks.Count(c => c == 1));
 
         // The second lecture slides on to the example when its item ends; the prev button slides back to it.
-        Assert.True(EngineHost.RunUntil(() => lesson.currPageIndex == 2 && lesson.pageList[2].isActivePage, 300));
+        Assert.True(EngineHost.RunUntil(() => lesson.currPageIndex == 3 && lesson.pageList[3].isActivePage, 300));
         lesson.prevButton.onClick.Invoke();
-        Assert.True(EngineHost.RunUntil(() => lesson.currPageIndex == 1 && lesson.pageList[1].isActivePage, 100));
+        Assert.True(EngineHost.RunUntil(() => lesson.currPageIndex == 2 && lesson.pageList[2].isActivePage, 100));
     }
 
     [Fact]

@@ -3,6 +3,7 @@ using AldeVex;
 using App.Dm;
 using Assets.Scripts.Cyvirio.CyvirioSettingsPanels;
 using Assets.Scripts.Mdl.IAP;
+using Assets.Scripts.Mdl.SettingsWindow.subPanels.lisansePanel;
 using Assets.Scripts.Mdl.SettingsWindow.subPanels.lisansePanel.lisanceModel;
 using UnityEngine;
 using UnityEngine.UI;
@@ -28,14 +29,20 @@ public class LicenceTests
             signUp.phoneMailField.text = "998901234567";
             signUp.firstNameField.text = "Ali";
             signUp.lastNameField.text = "Valiyev";
-            signUp.pass0Field.text = signUp.pass1Field.text = "secret1";
+            signUp.pass0Field.text = "secret1";
+            signUp.pass1Field.text = "secret2";
             signUp.acceptToggle.isOn = true;
+            SettingsHost.Click(signUp.submitBtn);
+            Assert.Equal("Parollar bir xil emas.", SettingsHost.MessageText);
+            Assert.Equal(0, world.Requests("/newapi/site/registerphone"));
+            SettingsHost.ClickMessageButton(0);
+            signUp.pass1Field.text = "secret1";
             SettingsHost.Click(signUp.submitBtn);
             AssertRefused(world, "/newapi/site/registerphone", CyvirioPanelNames.SignUp);
 
             // The licence info shows the app as not licensed.
             var info = Open<CyvirioLicanseInfoPanel>(CyvirioPanelNames.licanse_info);
-            Assert.Equal("Lisans Henüz Aktif Değil", info.keyStatuLabel.text);
+            Assert.Equal("Litsenziya hali faol emas", info.keyStatuLabel.text);
         });
     }
 
@@ -46,6 +53,9 @@ public class LicenceTests
         {
             SettingsHost.Click(ShowSignIn().forgotBtn);
             var forgot = SettingsHost.Panel<CyvirioForgotPasswordPanelView>(CyvirioPanelNames.ForgotPassword);
+            SettingsHost.Click(forgot.recoverBtn);
+            Assert.Equal("Iltimos, barcha maydonlarni to'ldiring.", SettingsHost.MessageText);
+            SettingsHost.ClickMessageButton(0);
             forgot.phoneMailField.text = "998901234567";
             SettingsHost.Click(forgot.recoverBtn);
             AssertRefused(world, "/newapi/site/forgotpassphone", CyvirioPanelNames.ForgotPassword);
@@ -113,40 +123,39 @@ public class LicenceTests
     }
 
     [Fact]
-    public void TheSerialKeyIsRefused()
+    public void ASerialKeyEnteredInItsPanelIsSentToTheHostAndItsRefusalShown()
     {
         ServerApp.With(world =>
         {
-            var model = UserLisanceModelHelper.GetModel();
-            model.LisanceKey = "ABCD-EFGH-IJKL";
-            var panel = new KeyPanel();
+            // The licence panel's button opens the serial key panel.
+            SettingsHost.Med.ShowAndActivateSubPanel("UzLicanseInitial");
+            EngineHost.RunFrames(30);
+            SettingsHost.Click(SettingsHost.Panel<CyvirioLicanseInitialPanel>("UzLicanseInitial").enterSerialKeyBtn);
+            Assert.Equal("licanse_settings", SettingsHost.Med.GetView().subPanelManager.currPanel.name);
+            var panel = SettingsHost.Panel<RallarexSwLisanceSettingsPanel>("licanse_settings");
+            Assert.Equal("Mahsulot kaliti tasdiqlanishini kutmoqda", panel.keyStateLabel.text);
+            panel.keyField.text = "ABCD-EFGH-IJKL";
+            panel.nameField.text = "Ali";
+            panel.surnameField.text = "Valiyev";
 
             // A host that answers with an HTTP error is taken as no connection: the key waits for confirmation.
             Refuse(world, "{\"key\":403}");
-            SerialKeyPaymentListener.instance.CheckLisanceKey(panel);
-            EngineHost.RunFrames(2);
+            SettingsHost.Click(panel.submitBtn);
             Assert.Equal(1, world.Requests("/lkk/register"));
-            Assert.Equal("connection", panel.result);
+            Assert.Equal("Internet aloqasi yo'q.", SettingsHost.MessageText);
+            var model = UserLisanceModelHelper.GetModel();
+            Assert.Equal(("ABCD-EFGH-IJKL", "Ali", "Valiyev"), (model.LisanceKey, model.Name, model.Surname));
             Assert.Equal(UserLisanceState.waitForConfirm, model.licanseState);
 
-            // A key the host does not know is banned and forgotten.
+            // A key the host does not know is refused, banned and forgotten.
             Refuse(world, "{}");
-            SerialKeyPaymentListener.instance.CheckLisanceKey(panel);
-            EngineHost.RunFrames(2);
+            SettingsHost.Click(panel.submitBtn);
             Assert.Equal(2, world.Requests("/lkk/register"));
-            Assert.Equal("wrong", panel.result);
+            Assert.Equal("Bunday mahsulot kaliti topilmadi.", SettingsHost.MessageText);
             Assert.Equal(UserLisanceState.banned, model.licanseState);
-            Assert.Equal("", model.LisanceKey);
+            Assert.Equal("", panel.keyField.text);
+            Assert.Equal("Mahsulot kaliti bekor qilingan", panel.keyStateLabel.text);
             Assert.False(PaymentDm.hasReceip);
         });
-    }
-
-    class KeyPanel : ILisanceKeyCheckerListener
-    {
-        public string result;
-        public void OnCheckerServiceReturnSuccess(LisanceReqResultModel result) => this.result = "success";
-        public void OnCheckerServiceConnectionError() => result = "connection";
-        public void OnCheckerServiceReturnWrong() => result = "wrong";
-        public void DisposeCheckerReference() { }
     }
 }

@@ -30,6 +30,7 @@ public class PatchCheckTests
                 EngineHost.RunFrames(3);
 
                 // The user says yes: the settings window opens on the download panel and the file comes in.
+                Assert.Equal("Dasturning yangi versiyasi bor. Yuklab olinsinmi?", SettingsHost.MessageText);
                 SettingsHost.ClickMessageButton(300);
                 EngineHost.RunFrames(60);
 

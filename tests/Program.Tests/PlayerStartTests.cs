@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using App.Dm;
 using App.EvneMex;
 using Assets.Scripts.Mdl.MapMenu;
 using DG.Tweening;
@@ -27,7 +26,7 @@ public class PlayerStartTests
         var map = (LmsMapMenu)SceneMediator.ins.currMainNode;
         map.CheckClick(map.bgGrid.mapButtons.Find(b => b.name == "duaEtmeyiSeviyorum").transform.position);
         EngineHost.RunFrames(30);
-        Assert.Equal(LangDm.ins.Lcl("must_register_to_watch", "Bu İçeriği İzleyebilmek İçin Urün Anahtarı Girmelisiniz"), SettingsHost.MessageText);
+        Assert.Equal("Bu darsni ko'rish uchun mahsulot kalitini kiritishingiz kerak.", SettingsHost.MessageText);
         Assert.Equal("MapMenu", SceneManager.GetActiveScene().name);
 
         // A level past the game's demo count stays locked: a click only shakes its lock.

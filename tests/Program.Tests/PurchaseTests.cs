@@ -49,6 +49,7 @@ public class PurchaseTests
             Assert.Equal("buy_product", SettingsHost.Med.GetView().subPanelManager.currPanel.name);
             var buyButton = SettingsHost.Panel<RectTransform>("buy_product").GetComponentInChildren<IAPBuyButton>();
             Assert.True(buyButton.gameObject.activeInHierarchy);
+            Assert.Equal("Google Play orqali sotib olish", buyButton.textLabel.text);
 
             // Unless the test has bought the product, the store cancels the purchase and the app stays unpaid.
             var failed = false;

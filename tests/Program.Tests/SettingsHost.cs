@@ -8,6 +8,7 @@ using Assets.Scripts.Mdl.SettingsWindow;
 using Assets.Scripts.Mdl.SettingsWindow.subPanels;
 using Assets.Scripts.Mdl.SettingsWindow.subPanels.userPanel;
 using Assets.Scripts.Mdl.SettingsWindow.subPanels.videoPanel;
+using Assets.Scripts.Mdl.SettingsWindow.subPanels.lisansePanel;
 using Assets.Scripts.Mdl.SettingsWindow.subPanels.lisansePanel.lisanceModel;
 using App.Dm;
 using UnityEngine;
@@ -25,6 +26,7 @@ static class SettingsHost
         { "sound_settings", typeof(RallarexSwSoundSettingsPanel) },
         { "content_settings", null },
         { "video_settings", typeof(RallarexSwVidSettingsPanel) },
+        { "lms_list_panel", typeof(RallarexSwVidListView) },
         { "video_download_panel", null },
         { "bundle_download_panel", null },
         { "patch_download_panel", typeof(RallarexExeLoadingView) },
@@ -34,10 +36,10 @@ static class SettingsHost
         { "ForgotPassword", typeof(CyvirioForgotPasswordPanelView) },
         { "ForgetCodeConfirmation", typeof(CyvirioForgotPassConfirmPanelView) },
         { "ResetPassword", typeof(CyvirioResetPasswordPanelView) },
-        { "licanse_settings", null },
+        { "licanse_settings", typeof(RallarexSwLisanceSettingsPanel) },
         { "licanse_info", typeof(CyvirioLicanseInfoPanel) },
         { "buy_product", null },
-        { "lang_selection", null },
+        { "lang_selection", typeof(RallarexSwLangSelectionPanel) },
         { "about", typeof(RallarexSwfAboutPanelView) },
     };
 
@@ -64,6 +66,19 @@ static class SettingsHost
             var buy = Child("buyButton", window.subPanelManager.transform.Find("buy_product"));
             buy.AddComponent<Button>();
             Blank.Fill(buy.AddComponent<IAPBuyButton>());
+            // The user panel: the user's row is a button; beside it the name field and the icon selector with a page
+            // per icon.
+            var user = window.subPanelManager.transform.Find("user_settings");
+            user.GetComponentInChildren<RallarexSwUPVListItem>().gameObject.AddComponent<Button>();
+            Child("nameField", user).AddComponent<InputField>().gameObject.AddComponent<RallarexSwUPNameInputField>();
+            var icons = Blank.Fill(Child("iconSelect", user).AddComponent<RallarexSwUPIconSelectView>());
+            for (var i = 0; i < 3; i++) Child("icon" + i, icons.holder);
+            // The licence panel's Cyvirio description sits in a holder of its own, which the desktop player hides.
+            var initial = window.subPanelManager.GetComponentInChildren<CyvirioLicanseInitialPanel>();
+            initial.cyvirioDescriptionLabel.transform.SetParent(Child("cyvirioDescription", initial.transform).transform, false);
+            // Each language button and each course row is a button with its label.
+            Child("Text", window.subPanelManager.GetComponentInChildren<RallarexSwLangSelectionPanel>().langBtnPrefab.transform).AddComponent<Text>();
+            window.subPanelManager.GetComponentInChildren<RallarexSwVidListView>().listItemPrefab.gameObject.AddComponent<Button>();
         }, rectTransform: true);
         Resources.RegisterPrefab("Prefabs/Panels/SettingsCanvas", prefab);
     }

@@ -8,6 +8,9 @@ using Assets.Scripts.Mdl.IAP;
 using Assets.Scripts.Common.CommonComps.AskParent;
 using UnityEngine;
 using UnityEngine.UI;
+using App.EvneMex;
+using Assets.Scripts.Mdl.SettingsWindow.subPanels.videoPanel;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class SettingsWindowTests
@@ -48,14 +51,6 @@ public class SettingsWindowTests
         Assert.Contains("Dastur haqida", texts);
         Assert.Contains(Application.version, texts);
 
-        // The user panel shows the user's name and character and saves a new character.
-        var user = SettingsHost.Panel<RallarexSwUPVListItem>("user_settings");
-        user.InitView(AlcCookies.ins);
-        Assert.Equal(AlcCookies.ins.GetData<UserCookieDm>().userName, user.label.text);
-        user.SetIcon(UserCharacter.girl);
-        Assert.Equal(user.girlIcon, user.iconImg.sprite);
-        Assert.Equal(UserCharacter.girl, AlcCookies.ins.GetData<UserCookieDm>().selectedCharacter);
-
         // Back from a child panel goes to its parent, back at the top closes the panel, then the window.
         window.OpenSubPanel("video_settings");
         EngineHost.RunFrames(2);
@@ -67,6 +62,92 @@ public class SettingsWindowTests
         window.Hide();
         EngineHost.RunFrames(90);
         Assert.False(window.gameObject.activeSelf);
+    }
+
+    // The settings window as the map's settings button opens it (the map takes no press in its first second).
+    static RallarexSettingsWindow OpenFromMap()
+    {
+        EngineHost.RunUntil(() => Time.time > 1, 100);
+        ((LmsMapMenu)SceneMediator.ins.currMainNode).OpenSettingsPanel();
+        EngineHost.RunFrames(60);
+        return SettingsHost.Med.GetView();
+    }
+
+    static RallarexSettingsWindow OpenPanel(string name)
+    {
+        var window = OpenFromMap();
+        window.OpenSubPanel(name);
+        EngineHost.RunFrames(2);
+        return window;
+    }
+
+    [Fact]
+    public void TheLanguagePanelRestartsTheAppInTheChosenLanguageAndTheWindowOpensInEach()
+    {
+        SettingsHost.StartApp();
+        foreach (var (lang, title) in new[] { (AlcLang.tr, "AYARLAR"), (AlcLang.uz, "SOZLAMALAR") })
+        {
+            OpenPanel("lang_selection");
+            var buttons = SettingsHost.Panel<RallarexSwLangSelectionPanel>("lang_selection").btnHolder.GetComponentsInChildren<Button>();
+            Assert.Equal(LangDm.definedLangs.Select(l => LangDm.ins.Lcl("lang_" + l)), buttons.Select(b => b.GetComponentInChildren<Text>().text));
+            SettingsHost.Click(buttons[System.Array.IndexOf(LangDm.definedLangs, lang)]);
+            Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainScene", 600));
+            Assert.True(NavApp.RunUntilScene("MapMenu"));
+            Assert.Equal(lang, LangDm.ins.lang);
+
+            var window = OpenFromMap();
+            Assert.True(window.IsOpen);
+            Assert.Equal(title, window.headerView.titleLabel.text);
+        }
+    }
+
+    [Fact]
+    public void TheUserPanelShowsTheStoredUserWhoseNewNameIsKeptAfterARestart()
+    {
+        SettingsHost.StartApp();
+        OpenPanel("user_settings");
+        var user = SettingsHost.Panel<RallarexSwUPVListItem>("user_settings");
+        var stored = AlcCookies.ins.GetData<UserCookieDm>();
+        Assert.Equal(stored.userName, user.label.text);
+        Assert.Equal(stored.selectedCharacter, user.iconImg.sprite == user.boyIcon ? UserCharacter.boy : user.iconImg.sprite == user.girlIcon ? UserCharacter.girl : UserCharacter.none);
+
+        // The icon selector's next page sets and saves the next icon; a click on the row selects it and shows its
+        // delete button.
+        var icons = SettingsHost.Panel<RallarexSwUPIconSelectView>("user_settings");
+        EngineHost.RunFrames(40);
+        var next = icons.iconList[icons.slideIndex + 1];
+        icons.rightBtn.onClick.Invoke();
+        Assert.Equal(next, AlcCookies.ins.GetData<UserCookieDm>().selectedCharacter);
+        SettingsHost.Click(user.GetComponent<Button>());
+        Assert.True(user.isSelected && user.delBtn.gameObject.activeSelf);
+
+        // A name typed in the field renames the user; leaving the app from the map saves it for the next start.
+        SettingsHost.Panel<InputField>("user_settings").text = "Aziza";
+        Assert.Equal("Aziza", user.label.text);
+        SettingsHost.Med.GetView().Hide();
+        SettingsHost.Med.GetView().Hide();
+        EngineHost.RunFrames(90);
+        Input.PressKey(KeyCode.Escape);
+        EngineHost.RunFrame();
+        Input.ReleaseKey(KeyCode.Escape);
+        EngineHost.RunFrames(30);
+        Assert.Equal("Dasturdan chiqasizmi?", SettingsHost.MessageText);
+        SettingsHost.StartApp();
+        Assert.Equal("Aziza", AlcCookies.ins.GetData<UserCookieDm>().userName);
+        Assert.Equal(next, AlcCookies.ins.GetData<UserCookieDm>().selectedCharacter);
+    }
+
+    [Fact]
+    public void TheCourseListListsThePublishedCoursesWithTheirIcons()
+    {
+        SettingsHost.StartApp();
+        OpenPanel("lms_list_panel");
+        EngineHost.RunFrames(30);
+        var rows = SettingsHost.Panel<RallarexSwVidListView>("lms_list_panel").GetComponentsInChildren<RallarexSwVidListItem>();
+        var elifba = rows.Single(r => r.model.name == "elifba");
+        Assert.Equal("Alifbo", elifba.labelText.text);
+        Assert.True(elifba.iconImg.gameObject.activeSelf);
+        Assert.Equal("elifba", elifba.iconImg.sprite.name);
     }
 
     [Fact]

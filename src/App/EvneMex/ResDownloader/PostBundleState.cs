@@ -2,12 +2,13 @@ namespace App.EvneMex.ResDownloader
 {
     public enum PostBundleState
     {
+        // Not started yet; the callers name this state in three ways.
         Idle,
-        NotInitiated,
-        Uninitialized,
+        NotInitiated = Idle,
+        Uninitialized = Idle,
+        BundleIsReady = Idle,
         Downloading,
         Ready,
-        BundleIsReady,
         DownloadAborted
     }
 }

@@ -62,7 +62,7 @@ namespace Assets.Scripts.Mdl.MapMenu
 
             // The first call only asks for the bundle and returns. Nothing plays until a later
             // call finds the bundle past Idle and Downloading.
-            if (bnle.currState == PostBundleState.Idle)
+            if (bnle.currState == PostBundleState.Uninitialized)
             {
                 bnle.PrepareBundle();
                 return;

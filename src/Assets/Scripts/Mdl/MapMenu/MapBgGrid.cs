@@ -218,7 +218,7 @@ namespace Assets.Scripts.Mdl.MapMenu
                 yield return new WaitForEndOfFrame();
             }
 
-            if (postBundle.currState == PostBundleState.Idle)
+            if (postBundle.currState == PostBundleState.Uninitialized)
             {
                 yield return new WaitForEndOfFrame();
                 postBundle.PrepareBundle();

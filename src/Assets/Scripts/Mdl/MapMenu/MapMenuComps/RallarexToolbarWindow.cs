@@ -64,7 +64,7 @@ namespace Assets.Scripts.Mdl.MapMenu.MapMenuComps
 
       Debug.Log("tbbb : " + postBundle.name + "  :  " + postBundle.currState.ToString() + " -- " + postBundle.bundleDm.needDownload.ToString());
 
-      if (postBundle.currState == PostBundleState.Idle) {
+      if (postBundle.currState == PostBundleState.BundleIsReady) {
         if (postBundle.bundleDm.needDownload) {
           needDownload = true;
         }

@@ -9,7 +9,7 @@ namespace Assets.Scripts.Mdl.SettingsWindow.subPanels.userPanel
     /// One row in the user list, showing the name and avatar from the user cookie, with a highlight
     /// and a delete button when selected.
     /// </summary>
-    public class RallarexSwUPVListItem : MonoBehaviour
+    public class RallarexSwUPVListItem : MonoBehaviour, IRallarexSWSubPanelComp
     {
         public Sprite boyIcon;
         public Sprite girlIcon;
@@ -27,6 +27,23 @@ namespace Assets.Scripts.Mdl.SettingsWindow.subPanels.userPanel
         void Start()
         {
 
+        }
+
+        /// <summary>
+        /// The user panel shows the current user in this row when it first opens: the panel's name
+        /// field renames the user, its icon selector sets the icon, and a click on the row selects it.
+        /// </summary>
+        public void InitComp()
+        {
+            InitView(RallarexCookies.ins);
+            var panel = GetComponentInParent<RallarexSettingsSubPanelView>().transform;
+            var nameField = panel.GetComponentInChildren<RallarexSwUPNameInputField>(true).GetComponent<InputField>();
+            nameField.text = userData.userName;
+            nameField.onValueChanged.AddListener(OnNameChanged);
+            var iconSelect = panel.GetComponentInChildren<RallarexSwUPIconSelectView>(true);
+            iconSelect.SetIcon(userData.selectedCharacter);
+            iconSelect.onSelect = SetIcon;
+            GetComponent<Button>().onClick.AddListener(() => SetSelectState(!isSelected));
         }
 
 
