@@ -3,6 +3,7 @@
 // courses under "Egitim", links under "digerleri"), the label bubbles on their canvas, the reward bars and the music
 // box panel, wired as the scene wires them (a tap goes to LmsMapMenu.CheckClick, swipes and pinches to the grid and
 // the bubbles). Art is blank; the map buttons name the groups of rsMap.xml.
+using System.Linq;
 using App.Dm;
 using Assets.Scripts.App.Comp.AlcUI.UIButtons;
 using Assets.Scripts.Common.CommonUI.UIComps;
@@ -11,6 +12,7 @@ using Assets.Scripts.Mdl.MapMenu;
 using Assets.Scripts.Mdl.MapMenu.MapMenuComps;
 using Assets.Scripts.Mdl.MusicBox;
 using Assets.Scripts.Mdl.MusicBox.MBUI;
+using Assets.Scripts.Mdl.PrayerTimes.Views;
 using Assets.Scripts.Mdl.Reward.RewardViews.MapRewardViews;
 using UnityEngine;
 using UnityEngine.UI;
@@ -94,6 +96,7 @@ public static class MapMenuScene
 
         menu.rewardBarsHolder = Blank.Fill(Child(root.transform, "RewardBars", Vector3.zero).AddComponent<MapRewardBarsHolderView>());
         menu.musicBoxPrefab = MusicBoxPanel(root.transform);
+        menu.prayerTimeWindowPrefab = PrayerTimeWindow();
 
         panner.onTap.AddListener(menu.CheckClick);
         panner.onSwipe.AddListener(grid.OnSwipe);
@@ -152,6 +155,19 @@ public static class MapMenuScene
         go.transform.localPosition = localPosition;
         return go;
     }
+
+    // The prayer-time window: the detail view on a window, its lock text in a panel of its own, today's six time labels
+    // and the week row template with six labels of its own.
+    static NvTimeDetailView PrayerTimeWindow() => EngineHost.NewPrefab("NvTimeDetailView", go =>
+    {
+        Blank.Fill(go.AddComponent<Assets.Scripts.App.Comp.RallarexUI.RallarexWindows.DSWindow>());
+        var view = go.AddComponent<NvTimeDetailView>();
+        view.lockText = UiChild(UiChild(go.transform, "lockPanel").transform, "lockText").AddComponent<Text>();
+        view.todayVakitLabels = Enumerable.Range(0, 6).Select(i => UiChild(go.transform, "today" + i).AddComponent<Text>()).ToArray();
+        Blank.Fill(view);
+        var row = view.dayRowPrefab;
+        row.vakitLabels = Enumerable.Range(0, 6).Select(i => UiChild(row.transform, "vakit" + i).AddComponent<Text>()).ToArray();
+    }, rectTransform: true).GetComponent<NvTimeDetailView>();
 
     static GameObject UiChild(Transform parent, string name) => Child(parent, name, Vector3.zero, true);
 }

@@ -26,17 +26,16 @@ namespace Unity.Linq
             return null;
         }
 
-        // Every descendant, depth first; descendIntoChildren decides for each descendant whether its own children are
-        // visited (all are when it is null).
-        public static IEnumerable<GameObject> Descendants(this GameObject origin, Func<Transform, bool> descendIntoChildren = null)
+        // Every descendant, depth first, that the filter accepts (all of them when it is null).
+        public static IEnumerable<GameObject> Descendants(this GameObject origin, Func<Transform, bool> filter = null)
         {
             var stack = new Stack<Transform>();
             PushChildren(stack, origin.transform);
             while (stack.Count > 0)
             {
                 var t = stack.Pop();
-                yield return t.gameObject;
-                if (descendIntoChildren == null || descendIntoChildren(t)) PushChildren(stack, t);
+                if (filter == null || filter(t)) yield return t.gameObject;
+                PushChildren(stack, t);
             }
         }
 

@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-// The host's part for the course scenes: what the EBMenu and EbLesson scenes and the lesson bundles hold
+// The host's part for the course scenes: what the EBMenu and ElifbaContainerScene scenes and the lesson bundles hold
 // (blank art), registered the way Unity would find them.
 static class CourseHost
 {
@@ -70,9 +70,9 @@ static class CourseHost
         var button = Blank.Prefab<Lms.Elifba.EbParts.EbExampleButtons.EbExampleButton3>("EbExampleButton3");
         button.trImage.gameObject.AddComponent<CanvasGroup>();
         AssetBundle.RegisterPrefab(bundle, "EbExampleButton3", button.gameObject);
-        EngineHost.RegisterScene("EbLesson", () =>
+        EngineHost.RegisterScene("ElifbaContainerScene", () =>
         {
-            var scene = Blank.SceneObject<ElifbaPageManagerScene>("EbLesson");
+            var scene = Blank.SceneObject<ElifbaPageManagerScene>("ElifbaContainerScene");
             // The nav bar fades through its CanvasGroup and holds the header sections of the page kinds that have one.
             var nav = scene.navUIView;
             nav.gameObject.AddComponent<CanvasGroup>();

@@ -87,6 +87,8 @@ public class CumleKurmaTests
         Games15Host.DragTile(tile, Slot);
         Assert.Equal(0, tile.orderIndex);
 
+        // The settings panel set up its difficulty buttons (named diff_N) among its category buttons without an error.
+        Assert.DoesNotContain(TestApp.Log, m => m.Contains(nameof(CumleKurmaSettingsPanel) + ".InitPanel"));
         game.OpenSettingsPanel();
         EventSystem.SimulateClick(game.settingsPanel.contentRect.Find("diff_2").gameObject);
         Assert.Equal(2, game.levelMng.diff);

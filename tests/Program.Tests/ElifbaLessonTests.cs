@@ -21,7 +21,7 @@ public class ElifbaLessonTests
         CourseHost.Fire(new LmsStartCommand { lmsName = "elifba" });
         Assert.True(CourseHost.WaitForScene("EBMenu"));
         CourseHost.Fire(new ContentPlayCommand { chapterName = chapter });
-        Assert.True(CourseHost.WaitForScene("EbLesson"), string.Join("\n", TestApp.Log.SkipWhile(m => !m.StartsWith("chapter")).Take(60)));
+        Assert.True(CourseHost.WaitForScene("ElifbaContainerScene"), string.Join("\n", TestApp.Log.SkipWhile(m => !m.StartsWith("chapter")).Take(60)));
         return CourseHost.Lesson;
     }
 
@@ -41,10 +41,20 @@ public class ElifbaLessonTests
         var chunks = LmsDataService.ins.currChapter.contentList[0].contentRegDm.progressChunks;
         Assert.Equal(3, chunks.Count(c => c == 1));
 
-        // The second lecture slides on to the example when its item ends; the prev button slides back to it.
+        // The second lecture slides on to the example when its item ends, which plays its one active button with the
+        // lesson's own letter images and is done; the prev button slides back to the lecture.
         Assert.True(EngineHost.RunUntil(() => lesson.currPageIndex == 3 && lesson.pageList[3].isActivePage, 300));
+        var example = (Lms.Elifba.EbExample.EbExamplePageView)lesson.pageList[3];
+        Assert.Equal("eb02_an0", example.gridView.buttonList[0].arNormalSprite.sprite.name);
+        Assert.True(EngineHost.RunUntil(() => example.model.regEntity.GetCompletedCount() == 1, 600));
         lesson.prevButton.onClick.Invoke();
         Assert.True(EngineHost.RunUntil(() => lesson.currPageIndex == 2 && lesson.pageList[2].isActivePage, 100));
+
+        // Back leaves the lesson for the course's lesson menu.
+        Input.PressKey(KeyCode.Escape);
+        EngineHost.RunFrame();
+        Input.ReleaseKey(KeyCode.Escape);
+        Assert.True(CourseHost.WaitForScene("EBMenu"));
     }
 
     [Fact]

@@ -24,7 +24,7 @@ public class ElifbaPageTests
         CourseHost.Fire(new LmsStartCommand { lmsName = "elifba" });
         Assert.True(CourseHost.WaitForScene("EBMenu"));
         CourseHost.Fire(new ContentPlayCommand { chapterName = "eb_ders_01" });
-        Assert.True(CourseHost.WaitForScene("EbLesson"));
+        Assert.True(CourseHost.WaitForScene("ElifbaContainerScene"));
         var lesson = CourseHost.Lesson;
         // The intro's video is on no host here: the intro gives way to the lecture, and the test slides on from there.
         Assert.True(EngineHost.RunUntil(() => lesson.pageList[1].isActivePage, 300));
@@ -127,7 +127,7 @@ public class ElifbaPageTests
 
         section.printBtn.onClick.Invoke();
         var share = NativeShare.Shared.Single();
-        Assert.Equal(new[] { "EbLesson_eb01_print_1.png", "EbLesson_eb01_print_2.png" }, share.Files.Select(Path.GetFileName));
+        Assert.Equal(new[] { "ElifbaContainerScene_eb01_print_1.png", "ElifbaContainerScene_eb01_print_2.png" }, share.Files.Select(Path.GetFileName));
         Assert.All(share.Files, f => Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(f).Take(4)));
         Assert.NotEmpty(share.Title);
         Assert.Equal(LmsDataService.ins.currChapter.groupDm.title, share.Title);

@@ -6,6 +6,8 @@ using Assets.Scripts.Games.Common.GameMenu;
 using Assets.Scripts.Games.Common.GameScoreView;
 using Assets.Scripts.Mdl.IAP;
 using Assets.Scripts.Mdl.Media.Sound;
+using Assets.Scripts.Mdl.Reward;
+using RewardDm;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -22,7 +24,10 @@ public class GameFrameworkTests
     public void AGameStartsFromItsLevelMenuAndAWonLevelUnlocksTheNextAfterAReload()
     {
         GameHost.StartAtMapMenu();
+        var total = RewardService.ins.commontEntity.GetCointCount(CoinType.Skill);
         var dm = GameHost.OpenLevelMenu();
+        var record = CGReg.ins.currentGameReg.rewardEntity;
+        var recorded = record.GetCointCount(CoinType.Skill);
         Assert.Equal(GameHost.Game, CGReg.ins.currentGameReg.gameName);
         Assert.Equal(5, dm.stageList.Count);
         Assert.Equal(2, Object.FindObjectsOfType<GameLevelMenuPageView>().Count(p => p.name.StartsWith("page_")));
@@ -49,6 +54,8 @@ public class GameFrameworkTests
         EngineHost.RunFrames(30);
         EventSystem.SimulateClick(starter.scorePanel.menuBtn.gameObject);
         Assert.True(NavApp.RunUntilScene("MapMenu"));
+        // Both rounds' coins reached the game's record, as they reached the user's total.
+        Assert.Equal(RewardService.ins.commontEntity.GetCointCount(CoinType.Skill) - total, record.GetCointCount(CoinType.Skill) - recorded);
 
         GameHost.StartAtMapMenu();
         dm = GameHost.OpenLevelMenu();

@@ -41,6 +41,13 @@ public class KediFareTests
         // ceil(15 * 2 cats / 10 / 20) = 1
         Assert.Equal(" +1", starter.scorePanel.skillCoinView.newCountLabel.text);
         Assert.False(dm.stageList[1].reg.locked);
+
+        // The next level starts from no score.
+        EngineHost.RunFrames(30);
+        UnityEngine.EventSystems.EventSystem.SimulateClick(starter.scorePanel.nextStageBtn.gameObject);
+        Assert.True(EngineHost.RunUntil(() => dm.currentLevel?.index == 1 && !manager.gameOver, 60));
+        Assert.Equal(0, manager.score);
+        Assert.Equal("0", manager.scoreText.text);
     }
 
     [Fact]

@@ -37,6 +37,12 @@ public class LibraryTests
         view.RightPage();
         view.LeftPage();
         Assert.Equal(2, shown.currentPage);
+
+        // Back leaves the book for the map.
+        Input.PressKey(KeyCode.Escape);
+        EngineHost.RunFrame();
+        Input.ReleaseKey(KeyCode.Escape);
+        Assert.True(NavApp.RunUntilScene("MapMenu"));
     }
 
     [Fact]

@@ -55,7 +55,16 @@ public class MapWindowsTests
         toolbar = OpenToolbar(menu);
         Assert.Equal(1, toolbar.scroller.CurrentPage);
 
+        // The hidden picture game has no play scene yet: it is not published, and its button says it comes soon.
         TestApp.Log.Clear();
+        var hidden = toolbar.scrollContent.GetComponentsInChildren<RallarexToolbarBtn>().Single(b => b.name == "gizliResim");
+        Assert.True(hidden.comingSoonIcon.activeSelf);
+        EventSystem.SimulateClick(hidden.gameObject);
+        EngineHost.RunFrames(2);
+        Assert.Equal(LangDm.ins.Lcl("coming_soon_click_desc"), SettingsHost.MessageText);
+        Assert.DoesNotContain("gamestartcommad gizliResim", TestApp.Log);
+        SettingsHost.ClickMessageButton(0);
+
         EventSystem.SimulateClick(toolbar.scrollContent.GetComponentsInChildren<RallarexToolbarBtn>().Single(b => b.name == "ballBalance").gameObject);
         Assert.Contains("gamestartcommad ballBalance", TestApp.Log);
         // Closed before the scene goes: an open window destroyed with its scene leaves the shared DSWindow.isActive

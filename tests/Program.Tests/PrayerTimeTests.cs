@@ -94,22 +94,22 @@ public class PrayerTimeTests
     }
 
     [Fact]
-    public void TheDetailWindowShowsTodayTheCountdownAndTheWeek()
+    public void TheMapsPrayerTimeWindowShowsTodayTheCountdownAndEachDayOfTheWeek()
     {
-        MapMenuTests.OpenMap();
-        var window = Blank.Prefab<NvTimeDetailView>("NvTimeDetailView");
-        window.todayVakitLabels = Enumerable.Range(0, 6).Select(i => new GameObject("t" + i).AddComponent<UnityEngine.UI.Text>()).ToArray();
-        window.dayRowPrefab.vakitLabels = Enumerable.Range(0, 6).Select(i => new GameObject("d" + i).AddComponent<UnityEngine.UI.Text>()).ToArray();
-
-        var open = UnityEngine.Object.Instantiate(window);
-        open.gameObject.SetActive(true);
-        open.InitWindow();
+        var menu = MapMenuTests.OpenMap();
+        EngineHost.RunUntil(() => Time.time > 1, 100);
+        menu.OpenPrayerTimeWindow();
         System.Threading.Thread.Sleep(1000);
         EngineHost.RunFrames(3);
+        var open = UnityEngine.Object.FindObjectsOfType<NvTimeDetailView>().Single(v => v != menu.prayerTimeWindowPrefab);
 
+        Assert.False(open.lockText.transform.parent.gameObject.activeSelf);
         var vakti = RallarexPrayerTime.ins.currPrayerTimeDm;
         Assert.Equal(new[] { vakti.imsak, vakti.gunes, vakti.ogle, vakti.ikindi, vakti.aksam, vakti.yatsi }, open.todayVakitLabels.Select(l => l.text));
-        Assert.Equal(7, open.dayRowParent.GetComponentsInChildren<NvTimeDayRowView>(true).Length);
+        var days = Enumerable.Range(0, 7).Select(i => RallarexPrayerTime.ins.mounthlyTimeDm.GetNamazVakti(DateTime.Now.AddDays(i)))
+            .Where(d => d != null).Select(d => d.imsak);
+        var rows = open.dayRowParent.GetComponentsInChildren<NvTimeDayRowView>(true).Where(r => r != open.dayRowPrefab);
+        Assert.Equal(days, rows.Select(r => r.vakitLabels[0].text));
         Assert.Equal(HijriDateHelper.SolarToLunar().GetLabelString(), open.currHicriDateLabel.text);
         Assert.Matches(@"^\d\d:\d\d$", open.currVakitTimeLabel.text);
     }

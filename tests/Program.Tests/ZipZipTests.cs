@@ -69,6 +69,12 @@ public class ZipZipTests
         Assert.Equal(2, starter.scorePanel.headerView.starCount);
         Assert.Equal(" +" + ((int)(game.timer.progressRatio * 10) + 2), starter.scorePanel.skillCoinView.newCountLabel.text);
         Assert.False(dm.stageList[1].reg.locked);
+
+        // The next level starts from no score.
+        EngineHost.RunFrames(30);
+        UnityEngine.EventSystems.EventSystem.SimulateClick(starter.scorePanel.nextStageBtn.gameObject);
+        Assert.True(EngineHost.RunUntil(() => dm.currentLevel?.index == 1 && !game.gameOver, 60));
+        Assert.Equal(0, game.score);
     }
 
     // Three enemy hits take every health (the bar shows none) but the level goes on; the time running out loses it.

@@ -188,6 +188,8 @@ namespace Assets.Scripts.Games.KediFare
             // Must come after Instantiate: the cheese list is built from every Cheese in the scene
             // at this moment.
             UpdateCheeseList();
+            score = 0;
+            scoreText.text = score.ToString();
             // Cleared last, so GameOver is ignored until the new level is fully set up.
             gameOver = false;
         }

@@ -161,6 +161,7 @@ namespace Assets.Scripts.Games.ZipZip
             // GameOver.
             totalStarsInLevel = currentLevelObj.GetComponentsInChildren<Stars>().Length;
             totalCollectedStars = 0;
+            score = 0;
             gameDm.SetCurrLevel(levelIndex);
             timer.startSecond = gameDm.currentLevel.timeLimit;
             timer.Restart();

@@ -10,8 +10,9 @@ namespace Assets.Scripts.Mdl.Reward
 {
     /// <summary>
     /// Counts the coins and score of the current scene session in a buffer. Each coin is also added
-    /// to the user's common reward at once; at the end of a game session the buffer is added to the
-    /// game's record and the records are saved.
+    /// to the user's common reward and to the current game's record at once, and the game's best
+    /// score follows the buffer's, so a round restarted with a fresh buffer loses nothing; at the end
+    /// of a session the records are saved.
     /// </summary>
     public class RewardService : IRewardService, ISingletion
     {
@@ -51,13 +52,7 @@ namespace Assets.Scripts.Mdl.Reward
         {
             var gameReg = CGReg.ins.currentGameReg;
             if (gameReg != null)
-            {
-                foreach (var coin in buffer.coins)
-                    gameReg.rewardEntity.AddCoin(coin.Key, coin.Value);
-                if (buffer.score > gameReg.rewardEntity.maxScore)
-                    gameReg.rewardEntity.maxScore = buffer.score;
                 CGReg.ins.SaveData(gameReg, gameReg.gameName);
-            }
             CGReg.ins.SaveData();
             ResetBufferEntity();
         }
@@ -77,6 +72,7 @@ namespace Assets.Scripts.Mdl.Reward
         {
             buffer.AddCoin(coinType, count);
             commontEntity.AddCoin(coinType, count);
+            CGReg.ins.currentGameReg?.rewardEntity.AddCoin(coinType, count);
             foreach (var view in RewardViews())
                 view.UpdateField(coinType.Name(), buffer.GetCointCount(coinType));
         }
@@ -94,6 +90,9 @@ namespace Assets.Scripts.Mdl.Reward
         public void AddScore(long score)
         {
             buffer.AddScore(score);
+            var gameReg = CGReg.ins.currentGameReg;
+            if (gameReg != null && buffer.score > gameReg.rewardEntity.maxScore)
+                gameReg.rewardEntity.maxScore = buffer.score;
         }
 
         public GameScoreVM CreateGameScoreVM()
