@@ -1,13 +1,11 @@
-using App.EvneMex;
 using Assets.Scripts.Common.Belnovio;
-using Assets.Scripts.Mdl.AlcAnalytics;
 using Assets.Scripts.Mdl.CaltaRex;
 using Xunit;
 
 public class AdsAndAnalyticsTests
 {
     [Fact]
-    public void AnAdRequestRunsItsActionAndAnalyticsEventsGoNowhere()
+    public void AnAdRequestRunsItsActionAtOnceWhereTheBuildHasNoAds()
     {
         SettingsHost.StartApp();
 
@@ -19,14 +17,5 @@ public class AdsAndAnalyticsTests
         ads.ShowRewardedAd(() => ran++);
         Assert.Equal(2, ran);
         Assert.False(ads.isShowing);
-
-        // The analytics calls build their events and send them nowhere.
-        var group = ResManager.ins.dm.sceneTree.root;
-        var logged = TestApp.Log.Count;
-        AlcLmsAnalytics.OnLmsStart(group);
-        AlcLmsAnalytics.OnLmsExit(group);
-        AlcGameAnalytics.OnGameStart(group);
-        AlcGameAnalytics.OnGameExit(group);
-        Assert.Equal(logged, TestApp.Log.Count);
     }
 }

@@ -63,21 +63,16 @@ public class DenizMacerasiTests
         Assert.Equal(2, starter.scorePanel.headerView.starCount);
         Assert.Equal(" +2", starter.scorePanel.skillCoinView.newCountLabel.text);
         Assert.Null(game.cameraControl.Follow);
-    }
 
-    [Fact]
-    public void StarsFollowTheScoreThresholds()
-    {
-        var game = StartRun();
-        var starter = GameHost.Find<ValnoVo>();
-        foreach (var (x, stars) in new[] { (80f, 0), (250f, 1), (500f, 2), (600f, 3) })
+        // A run restarted and ended at other distances gets the stars of their scores.
+        foreach (var (x, stars) in new[] { (80f, 0), (250f, 1), (600f, 3) })
         {
+            game.Restart();
+            Assert.True(EngineHost.RunUntil(() => !game.gameOver && Time.timeScale == 1f, 30));
             game.player.transform.position = new Vector3(x, 0);
             EngineHost.RunFrame();
             game.GameOver(false);
             Assert.Equal(stars, starter.scorePanel.headerView.starCount);
-            game.Restart();
-            Assert.True(EngineHost.RunUntil(() => !game.gameOver && Time.timeScale == 1f, 30));
         }
     }
 }

@@ -135,7 +135,7 @@ static class Games15Host
             root.AddComponent<Canvas>().renderMode = RenderMode.ScreenSpaceOverlay;
             root.AddComponent<GraphicRaycaster>();
             var game = Blank.Fill(root.AddComponent<SearchPuzzlePlayScene>());
-            foreach (var lang in new[] { "tr", "uz", "en" })
+            foreach (var lang in new[] { "tr", "uz" })
                 typeof(SearchPuzzleXmlParser).GetField("rawData_" + lang).SetValue(game.dataParser, GameText("SearchPuzzle", "words_" + lang + ".xml"));
             game.gridView.layoutGroup = game.gridView.gameObject.AddComponent<GridLayoutGroup>();
             game.gridView.rect = (RectTransform)game.gridView.transform;
@@ -168,7 +168,6 @@ static class Games15Host
             Blank.Fill(game);
             game.jsonData_tr = GameText("cumleKurma", "sentences_tr.json");
             game.jsonData_uz = GameText("cumleKurma", "sentences_uz.json");
-            game.jsonData_en = GameText("cumleKurma", "sentences_en.json");
             new GameObject("label").AddComponent<Text>().transform.SetParent(game.settingsPanel.mixCatBtn.transform, false);
             DiffButtons(game.settingsPanel.contentRect);
         });

@@ -4,7 +4,7 @@ namespace Assets.Scripts.Games.CaveRun.gameModel
 {
     /// <summary>
     /// Two groupings of character states: states in which the character is moving under control,
-    /// and states caused by hitting a hazard. Idle and Dead belong to neither.
+    /// and states caused by hitting a hazard. Idle and Fall belong to neither.
     /// </summary>
     public static class CaveRunDmExt
     {
@@ -21,7 +21,7 @@ namespace Assets.Scripts.Games.CaveRun.gameModel
         }
 
         /// <summary>
-        /// True only for the three hit states. Run, Jump, Dead and Idle all return false.
+        /// True only for the three hit states. Run, Jump, Fall and Idle all return false.
         /// </summary>
         public static bool IsHitAny(this CaveRunCharState st)
         {
