@@ -12,7 +12,7 @@ public class BackButtonTests
 {
     static string Current => SceneMediator.ins.currentSceneDm.key;
 
-    static void PressEscape()
+    internal static void PressEscape()
     {
         Input.PressKey(KeyCode.Escape);
         EngineHost.RunFrame();

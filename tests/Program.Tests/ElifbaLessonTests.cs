@@ -51,9 +51,7 @@ public class ElifbaLessonTests
         Assert.True(EngineHost.RunUntil(() => lesson.currPageIndex == 2 && lesson.pageList[2].isActivePage, 100));
 
         // Back leaves the lesson for the course's lesson menu.
-        Input.PressKey(KeyCode.Escape);
-        EngineHost.RunFrame();
-        Input.ReleaseKey(KeyCode.Escape);
+        BackButtonTests.PressEscape();
         Assert.True(CourseHost.WaitForScene("EBMenu"));
     }
 

@@ -39,9 +39,7 @@ public class LibraryTests
         Assert.Equal(2, shown.currentPage);
 
         // Back leaves the book for the map.
-        Input.PressKey(KeyCode.Escape);
-        EngineHost.RunFrame();
-        Input.ReleaseKey(KeyCode.Escape);
+        BackButtonTests.PressEscape();
         Assert.True(NavApp.RunUntilScene("MapMenu"));
     }
 

@@ -127,9 +127,7 @@ public class SettingsWindowTests
         SettingsHost.Med.GetView().Hide();
         SettingsHost.Med.GetView().Hide();
         EngineHost.RunFrames(90);
-        Input.PressKey(KeyCode.Escape);
-        EngineHost.RunFrame();
-        Input.ReleaseKey(KeyCode.Escape);
+        BackButtonTests.PressEscape();
         EngineHost.RunFrames(30);
         Assert.Equal("Dasturdan chiqasizmi?", SettingsHost.MessageText);
         SettingsHost.StartApp();
