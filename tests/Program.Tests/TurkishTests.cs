@@ -1,0 +1,54 @@
+using System.Linq;
+using App.Dm;
+using Assets.Scripts.App.Commands;
+using Assets.Scripts.Games.Common.GameScoreView;
+using Lms.Elifba.EbMenu;
+using Lms.Elifba.EbPageViews;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// The app's second language, switched to as the settings' language panel does, on the player that downloaded its
+// data: a game's score screen and the alphabet course read the Turkish data and texts.
+public class TurkishTests
+{
+    public TurkishTests() => TestApp.AsPlayer();
+
+    static void SwitchToTurkish()
+    {
+        LangDm.ins.SetNewLang(AlcLang.tr);
+        Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainScene", 600));
+        Assert.True(NavApp.RunUntilScene("MapMenu"));
+    }
+
+    [Fact]
+    public void AGameWonInTurkishShowsItsScoreScreenInTurkish()
+    {
+        GameHost.StartAtMapMenu();
+        SwitchToTurkish();
+        GameHost.OpenLevelMenu();
+        var starter = GameHost.PlayLevel(0);
+
+        GameHost.CollectAll();
+        var line = starter.scorePanel.fieldsHolder.GetComponentsInChildren<GameScoreFieldLineGroup>().Single();
+        Assert.Equal(("PUAN", "200"), (line.nameField.text, line.valueField.text));
+        Assert.DoesNotContain(TestApp.Log, m => m.Contains("Exception"));
+    }
+
+    [Fact]
+    public void TheAlphabetCourseOpensItsLessonMenuAndALessonInTurkish()
+    {
+        CourseHost.StartApp();
+        SwitchToTurkish();
+        CourseHost.Fire(new LmsStartCommand { lmsName = "elifba" });
+        Assert.True(CourseHost.WaitForScene("EBMenu"));
+
+        CourseHost.Menu.ebRectHolder.GetComponentsInChildren<EbMenuItemView>().First().GetComponent<Button>().onClick.Invoke();
+        Assert.True(CourseHost.WaitForScene("ElifbaContainerScene"));
+        var lecture = (EbLecturePageView)CourseHost.Lesson.pageList[1];
+        Assert.Equal("Elif harfi", lecture.titleBar.field.text);
+        Assert.Contains(lecture.GetComponentsInChildren<Text>(true), t => t.text == "Elif - ilk harf.");
+        Assert.DoesNotContain(TestApp.Log, m => m.Contains("Exception"));
+    }
+}
