@@ -2,6 +2,9 @@ using System.Linq;
 using App.Dm;
 using Assets.Scripts.App.Commands;
 using Assets.Scripts.Games.Common.GameScoreView;
+using Assets.Scripts.Mdl.PrayerTimes;
+using Assets.Scripts.Mdl.PrayerTimes.Dm;
+using Assets.Scripts.Mdl.PrayerTimes.Views;
 using Lms.Elifba.EbMenu;
 using Lms.Elifba.EbPageViews;
 using UnityEngine;
@@ -10,7 +13,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // The app's second language, switched to as the settings' language panel does, on the player that downloaded its
-// data: a game's score screen and the alphabet course read the Turkish data and texts.
+// data: the map's titles, its prayer window, a game's score screen and the alphabet course read the Turkish data and texts.
 public class TurkishTests
 {
     public TurkishTests() => TestApp.AsPlayer();
@@ -23,10 +26,23 @@ public class TurkishTests
     }
 
     [Fact]
-    public void AGameWonInTurkishShowsItsScoreScreenInTurkish()
+    public void TheMapItsPrayerWindowAndAWonGamesScoreScreenReadTurkish()
     {
         GameHost.StartAtMapMenu();
         SwitchToTurkish();
+        var menu = MapMenuTests.OpenMap();
+        Assert.Equal("Elifba", menu.bgGrid.mapButtons.Single(b => b.name == "elifba").GetTitle());
+
+        // The countdown's target is fixed, as the clock's own may be dawn or sunrise, which have lines of their own.
+        var checker = Singleton<AlcPrayerTimeChecker>.Instance;
+        checker.StopChecking();
+        checker.currentVakitDm = new VakitDm { vakitType = VakitType.Ikindi, time = System.DateTime.Now.AddHours(1) };
+        menu.OpenPrayerTimeWindow();
+        EngineHost.RunFrames(3);
+        var window = Object.FindObjectsOfType<NvTimeDetailView>().Single(v => v != menu.prayerTimeWindowPrefab);
+        Assert.StartsWith("İkindi vaktine", window.currVakitNameLabel.text);
+        checker.StartChecking(RallarexPrayerTime.ins);
+
         GameHost.OpenLevelMenu();
         var starter = GameHost.PlayLevel(0);
 
@@ -43,6 +59,7 @@ public class TurkishTests
         SwitchToTurkish();
         CourseHost.Fire(new LmsStartCommand { lmsName = "elifba" });
         Assert.True(CourseHost.WaitForScene("EBMenu"));
+        Assert.Equal("Elif", CourseHost.Menu.ebRectHolder.GetComponentsInChildren<EbMenuItemView>().First().label.text);
 
         CourseHost.Menu.ebRectHolder.GetComponentsInChildren<EbMenuItemView>().First().GetComponent<Button>().onClick.Invoke();
         Assert.True(CourseHost.WaitForScene("ElifbaContainerScene"));

@@ -35,7 +35,7 @@ public class VersionCheckTests
             var rsFile = File.ReadAllText(Path.Combine(world.AppData, "Xml", "RsFile.xml"));
             world.Write("Xml/RsFile.xml", rsFile.Replace("version=\"1.0.0\"", "version=\"1.0.1\"")
                 .Replace("name=\"rsMap\" ext=\"xml\" version=\"1\"", "name=\"rsMap\" ext=\"xml\" version=\"2\""));
-            world.Write("Xml/rsMap.xml", File.ReadAllText(Path.Combine(world.AppData, "Xml", "rsMap.xml")).Replace("Kurslar", "Darslar"));
+            world.Write("Xml/rsMap.xml", File.ReadAllText(Path.Combine(world.AppData, "Xml", "rsMap.xml")).Replace("title=\"{lms}\"", "title=\"Darslar\""));
             bool noDownload = false;
 
             ResVersionController.instance.ExclusiveTriggerCheckVersion(() => noDownload = true);
