@@ -59,9 +59,10 @@ public class TurkishTests
         SwitchToTurkish();
         CourseHost.Fire(new LmsStartCommand { lmsName = "elifba" });
         Assert.True(CourseHost.WaitForScene("EBMenu"));
-        Assert.Equal("Elif", CourseHost.Menu.ebRectHolder.GetComponentsInChildren<EbMenuItemView>().First().label.text);
+        var first = CourseHost.Menu.ebRectHolder.GetComponentsInChildren<EbMenuItemView>().First();
+        Assert.Equal("Elif", first.label.text);
 
-        CourseHost.Menu.ebRectHolder.GetComponentsInChildren<EbMenuItemView>().First().GetComponent<Button>().onClick.Invoke();
+        first.GetComponent<Button>().onClick.Invoke();
         Assert.True(CourseHost.WaitForScene("ElifbaContainerScene"));
         var lecture = (EbLecturePageView)CourseHost.Lesson.pageList[1];
         Assert.Equal("Elif harfi", lecture.titleBar.field.text);
