@@ -86,10 +86,13 @@ public static class Host
         EngineHost.RegisterScene("MapMenu", () => MapMenuScene.Build());
     }
 
-    // The message box: its buttons holder points back at the box, its option button template holds a label and a
-    // layout element.
+    // The message box: on its canvas keyed "messageBox", its buttons holder points back at the box, its option button
+    // template holds a label and a layout element.
     static MessageBoxView MessageBoxPrefab(string name) => EngineHost.NewPrefab(name, go =>
     {
+        go.AddComponent<Canvas>();
+        go.AddComponent<UnityEngine.UI.CanvasScaler>().referenceResolution = new Vector2(Screen.width, Screen.height);
+        go.AddComponent<Assets.Scripts.Common.CommonUI.UIComps.FenbetoCanvasRect>().key = "messageBox";
         var holder = Blank.Fill(go.AddComponent<MessageBoxView>()).btnsHolder;
         UnityEngine.Object.DestroyImmediate(holder.parentView.gameObject, true);
         holder.parentView = go.GetComponent<MessageBoxView>();

@@ -1,8 +1,8 @@
 // The host's part for the MapMenu scene, which Unity would read from the scene file: the map camera with its
 // pan-and-zoom, the background grid and its cell prefab, the map buttons under AnimasyonHolder (games under "Oyun",
-// courses under "Egitim", links under "digerleri"), the label bubbles on their canvas, the reward bars and the music
-// box panel, wired as the scene wires them (a tap goes to LmsMapMenu.CheckClick, swipes and pinches to the grid and
-// the bubbles). Art is blank; the map buttons name the groups of rsMap.xml.
+// courses under "Egitim", links under "digerleri"), the label bubbles on their canvas, the desktop hover title, the
+// reward bars and the music box panel, wired as the scene wires them (a tap goes to LmsMapMenu.CheckClick, swipes and
+// pinches to the grid and the bubbles). Art is blank; the map buttons name the groups of rsMap.xml.
 using System.Linq;
 using App.Dm;
 using Assets.Scripts.App.Comp.AlcUI.UIButtons;
@@ -15,6 +15,7 @@ using Assets.Scripts.Mdl.MusicBox.MBUI;
 using Assets.Scripts.Mdl.PrayerTimes.Views;
 using Assets.Scripts.Mdl.Reward.RewardViews.MapRewardViews;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public static class MapMenuScene
@@ -77,9 +78,15 @@ public static class MapMenuScene
             go.AddComponent<BoxCollider2D>().size = new Vector2(4, 4);
             var link = go.AddComponent<MapMenuLinkButton>();
             link.lang = lang;
-            link.url = Host.ServerUrl + "/site/" + lang;
+            link.urlKey = "siteUrl";
+            link.title = link.GetTitle();
             go.SetActive(true);
         }
+
+        // The desktop player's hover title: a pointer resting on a map button shows its title in the message box.
+        var hover = Child(root.transform, "PcMapMenuBubbleComp", Vector3.zero).AddComponent<PcMapMenuBubbleComp>();
+        hover._cam = camera;
+        hover.showBubbleOnPc = true;
 
         var canvas = UiChild(root.transform, "BubbleCanvas");
         canvas.AddComponent<Canvas>();
@@ -105,6 +112,15 @@ public static class MapMenuScene
         panner.onPinch.AddListener(bubbles.OnCamPinch);
 
         root.SetActive(true);
+        // The language files name the link's title (siteUrlTitle) and no address: once the links have set themselves up
+        // as the scene loads, they open this machine's server.
+        void PointLinks(Scene scene, LoadSceneMode mode)
+        {
+            SceneManager.sceneLoaded -= PointLinks;
+            foreach (var link in links.GetComponentsInChildren<MapMenuLinkButton>(true))
+                link.url = Host.ServerUrl + "/site/" + link.lang;
+        }
+        SceneManager.sceneLoaded += PointLinks;
         return menu;
     }
 

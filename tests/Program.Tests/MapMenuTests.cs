@@ -5,6 +5,7 @@ using App.EvneMex;
 using Assets.Scripts.Mdl.MapMenu;
 using Assets.Scripts.Mdl.MapMenu.MapMenuComps;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -110,5 +111,22 @@ public class MapMenuTests
         var bubbles = menu.locBubbleHolder.GetComponentsInChildren<MapLocBubbleComp>(true);
         Assert.Contains(bubbles, b => b.isAlive && b.target.GetTitle() != "");
         Assert.True(menu.locBubbleHolder.isBubbleText);
+    }
+
+    [Fact]
+    public void APointerRestingOnAMapButtonOrTheLinkShowsItsTitleInTheMessageBox()
+    {
+        var menu = OpenMap();
+        var link = menu.bgGrid.linkButtons.Single(b => b.gameObject.activeSelf);
+        Assert.Equal("Veb-sayt", link.GetTitle());
+        foreach (var (target, title) in new[] { (Button(menu, "elifba").gameObject, "Alifbo"), (link.gameObject, "Veb-sayt") })
+        {
+            ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
+            EngineHost.RunFrames(30);
+            Assert.DoesNotContain(title, MessageTexts());
+            EngineHost.RunFrames(10);
+            Assert.Contains(title, MessageTexts());
+        }
+        Assert.DoesNotContain(TestApp.Log, m => m.Contains("Exception"));
     }
 }

@@ -32,6 +32,7 @@ public class TurkishTests
         SwitchToTurkish();
         var menu = MapMenuTests.OpenMap();
         Assert.Equal("Elifba", menu.bgGrid.mapButtons.Single(b => b.name == "elifba").GetTitle());
+        Assert.Equal("Web sitesi", menu.bgGrid.linkButtons.Single(b => b.gameObject.activeSelf).GetTitle());
 
         // The countdown's target is fixed, as the clock's own may be dawn or sunrise, which have lines of their own.
         var checker = Singleton<AlcPrayerTimeChecker>.Instance;
