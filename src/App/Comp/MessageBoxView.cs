@@ -115,6 +115,11 @@ namespace App.Comp
                     parrotCG.alpha = 0;
                 }
 
+                if (boxState == MessageBoxState.Hiding && bgWall != null)
+                {
+                    bgWall.SetActive(true);
+                }
+
                 boxState = MessageBoxState.Showing;
                 // The bubble grows from almost zero; a scale of exactly zero could break layout
                 // calculation.
@@ -261,8 +266,11 @@ namespace App.Comp
 
         public void HideView()
         {
-            // The background blocker is removed on every hide, 0.1 s later.
-            Destroy(bgWall,0.1f);
+            // The background blocker is hidden on every hide and destroyed together with the view.
+            if (bgWall != null)
+            {
+                bgWall.SetActive(false);
+            }
             if (infoMsgCoroutine != null)
             {
                 StopCoroutine(infoMsgCoroutine);
@@ -318,6 +326,7 @@ namespace App.Comp
                 isDestroyed = true;
                 boxState = MessageBoxState.Invisible;
 
+                Destroy(bgWall);
                 Destroy(gameObject);
             });
         }
