@@ -58,8 +58,9 @@ public class CourseRulesTests
         tree.chapters[1].contentList[1].contentRegDm.progressChunks[0] = 1;
 
         Assert.Equal(10, chunks.Length);
-        // A chapter's ratio is over the scenes it holds records of, the book's over all its scenes.
-        Assert.Equal(0.5f, tree.chapters[0].chapterRegDm.GetChunkProgress(), 4);
+        // A chapter's ratio is over the scenes it holds records of, seeded for all its scenes at the first start; the
+        // book's over all its scenes.
+        Assert.Equal(5 / 30f, tree.chapters[0].chapterRegDm.GetChunkProgress(), 4);
         Assert.Equal(6 / 50f, tree.GetCompletedRatio(), 4);
         Assert.Equal(5 / 30f, tree.chapters[0].chapterRegDm.GetChunkProgress(), 4);
     }

@@ -72,7 +72,7 @@ namespace App.Dm {
 
 					}
 				}
-
+				SaveData(regLms, lmsDm.name);
 			}
 
 			dm.initialDataWritten = true;
