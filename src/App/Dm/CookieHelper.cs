@@ -109,7 +109,11 @@ namespace App.Dm {
 				if(id != userIdInPrefs) {
 					// Each other user's folder is opened through Create, which writes default
 					// model files there if they are missing.
+					var activeAppCookie = appCookie;
+					var activeNvCookie = nvCookie;
 					var cookie = Create(id);
+					appCookie = activeAppCookie;
+					nvCookie = activeNvCookie;
 					cookies.Add(cookie);
 				}
 			}
