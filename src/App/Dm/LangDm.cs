@@ -231,11 +231,11 @@ namespace App.Dm
         }
 
         /// <summary>
-        /// If the key is missing, Lcl returns null and Replace throws.
+        /// If the key is missing, the key wrapped in stars such as "*title*" is used instead.
         /// </summary>
         public string Lcl(string key, string param, string paramValue)
         {
-            return Lcl(key).Replace(param, paramValue);
+            return Lcl(key, "*" + key + "*").Replace(param, paramValue);
         }
 
         /// <summary>
