@@ -73,18 +73,17 @@ namespace App.EvneMex
         }
 
         /// <summary>
-        /// Unloads and removes every temporary bundle except exclude. The loop stops when one entry
-        /// is left if exclude is in the list, otherwise when the list is empty.
+        /// Unloads and removes every temporary bundle except exclude. The loop stops when only the
+        /// entries of exclude are left if exclude is in the list, otherwise when the list is empty.
         /// </summary>
         public void ClearTempBundles(BundleResDm exclude)
         {
             var coutVal = 0;
             if (tempBundleDmList.IndexOf(exclude) > -1)
             {
-                coutVal = 1;
+                coutVal = tempBundleDmList.Count(x => x == exclude);
             }
-            // If exclude appears twice in the list, the count never reaches one and this loop does
-            // not end.
+            // If exclude appears more than once in the list, every one of its entries is kept.
             while (tempBundleDmList.Count != coutVal)
             {
                 BundleResDm r = tempBundleDmList.PickRandom();
