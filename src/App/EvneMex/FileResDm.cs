@@ -39,6 +39,7 @@ namespace App.EvneMex
 
         public FileResDm(XmlNode node, string folderPath = "")
         {
+            this.xNode = node;
             this.name = node.Attributes["name"].Value;
             this.ext = node.Attributes["ext"].ValueNN();
             this.version = node.Attributes["version"].Int32Value();
@@ -72,7 +73,7 @@ namespace App.EvneMex
         public void SetVersion(int val)
         {
             this.version = val;
-            // xNode is never assigned in this class, so this write-back does not happen.
+            // Write the version back to the XML node when this entry was parsed from one.
             if (xNode != null)
             {
                 xNode.Attributes["version"].Value = version.ToString();
