@@ -91,9 +91,10 @@ namespace App.EvneMex.Helpers
             var diff = text.IndexOf('{');
             text = text.Substring(diff);
             string path = PerResIO.GetPersistanceTextResPath(fileName, folderName, true).Item1;
-            // Not forced, so in the editor, or before Init, the JSON is stored as plain text.
-            text = PerResIO.EncryptData(text);
-            // The directory is not created here, so the target folder must already exist.
+            // Forced, so the JSON is always encrypted, matching the forced decryption in GetText.
+            text = PerResIO.EncryptData(text, true);
+            // The target folder is created when it is missing.
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllText(path, text);
         }
 
@@ -346,7 +347,7 @@ namespace App.EvneMex.Helpers
                 
                 // first try to get dat file from persistent
                 string phPath = Path.Combine(Application.persistentDataPath, APP_STREAM_FOLDER_NAME, folderName,
-                                      Path.GetFileNameWithoutExtension(name) + ".dat");
+                                      Path.ChangeExtension(name, EXTENSION_DAT));
                 if (File.Exists(phPath))
                     return (phPath, true);
 
