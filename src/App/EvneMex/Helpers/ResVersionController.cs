@@ -187,9 +187,8 @@ namespace App.EvneMex.Helpers
 
                 RallarexCookies.ins.GetData<AppCookieDm>();
 
-                // This dereferences _model.config even though the check above allows it to be
-                // null.
-                Debug.Log("bundle path " + _model.config.bundleBaseUrl);
+                // Logs the bundle path; the config may be null.
+                Debug.Log("bundle path " + _model.config?.bundleBaseUrl);
 
                 Debug.Log("xvers; " + serverResVersion + " : " + localData.version);
 
@@ -254,7 +253,7 @@ namespace App.EvneMex.Helpers
             string remoteXmlPath = _resXmlPath;
             string _resVersion;
 
-            if (updateReqResultModel != null)
+            if (updateReqResultModel != null && !updateReqResultModel.isFail)
             {
                 _resVersion = updateReqResultModel.resVersion;
             }
