@@ -263,9 +263,8 @@ namespace App.EvneMex.ResDownloader
             {
 
                 var notDownloadFileDm = currITem.linkedFileList.Where(x => !x.Exist).FirstOrDefault();
-                // The list is re-queried after every attempt. A failed file still does not exist
-                // afterwards, so it is picked again and retried with no limit while the request
-                // keeps failing.
+                // The list is re-queried after every downloaded file. A failed request ends this
+                // item with an error instead of retrying.
                 while (notDownloadFileDm != null)
                 {
                     var url = notDownloadFileDm.Path;
@@ -294,7 +293,7 @@ namespace App.EvneMex.ResDownloader
                     // lastByteValue is reset for each request, because downloadedBytes counts from
                     // zero for every new UnityWebRequest.
                     lastByteValue = 0;
-                    while (!req2.isDone)
+                    while (!req2.isDone && !cancellationToken.IsCancellationRequested)
                     {
                         this.deltaBytes = currentWebRequest.downloadedBytes - lastByteValue;
                         lastByteValue = currentWebRequest.downloadedBytes;
@@ -310,13 +309,25 @@ namespace App.EvneMex.ResDownloader
                         yield return null;
                     }
 
-
+                    if (cancellationToken.IsCancellationRequested)
+                    {
+                        currentWebRequest.Abort();
+                        currentWebRequest.Dispose();
+                        Destroy();
+                        yield break;
+                    }
 
                     if (currentWebRequest.isNetworkError || currentWebRequest.isHttpError)
                     {
                         this.isDownloading = false;
                         var message = LangDm.ins.Lcl("msg_down_error_occurred", "Dosya indirme hatası !");
                         Toast.Show(message, 6, ToastType.ERROR);
+
+                        String fileErrorTxt = notDownloadFileDm.Url + " linked file download failed " + currentWebRequest.error;
+                        currentWebRequest.Dispose();
+                        Debug.Log(fileErrorTxt);
+                        this.progress.OnError(new Exception(fileErrorTxt));
+                        yield break;
                     }
                     else
                     {
