@@ -134,7 +134,7 @@ namespace App.EvneMex.ResDownloader
                 else
                 {
                     // This downloader is not stored in a field, so Clear cannot stop it. Errors
-                    // here also leave the state as Downloading.
+                    // here mark the state as DownloadAborted.
                     var downloader = new BundleDownloader(bundleDm, true);
                     downloader.progress.Subscribe(
                         x =>
@@ -142,6 +142,7 @@ namespace App.EvneMex.ResDownloader
                         },
                         err =>
                         {
+                            this.currState = PostBundleState.DownloadAborted;
                         },
                         () =>
                         {
@@ -193,7 +194,8 @@ namespace App.EvneMex.ResDownloader
 
         public void Clear()
         {
-            if (map != null && bundleDm != null && map.ContainsKey(bundleDm.key))
+            bool replaced = map != null && bundleDm != null && map.ContainsKey(bundleDm.key) && map[bundleDm.key] != this;
+            if (!replaced && map != null && bundleDm != null && map.ContainsKey(bundleDm.key))
             {
                 map.Remove(bundleDm.key);
             }
@@ -204,7 +206,7 @@ namespace App.EvneMex.ResDownloader
                 bundleDownloader = null;
             }
 
-            if (bundleDm != null)
+            if (bundleDm != null && !replaced)
             {
                 // Passing true also unloads assets already loaded from this bundle, so any
                 // textures or sprites still in use lose their data.
