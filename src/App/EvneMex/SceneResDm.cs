@@ -123,7 +123,7 @@ namespace App.EvneMex
                     var pcNames =  sceneParams.GetStringArray("pc_require");
                     if (pcNames != null)
                     {
-                        this.reqNames = this.reqNames.Concat(pcNames).ToList();
+                        this.reqNames = this.reqNames.Concat(pcNames.Select(x => x.ToLower().Trim())).ToList();
                     }
                 }
 
