@@ -160,9 +160,16 @@ namespace App.EvneMex
                     var prevParent = sceneDm.parent.GetPrevSibling();
                     if (prevParent != null)
                     {
-                        // Unlike the next case, this does not descend into child groups, and Last
-                        // throws on an empty scene list.
-                        prevScene = prevParent.sceneList.Last();
+                        if (prevParent.sceneList != null && prevParent.sceneList.Count != 0)
+                        {
+                            prevScene = prevParent.sceneList.Last();
+                        }
+                        else
+                        {
+                            // Throws if that group has neither scenes nor child groups with
+                            // scenes.
+                            prevScene = prevParent.childGroups.Last().sceneList.Last();
+                        }
                     }
                 }
             }
