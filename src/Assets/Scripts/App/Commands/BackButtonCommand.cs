@@ -138,16 +138,16 @@ namespace Assets.Scripts.App.Commands
                     }
                     else
                     {
-                        // A scene with no parent group leaves the app here, and the MapMenu check
-                        // below may call BackEndAction a second time.
+                        // A scene with no parent group leaves the app here.
                         BackEndAction();
+                        return false;
                     }
                 }
                 else
                 {
                     return true;
                 }
-                // Reached after the parent checks find no match or the scene has no parent; on
+                // Reached after the parent checks find no match; on
                 // MapMenu, back leaves the app.
                 if (cr.currentSceneDm.key == "MapMenu")
                 {
