@@ -55,6 +55,10 @@ public class NavigationTests
         Go(new SceneCommand { action = SceneAction.LoadPrevLmsScene }, "Masal1");
         Go(new SceneCommand { action = SceneAction.LoadNextLmsScene }, "Masal2");
         Go(new SceneCommand { action = SceneAction.LoadPrevLmsScene }, "Masal1");
+        // Nothing comes before the first scene: nothing loads, and the next command still runs.
+        Facade.ins.Fire(new SceneCommand { action = SceneAction.LoadPrevLmsScene });
+        EngineHost.RunFrames(60);
+        Assert.Equal("Masal1", Current);
         Go(new SceneCommand { action = SceneAction.ExitLmsContent }, "MasalMenu");
         Go(new SceneCommand { action = SceneAction.BacktoMapMenu, sceneKey = "Masal1" }, "MapMenu");
     });

@@ -26,7 +26,8 @@ namespace Assets.Scripts.App.Commands
 
         /// <summary>
         /// Only one scene change can run at a time across all handlers. The static inProgress flag
-        /// guards this and is cleared in SceneInitiliation, in ClearCurrentProgress or in Destroy.
+        /// guards this and is cleared in SceneInitiliation, in ClearCurrentProgress, in Destroy or
+        /// when a command loads nothing.
         /// If a load never finishes, every later command is ignored until one of these runs.
         /// </summary>
         public class SceneChangeHandler : HandlerBase, IHandler<SceneCommand>
@@ -164,9 +165,7 @@ namespace Assets.Scripts.App.Commands
                 var prevSceneKey = node.sceneParams.GetPrevSceneKey();
                 if (!string.IsNullOrEmpty(prevSceneKey))
                 {
-                    // This branch ignores the result of LoadByKey and falls through to return
-                    // false.
-                    LoadByKey(prevSceneKey);
+                    return LoadByKey(prevSceneKey);
                 }
                 else
                 {
@@ -228,7 +227,7 @@ namespace Assets.Scripts.App.Commands
 
                 // Unloads the current scene, ends the reward session, then dispatches. A mapped
                 // action comes first, then sceneDmRef, then sceneKey.
-                Func<bool> perpareAct = () =>
+                Func<bool> dispatchAct = () =>
                 {
                     Facade.ins.SceneWillUnload(currSceneDm);
 
@@ -254,6 +253,23 @@ namespace Assets.Scripts.App.Commands
                     return false;
                 };
 
+                // When nothing is loaded the guard is released, and the splash or fader shown for
+                // the change is hidden again.
+                var splashShown = false;
+                Func<bool> perpareAct = () =>
+                {
+                    if (dispatchAct())
+                    {
+                        return true;
+                    }
+                    inProgress = false;
+                    if (splashShown)
+                        Rallarex.ins.splashMed?.HideSplash();
+                    else
+                        Rallarex.ins?.HideSceneFader();
+                    return false;
+                };
+
 
                 if (useSceneChangeAnim)
                 {
@@ -263,6 +279,7 @@ namespace Assets.Scripts.App.Commands
                         // proceeds directly.
                         if (!CollectiveBundleDownloader.instance.isDownloading)
                         {
+                            splashShown = true;
                             Rallarex.ins.ShowSplash(perpareAct, true);
                         }
                         else
