@@ -50,7 +50,7 @@ namespace Assets.Scripts.App.Comp.AlcUI.UILayout
         {
             get
             {
-                return Screen.width / (int)dpiScale;
+                return Screen.width / Mathf.Max(1, (int)dpiScale);
             }
         }
 
