@@ -110,7 +110,7 @@ namespace Assets.Scripts.App.Comp.AlcUI.UILayout
         {
             get
             {
-                return Screen.width / (int)dpiScale;
+                return dpiScale > 0f ? Mathf.RoundToInt(Screen.width / dpiScale) : Screen.width;
             }
         }
         public int ResY
