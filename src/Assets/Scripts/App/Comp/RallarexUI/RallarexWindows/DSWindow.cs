@@ -19,6 +19,8 @@ namespace Assets.Scripts.App.Comp.RallarexUI.RallarexWindows
         /// </summary>
         public static bool isActive = false;
 
+        private bool isShown = false;
+
         #region COMPONENTS
 
         private Single beginPosY;
@@ -51,8 +53,9 @@ namespace Assets.Scripts.App.Comp.RallarexUI.RallarexWindows
         {
             // Guards against a second close (button and back cover both call Hide) starting
             // another tween and destroy.
-            if (isActive)
+            if (isShown)
             {
+                isShown = false;
                 isActive = false;
                 willClose?.Invoke();
                 var f = target.GetComponent<CanvasGroup>();
@@ -83,6 +86,7 @@ namespace Assets.Scripts.App.Comp.RallarexUI.RallarexWindows
         public void Show(bool useTween = true)
         {
             isActive = true;
+            isShown = true;
             willOpen?.Invoke();
             CanvasGroup f = target.GetComponent<CanvasGroup>();
             if (f)
