@@ -67,7 +67,7 @@ namespace Assets.Scripts.App.Comp.SceneComp
                         {
                             this.backCamera = cam_;
                         }
-                        else
+                        else if (this.mainCamera == null)
                         {
                             this.mainCamera = cam_;
                         }
