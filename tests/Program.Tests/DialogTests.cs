@@ -139,6 +139,8 @@ public class DialogTests
         Assert.Equal(6, options.Length);
         Assert.Single(options, o => o.txtNumber == sum);
         EventSystem.SimulateClick(options.First(o => o.txtNumber != sum).buttonRef.gameObject);
+        // The window takes one answer: the right one clicked while it hides counts for nothing.
+        EventSystem.SimulateClick(options.Single(o => o.txtNumber == sum).buttonRef.gameObject);
         Assert.True(NeedOpen());
 
         Open(results.Add);

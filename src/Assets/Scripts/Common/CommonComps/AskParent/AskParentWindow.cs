@@ -36,6 +36,7 @@ namespace Assets.Scripts.Common.CommonComps.AskParent
         public AskParentOptionView optPrefab;
         public RectTransform optParent;
         bool _isOpen = false;
+        bool _answered = false;
 
         Action<APWAction> onAction;
 
@@ -81,6 +82,7 @@ namespace Assets.Scripts.Common.CommonComps.AskParent
             }
 
             gameObject.SetActive(true);
+            _answered = false;
 
             // önce eski poz
             var predPos = rt.anchoredPosition;
@@ -138,6 +140,10 @@ namespace Assets.Scripts.Common.CommonComps.AskParent
                 ttopt.InitView(choices[i], i);
                 ttopt.buttonRef.onClick.AddListener(() =>
                     {
+                        if (_answered)
+                            return;
+                        _answered = true;
+
                         if (ttopt.txtNumber == resultNum)
                         {
                             // onAction runs before _lastUserAction is updated, so a callback that
@@ -168,6 +174,10 @@ namespace Assets.Scripts.Common.CommonComps.AskParent
 
         public void OnCloseBtnClick()
         {
+            if (_answered)
+                return;
+            _answered = true;
+
             // Recording a cancel makes NeedOpen return true next time.
             _lastUserAction = APWAction.Cancelled;
             onAction.Invoke(APWAction.Cancelled);
