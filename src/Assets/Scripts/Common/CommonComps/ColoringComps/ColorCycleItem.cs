@@ -70,7 +70,7 @@ namespace Assets.Scripts.Common.CommonComps.ColoringComps
             // The last item has no successor, so the cycler keeps it as the current item.
             if (nextItem != null)
             {
-                target.SetColor(color);
+                target.SetColor(nextItem.color);
                 target.OnItemChanged(nextItem);
             }
         }
