@@ -20,6 +20,8 @@ namespace Assets.Scripts.Common.CommonComps.MiscComps
         /// </summary>
         private static bool isAlive = false;
 
+        private bool ownsState = false;
+
 // ekran boyutundaki değişiklik
         private static List<Action<Vector2>> OnResolutionChange;
 
@@ -48,8 +50,9 @@ namespace Assets.Scripts.Common.CommonComps.MiscComps
             }
 
             isAlive = true;
-            OnResolutionChange = new List<Action<Vector2>>();
-            OnOrientationChange = new List<Action<ScreenOrientation>>();
+            ownsState = true;
+            OnResolutionChange = OnResolutionChange ?? new List<Action<Vector2>>();
+            OnOrientationChange = OnOrientationChange ?? new List<Action<ScreenOrientation>>();
             StartCoroutine(CheckForChange());
         }
 
@@ -172,6 +175,9 @@ namespace Assets.Scripts.Common.CommonComps.MiscComps
 
         private void OnDestroy()
         {
+            if (!ownsState)
+                return;
+
             // Ends the polling loop, and the cleared lists drop every subscriber.
             isAlive = false;
 
