@@ -82,8 +82,8 @@ namespace Assets.Scripts.Common.CommonUI.ResponsiveUI
 
             if (preserveYaxsis || preserveXaxsis)
             {
-                targetRect.offsetMax = initOffSetMax;
-                targetRect.offsetMin = initOffSetMin;
+                targetRect.offsetMax = new Vector2(preserveXaxsis ? initOffSetMax.x : targetRect.offsetMax.x, preserveYaxsis ? initOffSetMax.y : targetRect.offsetMax.y);
+                targetRect.offsetMin = new Vector2(preserveXaxsis ? initOffSetMin.x : targetRect.offsetMin.x, preserveYaxsis ? initOffSetMin.y : targetRect.offsetMin.y);
             }
 
 
