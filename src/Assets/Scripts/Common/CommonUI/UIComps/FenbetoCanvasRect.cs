@@ -135,11 +135,12 @@ namespace Assets.Scripts.Common.CommonUI.UIComps
         /// <returns></returns>
         public static float GetScale(string key)
         {
-            // Stays 1 only while scaleMap is null. With a map present, a missing key makes
-            // TryGetValue write 0, and a null key throws.
+            // Stays 1 while scaleMap is null or the key is missing. With a map present, a null
+            // key throws.
             var s = 1f;
 
-            scaleMap?.TryGetValue(key, out s);
+            if (scaleMap != null && !scaleMap.TryGetValue(key, out s))
+                s = 1f;
 
             return s;
         }
