@@ -59,7 +59,6 @@ namespace Assets.Scripts.Common.CommonUI.UIComps.SmAccordion
                 {
                     currentPage.prevPage = pageList[i - 1];
                 }
-                else
                 {
                     if (i != pageCount - 1)
                     {
