@@ -52,8 +52,11 @@ namespace Assets.Scripts.Common.CommonUI.UIComps.SmAccordion
                 pivotVector.x = 0.5f;
             }
 
+            resizeableArea.pivot = pivotVector;
+
             var parentPivotVector = resizeableArea.anchoredPosition;
             parentPivotVector.x = initRectHeight;
+            resizeableArea.anchoredPosition = parentPivotVector;
         }
 
         void Awake()
