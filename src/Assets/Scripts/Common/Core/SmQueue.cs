@@ -40,15 +40,15 @@ namespace Assets.Scripts.Common.Core
         }
 
         /// <summary>
-        /// Returns default when empty. Remove drops the first equal item, which can differ from the
-        /// last one when there are duplicates.
+        /// Returns default when empty. The last slot is removed by position, so earlier duplicates
+        /// stay where they are.
         /// </summary>
         public T Pop()
         {
             if (source.Count == 0) { return default(T); }
 
             T item = source.Last();
-            source.Remove(item);
+            source.RemoveAt(source.Count - 1);
             currentEl = item;
             return item;
         }
