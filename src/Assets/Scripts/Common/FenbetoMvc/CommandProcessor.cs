@@ -51,7 +51,7 @@ namespace Assets.Scripts.Common.FenbetoMvc
 
         public void RegisterHandler<T, K>(bool asSingle = true, bool nonLazy = false) where T : HandlerBase, IHandler<K>, new() where K : ICommand, new()
         {
-            var mapContainer = new CHMapContainer(asSingle: true, nonLazy: false);
+            var mapContainer = new CHMapContainer(asSingle: asSingle, nonLazy: false);
             // nonLazy builds the handler now instead of on the first Fire.
             if (nonLazy)
             {
