@@ -54,7 +54,7 @@ namespace Assets.Scripts.Common.FlashToUnity.F2UAnimComps
             var randomWidthViewportPoint = Random.Range(0f, 0.5f);
             var randomHeightViewportPoint = Random.Range(0.5f, 1f);
           
-            Vector3 worldPos = Camera.current.ViewportToWorldPoint(new Vector3(randomWidthViewportPoint,randomHeightViewportPoint,0));
+            Vector3 worldPos = cam.ViewportToWorldPoint(new Vector3(randomWidthViewportPoint,randomHeightViewportPoint,0));
             worldPos.z = startPos.z;
 
 
