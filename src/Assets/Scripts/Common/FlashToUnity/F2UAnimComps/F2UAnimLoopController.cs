@@ -45,6 +45,13 @@ namespace Assets.Scripts.Common.FlashToUnity.F2UAnimComps
                 CreateSequence();
         }
 
+        void OnDestroy()
+        {
+            if (sequence != null && sequence.IsActive())
+                sequence.Kill();
+            sequence = null;
+        }
+
         void CreateSequence()
         {
 
