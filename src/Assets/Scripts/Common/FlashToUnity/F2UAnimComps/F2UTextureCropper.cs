@@ -62,7 +62,7 @@ namespace Assets.Scripts.Common.FlashToUnity.F2UAnimComps
         public static Sprite CropAsGapSprite(Texture2D source,F2UFrame frame)
         {
             F2URegion reg = frame.region;
-            Color[] pixels = source.GetPixels(reg.x, reg.y, reg.width, reg.height);
+            Color[] pixels = source.GetPixels(reg.x, source.height - reg.y - reg.height, reg.width, reg.height);
 
             var croppedTexture = new Texture2D(reg.width, reg.height, TextureFormat.RGBA32, false);
             croppedTexture.filterMode = FilterMode.Point;
