@@ -353,16 +353,16 @@ namespace Assets.Scripts.Common.FlashToUnity
         }
 
         /// <summary>
-        /// The object deactivates when off camera. Update stops while it is inactive.
+        /// Playback pauses when off camera. Update does nothing until it is visible again.
         /// </summary>
         void OnBecameInvisible()
         {
-            gameObject.SetActive(false);
+            _isReady = false;
         }
 
         void OnBecameVisible()
         {
-            gameObject.SetActive(true);
+            _isReady = true;
         }
 
         #endregion
