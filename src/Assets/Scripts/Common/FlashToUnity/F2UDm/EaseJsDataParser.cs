@@ -41,8 +41,11 @@ namespace Assets.Scripts.Common.FlashToUnity.F2UDm
                         rect.frameY = (float)System.Convert.ToDouble(regSplit[6]);
 
                     }
-                    rect.frameX = 0;
-                    rect.frameY = 0;
+                    else
+                    {
+                        rect.frameX = 0;
+                        rect.frameY = 0;
+                    }
 
                     rect.frameWidth = rect.width;
                     rect.frameHeight = rect.height;
