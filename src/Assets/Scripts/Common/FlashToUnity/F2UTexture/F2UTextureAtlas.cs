@@ -75,21 +75,29 @@ namespace Assets.Scripts.Common.FlashToUnity.F2UTexture
             int iy = (int) (_flippedY);
             int iw = (int) (_width);
             int ih = (int) (_height);
-            if (_x < 0)
-                _x = 0;
-            
             // When the padded rect spills past an edge, the padding is dropped on that axis and
-            // the origin moves back by one.
+            // the origin moves in by one, to the unpadded corner.
             if (ix + iw > tex.width)
             {
                 iw = iw - (int)border;
                 ix = ix + (int)halfBorder;
             }
+            // A rect starting before the first column or row loses the part outside the texture.
+            if (ix < 0)
+            {
+                iw += ix;
+                ix = 0;
+            }
 
             if (iy + ih > tex.height)
             {
                 ih = ih - (int)border;
-                iy =  iy - (int)halfBorder;
+                iy =  iy + (int)halfBorder;
+            }
+            if (iy < 0)
+            {
+                ih += iy;
+                iy = 0;
             }
             return PwTextureCropper.GetSubTexure(tex, ix, iy, iw, ih);
         }
