@@ -54,6 +54,7 @@ namespace Assets.Scripts.Common.RallarexProgressQueue
                     exc =>
                     {
                         RallarexLogger.Error("dosya indirme hatası " + url);
+                        _done = true;
                     },
                     () =>
                     {
