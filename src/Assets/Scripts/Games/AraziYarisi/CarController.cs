@@ -38,8 +38,8 @@ namespace Assets.Scripts.Games.AraziYarisi
             // countdown.
             rb.bodyType = RigidbodyType2D.Static;
             rb = GetComponent<Rigidbody2D>();
-            // carStartPosition is still zero here, so this moves the car to the origin.
-            transform.position = carStartPosition;
+            // Record the placed start so a restart returns the car here.
+            carStartPosition = transform.position;
             dirtySplash = GetComponent<ParticleSystem>();
         }
 
@@ -159,7 +159,7 @@ namespace Assets.Scripts.Games.AraziYarisi
 
                 rb.bodyType = RigidbodyType2D.Dynamic;
                 movement = -Input.GetAxisRaw("Horizontal") * speed;
-                rotation = 10f * Input.GetAxisRaw("Horizontal");
+                rotation = -10f * Input.GetAxisRaw("Horizontal");
                 isGasBreakEngSound = true;
 
                 // Quaternion z of 0.7 or more in magnitude is about 90 degrees or more of roll, so
