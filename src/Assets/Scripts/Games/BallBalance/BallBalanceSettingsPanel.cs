@@ -51,6 +51,7 @@ namespace Assets.Scripts.Games.BallBalance
             _isOpen = true;
             gameObject.SetActive(true);
             SetHideShowPos();
+            rectTr.DOKill();
             // Animates from hidePosY down to showPosY over one second; the useTween argument is
             // not consulted.
             rectTr.DOAnchorPosY(hidePosY, showPosY, 1).SetEase(Ease.OutBack);
