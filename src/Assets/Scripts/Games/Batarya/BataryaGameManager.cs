@@ -101,7 +101,7 @@ namespace Assets.Scripts.Games.Batarya
             score += 100;
 
             // A win is checked only after explosions, once the stream list is empty.
-            if (BallStream.Instance.stream.Count == 0)
+            if (!gameOver && BallStream.Instance.stream.Count == 0)
             {
                 GameOver(true);
             }
@@ -140,8 +140,8 @@ namespace Assets.Scripts.Games.Batarya
             gameDm.SetCurrLevel(levelIndex);
             currentLevelView = Instantiate(levelObj, gameScene.transform.position, Quaternion.identity);
             currentLevelView.transform.SetParent(gameScene.transform, false);
-            // Needs an object named "BallStream" in the loaded level.
-            ballStream=GameObject.Find("BallStream").GetComponent<BallStream>().stream;
+            // Needs a BallStream component in the loaded level.
+            ballStream=currentLevelView.GetComponentInChildren<BallStream>().stream;
             gameOver = false;
         }
 
