@@ -39,6 +39,9 @@ namespace Assets.Scripts.Games.BrickBreaker
         /// </summary>
         public int countSecondsForBallSpeedUp;
         public int countSecondsForBallSpeedDown;
+        // whether a speed change is currently applied to the ball and awaiting reversal
+        private bool ballSpeedUpApplied;
+        private bool ballSpeedDownApplied;
         //paddle fire ball image
         public Sprite paddleFire;
         public Sprite paddleNotFire;
@@ -153,12 +156,12 @@ namespace Assets.Scripts.Games.BrickBreaker
         {
             yield return new WaitForSeconds(secondsForBallSpeed);
             // Only the last outstanding speed-up timer reverses the +20 that ApplyBonus applied.
-            if (countSecondsForBallSpeedUp == 1)
+            if (countSecondsForBallSpeedUp == 1 && ballSpeedUpApplied)
             {
                 Debug.Log("i can still go in");
-                // This reverses the change even when the ball was not in play at pickup and no +20
-                // was applied.
+                // This reverses the change only when a +20 was actually applied.
                 bs.updateMoveOfBall(-20);
+                ballSpeedUpApplied = false;
             }
 
             countSecondsForBallSpeedUp--;
@@ -167,11 +170,12 @@ namespace Assets.Scripts.Games.BrickBreaker
         private IEnumerator SpeedDownTheBall()
         {
             yield return new WaitForSeconds(secondsForBallSpeed);
-            if (countSecondsForBallSpeedDown == 1)
+            if (countSecondsForBallSpeedDown == 1 && ballSpeedDownApplied)
             {
-                // Only the last outstanding speed-down timer reverses the -20, with the same
-                // in-play caveat as speed-up.
+                // Only the last outstanding speed-down timer reverses the -20, and only when it
+                // was actually applied.
                 bs.updateMoveOfBall(20);
+                ballSpeedDownApplied = false;
             }
 
             countSecondsForBallSpeedDown--;
@@ -233,11 +237,12 @@ namespace Assets.Scripts.Games.BrickBreaker
             if (type == BonusScript.BonusType.SpeedUpBall) 
             {
                 BrickBreakerGameManager.Instance.PlaySFX(BrickBreakerSFX.BallSpeedUp);
-                if (bs.inPlay == true)
+                if (bs.inPlay == true && !ballSpeedUpApplied)
                 {
                     // Ball speed changes only while the ball is in play, yet the counter and timer
                     // below still start.
                     bs.updateMoveOfBall(20);
+                    ballSpeedUpApplied = true;
                 }
                 countSecondsForBallSpeedUp++;
                 StartCoroutine(SpeedUpTheBall());
@@ -246,9 +251,10 @@ namespace Assets.Scripts.Games.BrickBreaker
             if (type == BonusScript.BonusType.SpeedDownBall)
             {
                     BrickBreakerGameManager.Instance.PlaySFX(BrickBreakerSFX.BallSpeedDown);
-                    if (bs.inPlay == true)
+                    if (bs.inPlay == true && !ballSpeedDownApplied)
                     {
                         bs.updateMoveOfBall(-20);
+                        ballSpeedDownApplied = true;
                     }
 
                     countSecondsForBallSpeedDown++;
