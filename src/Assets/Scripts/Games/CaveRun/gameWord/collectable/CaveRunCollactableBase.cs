@@ -25,13 +25,18 @@ namespace Assets.Scripts.Games.CaveRun.gameWord.collectable
 
         }
 
+        private bool collected;
+
         /// <summary>
-        /// Every trigger contact counts as a coin, with no check on who touched it. The object
-        /// stays alive for the 1s shrink, so it can keep counting more pickups until it is
-        /// destroyed.
+        /// Only the character's trigger contact counts as a coin, once.
+        /// The object stays alive for the 1s shrink and is then destroyed.
         /// </summary>
         void OnTriggerEnter2D(Collider2D collision)
         {
+            var scn = CaveRunPlayScene.ins;
+            if (collected) return;
+            if (collision.gameObject.name != scn.character.name) return;
+            collected = true;
             CaveRunPlayScene.ins.collectedCoinCount.Value++;
             CaveRunPlayScene.ins.caveSfx.Play("Coin_Pick_Up_03");
             transform.DOScale(new Vector3(.01f, .01f, .01f),1f).OnComplete(
