@@ -128,9 +128,9 @@ namespace Assets.Scripts.Games.CaveRun.stateMachine
                     
                 }
             }
-            else
+            else if (isFalling)
             {
-                // Zero vertical speed is taken as landed.
+                // Zero vertical speed after the fall has begun is taken as landed.
                 this.character.SetState(CaveRunCharState.Run);
 
             }
