@@ -36,9 +36,9 @@ namespace Assets.Scripts.Games.ColoringBook {
             if (downFlag) {
                 currScale = Mathf.Lerp(currScale, maxScale, Time.deltaTime * 2f);
                 transform.localScale = new Vector3(currScale, currScale, currScale);
-                // The lerp starts at startColor on every frame, so alpha stays near deltaTime
-                // rather than building toward full.
-                img.color = Color.Lerp(startColor, endColor, Time.deltaTime);
+                // The lerp starts from the current colour on every frame, so alpha builds
+                // toward full.
+                img.color = Color.Lerp(img.color, endColor, Time.deltaTime);
             } else {
                 if (_hideTimeout > 0) {
                     _hideTimeout -= Time.deltaTime;
