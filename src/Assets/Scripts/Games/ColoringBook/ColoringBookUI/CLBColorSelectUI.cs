@@ -19,15 +19,14 @@ namespace Assets.Scripts.Games.ColoringBook.ColoringBookUI
         }
 
         //events
-        public ColorSelectEvent selectEvent;
+        public ColorSelectEvent selectEvent = new ColorSelectEvent();
 
         public GameObject btnHolder;
         public CLBSelectColorBtn selectedBtn;
         private List<CLBSelectColorBtn> btnList;
 
         /// <summary>
-        /// Created in Start, so a listener added before Start is lost when the event object is
-        /// replaced.
+        /// Created with the component, so a listener added before Start is kept.
         /// </summary>
         void Awake()
         {
@@ -36,7 +35,10 @@ namespace Assets.Scripts.Games.ColoringBook.ColoringBookUI
 
         void Start()
         {
-            this.selectEvent = new ColorSelectEvent();
+            if (this.selectEvent == null)
+            {
+                this.selectEvent = new ColorSelectEvent();
+            }
         }
 
         int currDiff = -1;
