@@ -39,8 +39,8 @@ namespace Assets.Scripts.Games.Common.GameComps.GameParticle
             var particleSystem = CreateInstance(particleName);
 
             var screenPoint = Input.mousePosition;
-            // The z value comes from Input.mousePosition, so the point lies at the camera's near
-            // depth.
+            // The z value is taken from this layer's depth in front of the camera.
+            screenPoint.z = cam.WorldToScreenPoint(transform.position).z;
             var worldPoint = cam.ScreenToWorldPoint(screenPoint);
             particleSystem.transform.position = worldPoint;
 
