@@ -118,7 +118,9 @@ namespace Assets.Scripts.Games.Common.GameComps.GmTextNotifier
             var totalWaitingDuration = model.duration - tweenShowDuration - tweenHideDuration;
 
 
-            if (model.waitingAnimType == GmtWaitingAnimType.None)
+            if (model.waitingAnimType != GmtWaitingAnimType.None &&
+                model.waitingAnimType != GmtWaitingAnimType.ShakeRotation &&
+                model.waitingAnimType != GmtWaitingAnimType.ShakeScale)
             {
                 waitTween = rectTr.DOShakeAnchorPos(totalWaitingDuration, 33f, 7, 10f, false, true);
             }
