@@ -20,11 +20,13 @@ namespace Assets.Scripts.Games.Common.GameComps.ScoreIndicator
         }
 
         public TextMeshPro textComp;
+        private bool textSet;
         /// <summary>
         /// Fades the text in over half of tweenTime and out over the other half, then destroys this
         /// object. The scale tween ends at 96% of tweenTime, just before the destroy.
         /// </summary>
         public void SetText(string scText){
+            textSet = true;
             var color = textComp.color;
             color.a = 0f;
             textComp.color = color;
@@ -52,7 +54,7 @@ namespace Assets.Scripts.Games.Common.GameComps.ScoreIndicator
         }
 
         /// <summary>
-        /// Shows a score of 15 two seconds after start.
+        /// Shows a score of 15 two seconds after start, unless a text has been set already.
         /// </summary>
         void Start(){
             StartCoroutine(TestComp());
@@ -60,7 +62,7 @@ namespace Assets.Scripts.Games.Common.GameComps.ScoreIndicator
 
         IEnumerator TestComp(){
             yield return new WaitForSeconds(2);
-            this.SetScore(15);
+            if (!textSet) this.SetScore(15);
         }
     }
 }
