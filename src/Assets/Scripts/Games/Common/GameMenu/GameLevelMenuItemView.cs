@@ -95,9 +95,9 @@ namespace Assets.Scripts.Games.Common.GameMenu
             float vRate = imgHeight * 1f / pHeight;
             float targetWidth = 0;
             float targetHeight = 0;
-            // When the width ratio is the larger one, this branch still fills the height. That
-            // only fits in both dimensions when the ratios are equal.
-            if (hRate > vRate)
+            // When the height ratio is the larger one, this branch fills the height, so the
+            // sprite fits in both dimensions.
+            if (hRate < vRate)
             {
                 targetHeight = pHeight;
                 targetWidth = targetHeight * rate;
