@@ -91,8 +91,8 @@ namespace Assets.Scripts.Games.Common.GameMenu
         {
             pageList = new List<GameLevelMenuPageView>();
             BundleResDm bundleResDm = null;
-            // Assumes sceneParams is not null here, even though SetSceneDm checks it for null.
-            var targetBundleName = sceneDm.sceneParams.TryGetVal("targetBundle");
+            // sceneParams may be null, in which case the bundle tagged "game" is used.
+            var targetBundleName = sceneDm.sceneParams?.TryGetVal("targetBundle");
             if (targetBundleName != null)
             {
                 bundleResDm = sceneDm.GetBundle(targetBundleName);
