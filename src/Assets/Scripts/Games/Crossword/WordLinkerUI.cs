@@ -166,6 +166,7 @@ namespace Assets.Scripts.Games.Crossword
 
             lastTypedLetter = null;
             inputEnabled = false;
+            middlePivotUsed = false;
             // The line is cleared before the next drag starts. OnFingerEnteredLetter seeds two
             // points whenever the list is empty.
             lineRenderer.Points = new Vector2[0];
