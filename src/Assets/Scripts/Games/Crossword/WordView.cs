@@ -155,6 +155,9 @@ namespace Assets.Scripts.Games.Crossword
         {
             Tile target = null;
 
+            if (tileToFill == null)
+                return;
+
             if (Input.GetKey(KeyCode.UpArrow))
             {
                 target = tileToFill.tile.above;
@@ -265,6 +268,13 @@ namespace Assets.Scripts.Games.Crossword
 
             char _char = input[0];
             char charUpper = char.ToUpper(_char, LangDm.cultureInfo);
+
+            // Without a cursor, a backspace starts at the last filled tile and a letter at the
+            // first empty one.
+            if (tileToFill == null)
+                ChangeTileToFill(_char == (char)KeyCode.Backspace
+                    ? tileViews.LastOrDefault(tv => !tv.IsEmpty()) ?? tileViews.First()
+                    : tileViews.FirstOrDefault(tv => tv.IsEmpty()) ?? tileViews.First());
 
             // Backspace clears the current cell and steps back. On the first tile, prev is null
             // and the cursor becomes null.
