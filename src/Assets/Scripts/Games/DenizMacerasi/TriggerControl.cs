@@ -30,9 +30,10 @@ namespace Assets.Scripts.Games.DenizMacerasi {
         }
 
         private void OnTriggerExit2D(Collider2D collision) {
-            // Clears onGround when any collider leaves, whatever its tag, so leaving an
-            // overlapping non-ground object can also clear it.
-            player.GetComponent<PlayerController>().onGround = false;
+            // Clears onGround when a collider tagged "ground" leaves.
+            if (collision.gameObject.CompareTag("ground")) {
+                player.GetComponent<PlayerController>().onGround = false;
+            }
         }
     }
 }
