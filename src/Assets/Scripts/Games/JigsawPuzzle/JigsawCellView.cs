@@ -305,6 +305,7 @@ public class JigsawCellView : MonoBehaviour, IPointerDownHandler, IPointerUpHand
             borderConnected = true;
             if (groupDm != null)
             {
+                groupDm.UpdatePositions(this, false);
                 groupDm.borderConnected = true;
             }
             return true;
