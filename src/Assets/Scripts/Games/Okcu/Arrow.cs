@@ -63,7 +63,7 @@ namespace Assets.Scripts.Games.Okcu
         void OnMouseDrag()
         {
             Debug.Log("OnMouseDrag");
-            if (OkcuGameManager.Instance.gameOver)
+            if (OkcuGameManager.Instance.gameOver || isShooted)
             {
                 return;
             }
@@ -98,7 +98,7 @@ namespace Assets.Scripts.Games.Okcu
         void OnMouseUp()
         {
             // Guards against shooting twice. canShoot clears the flag about a second later.
-            if (isMouseUpped == false)
+            if (isMouseUpped == false && isShooted == false)
             {
                 Shoot(arrowSpeed);
                 isMouseUpped = true;
