@@ -83,6 +83,7 @@ namespace Assets.Scripts.Games.PatlayanToplar
                 }
             });
 
+            rectTr.DOKill();
             rectTr.DOAnchorPosY(hidePosY, showPosY, 1f).SetEase(Ease.OutBack);
         }
         private void SetHideShowPos()
