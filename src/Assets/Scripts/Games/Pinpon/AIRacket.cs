@@ -32,6 +32,7 @@ namespace Assets.Scripts.Games.Pinpon
         {
             // A 0.9-unit dead zone keeps the paddle from jittering when it is nearly level with
             // the ball.
+            GetComponent<Rigidbody2D>().velocity = Vector2.zero;
             if (Mathf.Abs(ball.transform.position.y - transform.position.y) > 0.9 && ball.transform.position.x > 0f)
             {
                 if (ball.transform.position.y > transform.position.y)
