@@ -31,7 +31,7 @@ namespace Assets.Scripts.Games.Pinpon
 
         private Rigidbody2D rb;
 
-        private void Start()
+        private void Awake()
         {
             BallSpeed = defaultBallSpeed;
         }
