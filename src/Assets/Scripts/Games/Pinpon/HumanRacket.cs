@@ -88,8 +88,8 @@ namespace Assets.Scripts.Games.Pinpon
                 // control.
                 if (_acceleration.magnitude > 0)
                 {
-                    // The x velocity takes the paddle's x position as a value.
-                    rb.velocity = new Vector2(transform.position.x, Input.acceleration.x * MoveSpeed);
+                    // The paddle only moves vertically, so the x velocity stays zero.
+                    rb.velocity = new Vector2(0f, Input.acceleration.x * MoveSpeed);
                 }
                 else
                 {
