@@ -56,6 +56,7 @@ namespace Assets.Scripts.Games.Saklambac
                     Vector3 targetPos = this.transform.position;
 
                     targetPos.x = leftEdgeWorldPoint.x + extraOffsetEachSide + newWidh / 2;
+                    this.transform.position = targetPos;
 
 
 
