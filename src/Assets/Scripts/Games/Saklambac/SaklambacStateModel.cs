@@ -30,7 +30,7 @@ namespace Assets.Scripts.Games.Saklambac
         }
 
         /// <summary>
-        /// Resets every part, then picks five distinct parts at random in pick order.
+        /// Resets every part, then picks up to five distinct parts at random in pick order.
         /// </summary>
         public void PrepareStateModel()
         {
@@ -42,7 +42,7 @@ namespace Assets.Scripts.Games.Saklambac
 
             selectedParts = new List<SaklambacPartModel>();
             // 5 parcayi yapmamiz gerekiyor normalde.
-            while (selectedParts.Count != 5)
+            while (selectedParts.Count < Mathf.Min(5, parts.Count))
             {
                 var step = Random.Range(0, parts.Count);
                 var curr = parts[step];
