@@ -55,6 +55,7 @@ namespace Assets.Scripts.Games.Sapan
                 // again in this class.
                 deltaX = camRef.ScreenToWorldPoint(Input.mousePosition).x - transform.position.x;
                 deltaY = camRef.ScreenToWorldPoint(Input.mousePosition).y - transform.position.y;
+                lastAllowedDragPosition = cannonballToFire.transform.position;
                 ShowLastikAttachedToBall();
                 SapanGameManager.Instance.PlaySFX(SapanGameManager.SapanSFX.SapanStretch);
             }
