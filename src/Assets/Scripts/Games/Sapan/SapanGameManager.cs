@@ -234,13 +234,13 @@ namespace Assets.Scripts.Games.Sapan
 
             scoreVM.isWin = isWin;
             scoreVM.showNextStageBtn = isWin;
-            int totalUsedBallCount = _initialNumberOfCannonballs - _cannonballs.Count;
+            int totalUsedBallCount = Math.Max(1, _initialNumberOfCannonballs - _cannonballs.Count);
             Debug.Log("totalUsedBallCount " + totalUsedBallCount);
 
             int totalExplodedCrateCount = _initialNumberOfCrates - _crates.Count;
             Debug.Log("totalExplodedCrateCount " + totalExplodedCrateCount);
 
-            // If no ball was used the divisor is zero and the float result is infinity or NaN.
+            // At least one ball counts as used, so the divisor is never zero.
             // Example: 4 crates from 2 balls gives a ratio of 2.
             float explodedCrateVsUsedBallRatio = (float)totalExplodedCrateCount / (float)totalUsedBallCount;
             Debug.Log("explodedCrateVsUsedBallRatio " + explodedCrateVsUsedBallRatio);
