@@ -238,12 +238,12 @@ namespace Assets.Scripts.Games.SearchPuzzle.gameObjects
         }
 
         /// <summary>
-        /// Runs on release; with no end cell the press never became a drag and the selection is
-        /// dropped.
+        /// Runs on release; with no start or end cell the press did not make a full selection and
+        /// the selection is dropped.
         /// </summary>
         void CheckSelectionState()
         {
-            if (!selectionDrawer.endCell)
+            if (!selectionDrawer.startCell || !selectionDrawer.endCell)
             {
                 selectionDrawer.Clear();
                 return;
