@@ -1,6 +1,8 @@
 // Stand-in for UnityEngine.Rigidbody2D, WheelJoint2D, JointMotor2D and their enums (Unity engine): no solver, so
 // bodies do not move by themselves; they hold their values, forces change the velocity (impulse: F/m, force:
-// F/m per fixed step) within the constraints, and MovePosition/MoveRotation move the transform at once.
+// F/m per fixed step) within the constraints, and MovePosition/MoveRotation move the transform at once. The
+// constraints act on the velocity read, as the solver's next step would, so a velocity set while frozen holds once
+// they are lifted in the same frame.
 namespace UnityEngine
 {
     public enum ForceMode2D { Force = 0, Impulse = 1 }
@@ -36,17 +38,21 @@ namespace UnityEngine
         public RigidbodyConstraints2D constraints
         {
             get => constraintsValue;
-            set { constraintsValue = value; velocity = velocityValue; angularVelocity = angularVelocityValue; }
+            set { constraintsValue = value; velocityValue = velocity; angularVelocity = angularVelocityValue; }
         }
 
         public Vector2 velocity
         {
-            get => velocityValue;
+            get
+            {
+                var value = velocityValue;
+                if ((constraintsValue & RigidbodyConstraints2D.FreezePositionX) != 0) value.x = 0f;
+                if ((constraintsValue & RigidbodyConstraints2D.FreezePositionY) != 0) value.y = 0f;
+                return value;
+            }
             set
             {
                 if (bodyTypeValue == RigidbodyType2D.Static) return;
-                if ((constraintsValue & RigidbodyConstraints2D.FreezePositionX) != 0) value.x = 0f;
-                if ((constraintsValue & RigidbodyConstraints2D.FreezePositionY) != 0) value.y = 0f;
                 velocityValue = value;
             }
         }

@@ -59,7 +59,7 @@ namespace Assets.Scripts.Games.ZipZip
             if (!ZipZipGameManager.Instance || ZipZipGameManager.Instance.gameOver) return;
 
             // Ground trigger'a değince zıplamayı sağlayan kısım.
-            if (onGroundTriggerControl == true && onGround == true && rb.velocity.y < 1 && rb.velocity.y > -1)
+            if (!bouncing && onGroundTriggerControl == true && onGround == true && rb.velocity.y < 1 && rb.velocity.y > -1)
             {
                 rb.constraints = RigidbodyConstraints2D.FreezeAll;
                 bouncing = true;
