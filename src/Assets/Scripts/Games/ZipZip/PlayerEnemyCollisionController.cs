@@ -10,7 +10,7 @@ namespace Assets.Scripts.Games.ZipZip
         private void OnTriggerEnter2D(Collider2D collision)
         {
             Stars star = collision.gameObject.GetComponent<Stars>();
-            if (star.type == Stars.StarType.Enemy)
+            if (star != null && star.type == Stars.StarType.Enemy)
             {
                 ZipZipGameManager.Instance.LoseHealth();
                 ZipZipGameManager.Instance.PlaySFX(ZipZipGameManager.ZipZipSFX.HealthLost);
