@@ -105,5 +105,12 @@ public class CumleKurmaTests
             Assert.Equal("Bahorda dalalarda rang barang gullar ochiladi", Sentence(game));
             game.NewQuestionAction();
         }
+
+        // A difficulty without sentences of its own draws from the category's sentences of the other difficulties.
+        EngineHost.RunFrames(40);
+        game.OpenSettingsPanel();
+        EventSystem.SimulateClick(game.settingsPanel.contentRect.Find("diff_3").gameObject);
+        Assert.Equal(3, game.levelMng.diff);
+        Assert.DoesNotContain(TestApp.Log, m => m.Contains("Exception"));
     }
 }

@@ -64,11 +64,16 @@ namespace Assets.Scripts.Games.cumleKurma.gameModel
 
         public CumleKurmaQuestionDm PopQuestion()
         {
-            // Refills once the pool runs out. If the current filter has no questions, the refill
-            // is also empty and the draw has nothing to pick from.
+            // Refills once the pool runs out. If the current filter has no questions, the draw
+            // falls back to the category's questions of any difficulty, or to all questions.
             if (currList.Count == 0)
             {
                 RegenerateQuestionList();
+            }
+            if (currList.Count == 0)
+            {
+                var fallback = linearList.Where(x => selectedCat == null || x.catName == selectedCat.name).ToList();
+                currList = (fallback.Count > 0 ? fallback : linearList).Shuffle().ToList();
             }
             var item = currList.PickRandom();
             currList.Remove(item);
