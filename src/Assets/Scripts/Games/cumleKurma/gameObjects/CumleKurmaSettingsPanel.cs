@@ -63,6 +63,7 @@ namespace Assets.Scripts.Games.cumleKurma.gameObjects
 
             mixCatBtn.onClick.AddListener(() =>
             {
+                this.Hide();
                 // A null category clears the filter and makes the manager draw from every category
                 // at the current difficulty.
                 gameRef.levelMng.SetCat(null);
@@ -132,6 +133,7 @@ namespace Assets.Scripts.Games.cumleKurma.gameObjects
             });
 
 
+            rectTr.DOKill();
             rectTr.DOAnchorPosY(hidePosY, showPosY, 1f).SetEase(Ease.OutBack);
         }
 
