@@ -77,6 +77,7 @@ namespace Assets.Scripts.Games.cumleKurma.gameObjects
             if (_isOpen)
                 return;
             _isOpen = true;
+            rectTr.DOKill();
             this.gameObject.SetActive(true);
             SetHideShowPos();
             // Disables the button whose name matches the game's current difficulty and re-enables
