@@ -72,8 +72,8 @@ namespace Assets.Scripts.Mdl.Lms.Elifba.EbViews.EbExample.EbExTab
 			button.gameObject.SetActive(true);
 			this.tabButtonList.Add(button);
 
-			// Only the first tab is activated. It is not stored in visibleContent, so the first
-			// click does not hide it.
+			// Only the first tab is activated. It is not stored in visibleContent; the first
+			// switch to another tab hides it.
 			if (index == 0)
 			{
 				content.gameObject.SetActive(true);
@@ -102,6 +102,10 @@ namespace Assets.Scripts.Mdl.Lms.Elifba.EbViews.EbExample.EbExTab
 			{
 				visibleContent.Hide();
 			}
+			else if (tabContents[0] != tab)
+			{
+				tabContents[0].Hide();
+			}
 
 			// show next selected content
 			this.visibleContent = tab;
@@ -123,10 +127,13 @@ namespace Assets.Scripts.Mdl.Lms.Elifba.EbViews.EbExample.EbExTab
 
 				Debug.Log("tab id " + tab.model.id);
 
-				// FirstOrDefault returns null when no button belongs to the group, and reading
-				// .index from it then throws.
-				var firstIndex = view.model.exampleModel.buttonVmList.Where(x => x.groups.Contains(tab.model.id)).FirstOrDefault().index;
-				view.UpdateSelectedItemWithoutSoundTrigger(firstIndex);
+				// When no button belongs to the group, the index is -1.
+				var firstMatch = view.model.exampleModel.buttonVmList.Where(x => x.groups.Contains(tab.model.id)).FirstOrDefault();
+				var firstIndex = firstMatch != null ? firstMatch.index : -1;
+				if (firstIndex > -1)
+				{
+					view.UpdateSelectedItemWithoutSoundTrigger(firstIndex);
+				}
 
 				view.soundPlayer.player.Play(tab.model.soundName);
 
