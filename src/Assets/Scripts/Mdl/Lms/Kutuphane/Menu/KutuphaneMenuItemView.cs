@@ -68,15 +68,15 @@ namespace Assets.Scripts.Mdl.Lms.Kutuphane.Menu
             float imageHeight = sprite.texture.height;
 
             // Example: a 400x600 texture in a 200x200 container gives width ratio 2 and height
-            // ratio 3. Width does not exceed height, so the else branch sets the width to 200 and
-            // the height to 300.
+            // ratio 3. Width is below height, so the first branch sets the height to 200 and
+            // the width to about 133.
             float imageRatio = imageWidth / imageHeight;
             float containerRatio = imageWidth / containerWidth;
             float containerRatio2 = imageHeight / containerHeight;
 
             float resizedWidth = 0;
             float resizedHeight = 0;
-            if (containerRatio > containerRatio2)
+            if (containerRatio < containerRatio2)
             {
                 resizedHeight = containerHeight;
                 resizedWidth = resizedHeight * imageRatio;
