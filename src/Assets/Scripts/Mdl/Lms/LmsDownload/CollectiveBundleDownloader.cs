@@ -66,7 +66,7 @@ namespace Assets.Scripts.Mdl.Lms.LmsDownload
 
 
         public List<BundleResDm> sourceBundleList;
-        private List<BundleResDm> sceneBundleQueue;
+        private List<BundleResDm> sceneBundleQueue = new List<BundleResDm>();
         private float totalMb;
 
         #endregion
@@ -114,9 +114,9 @@ namespace Assets.Scripts.Mdl.Lms.LmsDownload
             }
             
             var reqBundles = _targetScene.reqBundles;
-            // The settings panel continues even when the scene has nothing required. The checks
-            // after this one still read reqBundles, though.
-            if(!triggeredBySettingsPanel && reqBundles == null)
+            // A null list ends preparation for every caller, because the checks after this one
+            // read reqBundles.
+            if(reqBundles == null)
             {
                 CallOnComplete(CollectiveBundleDownload.BDCompleteResult.NoNeeded);
                 return CollectiveBundleDownload.BDPrepareResult.NoNeeded;
@@ -173,6 +173,7 @@ namespace Assets.Scripts.Mdl.Lms.LmsDownload
 
                 if (triggeredBySettingsPanel)
                 {
+                    PutSceneBundlesForward();
                     StartDownload();
                     returnRes = CollectiveBundleDownload.BDPrepareResult.DownloadStarted;
                 }
@@ -675,7 +676,7 @@ namespace Assets.Scripts.Mdl.Lms.LmsDownload
             MessageBoxMed.ins.HideView();
             if (!triggeredBySettingsPanel)
             {
-                ResManager.ins.bundleManager.GetSplashMed();
+                ResManager.ins.bundleManager.GetSplashMed().HideSplash();
             }
 
             Toast.Show(LangDm.ins.Lcl("download_completed"), 3, ToastType.MESSAGE);
