@@ -499,7 +499,7 @@ namespace Assets.Scripts.Mdl.Lms.LmsDownload
             // the queue is already empty.
             if (model != null && model.existState != null && que != null && que.Count > 0)
             {
-                if (que.ToArray().Where(x => x.existOnLocal).Count() > 0)
+                if (model.chapter.GetDownloadedVideoSize() > 0)
                 {
                     model.existState.Value = VideoExistState.SemiExist;
                 }
