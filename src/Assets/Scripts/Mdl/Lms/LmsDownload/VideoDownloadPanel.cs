@@ -95,14 +95,13 @@ namespace Assets.Scripts.Mdl.Lms.LmsDownload
 
             bool needRrefreshAfterNav = false; 
             
-            // The second check reads refLmsDS.lmsName, so a null refLmsDS reaches it when
-            // LmsDataService.ins is null. The null fallback further down is hit only after these
-            // checks.
+            // A null refLmsDS always asks for a rebuild, so that the null fallback further down
+            // is reached.
             if (LmsDataService.ins != null && LmsDataService.ins != refLmsDS)
             {
                 needRrefreshAfterNav = true;
             }
-            else if (currentLmsName != refLmsDS.lmsName)
+            else if (refLmsDS == null || currentLmsName != refLmsDS.lmsName)
             {
                 needRrefreshAfterNav = true;
             }
