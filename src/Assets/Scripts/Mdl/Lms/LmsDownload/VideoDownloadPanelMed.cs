@@ -261,7 +261,7 @@ namespace Assets.Scripts.Mdl.Lms.LmsDownload
             {
                 DownloadModel(model);
             }
-            else
+            else if (model.chapter != currentModel.chapter)
             {
                 que.Enqueue(model);
                 model.existState.Value = VideoExistState.OnQueue;
@@ -288,8 +288,8 @@ namespace Assets.Scripts.Mdl.Lms.LmsDownload
 
         void DownloadModel(VideoDownloadListItemModel model)
         {
-            // Models that are already downloading or present are skipped. When such a model is
-            // dequeued, the chain stops there and DownloadCompleted is not called.
+            // Models that are already downloading or present are skipped; DownloadNextModel
+            // passes over such models itself, so the chain goes on.
             if (model.existState.Value == VideoExistState.Downloading
                 || model.existState.Value == VideoExistState.Exist
             )
@@ -324,9 +324,16 @@ namespace Assets.Scripts.Mdl.Lms.LmsDownload
 
         void DownErrorHandler(Exception exc)
         {
+            StopCurrentProgress();
+
             if (onError != null)
             {
                 onError(exc);
+            }
+
+            if (que.Count > 0)
+            {
+                DownloadNextModel();
             }
         }
 
@@ -353,6 +360,13 @@ namespace Assets.Scripts.Mdl.Lms.LmsDownload
             if (que.Count > 0)
             {
                 var nextModel = que.Dequeue();
+
+                if (nextModel.existState.Value == VideoExistState.Downloading
+                    || nextModel.existState.Value == VideoExistState.Exist)
+                {
+                    DownloadNextModel();
+                    return;
+                }
  
                 DownloadModel(nextModel);
             }
@@ -429,13 +443,6 @@ namespace Assets.Scripts.Mdl.Lms.LmsDownload
                 return;
             }
             
-            VideoDownloadListViewItem headitem = vList[0];
-            
-            if (currDownloader != null)
-            {
-                DownloadModel(headitem.model);
-            }
-
             // Only Accessible and SemiBlocked chapters that are not present and not downloading
             // are added. They start at once or join the queue.
             foreach (var l in vList)
