@@ -175,7 +175,12 @@ namespace Assets.Scripts.Mdl.Lms.Namaz.NamazPlayer
                     // This delta uses the previous handled time. A backward seek inside the node
                     // gives a negative delta and raises the buffer again.
                     var tmp = length - prevTime;
-                    currNode.buffer -= tmp.TotalSeconds;
+                    // Times are handed on every 600 ms of playback, so a longer jump is a seek and
+                    // is not counted as watched.
+                    if (tmp.TotalSeconds < 2)
+                    {
+                        currNode.buffer -= tmp.TotalSeconds;
+                    }
                 }
                 else
                 {
