@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Assets.Scripts.App.Comp;
 using Assets.Scripts.App.Comp.SceneComp;
@@ -47,9 +48,9 @@ namespace Assets.Scripts.Mdl.Lms.lmsComp.lmsUI.timelineUI
 				view.mp3Source.time = timeline.beginTime;
 				view.mp3Source.Play();
 
-				currentNode.SubscribeToText(view.textView);
+				currentNode.Where(x => x != null).SubscribeToText(view.textView);
 
-				currentNode.Subscribe(x => {
+				currentNode.Where(x => x != null).Subscribe(x => {
 				
 					// Progress is the fraction of nodes reached, so the third of four nodes gives
 					// 3/4 = 0.75.
@@ -66,7 +67,7 @@ namespace Assets.Scripts.Mdl.Lms.lmsComp.lmsUI.timelineUI
 		{
 			if (Time.frameCount %5 ==0) {
 			
-				if (view.mp3Source.isPlaying) {
+				if (view.mp3Source != null && view.mp3Source.isPlaying) {
 				
 					if (currentNode.Value==null) {
 						currentNode.Value = timeline.nodeList.First();
