@@ -74,7 +74,8 @@ namespace Assets.Scripts.Mdl.Lms.sureDua.player
         void OnSceneDmSet(SceneResDm dm)
         {
             Debug.Log("onscenedm set " + dm.key);
-            // Added on every scene set, so one end-of-clip can call this handler several times.
+            // Re-added on every scene set; removed first so one end-of-clip calls this handler once.
+            mimetoRef.GetPlayer().EventManager.PlayerEndReachedListener -= OnPlayerEndReached;
             mimetoRef.GetPlayer().EventManager.PlayerEndReachedListener += OnPlayerEndReached;
             sceneDm = dm;
             if (contentTree == null)
