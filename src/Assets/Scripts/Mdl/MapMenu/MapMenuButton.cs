@@ -91,9 +91,11 @@ namespace Assets.Scripts.Mdl.MapMenu
             {
                 key = lmsName.ToString();
                 scen = ResManager.ins.dm.sceneTree.GetLmsGroup(key);
-                // Unlike the Game branch, there is no null check on scen here before reading its
-                // params.
-                published = scen.GetParams<LmsBookParams>().published;
+                // A missing scene entry is reported by the warning below.
+                if (scen != null)
+                {
+                    published = scen.GetParams<LmsBookParams>().published;
+                }
             }
 
 
