@@ -7,7 +7,7 @@ using UnityEngine.Tilemaps;
 namespace Assets.Scripts.Mdl.MapMenu.MapMenuComps
 {
     /// <summary>
-    /// Cuts the source texture into 128-pixel tiles and shows only the tiles whose centre is inside
+    /// Cuts the source texture into 128-pixel tiles and shows only the tiles that overlap
     /// the camera viewport.
     /// </summary>
     public class AlcMapGrid : MonoBehaviour
@@ -106,13 +106,16 @@ namespace Assets.Scripts.Mdl.MapMenu.MapMenuComps
                 {
                     var spr = cells[x, y];
                     var targetPoint = cam.WorldToViewportPoint(spr.transform.position);
+                    var ext = Vector3.Scale(spr.sprite.bounds.extents, spr.transform.lossyScale);
+                    var minPoint = cam.WorldToViewportPoint(spr.transform.position - ext);
+                    var maxPoint = cam.WorldToViewportPoint(spr.transform.position + ext);
 
-                    // The test uses the tile centre, so a tile that only partly overlaps the view
-                    // is hidden.
+                    // The test uses the tile extents, so a tile that only partly overlaps the view
+                    // is shown.
                     if (
                         targetPoint.z > 0 &&
-                        targetPoint.x > 0 && targetPoint.x < 1f
-                                          && targetPoint.y > 0 && targetPoint.y < 1f
+                        maxPoint.x > 0 && minPoint.x < 1f
+                                          && maxPoint.y > 0 && minPoint.y < 1f
                     )
                     {
                         spr.gameObject.SetActive(true);
