@@ -17,6 +17,7 @@ namespace Assets.Scripts.Mdl.MapMenu.MapMenuComps
         public bool allowAnimate;
         float waitingTime = 1f;
         float animTime = 1f;
+        Sequence loopSeq;
         void Awake()
         {
             waitingTime = waitingDuration;
@@ -42,6 +43,7 @@ namespace Assets.Scripts.Mdl.MapMenu.MapMenuComps
             // Each fade is started by a callback and is not part of the sequence, so each wait
             // must be at least as long as animDuration or the fades overlap.
             var seq = DOTween.Sequence();
+            loopSeq = seq;
             seq.AppendInterval(waitingDuration);
             seq.AppendCallback(() =>
             {
@@ -59,6 +61,16 @@ namespace Assets.Scripts.Mdl.MapMenu.MapMenuComps
                 // Restarts with no delay so the loop repeats without end.
                 seq.Restart(true, -1);
             });
+        }
+
+        void OnDestroy()
+        {
+            if (loopSeq != null)
+            {
+                loopSeq.Kill();
+                whiteLight.DOKill();
+                yellowLight.DOKill();
+            }
         }
     }
 }
