@@ -91,6 +91,10 @@ namespace Assets.Scripts.Mdl.Media.Sound
             {
                 loadPath = remotePath;
             }
+            else
+            {
+                loadPath = new Uri(localPath).AbsoluteUri;
+            }
             using (var www = UnityWebRequestMultimedia.GetAudioClip(loadPath, AudioType.MPEG))
             {
                 yield return www.SendWebRequest();
@@ -156,7 +160,9 @@ namespace Assets.Scripts.Mdl.Media.Sound
                 playList = new List<BackgroundMusicDm>();
             }
             AddListItem(clip, delayTime);
-            BeginPlayOnList();
+            currIndex = playList.Count - 1;
+            currDm = playList[currIndex];
+            waitTime = currDm.delay == 0 ? 0.0001f : currDm.delay;
 
         }
 
