@@ -64,6 +64,7 @@ public class ClipCircleLoading: MonoBehaviour
         if (isVisible)return;
         isVisible = true;
         gameObject.SetActive(true);
+        targetCg.DOKill();
         targetCg.alpha = 0f;
         targetCg.DOFade(1f, 0.1f);
     }
