@@ -113,6 +113,10 @@ namespace Assets.Scripts.Mdl.Media.Sound
             {
                 this._audio.volume = 0;
             }
+            else
+            {
+                this._audio.volume = 1;
+            }
             
             this._audio.clip = clip;
             
