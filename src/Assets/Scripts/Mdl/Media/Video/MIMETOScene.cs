@@ -314,6 +314,7 @@ namespace Assets.Scripts.Mdl.Media.Video
         public void UpdateSceneDm(SceneResDm dm)
         {
             _lastTime = 0;
+            _mediaLength = -1;
             
             if (player!=null)
             {
