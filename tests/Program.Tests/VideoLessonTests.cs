@@ -50,7 +50,7 @@ public class VideoLessonTests
         // ones between stay open.
         Assert.True(EngineHost.RunUntil(() => !scene.player.IsPlaying, 1200));
         var chunks = content.contentRegDm.progressChunks;
-        Assert.Equal(new[] { 0, 0, 0, 0, 1, 1, 1, 1, 1 }, chunks.Skip(1));
+        Assert.Equal(new[] { 0, 0, 0, 0, 0, 1, 1, 1, 1, 1 }, chunks);
         Assert.Equal(coins + chunks.Sum(), RewardService.ins.buffer.GetCointCount(RewardDm.CoinType.Info));
 
         // The player plays the next lesson in the same scene; it has no local copy and opens from the server.

@@ -18,8 +18,8 @@ namespace Assets.Scripts.Mdl.Media.Video.Utils
             public double start;
             public double end;
             /// <summary>
-            /// Starts at 0 and is reduced by playback time spent inside the node; below 1 when the
-            /// node is left means it counts as watched.
+            /// Starts at the node's length in milliseconds and is reduced by playback time spent inside the node;
+            /// below 1000 (1 s) when the node is left means it counts as watched.
             /// </summary>
             public double buffer;
             public bool completed;
@@ -48,7 +48,7 @@ namespace Assets.Scripts.Mdl.Media.Video.Utils
             // A duration of 0 or 1 counts as unknown, so the model's own duration is used instead.
             if (totalDuration <= 1)
             {
-                duration = mimetoDm.GetTotalDuration();
+                duration = mimetoDm.GetTotalDuration() * 1000L;
             }
             chunkCount = regDm.progressChunks.Count();
             // If no chunk is still 0, every chunk is already earned and no time nodes are built.
@@ -86,6 +86,7 @@ namespace Assets.Scripts.Mdl.Media.Video.Utils
                 {
                     node.end = duration - 1000;
                 }
+                node.buffer = node.end - node.start;
             }
             currNode = this.timeNodeList.First();
         }
@@ -118,7 +119,7 @@ namespace Assets.Scripts.Mdl.Media.Video.Utils
                 {
                     // Reward is checked only on leaving the node, and only once per chunk thanks
                     // to the completed flag and stored chunk value.
-                    if (currNode.buffer < 1 && !currNode.completed)
+                    if (currNode.buffer < 1000 && !currNode.completed)
                     {
                         currNode.completed = true;
                         this.chunks[this.currNode.index] = 1;
