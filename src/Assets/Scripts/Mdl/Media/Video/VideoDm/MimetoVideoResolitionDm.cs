@@ -49,7 +49,7 @@ namespace Assets.Scripts.Mdl.Media.Video.VideoDm
                 XmlNode item = xmlList[i];
                 // Nodes without attributes, such as text nodes, have a null Attributes collection,
                 // so indexing it would throw.
-                if (item.Attributes[key] != null && item.Attributes[key].Value == value)
+                if (item.Attributes != null && item.Attributes[key] != null && item.Attributes[key].Value == value)
                 {
                     return item;
                 }
