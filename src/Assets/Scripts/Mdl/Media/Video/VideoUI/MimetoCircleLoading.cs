@@ -107,6 +107,7 @@ namespace Assets.Scripts.Mdl.Media.Video.VideoUI
 
             if (targetCg)
             {
+                targetCg.DOKill();
                 targetCg.alpha = 0;
                 targetCg.DOFade(1, 0.1f);
             }
@@ -125,8 +126,8 @@ namespace Assets.Scripts.Mdl.Media.Video.VideoUI
             {
                 targetCg.DOFade(0, 0.1f).OnComplete(() =>
                 {
-                    // Deactivation waits for the 0.1 second fade; a ShowView in that window sets
-                    // the object active but the pending callback can still turn it off.
+                    // Deactivation waits for the 0.1 second fade; a ShowView in that window kills
+                    // the pending fade so this callback does not run.
                     gameObject.SetActive(false);
                 });
             }
