@@ -22,6 +22,8 @@ namespace Assets.Scripts.Mdl.Media.Video.VideoUI
         
         private Coroutine resolutionChangeCoroutine;
 
+        private Vector2 lastScreenSize;
+
         private VideoMobileUIView uiView;
         void Awake()
         {
@@ -36,6 +38,26 @@ namespace Assets.Scripts.Mdl.Media.Video.VideoUI
         void Start()
         {
             SwitchToLandSpace();
+        }
+
+        void Update()
+        {
+            var size = new Vector2(Screen.width, Screen.height);
+            if (size == lastScreenSize)
+            {
+                return;
+            }
+            lastScreenSize = size;
+            if (resolutionChangeCoroutine != null)
+            {
+                StopCoroutine(resolutionChangeCoroutine);
+            }
+            resolutionChangeCoroutine = StartCoroutine(OnResolutionChange(size));
+        }
+
+        void OnDisable()
+        {
+            lastScreenSize = Vector2.zero;
         }
 
         IEnumerator OnResolutionChange(Vector2 size)
