@@ -77,6 +77,7 @@ namespace Assets.Scripts.Mdl.Media.Video.VideoUI
             SetHideShowPos();
 
             // Always animates from the hidden to the shown position; useTween is ignored.
+            rectTr.DOKill();
             rectTr.DOAnchorPosY(hidePosY, showPosY, 1).SetEase(Ease.OutBack);
         }
 
@@ -90,8 +91,8 @@ namespace Assets.Scripts.Mdl.Media.Video.VideoUI
         {
             if(!_isOpen) { return; }
              _isOpen = false;
-            // Deactivated after the slide ends; Show during that slide reactivates it but the
-            // pending callback can still hide it.
+            // Deactivated after the slide ends; Show during that slide reactivates it and
+            // stops the pending slide and its callback.
             rectTr.DOAnchorPosY(hidePosY, 1).SetEase(Ease.OutBack).OnComplete(()=>
             {                gameObject.SetActive(false);
             });
