@@ -255,7 +255,7 @@ namespace Assets.Scripts.Mdl.Media.Video.VideoUI
             lockButton.gameObject.SetActive(true);
             titleLabel.gameObject.SetActive(true);
             canvasScaler.scaleFactor = 1;
-            if (!viewVisible) {
+            if (!viewVisible && !uiLocked) {
                 ShowView();
             }
         }
@@ -266,7 +266,7 @@ namespace Assets.Scripts.Mdl.Media.Video.VideoUI
             lockButton.gameObject.SetActive(false);
             titleLabel.gameObject.SetActive(false);
             canvasScaler.scaleFactor = 0.8f;
-            if (!viewVisible) {
+            if (!viewVisible && !uiLocked) {
                 ShowView();
             }
         }
