@@ -256,7 +256,7 @@ namespace Assets.Scripts.Mdl.MusicBox
             if (useBundleClips)
             {
                 // Waits until the bundle download leaves the Downloading state. If the bundle ends
-                // in any state but Ready, nothing plays and the state stays Preparing.
+                // in any state but Ready, nothing plays and the state goes to Idle.
                 while (bundleDownloader.currState == PostBundleState.Downloading)
                 {
                     yield return new WaitForEndOfFrame();
@@ -265,6 +265,10 @@ namespace Assets.Scripts.Mdl.MusicBox
                 {
                     AudioClip clip = bundleDownloader.LoadAsset<AudioClip>(dm.name);
                     PlaySound(clip, currVolume);
+                }
+                else
+                {
+                    SetAudioState(AudioState.Idle);
                 }
             }
             else
@@ -288,6 +292,7 @@ namespace Assets.Scripts.Mdl.MusicBox
                 {
                     Debug.Log(loadPath ?? "");
                     Debug.Log(www.error);
+                    SetAudioState(AudioState.Idle);
                 }
                 else
                 {
@@ -404,8 +409,8 @@ namespace Assets.Scripts.Mdl.MusicBox
         }
 
         /// <summary>
-        /// The update loop is stopped even while Preparing. In that case the state is not changed,
-        /// so playing never gets detected until Resume or PlaySound brings the loop back.
+        /// The update loop is stopped even while Preparing. In that case the load is cancelled and
+        /// the state goes to Idle, so a resume click starts the track again.
         /// </summary>
         public void Pause()
         {
@@ -420,6 +425,12 @@ namespace Assets.Scripts.Mdl.MusicBox
                 view?.Pause();
                 audioSourceRef.Pause();
                 SetAudioState(AudioState.Paused);
+            }
+            else if (audioState.Value == AudioState.Preparing)
+            {
+                KillCurrentLoadingProgress();
+                audioSourceRef.Stop();
+                SetAudioState(AudioState.Idle);
             }
 
         }
