@@ -72,6 +72,10 @@ namespace Assets.Scripts.Mdl.PrayerTimes.Views.NvRegionViews
                 transform.Find("locHeader_2")?.gameObject.SetActive(false);
                 sehirBtn.gameObject.SetActive(false);
             }
+            else
+            {
+                sehirBtn.gameObject.SetActive(true);
+            }
         }
     }
 }
