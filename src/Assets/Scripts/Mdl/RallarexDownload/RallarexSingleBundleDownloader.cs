@@ -95,6 +95,7 @@ namespace Assets.Scripts.Mdl.RallarexDownload
                     RallarexLogger.ELog(bundleDm.key + " local cachdan yüklendi");
                 }
 
+                _isDone = true;
                 progressObservable.OnCompleted();
 
                 if(needDownload)
