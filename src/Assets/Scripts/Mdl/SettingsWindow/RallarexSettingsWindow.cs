@@ -119,6 +119,8 @@ namespace Assets.Scripts.Mdl.SettingsWindow
             var mdlCoreGo = SceneMediator.ins;
             // Clearing the flag here lets a show interrupt a hide, so IsOpen reports true again.
             _isHiding = false; 
+            coverView.DOKill();
+            contentHolder.DOKill();
             coverView.alpha = 0;
             gameObject.SetActive(true);
             coverView.gameObject.SetActive(true);
