@@ -89,12 +89,12 @@ namespace Assets.Scripts.Mdl.SettingsWindow.subPanels
 
         private void InitComp()
         {
-            // GetComponentsInChildren also returns this object's own components, so those may get
-            // InitComp twice.
+            // GetComponentsInChildren also returns this object's own components, so those are
+            // skipped here and initialised below.
             var children = gameObject.transform.GetComponentsInChildren<IRallarexSWSubPanelComp>();
             if (children != null)
             {
-                children.ToList().ForEach(x => { x.InitComp(); });
+                children.Except(gameObject.transform.GetComponents<IRallarexSWSubPanelComp>()).ToList().ForEach(x => { x.InitComp(); });
             }
 
             var comps = gameObject.transform.GetComponents<IRallarexSWSubPanelComp>();
