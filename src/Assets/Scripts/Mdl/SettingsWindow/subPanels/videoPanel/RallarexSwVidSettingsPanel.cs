@@ -56,7 +56,8 @@ namespace Assets.Scripts.Mdl.SettingsWindow.subPanels.videoPanel
                         // Clearing the previously selected toggle first fires its off-handler;
                         // since this toggle is already on, the High fallback is not triggered.
                         var selectedKvp = toggleMap.SingleOrDefault(x => x.Value == target.Value);
-                        selectedToggle.isOn = false;
+                        if (selectedToggle != target.Value)
+                            selectedToggle.isOn = false;
                         selectedToggle = selectedKvp.Value;
                         SetVidQualty(selectedKvp.Key);
                     }
