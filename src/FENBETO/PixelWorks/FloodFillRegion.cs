@@ -71,6 +71,7 @@ namespace FENBETO.PixelWorks
 
             int width = readTexture.width;
             int height = readTexture.height;
+            bool[] visited = new bool[width * height];
 
             while (pointStack.Count > 0)
             {
@@ -86,10 +87,11 @@ namespace FENBETO.PixelWorks
 
                 // Skips pixels already painted by an earlier queue entry. If the start pixel
                 // already holds targetColor, nothing is painted.
-                if (writeTexture.GetPixel(x, y) == targetColor)
+                if (visited[y * width + x] || writeTexture.GetPixel(x, y) == targetColor)
                 {
                     continue;
                 }
+                visited[y * width + x] = true;
 
                 writeTexture.SetPixel(x, y, targetColor);
 
