@@ -61,7 +61,7 @@ namespace  FENBETO.PixelWorks {
             // GetPixels fallback does need a readable source.
             if (SystemInfo.copyTextureSupport != CopyTextureSupport.None) {
                 tex = new Texture2D(width, height, source.format, false);
-                Graphics.CopyTexture(source,tex);
+                Graphics.CopyTexture(source, 0, 0, tex, 0, 0);
                 Debug.Log("copy texture calisti ");
             }
             else {

@@ -164,6 +164,10 @@ namespace UnityEngine
             CopyTexture(src, 0, 0, 0, 0, src.width, src.height, dst, 0, 0, 0, 0);
         }
 
+        // The stand-in keeps one mip level, so copying mip 0 of element 0 copies the whole texture.
+        public static void CopyTexture(Texture src, int srcElement, int srcMip, Texture dst, int dstElement, int dstMip) =>
+            CopyTexture(src, dst);
+
         public static void CopyTexture(Texture src, int srcElement, int srcMip, int srcX, int srcY, int srcWidth, int srcHeight,
             Texture dst, int dstElement, int dstMip, int dstX, int dstY)
         {
