@@ -97,9 +97,9 @@ namespace FENBETO.Sm2D {
                 Destroy(mile_stone_left.gameObject);
                 Destroy(mile_stone_right.gameObject);
 
-                boundHeight = Math.Abs(boundMaxY - boundMinY);
-                boundWidth = Math.Abs(boundMaxX - boundMinX);
             }
+            boundHeight = Math.Abs(boundMaxY - boundMinY);
+            boundWidth = Math.Abs(boundMaxX - boundMinX);
 
         }
         // Update is called once per frame
@@ -358,12 +358,6 @@ namespace FENBETO.Sm2D {
                 else if (oldRightContentSide > boundMaxX) {
                     tarPos.x = boundMaxX - halfContentWidth;
                 }
-                if (oldTopContentSide < boundMinY) {
-                    tarPos.y = boundMinY + halfContentHeight;
-                }
-                else if (oldBottomContentSide > boundMaxY) {
-                    tarPos.y = boundMaxY - halfContentHeight;
-                }
             }
             else {
                 if (oldlefContentSide > boundMinX) {
@@ -372,6 +366,16 @@ namespace FENBETO.Sm2D {
                 else if (oldRightContentSide < boundMaxX) {
                     tarPos.x = boundMaxX - halfContentWidth;
                 }
+            }
+            if (contentHeight < boundHeight) {
+                if (oldTopContentSide < boundMinY) {
+                    tarPos.y = boundMinY + halfContentHeight;
+                }
+                else if (oldBottomContentSide > boundMaxY) {
+                    tarPos.y = boundMaxY - halfContentHeight;
+                }
+            }
+            else {
                 if (oldTopContentSide > boundMinY) {
                     tarPos.y = boundMinY + halfContentHeight;
                 }
