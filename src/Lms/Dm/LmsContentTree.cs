@@ -36,9 +36,6 @@ namespace Lms.Dm
 
             int sequenceCounter = 0;
             lmsParams = groupDm.GetParams<LmsBookParams>();
-            // Clearing this forces the PC-only menu override below to apply only if something sets
-            // it again after this point.
-            lmsParams.pcAssignedScene = null;
             // Shared budget for the whole book, not per chapter: once the first chapters use it
             // up, later lessons stay locked.
             var tempDemoContentCount = groupDm.guardedParams.demoContentCount;
