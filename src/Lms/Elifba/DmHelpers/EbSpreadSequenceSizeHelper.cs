@@ -21,6 +21,7 @@ namespace Lms.Elifba.DmHelpers
                 Debug.LogWarning(lessonModel.dersId + " hata ");
                 return;
             }
+            if (exampleList.Any()) dm.maxHeight = 0;
             foreach (var exModel in exampleList)
             {
                 WriteMaxHeightsExModel(exModel, xloader, dm, node, lessonModel,lessonIndex);
@@ -40,6 +41,7 @@ namespace Lms.Elifba.DmHelpers
             ResManager.ins.dm.GetSceneDm(sceneInfo.key);
             var bundle = sceneInfo.GetBundleByTag("eb");
             var maxHeight = (int)GetMaxVal(bundle,btnNum,dm);
+            if (dm.maxHeight > maxHeight) maxHeight = (int)dm.maxHeight;
             
             XmlDocument xmlDoc=null;
             var xmlFileName="ElifbaData.xml";
