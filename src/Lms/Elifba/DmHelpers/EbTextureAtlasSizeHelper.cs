@@ -40,8 +40,8 @@ namespace Lms.Elifba.DmHelpers
             {
                 xmlDoc = xloader.xmlDoc;
             }
-            // Only the lesson node whose scene matches refSceneKey is written out, so the file
-            // holds that single element, not the whole document.
+            // With child loaders only the lesson node whose scene matches refSceneKey is written out,
+            // so the file holds that single element; otherwise the whole shared document is written.
             var att = node.OwnerDocument.CreateAttribute("maxHeight");
             att.Value = ((int) maxHeight).ToString();
             node.Attributes.Append(att);
@@ -54,7 +54,7 @@ namespace Lms.Elifba.DmHelpers
             });
             
             // SelectSingleNode returns null when no lesson matches, and this call then throws.
-            xNode.WriteTo(targetFile);
+            (xloader.childLoaders != null && xloader.childLoaders.Count > 0 ? xNode : xmlDoc).WriteTo(targetFile);
             targetFile.WriteEndDocument();
             targetFile.Close();
             targetFile.Dispose();
