@@ -47,9 +47,9 @@ namespace Lms.Elifba.EbExample
                         postitView.onNavClick = UpdateSelectedItem;
                     }
                 }
-                else
+                else if (postitView != null)
                 {
-                    // This line fails if postitView is null while there is no postit model.
+                    // With no postit model, an assigned postit panel is hidden.
                     postitView.gameObject.SetActive(false);
                 }
 
