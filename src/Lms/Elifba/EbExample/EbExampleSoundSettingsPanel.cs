@@ -154,6 +154,7 @@ namespace Lms.Elifba.EbExample
             SetHideShowPos();
             // The tween starts from the hidden position so every opening slides in from the same
             // place.
+            rectTr.DOKill();
             rectTr.DOAnchorPosY(hidePosY, showPosY, 1f)
                 .SetEase(Ease.OutBack);
         }
