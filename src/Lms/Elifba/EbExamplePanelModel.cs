@@ -156,9 +156,9 @@ namespace Lms.Elifba
                     }
                 }
             }
-            // disabledButtonCount is subtracted even when buttons came from XML. For example, 10
+            // Only enabled buttons are counted. For example, 10
             // buttons with 2 disabled gives 8.
-            activeButtonCount = buttonVmList.Count() - disabledButtonCount;
+            activeButtonCount = buttonVmList.Count(b => b.enable);
         }
     }
 }
