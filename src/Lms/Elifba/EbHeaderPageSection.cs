@@ -36,8 +36,11 @@ namespace Lms.Elifba
                 }
             }
 
-            // canvasGroup is set in Start, so this needs Start to have run on an object that has a
-            // CanvasGroup.
+            // canvasGroup is fetched here if Start has not run yet; the object needs a CanvasGroup.
+            if (canvasGroup == null)
+            {
+                canvasGroup = GetComponent<CanvasGroup>();
+            }
             toggleTween = canvasGroup.DOFade(1.0f, 1.0f).OnComplete(() =>
             {
 
@@ -59,6 +62,10 @@ namespace Lms.Elifba
                 }
             }
 
+            if (canvasGroup == null)
+            {
+                canvasGroup = GetComponent<CanvasGroup>();
+            }
             // The section is deactivated only when the fade out completes; a later show kills this
             // tween first.
             toggleTween = canvasGroup.DOFade(0.0f, 1.0f).OnComplete(() =>
