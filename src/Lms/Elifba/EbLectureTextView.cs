@@ -128,13 +128,14 @@ namespace Lms.Elifba
 
         public void UpdateSize()
         {
-            // sizeDelta is a struct copy, so the height computed here is never written back to the
-            // transform.
+            // sizeDelta is a struct copy, so the height computed here is written back to the
+            // transform at the end.
             var layoutSize = (transform as RectTransform).sizeDelta;
             var textRect = (field.transform as RectTransform);
             // Text height plus twice the downward offset, e.g. height 80 at y -10 gives 100,
             // leaving equal margins above and below.
             layoutSize.y = (textRect.rect.height + textRect.anchoredPosition.y * (-2));
+            (transform as RectTransform).sizeDelta = layoutSize;
         }
 
         #endregion
