@@ -39,9 +39,9 @@ namespace Lms.Elifba
         {
             pageModelList = new List<EbPageBaseModel>();
             resInfoDic = new Dictionary<string, EbResNodeInfo>();
-            // Seeding the cache with contentList means GetUniqVideoNodes returns that list as it
-            // is and skips the filtering by path.
-            _uniqVideoContentList = contentList;
+            // The cache starts empty so that GetUniqVideoNodes builds it on first call,
+            // filtering by path.
+            _uniqVideoContentList = null;
         }
 
         public override LmsContentNode CreateContentNode(SceneResDm sceneDm)
