@@ -246,7 +246,7 @@ namespace Lms.Elifba
                 Vector2 offsetMax = rect.offsetMax;
                 // Unfixed bar is inset by 11 on each side and floats at y = 11.
                 offsetMin.x = 11;
-                offsetMax.x = 11;
+                offsetMax.x = -11;
                 rect.offsetMin = offsetMin;
                 rect.offsetMax = offsetMax;
                 ShowUI();
