@@ -87,6 +87,9 @@ namespace Lms.Elifba.EbPageViews {
         public override void DidHideTranSitionEnd() {
             base.DidHideTranSitionEnd();
 
+            if (mediaPlayer.IsPlaying) {
+                mediaPlayer.Pause();
+            }
             coverImg.gameObject.SetActive(true);
         }
 
