@@ -220,9 +220,11 @@ namespace Lms.Elifba.EbPageViews
             }
 
 
-            // IndexOf returns the first match, so duplicate sound names resolve to their first
-            // item.
-            var soundIndx = soundList.IndexOf(soundName);
+            // The finished item is taken from the current view, so duplicate sound names keep
+            // their own positions.
+            var soundIndx = currView != null && currView.GetSoundName() == soundName
+                ? playListViews.IndexOf(currView)
+                : soundList.IndexOf(soundName);
             model.regEntity.OnChunkCompleted(soundIndx);
 
             var nextIndex = soundIndx + 1;
