@@ -92,6 +92,8 @@ namespace Lms.Elifba.EbParts.EbExampleButtons
                 return;
 
             isGroupSelect = false;
+            if (!isSelected)
+                SetSprite(normalSprite);
             groupImg.color = Color.white;
 
             groupImg.GetComponent<CanvasGroup>()
