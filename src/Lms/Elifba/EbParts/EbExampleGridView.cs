@@ -294,7 +294,11 @@ namespace Lms.Elifba.EbParts
 
         public void RemoveSelection()
         {
-            selectedButton.DeselectAction();
+            if (selectedButton)
+            {
+                selectedButton.DeselectAction();
+            }
+            selectedButton = null;
         }
 
         protected override void RaiseOnStart() { }
