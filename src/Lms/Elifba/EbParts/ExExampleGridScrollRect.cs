@@ -89,7 +89,7 @@ namespace Lms.Elifba.EbParts
             //ilk item
             if (topYOfContent < 0)
             {
-                var destPosY = topY;
+                var destPosY = -topY;
                 content.DOAnchorPosY(destPosY, 1);
             }
             else if (bottomYOfContent > viewHeight) //son item
