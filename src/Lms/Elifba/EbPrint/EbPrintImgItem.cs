@@ -22,11 +22,12 @@ namespace Lms.Elifba.EbPrint
             if (sprite == null)
             {
                 Debug.LogError(model.fileName + " adlı sprite bulunamadı");
+                return;
             }
           
             img.sprite = sprite;
          
-            // This line fails if the sprite is missing; the error is only logged above.
+            // The sprite is present here; a missing one returns early above.
             var w = sprite.texture.width;
             var h = sprite.texture.height;
             // A 1000x1500 texture at width 600 gives a height of 900.
