@@ -37,7 +37,7 @@ namespace Lms.Elifba.EbQuiz
         }
 
         /// <summary>
-        /// Starts a one-second window in which Update keeps calling Play on the new clip.
+        /// Starts a one-second window in which Update plays the new clip once.
         /// </summary>
         public void SetContent(AudioClip clip)
         {
@@ -54,10 +54,13 @@ namespace Lms.Elifba.EbQuiz
             if (playWaitTime > 0)
             {
                 playWaitTime -= Time.deltaTime;
-                // Play is called on every frame in the window, so the clip restarts each frame
-                // until the second has passed.
-                quizSoundPlayer.Play();
-                quizSoundPlayer.gameObject.SetActive(true);
+                // Play is called once in the window; playBefore keeps it from restarting.
+                if (!playBefore)
+                {
+                    playBefore = true;
+                    quizSoundPlayer.gameObject.SetActive(true);
+                    quizSoundPlayer.Play();
+                }
             }
             else if (waitState && !quizSoundPlayer.isPlaying)
             {
