@@ -148,7 +148,8 @@ namespace Lms.Elifba.EbQuiz
 
             initialPos = new Vector3(x, y, 0);
 
-            // sequence is never assigned in this class; the move is only appended to it.
+            // A new sequence is created for each move and the move is appended to it.
+            sequence = DOTween.Sequence();
             sequence.Append(targetRect.DOAnchorPos(new Vector2(x, y), .8f).SetEase(Ease.OutQuad));
         }
 
@@ -243,6 +244,16 @@ namespace Lms.Elifba.EbQuiz
             ClearButton();
             optIndex = i;
             SetOrderLetter(i);
+
+            if (arText)
+            {
+                arText.gameObject.SetActive(false);
+            }
+
+            if (trText)
+            {
+                trText.gameObject.SetActive(false);
+            }
 
             // Arabic text wins when both are set; only one text field is shown.
             if (opt.arText != null && arText)
