@@ -272,6 +272,7 @@ namespace Lms.Elifba.EbQuiz
             headerPanel.SetEntity(this, currEntity);
             List<EbSprite> sprites = new List<EbSprite>();
             float max = 0;
+            int spriteIndex = 0;
             // The loop assumes at most four options, the number of views created in InitPageView.
             for (int i = 0; i < currEntity.options.Count; i++)
             {
@@ -324,9 +325,9 @@ namespace Lms.Elifba.EbQuiz
 
                 if (opt.imgName != null)
                 {
-                    // sprites[i] lines up with option i only when every option has an image;
-                    // sprites only get entries for image options.
-                    var sprite = sprites[i];
+                    // sprites only get entries for image options, so they are taken in order
+                    // with their own counter.
+                    var sprite = sprites[spriteIndex++];
                     optView.SetContent(i, sprite);
                 }
                 else
