@@ -44,6 +44,10 @@ namespace Lms.Elifba.EbSound
       {
         currSpeakerMode = EbSpeakerMode.teacher_children;
       }
+      else if (hasChildrenSound)
+      {
+        currSpeakerMode = EbSpeakerMode.children;
+      }
       else
       {
         currSpeakerMode = EbSpeakerMode.teacher;
