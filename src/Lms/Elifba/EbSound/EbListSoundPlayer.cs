@@ -278,7 +278,7 @@ namespace Lms.Elifba.EbSound
 
             onSoundCompleted.Invoke(currSoundName);
 
-            if (autoPlay && PlayNextItem())
+            if (autoPlay && !PlayNextItem())
             {
                 onListSoundCompleted.Invoke();
             }
