@@ -139,7 +139,9 @@ public class RxTester : MonoBehaviour
         if (cancellationToken.IsCancellationRequested)
         {
             Debug.Log("iptal edildi............");
+            currentWebRequest.Abort();
             handler.Dispose();
+            currentWebRequest.Dispose();
             Debug.Log("dispose edildi");
             yield return new WaitForEndOfFrame();
             currentWebRequest = null;
@@ -188,6 +190,7 @@ public class RxTester : MonoBehaviour
                 Debug.Log("delete edilmeye calisiyr");
                 System.IO.File.Delete(tempWritePath);
             }
+            observer.OnError(new Exception(exMessage));
         }
         else
         {
@@ -208,13 +211,19 @@ public class RxTester : MonoBehaviour
 
             try
             {
-                // File.Move throws if writePath already exists. That failure is only logged, and
-                // completion is still reported.
+                // A file left at writePath by an earlier run is replaced; a move failure is
+                // reported as an error.
+                if (System.IO.File.Exists(writePath))
+                {
+                    System.IO.File.Delete(writePath);
+                }
                 System.IO.File.Move(tempWritePath, writePath);
             }
             catch (Exception e)
             {
                 Debug.LogWarning(e);
+                observer.OnError(e);
+                yield break;
             }
           
             downloadedBytesTemp  =  downloadedBytes;
