@@ -20,8 +20,9 @@ namespace Assets.Scripts.Games.AraziYarisi
         }
         private void OnCollisionExit2D(Collision2D collision)
         {
-                // Leaving any collider clears the flag, even one without the ground tag.
-                carController.GetComponent<CarController>().carOnGround = false;
+                // Only leaving a ground-tagged collider clears the flag.
+                if (collision.gameObject.CompareTag("AraziYarisiGround"))
+                    carController.GetComponent<CarController>().carOnGround = false;
         }
     }
 }

@@ -28,8 +28,9 @@ namespace Assets.Scripts.Games.ZipZip
 
         private void OnTriggerExit2D(Collider2D collision)
         {
-            // Leaving any collider disarms it, whatever its tag.
-            GetComponentInParent<PlayerController>().onGroundTriggerControl = false;
+            // Only leaving a ground-tagged collider disarms it.
+            if(collision.gameObject.CompareTag("ZipZipGround"))
+                GetComponentInParent<PlayerController>().onGroundTriggerControl = false;
         }
     }
 }
