@@ -95,7 +95,9 @@ namespace Assets.Scripts.Games.TicTacToe
 
 
 			// Starts from the hidden offset each time, so the panel always slides down from above
-			// rather than from wherever the last tween left it.
+			// rather than from wherever the last tween left it. A hide still running is killed
+			// first, so its completion does not deactivate the reopened panel.
+			rectTr.DOKill();
 			rectTr.DOAnchorPosY(hidePosY, showPosY, 1f).SetEase(Ease.OutBack);
 		}
 
