@@ -119,9 +119,10 @@ namespace Assets.Scripts.Mdl.SettingsWindow.subPanels
 
             var children = gameObject.transform.GetComponentsInChildren<IRallarexSWSubPanelAnimListener>(true);
 
+            // The panel's own listeners are among the children too; they are added once, below.
             if (children != null)
             {
-                returnArr.AddRange(children);
+                returnArr.AddRange(children.Except(gameObject.transform.GetComponents<IRallarexSWSubPanelAnimListener>()));
             }
 
             var comps = gameObject.transform.GetComponents<IRallarexSWSubPanelAnimListener>();
