@@ -216,6 +216,11 @@ namespace Assets.Scripts.Mdl.Lms.sureDua.player
                 return;
             }
 
+            // A seek is not watched time, so the reward tracking starts again from the new position.
+            if (rewardMed != null)
+            {
+                rewardMed.ResetCache();
+            }
             if (player.Position != val)
             {
                 player.Position = val;
