@@ -65,6 +65,16 @@ namespace Lms.Elifba.EbQuiz
             this.optIndex = optIndex;
             this.letterSprite = letterSprite;
             SetOrderLetter(optIndex);
+            // An image option shows no text, so a text left from an earlier question is hidden.
+            if (arText)
+            {
+                arText.gameObject.SetActive(false);
+            }
+
+            if (trText)
+            {
+                trText.gameObject.SetActive(false);
+            }
             PlayHideAndShowAnim();
         }
 
