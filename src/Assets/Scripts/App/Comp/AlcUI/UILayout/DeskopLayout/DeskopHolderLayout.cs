@@ -80,7 +80,7 @@ namespace Assets.Scripts.App.Comp.AlcUI.UILayout.DeskopLayout
         {
             get
             {
-                return Screen.width / (int)dpiScale;
+                return Screen.width / Mathf.Max(1, (int)dpiScale);
             }
         }
 
