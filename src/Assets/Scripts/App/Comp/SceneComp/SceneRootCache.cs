@@ -65,7 +65,8 @@ namespace Assets.Scripts.App.Comp.SceneComp
                         var camName = rootGo.name.ToLower();
                         if (camName.IndexOf("back", System.StringComparison.InvariantCultureIgnoreCase) > -1 || camName.IndexOf("rear", System.StringComparison.InvariantCultureIgnoreCase) > -1)
                         {
-                            this.backCamera = cam_;
+                            if (this.backCamera == null)
+                                this.backCamera = cam_;
                         }
                         else if (this.mainCamera == null)
                         {
