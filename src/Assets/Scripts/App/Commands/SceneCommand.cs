@@ -121,8 +121,11 @@ namespace Assets.Scripts.App.Commands
 
                         if (nextGroup is not null)
                         {
-                            // First() throws if the next group has no scenes.
-                            targetResDm = nextGroup.sceneList.First();
+                            // A group without scenes of its own starts with its first child group's
+                            // first scene.
+                            targetResDm = nextGroup.sceneList != null && nextGroup.sceneList.Count != 0
+                                ? nextGroup.sceneList.First()
+                                : nextGroup.childGroups.First().sceneList.First();
                             key = targetResDm.key;
                         }
                         else
