@@ -118,13 +118,7 @@ namespace Assets.Scripts.Games.Common.GameComps.GmTextNotifier
             var totalWaitingDuration = model.duration - tweenShowDuration - tweenHideDuration;
 
 
-            if (model.waitingAnimType != GmtWaitingAnimType.None &&
-                model.waitingAnimType != GmtWaitingAnimType.ShakeRotation &&
-                model.waitingAnimType != GmtWaitingAnimType.ShakeScale)
-            {
-                waitTween = rectTr.DOShakeAnchorPos(totalWaitingDuration, 33f, 7, 10f, false, true);
-            }
-            else if (model.waitingAnimType == GmtWaitingAnimType.ShakeRotation)
+            if (model.waitingAnimType == GmtWaitingAnimType.ShakeRotation)
             {
                 waitTween = rectTr.DOShakeRotation(totalWaitingDuration, 33f, 7, 10f, true);
             }
