@@ -5,6 +5,9 @@ namespace Assets.Scripts.Games.EggCatching.PlayObjects.Eggs
     /// </summary>
     public  interface IEggBehaviour
     {
+        /// <summary>
+        /// Receives the basket component the egg hit.
+        /// </summary>
         void OnHitBasket(ECBasketComp basketComp);
     }
 }
