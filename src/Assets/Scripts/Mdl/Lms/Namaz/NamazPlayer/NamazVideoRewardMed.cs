@@ -174,12 +174,12 @@ namespace Assets.Scripts.Mdl.Lms.Namaz.NamazPlayer
                 {
                     // This delta uses the previous handled time. A backward seek inside the node
                     // gives a negative delta and raises the buffer again.
-                    var tmp = length - prevTime;
+                    var delta = length - prevTime;
                     // Times are handed on every 600 ms of playback, so a longer jump is a seek and
                     // is not counted as watched.
-                    if (tmp.TotalSeconds < 2)
+                    if (delta.TotalSeconds < 2)
                     {
-                        currNode.buffer -= tmp.TotalSeconds;
+                        currNode.buffer -= delta.TotalSeconds;
                     }
                 }
                 else

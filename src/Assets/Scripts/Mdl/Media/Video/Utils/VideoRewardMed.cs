@@ -110,10 +110,10 @@ namespace Assets.Scripts.Mdl.Media.Video.Utils
                 }
                 if (CheckInNode(currNode, length))
                 {
-                    var t = length - prevTime;
-                    // Forward playback makes t positive, lowering buffer; seeking back inside the
+                    var delta = length - prevTime;
+                    // Forward playback makes delta positive, lowering buffer; seeking back inside the
                     // node raises it.
-                    currNode.buffer = currNode.buffer - t;
+                    currNode.buffer = currNode.buffer - delta;
                 }
                 else
                 {
