@@ -19,8 +19,8 @@ namespace Assets.Scripts.Games.SearchPuzzle.gameUI
         }
 
         /// <summary>
-        /// Shows the tick and fades the tick image out over one second after a one-second delay,
-        /// while the background fades in.
+        /// Shows the tick and fades the tick image in from transparent over one second, while the
+        /// background fades in.
         /// </summary>
         public void EntityFoundAction()
         {
