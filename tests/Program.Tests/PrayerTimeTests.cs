@@ -46,6 +46,27 @@ public class PrayerTimeTests
             for (var i = 0; i < 7; i++)
                 Assert.InRange(got[i], expected[i] - 2, expected[i] + 2);
         }
+
+        // A device in a time zone of a half-hour offset gets its times shifted by the whole offset. The runtime keeps
+        // the zone it first read, so it is told to read it again.
+        var tz = Environment.GetEnvironmentVariable("TZ");
+        void SetZone(string zone)
+        {
+            Environment.SetEnvironmentVariable("TZ", zone);
+            TimeZoneInfo.ClearCachedData();
+            Type.GetType("System.TimeZone").GetField("currentTimeZone", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        }
+        try
+        {
+            SetZone("Asia/Kolkata");
+            service.ChangeRegion(ilce);
+            var noon = Reference(DateTime.Now.Date, lat, lng, 5.5)[2];
+            Assert.InRange(Minutes(service.mounthlyTimeDm.GetNamazVakti(DateTime.Now.Date).ogle), noon - 2, noon + 2);
+        }
+        finally
+        {
+            SetZone(tz);
+        }
     }
 
     class Listener : IPrayerTimeListener

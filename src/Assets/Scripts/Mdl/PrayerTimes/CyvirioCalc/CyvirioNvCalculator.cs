@@ -60,7 +60,7 @@ namespace Assets.Scripts.Mdl.PrayerTimes.CyvirioCalc
         }
 
         public string[] getDatePrayerTimes(int year, int month, int day, double latitude, double longitude,
-            int timeZone)
+            double timeZone)
         {
             this.latitude = latitude;
             this.longitude = longitude;
@@ -82,7 +82,7 @@ namespace Assets.Scripts.Mdl.PrayerTimes.CyvirioCalc
         /// Starts from rough guesses and computes each time again with the sun's position at its
         /// first result, then moves the times from local solar time to the given time zone.
         /// </summary>
-        private double[] ComputeDayTimes(int timeZone)
+        private double[] ComputeDayTimes(double timeZone)
         {
             double[] times = { 5, 6, 12, 13, 18, 18, 18 };
             for (var i = 0; i < 2; i++)

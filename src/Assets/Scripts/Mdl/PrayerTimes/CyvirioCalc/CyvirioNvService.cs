@@ -30,7 +30,7 @@ namespace Assets.Scripts.Mdl.PrayerTimes.CyvirioCalc {
             for (int i = 0; i < 30; i++)
             {
                 var dt = DateTime.Now.AddDays(i);
-                var tOffset = TimeZone.CurrentTimeZone.GetUtcOffset(dt).Hours;
+                var tOffset = TimeZone.CurrentTimeZone.GetUtcOffset(dt).TotalHours;
                 var ptimes = p.getDatePrayerTimes(dt.Year, dt.Month, dt.Day, lat, lng, tOffset);
                 mounthlyTimes.list[i] = new NamazVakti(dt, ptimes);
 
