@@ -4,6 +4,7 @@ using App.Dm;
 using App.EvneMex;
 using Assets.Scripts.App.Commands;
 using Assets.Scripts.App.Dm.Serializable;
+using Assets.Scripts.Common.CommonComps.MiscComps;
 using Assets.Scripts.Mdl.Lms.Services;
 using Assets.Scripts.Mdl.Media.Video;
 using Assets.Scripts.Mdl.Media.Video.PlayList;
@@ -93,6 +94,9 @@ public class VideoLessonTests
     public void ALessonPastTheFreeOnesAsksForTheProductKeyAndCancelGoesBackToTheList()
     {
         CourseMediaKit.StartAtMap();
+        // The screen watcher that the main scene holds.
+        var sizes = new GameObject("SizeChangeHandler").AddComponent<SizeChangeHandler>();
+        Object.DontDestroyOnLoad(sizes.gameObject);
         Facade.ins.Fire(new LmsStartCommand { lmsName = "rabbimiSeviyorum" });
         var list = CourseMediaKit.WaitFor<MIMETOPlayListScene>("rs_menu");
         EngineHost.RunFrames(120);
@@ -100,6 +104,8 @@ public class VideoLessonTests
 
         list.buttonsContainer.GetComponentsInChildren<MIMETOPlayListItem>()[1].GetComponent<Button>().onClick.Invoke();
         var scene = CourseMediaKit.WaitFor<MIMETOScene>("rs_2_1");
+        // The list left with its scene: turning the screen no longer reaches it.
+        sizes.TriggerToPotrait();
         EngineHost.RunFrames(3);
         var box = Object.FindObjectOfType<MessageBoxView>();
         Assert.Equal(LangDm.ins.Lcl("must_register_to_watch", "Bu İçeriği İzleyebilmek İçin Urün Anahtarı Girmelisiniz"), box.textArea.text);

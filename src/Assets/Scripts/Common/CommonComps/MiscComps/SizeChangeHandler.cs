@@ -172,6 +172,16 @@ namespace Assets.Scripts.Common.CommonComps.MiscComps
             OnResolutionChange.Add(act);
         }
 
+        public static void UnregisterOrientationEvent(Action<ScreenOrientation> act)
+        {
+            OnOrientationChange?.Remove(act);
+        }
+
+        public static void UnregisterResolutionEvent(Action<Vector2> act)
+        {
+            OnResolutionChange?.Remove(act);
+        }
+
 
         private void OnDestroy()
         {

@@ -41,6 +41,11 @@ namespace Assets.Scripts.Mdl.Lms.sureDua.menu
 
 		}
 
+		void OnDestroy() {
+			SizeChangeHandler.UnregisterOrientationEvent(OnOrientationChange);
+			SizeChangeHandler.UnregisterResolutionEvent(OnResolutionChange);
+		}
+
 		/// <summary>
 		/// A wider-than-tall size shows the landscape holder; a square or taller size shows the
 		/// portrait canvas.

@@ -256,5 +256,10 @@ public class MIMETOPlayListScene : MonoBehaviour, IScene
     {
         SizeChangeHandler.RegisterOrientationEvent(OnOrientationChange);
     }
+
+    void OnDestroy()
+    {
+        SizeChangeHandler.UnregisterOrientationEvent(OnOrientationChange);
+    }
 }
 }

@@ -76,6 +76,7 @@ public class MimetoPcContentRect : MonoBehaviour
 
     void OnDestroy()
     {
+        SizeChangeHandler.UnregisterResolutionEvent(OnResolutionChange);
     }
     
     
