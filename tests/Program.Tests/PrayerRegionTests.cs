@@ -95,6 +95,9 @@ public class PrayerRegionTests
         var pages = RegionPages();
         pages.ShowPage("ulkeSelect");
         Click(pages, "ulkeSelect", "O'zbekiston");
+        // Back from its districts goes past the skipped city page to the countries.
+        pages.BackPage();
+        Click(pages, "ulkeSelect", "O'zbekiston");
         Click(pages, "ilceSelect", "Tashkent");
         Assert.Equal((131, 791, 27), Saved());
         Assert.True(RallarexPrayerTime.ins.active);

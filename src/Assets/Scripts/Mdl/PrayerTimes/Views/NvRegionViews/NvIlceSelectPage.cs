@@ -103,6 +103,9 @@ namespace Assets.Scripts.Mdl.PrayerTimes.Views.NvRegionViews
         {
             if (openByStartMenu)
                 return "regionStartMenu";
+            // A country with a single city skipped the city page on the way here, so back skips it too.
+            if (NvSehirSelectPage.ulkeDm.SehirList.Count == 1)
+                return NvSehirSelectPage.openByStartMenu ? "regionStartMenu" : "ulkeSelect";
 
             return "sehirSelect";
         }
