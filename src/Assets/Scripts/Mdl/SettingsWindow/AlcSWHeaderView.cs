@@ -59,6 +59,8 @@ namespace Assets.Scripts.Mdl.SettingsWindow
         {
             ShowBtn(closeBtn);
             HideBtn(backBtn);
+            titleLabel.gameObject.SetActive(true);
+            labelPairHolder.gameObject.SetActive(false);
             titleLabel.text = LangDm.ins.Lcl(titleInitialLangKey).RallarexToUpper();
         }
 
