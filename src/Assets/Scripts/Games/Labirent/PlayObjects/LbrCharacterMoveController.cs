@@ -90,7 +90,7 @@ namespace Assets.Scripts.Games.Labirent.PlayObjects
                     sfx.PlayRandom(EffectNames.Buldu.ToString());
                     onHitEnd.Invoke();
                 }
-                else if (resPointList.Where(x => x == PixelCheckRes.Start || x == PixelCheckRes.Path).ToList().Count > 0)
+                else if (resPointList.All(x => x == PixelCheckRes.Start || x == PixelCheckRes.Path))
                 {
                     if (!isStarted && resPointList.Where(x => x == PixelCheckRes.Start).ToList().Count > 0)
                     {
@@ -107,8 +107,8 @@ namespace Assets.Scripts.Games.Labirent.PlayObjects
                 }
                 else
                 {
-                    // The move is undone only when no corner lies on path, start or end; one
-                    // corner on path is enough to allow the move.
+                    // The move is undone when any corner lies off the path and start, and none on
+                    // the end.
                     transform.localPosition = prePos;
                     currPos = prePos;
                     var lastObsVec = new Vector2(maze.lastObstaclePoint.x, maze.lastObstaclePoint.y);
