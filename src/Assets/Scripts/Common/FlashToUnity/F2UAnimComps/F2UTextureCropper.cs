@@ -56,8 +56,8 @@ namespace Assets.Scripts.Common.FlashToUnity.F2UAnimComps
         }
 
         /// <summary>
-        /// Keeps only the region's pixels but sets a sprite rect at the frame offset with the full
-        /// frame size.
+        /// Keeps only the region's pixels; the pivot is the full frame's centre as seen from the
+        /// region, so the sprite draws at the region's place in the frame.
         /// </summary>
         public static Sprite CropAsGapSprite(Texture2D source,F2UFrame frame)
         {
@@ -82,11 +82,11 @@ namespace Assets.Scripts.Common.FlashToUnity.F2UAnimComps
             y = h -y - regH;
 
             return Sprite.Create(croppedTexture,
-                new Rect(frame.frameX,
-                         y,   
-                         frame.frameWidth,
-                         frame.frameHeight),
-                new Vector2(0.5f, 0.5f));
+                new Rect(0,
+                         0,   
+                         reg.width,
+                         regH),
+                new Vector2((frame.frameWidth / 2 - Math.Abs(frame.frameX)) / reg.width, (h / 2 - y) / regH));
         }
     
         public static Texture2D Crop(Texture2D source, F2UFrame frame)
